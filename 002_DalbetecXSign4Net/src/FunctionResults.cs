@@ -1,0 +1,32 @@
+namespace Dalbetec.XSign4Net
+{
+    /// <summary>
+    /// Result codes start at 0 for success and then count up by one without gaps. Inserting or
+    /// reordering members shifts every later value.
+    /// </summary>
+    public enum FunctionResults
+    {
+        XSR_OK = 0,
+        XSR_ARGUMENTS_BAD,
+        XSR_FUNCTION_FAILED,
+        XSR_INVALID_HANDLE_ERROR,
+        XSR_FILE_READ_ERROR,
+        XSR_FILE_WRITE_ERROR,
+        XSR_OUT_OF_MEMORY,
+        XSR_MODULE_NOT_FOUND,
+        XSR_NOT_INITIALIZED,
+        XSR_ACTION_CANCELLED,
+        XSR_CERTIFICATE_INVALID,
+        XSR_INCOMPLETE_VALIDATION,
+        XSR_END_OF_ITERATION,
+        XSR_NOT_A_DOSSIER,
+        XSR_NOT_IMPLEMENTED,
+        XSR_NOT_REGISTERED,
+        XSR_INPUT_NOT_XML,
+        XSR_SIGNATURE_CORRUPT,
+        XSR_INVALID_OPERATION,
+        XSR_BAD_PIN,
+        XSR_NO_SUCH_FILE,
+        XSR_PROTOCOL_ERROR,
+    }
+}

@@ -1,0 +1,232 @@
+using System;
+using Dalbetec.Common.Security;
+using Dalbetec.eSzigno.Client.Shared.Services.Interface;
+using Dalbetec.Localization;
+using Dalbetec.XSign4Net;
+using Dalbetec.XSign4Net.Utils.XHelper;
+using Microsoft.Win32;
+
+namespace Dalbetec.eSzigno.Client.Shared.Settings
+{
+    /// <summary>
+    /// Általános beállítások a registry-ből
+    /// </summary>
+    public class GeneralSettings : RegistryConfiguration
+    {
+        public const string REG_KEY_AUTOSAVE_INTERVAL = "AutoSaveInterval";
+        public const string REG_KEY_WORK_DIR = "WorkDir";
+        public const string REG_KEY_DEFAULT_XSLT = "DefaultXslt";
+        public const string REG_KEY_SHOW_SIG_PROP = "ShowSigProp";
+        public const string REG_KEY_LAST_USED_SCHEMA = "SavedSchema";
+        public const string REG_KEY_XADES_VERSION = "XAdESVersion";
+        public const string REG_KEY_MELASZ_READY = "MELASZReady";
+        public const string REG_KEY_ZIP_TRANSFORM = "ZipTransform";
+        public const string REG_KEY_LANGUAGE = "Language";
+        public const string REG_KEY_LOGGING = "Logging";
+        public const string REG_KEY_ATTRIBUTE_CONFIG_URL = "AttributeConfigURL";
+
+        public GeneralSettings(bool writeable)
+            : base(writeable)
+        {
+        }
+
+        public int AutoSaveInterval
+        {
+            get
+            {
+                // The default is 60 when the value is absent.
+                return Convert.ToInt32(mHKCURegistryKey.GetValue(REG_KEY_AUTOSAVE_INTERVAL, 60));
+            }
+            set
+            {
+                mHKCURegistryKey.SetValue(REG_KEY_AUTOSAVE_INTERVAL, value, RegistryValueKind.DWord);
+            }
+        }
+
+        public string WorkDir
+        {
+            get
+            {
+                // Because Convert.ToString turns the null default into "", an unset WorkDir reads
+                // as empty. XsltSettings relies on this.
+                return Convert.ToString(mHKCURegistryKey.GetValue(REG_KEY_WORK_DIR, null));
+            }
+            set
+            {
+                mHKCURegistryKey.SetValue(REG_KEY_WORK_DIR, value, RegistryValueKind.String);
+            }
+        }
+
+        /// <summary>
+        /// Az alapértelmezett XSLT. BoP-480
+        /// </summary>
+        public string DefaultXslt
+        {
+            get
+            {
+                return Convert.ToString(mHKCURegistryKey.GetValue(REG_KEY_DEFAULT_XSLT, null));
+            }
+            set
+            {
+                mHKCURegistryKey.SetValue(REG_KEY_DEFAULT_XSLT, value, RegistryValueKind.String);
+            }
+        }
+
+        /// <summary>
+        ///  Az aláírás ellenőrzésnél meg kell e jeleníteni az aláírás részletes adatait? BoP-726
+        /// </summary>
+        public bool ShowSigProp
+        {
+            get
+            {
+                return Convert.ToBoolean(mHKCURegistryKey.GetValue(REG_KEY_SHOW_SIG_PROP, false));
+            }
+            set
+            {
+                mHKCURegistryKey.SetValue(REG_KEY_SHOW_SIG_PROP, value, RegistryValueKind.DWord);
+            }
+        }
+
+        public string LastUsedSchema
+        {
+            get
+            {
+                return Convert.ToString(mHKCURegistryKey.GetValue(REG_KEY_LAST_USED_SCHEMA, null));
+            }
+            set
+            {
+                mHKCURegistryKey.SetValue(REG_KEY_LAST_USED_SCHEMA, value, RegistryValueKind.String);
+            }
+        }
+
+        public XAdESVersion XAdESVersion
+        {
+            get
+            {
+                // The default is whatever Helper.XAdESVersion2Int gives for T, read back through
+                // Int2AdESVersion.
+                return Int2AdESVersion(Convert.ToInt32(mHKCURegistryKey.GetValue(REG_KEY_XADES_VERSION, Helper.XAdESVersion2Int(XAdESVersion.T))));
+            }
+            set
+            {
+                mHKCURegistryKey.SetValue(REG_KEY_XADES_VERSION, Helper.XAdESVersion2Int(value), RegistryValueKind.DWord);
+            }
+        }
+
+        public MELASZReady MELASZReady
+        {
+            // The default is Untested, which is stored as 0.
+            get { return Int2MELASZReady(Convert.ToInt32(mHKCURegistryKey.GetValue(REG_KEY_MELASZ_READY, MELASZReady2Int(MELASZReady.Untested)))); }
+            set { mHKCURegistryKey.SetValue(REG_KEY_MELASZ_READY, MELASZReady2Int(value), RegistryValueKind.DWord); }
+        }
+
+        public bool ZipTransform
+        {
+            get
+            {
+                return Convert.ToBoolean(mHKCURegistryKey.GetValue(REG_KEY_ZIP_TRANSFORM, false));
+            }
+            set
+            {
+                mHKCURegistryKey.SetValue(REG_KEY_ZIP_TRANSFORM, value, RegistryValueKind.DWord);
+            }
+        }
+
+        public string Language
+        {
+            get
+            {
+                // Reads through the HKLM fallback and defaults to "HUN". The setter writes HKCU
+                // only.
+                return Convert.ToString(GetValueWithHKLMFallback(REG_KEY_LANGUAGE, "HUN"));
+            }
+            set
+            {
+                mHKCURegistryKey.SetValue(REG_KEY_LANGUAGE, value, RegistryValueKind.String);
+            }
+        }
+
+        public string AttributeConfigURL
+        {
+            get
+            {
+                // An absent value comes back as an empty string, not null.
+                return Convert.ToString(GetValueWithHKLMFallback(REG_KEY_ATTRIBUTE_CONFIG_URL, null));
+            }
+            set
+            {
+                mHKCURegistryKey.SetValue(REG_KEY_ATTRIBUTE_CONFIG_URL, value, RegistryValueKind.String);
+            }
+        }
+
+        /// <summary>
+        /// Logolás beállítása alapértelmezetten a registry objektum írásával.
+        /// </summary>
+        public bool Logging
+        {
+            get
+            {
+                // The default is 1, which Convert.ToBoolean reads as true, so logging is on unless
+                // a value turns it off.
+                return Convert.ToBoolean(GetValueWithHKLMFallback(REG_KEY_LOGGING, 1));
+            }
+            set
+            {
+                mHKCURegistryKey.SetValue(REG_KEY_LOGGING, value, RegistryValueKind.DWord);
+            }
+        }
+
+        /// <summary>
+        /// The numbers 2 to 5 map to BES, Basic, EPES and T. Anything else, including 0 or a
+        /// negative number, also reads as BES.
+        /// </summary>
+        private XAdESVersion Int2AdESVersion(int i)
+        {
+            switch (i)
+            {
+                case 2:
+                    break;
+                case 3:
+                    return XAdESVersion.Basic;
+                case 4:
+                    return XAdESVersion.EPES;
+                case 5:
+                    return XAdESVersion.T;
+            }
+            return XAdESVersion.BES;
+        }
+
+        /// <summary>
+        /// This is the inverse of MELASZReady2Int: 1 is Ready and 2 is NotReady. Any other number
+        /// reads as Untested.
+        /// </summary>
+        private MELASZReady Int2MELASZReady(int i)
+        {
+            switch (i)
+            {
+                case 0:
+                    break;
+                case 1:
+                    return MELASZReady.Ready;
+                case 2:
+                    return MELASZReady.NotReady;
+            }
+            return MELASZReady.Untested;
+        }
+
+        /// <summary>
+        /// Untested and any other enum value are stored as 0.
+        /// </summary>
+        private int MELASZReady2Int(MELASZReady melaszReady)
+        {
+            switch (melaszReady)
+            {
+                case MELASZReady.Ready:
+                    return 1;
+                case MELASZReady.NotReady:
+                    return 2;
+            }
+            return 0;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Dalbetec.eSzigno.Client.Shared
+{
+    /// <summary>
+    /// Receives progress text for the user.
+    /// </summary>
+    public delegate void StatusMessageHandler(String message);
+}

@@ -1,0 +1,12 @@
+namespace Dalbetec.Common.Collections
+{
+    /// <summary>
+    /// How Finder picks its results.
+    /// </summary>
+    public enum FindOperation
+    {
+        FindFirst,
+        FindLast,
+        FindAll
+    }
+}

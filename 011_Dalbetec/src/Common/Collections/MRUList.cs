@@ -63,6 +63,11 @@ namespace Dalbetec.Common.Collections
 			mList.Remove(element);
 		}
 
+		public int Count
+		{
+			get { return mList.Count; }
+		}
+
 		public void Clear()
 		{
 			mList.Clear();

@@ -1,6 +1,5 @@
 using System;
 using System.Security.Cryptography;
-using Dalbetec.OperatingSystem.Win32.Security.Cryptography;
 
 namespace Dalbetec.OperatingSystem.Security.Cryptography
 {
@@ -21,6 +20,15 @@ namespace Dalbetec.OperatingSystem.Security.Cryptography
         return algorithm.CspKeyContainerInfo.HardwareDevice;
 
       return false;
+    }
+
+    /// <summary>
+    /// The driver path of the project's ICsp key container; null for any other key.
+    /// </summary>
+    public static string ProviderPath(AsymmetricAlgorithm asymmetricAlgorithm)
+    {
+      ICsp csp = asymmetricAlgorithm as ICsp;
+      return csp == null ? null : csp.CspKeyContainerInfo.DriverPath;
     }
   }
 }

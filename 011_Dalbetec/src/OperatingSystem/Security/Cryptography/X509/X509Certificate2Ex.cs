@@ -57,7 +57,7 @@ namespace Dalbetec.OperatingSystem.Security.Cryptography.X509
         /// the second fills a buffer of that size. Returns null when the certificate has no key
         /// provider info or either call fails.
         /// </summary>
-        public static string GetProviderName(X509Certificate2 certificate)
+        public static string GetProviderName(this X509Certificate2 certificate)
         {
             string providerName = null;
             IntPtr pData = IntPtr.Zero;

@@ -1,0 +1,13 @@
+#!/usr/bin/env bash
+# Builds everything (native stand-ins, then Security.sln) and runs the tests under Xvfb.
+#   bash build.sh          build and test
+#   bash build.sh build    build only
+set -euo pipefail
+cd "$(dirname "$0")"
+export MONO_IOMAP=all
+for d in stubs/*/; do
+  [ -f "$d/Makefile" ] && make -s -C "$d"
+done
+dotnet build Security.sln -nologo -v q
+[ "${1:-test}" = build ] && exit 0
+xvfb-run -a dotnet test Security.sln --no-build -nologo

@@ -88,7 +88,7 @@ namespace Dalbetec.Windows.Forms
                 case ProgressLength.Unknown:
                     progressBar.Style = ProgressBarStyle.Marquee;
                     break;
-                case ProgressLength.Exact:
+                case ProgressLength.Known:
                 default:
                     progressBar.Style = ProgressBarStyle.Continuous;
                     break;

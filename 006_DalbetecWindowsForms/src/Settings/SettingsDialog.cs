@@ -11,6 +11,17 @@ namespace Dalbetec.Windows.Forms.Settings
     /// </summary>
     public class SettingsDialog : Form
     {
+        /// <summary>
+        /// Icon indexes of pages in the settings dialog's ilSettingsPanelIcons, for pages that name
+        /// their icon by kind.
+        /// </summary>
+        public enum ItemType
+        {
+            AttributeCertificateSettings = 12,
+            Archive = 14,
+            AdvancedSettings = 15
+        }
+
         private IList<ISettingsPanel> mSettingPanels;
         private TreeNode mFirstNode;
 

@@ -367,7 +367,7 @@ namespace Dalbetec.eSzigno.Client {
             // handle the new request
             IView view = null;
             switch (iDT.FileType) {
-                case FileTypes.XAdES:
+                case FileTypes.EFile:
                     view = new EFileSchemaContainer(this, XSignSession, mFileIconCache16x16, FileIconCache32x32, null, metadataArgs);
                     Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.XADESNewFile);
                     break;
@@ -405,7 +405,7 @@ namespace Dalbetec.eSzigno.Client {
                         }
                     }
                     break;
-                case FileTypes.MassSign:
+                case FileTypes.MassPDFSign:
                     // Mass signing returns without adding a tab, because it works on its own and
                     // does not produce a view.
                     if (!ClientRegistration.Instance.IsRegistered())
@@ -608,7 +608,7 @@ namespace Dalbetec.eSzigno.Client {
 
             string ext = file.Extension.ToLower();
             try {
-                if (DocumentType.IsTypeOf(FileTypes.XAdES, file) || DocumentType.IsTypeOf(FileTypes.Dossier, file)) {
+                if (DocumentType.IsTypeOf(FileTypes.EFile, file) || DocumentType.IsTypeOf(FileTypes.ForeignDossier, file)) {
                     try {
                         view = new EFileSchemaContainer(this, XSignSession, mFileIconCache16x16, FileIconCache32x32, file, SchemaLoader.EFileSchemas.Values);
                         Statistic.IncrementCounter(Statistic.CounterName.OpenXML);
@@ -629,7 +629,7 @@ namespace Dalbetec.eSzigno.Client {
                     view = new PdfView(XSignSession, mFileIconCache16x16, FileIconCache32x32, file);
                     Statistic.IncrementCounter(Statistic.CounterName.OpenPDF);
                 }
-                else if (DocumentType.IsTypeOf(FileTypes.AnyFileType, file)) {
+                else if (DocumentType.IsTypeOf(FileTypes.Any, file)) {
                     // Bármilyen, bármelyik formában
                     if (!OpenAnyFileType(file, ref view)) {
                         MessageBox.Show(

@@ -74,26 +74,26 @@ namespace Dalbetec.eSzigno.Client
 			mWorker = new AsyncWorker<object, ProgressChangedArgsEx, XSignSession>((object o, IAsyncOperation<ProgressChangedArgsEx> asyncOperation) => {
 				// Read once, so the locale and the schema decision always agree.
 				Language c = LanguageManager.CurrentLanguage;
-				asyncOperation.PostProgressChanged(new ProgressChangedArgsEx(mLoc.xsign_init, 0, ProgressLength.Percent));
+				asyncOperation.PostProgressChanged(new ProgressChangedArgsEx(mLoc.xsign_init, 0, ProgressLength.Known));
 				XSignSession result = Program.CreateXSignSession();
 				new InitializationSettings();
-				result.SetListPSD2Information(bCreateList: true);
+				result.SetListPSD2Information(listInformation: true);
 				switch (c)
 				{
-				case Language.HU:
-					result.SetLocale(Locale.LOCALE_HU_HU);
+				case Language.HUN:
+					result.SetLocale(Locale.XS_HUN);
 					break;
-				case Language.EN:
-					result.SetLocale(Locale.LOCALE_EN_US);
+				case Language.ENG:
+					result.SetLocale(Locale.XS_ENG);
 					break;
 				default:
-					result.SetLocale(Locale.LOCALE_INVARIANT);
+					result.SetLocale(Locale.XS_DEFAULT);
 					break;
 				}
 				// Keeps the splash open for at least 1.5 s beyond the session setup.
 				Thread.Sleep(1500);
-				asyncOperation.PostProgressChanged(new ProgressChangedArgsEx(mLoc.xsign_init_completed, 0, ProgressLength.Percent));
-				if (c == Language.HU)
+				asyncOperation.PostProgressChanged(new ProgressChangedArgsEx(mLoc.xsign_init_completed, 0, ProgressLength.Known));
+				if (c == Language.HUN)
 				{
 					// Only Hungarian users get schemas loaded; other languages return the session
 					// without them.

@@ -20,6 +20,7 @@ using Dalbetec.XAdES;
 using Dalbetec.XAdES.XmlDsig;
 using System.Xml.Schema;
 using System.Text;
+using Dalbetec.eSzigno.Client.SchemaManagement;
 
 namespace Dalbetec.eSzigno.Client
 {
@@ -47,6 +48,71 @@ namespace Dalbetec.eSzigno.Client
         private static SchemaVersionControl mSchemaVersionControl;
 
         /// <summary>
+        /// The command a later start hands to the running instance with each file it was given.
+        /// </summary>
+        public const string OPEN_COMMAND = "OPEN";
+
+        /// <summary>
+        /// Starts the client: culture, single instance (a later start hands its files to the
+        /// running one and ends), pending updates, the splash screen that creates the session and
+        /// loads the schemas, the update checks, then the main window. The backup files are
+        /// deleted after a clean exit.
+        /// </summary>
+        [STAThread]
+        static void Main(string[] args)
+        {
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+            Application.ThreadException += Application_ThreadException;
+
+            SetGlobalCultureInfo();
+
+            Process firstInstance;
+            OperatingSystem.MutexJanitor masterJanitor;
+            if (OperatingSystem.ProcessUtils.IsAlreadyRunning(out firstInstance, out masterJanitor))
+            {
+                log.Info("Another instance is running, PID: " + firstInstance.Id);
+                try
+                {
+                    foreach (string file in args)
+                    {
+                        OperatingSystem.ProcessUtils.OpenFileInEszigno3(firstInstance, Path.GetFullPath(file), OPEN_COMMAND);
+                    }
+                }
+                catch (Exception ex)
+                {
+                    log.Error("The files could not be handed to the running instance.", ex);
+                }
+                return;
+            }
+
+            PreUpdate();
+            SchemaPreUpdate();
+
+            SchemaLoader schemaLoader = new SchemaLoader();
+            XSignSession xSignSession = InitForm.ShowInitForm(null, schemaLoader);
+
+            SyncXAdESSettingsIfNeeded();
+
+            mAsyncUpdate = new AsyncWorker<string, ProgressChangedArgsEx, bool>(UpdateAsync);
+            mAsyncUpdate.CompletedEvent += UpdateAsync_CompletedEvent;
+            mAsyncUpdate.WorkAsynch(null);
+            mAsyncSchemaUpdate = new AsyncWorker<string, ProgressChangedArgsEx, bool>(UpdateSchemaAsync);
+            mAsyncSchemaUpdate.CompletedEvent += AsyncSchemaUpdate_CompletedEvent;
+            mAsyncSchemaUpdate.WorkAsynch(null);
+
+            using (MainForm mainForm = new MainForm(xSignSession, schemaLoader, args))
+            {
+                Application.Run(mainForm);
+            }
+            // Hands the master role to the newest other instance, or clears it.
+            masterJanitor.Commit();
+            DeleteBackupFiles();
+            xSignSession.Dispose();
+            GC.KeepAlive(masterJanitor);
+        }
+
+        /// <summary>
         /// Tries the saved registered reg file first, which must give the Server run mode, then the
         /// default reg file, whose run mode is not checked here. If both fail, ClientRegistration
         /// keeps its earlier state and the caller's run mode check decides.
@@ -61,7 +127,7 @@ namespace Dalbetec.eSzigno.Client
                 xSign.Initialize(Logger.GetLogPath(), regFilePath, SDK_PASSWORD);
                 xSign.setRegInfoToNull();
 
-                if (xSign.GetRegistrationInformation().RunMode != RunMode.Server)
+                if (xSign.GetRegistrationInformation().RunMode != RunMode.SERVER_MODE)
                 {
                     log.Error("Invalid runmode in registration.");
                     throw new Exception("Invalid runmode in registration.");
@@ -151,7 +217,7 @@ namespace Dalbetec.eSzigno.Client
                 // Jelenlegi regisztráció függvény.
                 ClientRegistration.Instance.Initialize(xSign, regFilePath);
                 // A non-Server run mode goes to the fallback instead of the old registration path.
-                if (ClientRegistration.Instance.RunMode != RunMode.Server)
+                if (ClientRegistration.Instance.RunMode != RunMode.SERVER_MODE)
                 {
                     log.Error("Exception occured during registration, fallback...");
                     FallbackAfterFailure(xSign);
@@ -187,7 +253,7 @@ namespace Dalbetec.eSzigno.Client
                             xSign.Initialize(Logger.GetLogPath(), regFilePath, SDK_PASSWORD);
                             ClientRegistration.Instance.Initialize(xSign, regFilePath);
                             if (ClientRegistration.Instance.ClientIsRegistered &&
-                                (ClientRegistration.Instance.RunMode == RunMode.Server))
+                                (ClientRegistration.Instance.RunMode == RunMode.SERVER_MODE))
                             {
                                 // Nem az új kliens nevében írjuk alá!
                             }
@@ -216,7 +282,7 @@ namespace Dalbetec.eSzigno.Client
                 }
 
                 // Ezzel a kóddal nem indulhat el.
-                if (ClientRegistration.Instance.RunMode != RunMode.Server)
+                if (ClientRegistration.Instance.RunMode != RunMode.SERVER_MODE)
                 {
                     log.Error("Invalid runmode in registration.");
                     throw new NotRegisteredException(loc.only_client_reg);
@@ -271,7 +337,7 @@ namespace Dalbetec.eSzigno.Client
             // Reached only after a successful initialization, since every handler above exits the
             // process.
             xSign.LogFilePath = XSignLogFilePath;
-            xSign.SetWorkSilent(WorkMode.Silent);
+            xSign.SetWorkSilent(WorkMode.XS_SILENT);
 
             try
             {
@@ -291,7 +357,7 @@ namespace Dalbetec.eSzigno.Client
             }
 
             // Általános beállítások.
-            XSignSessionEx.ApplySettings(xSign);
+            XSignSessionEx.ApplySettings(xSign, false);
 
             return xSign;
         }

@@ -84,7 +84,7 @@ namespace Dalbetec.eSzigno.Client.ASiC
             FileInfo file)
             : this()
         {
-            mInfo = new ViewInfo(FileTypes.ASIC_Container, file, "", DEFAULT_ROOTNODE_ICON_KEY, menuStrip1, toolStrip1, this);
+            mInfo = new ViewInfo(FileTypes.ASiCContainer, file, "", DEFAULT_ROOTNODE_ICON_KEY, menuStrip1, toolStrip1, this);
             DetailsView.ValidationDelegate validationDelegate = ValidateSignature;
 
             mDocumentView = new DocumentView();

@@ -100,7 +100,7 @@ namespace Dalbetec.eSzigno.Client.FDoss
             // constructor passes null.
             DetailsView.ValidationDelegate vd = new DetailsView.ValidationDelegate(ValidateSignature);
 
-            mInfo = new ViewInfo(FileTypes.dossier, file, string.Empty, null, menuStrip1, toolStrip1, this);
+            mInfo = new ViewInfo(FileTypes.ForeignDossier, file, string.Empty, null, menuStrip1, toolStrip1, this);
             treeView1.ImageList = fileIconCache16x16.Images;
             mXSignSession = xSignSession;
             mQueryExternalChanges = false;
@@ -148,7 +148,7 @@ namespace Dalbetec.eSzigno.Client.FDoss
             InitializeComponent();
             mLoc = LocalizedString.Instance;
 
-            mInfo = new ViewInfo(FileTypes.dossier, null, string.Empty, null, menuStrip1, toolStrip1, this);
+            mInfo = new ViewInfo(FileTypes.ForeignDossier, null, string.Empty, null, menuStrip1, toolStrip1, this);
             treeView1.ImageList = fileIconCache16x16.Images;
             mXSignSession = xSignSession;
             mQueryExternalChanges = false;

@@ -145,7 +145,7 @@ namespace Dalbetec.eSzigno.Client.Pdf
             DetailsView.ValidationDelegate mValidatePDFDelegate = new DetailsView.ValidationDelegate(ValidateSignature);
 
 			// Initialize control data
-            mInfo = new ViewInfo(FileTypes.Pdf, file, string.Empty, DEFAULT_ROOTNODE_ICON_KEY, menuStrip1, toolStrip1, this);
+            mInfo = new ViewInfo(FileTypes.PDF, file, string.Empty, DEFAULT_ROOTNODE_ICON_KEY, menuStrip1, toolStrip1, this);
 			mDocumentView = new DocumentView();
 			mDocumentView.Dock = DockStyle.Fill;
             mDetailsView = new DetailsView(mValidatePDFDelegate);

@@ -157,7 +157,7 @@ namespace Dalbetec.eSzigno.Client.XAdES
 		{
 			Dock = DockStyle.Fill;
 
-			mInfo = new ViewInfo(FileTypes.XAdES, file, dossierTitle, null, schemaView.Menu, schemaView.ToolStrip, this);
+			mInfo = new ViewInfo(FileTypes.EFile, file, dossierTitle, null, schemaView.Menu, schemaView.ToolStrip, this);
 
 			schemaView.ModelChangedEvent += ModelChangedHandler;
 			schemaView.FileChangedEvent += schemaView_FileChangedEvent;

@@ -138,7 +138,7 @@ namespace Dalbetec.eArchivum
             log.DebugFormat("Creating file meta row for file: {0}", path);
             DSFileMeta.FileMetaRow fileMeta = mDataSet.FileMeta.NewFileMetaRow();
             fileMeta.Path = Path.GetFullPath(path);
-            fileMeta.Status = FileStatus.Admitted;
+            fileMeta.Status = FileStatus.Sendable;
             mDataSet.FileMeta.AddFileMetaRow(fileMeta);
             // The row must be in the table before its hash rows can be linked to it; AcceptChanges
             // then stores it as unchanged.
@@ -152,7 +152,7 @@ namespace Dalbetec.eArchivum
             log.DebugFormat("Creating file meta row for file data: {0} with suggested filename {1}", fileData.Entry.Es3Title, fileData.FileName);
             DSFileMeta.FileMetaRow fileMeta = mDataSet.FileMeta.NewFileMetaRow();
             fileMeta.Path = fileData.FileName;
-            fileMeta.Status = FileStatus.Confirmed;
+            fileMeta.Status = FileStatus.Archived;
             // Both dates are read with .Value, so archive entries with no archived or
             // acknowledgement date throw here before any row is added.
             fileMeta.SentDate = fileData.Entry.ArchivedDate.Value;
@@ -235,7 +235,7 @@ namespace Dalbetec.eArchivum
             log.DebugFormat("Trying to remove file: {0}", fileMeta.Path);
             // Rows that were never accepted by the archive are removed with their hashes; rows in
             // other states are only flagged, so duplicate checks still find them.
-            if (fileMeta.Status == FileStatus.Unknown || fileMeta.Status == FileStatus.Rejected || fileMeta.Status == FileStatus.Admitted)
+            if (fileMeta.Status == FileStatus.Undefined || fileMeta.Status == FileStatus.Error || fileMeta.Status == FileStatus.Sendable)
             {
                 log.DebugFormat("Deleting hash data of file: {0}", fileMeta.Path);
                 foreach (DSFileMeta.HashRow hashRow in fileMeta.GetHashRows())
@@ -364,7 +364,7 @@ namespace Dalbetec.eArchivum
         /// minden fájl szerepel az "ok" vagy a "missings" gyűjteményben
         /// ha tartozik hozzá a beküldött elérési útvonal (nem a biztonsági mentésből létrehozott, ahol nincsen)
         /// és nem létezik a nyilvántartott útvonalon, akkor azoknak, amelyeknek beküldött státuszuk volt,
-        /// megerősített lesz a státuszuk;
+        /// archivált lesz a státuszuk;
         /// </summary>
         /// <param name="files">Ellenőrizendő fájlok gyűjteménye</param>
         /// <param name="ok">Kimeneti gyűjtemény: amelyeknek stimmel az útvonaluk</param>
@@ -385,12 +385,12 @@ namespace Dalbetec.eArchivum
                     ok.Add(fileMeta);
                     continue;
                 }
-                // A sent file that has gone from its saved path is taken as confirmed and marked
+                // A sent file that has gone from its saved path is taken as archived (no local copy) and marked
                 // as no longer local.
                 if (fileMeta.Status == FileStatus.Sent)
                 {
                     log.DebugFormat("Changing status because file does not exist in the saved path: {0}", fileMeta.Path);
-                    fileMeta.Status = FileStatus.Confirmed;
+                    fileMeta.Status = FileStatus.Archived;
                     fileMeta.SetLocallyUnavailable();
                     changed = true;
                     ok.Add(fileMeta);

@@ -3,7 +3,7 @@ using System.Text;
 
 namespace Dalbetec.Common
 {
-    public class ConvertEx
+    public static class ConvertEx
     {
         public static byte ToByteNumber(char ch, int fromBase)
         {
@@ -37,7 +37,7 @@ namespace Dalbetec.Common
             return data;
         }
 
-        public static string ByteArrayToHexString(byte[] value)
+        public static string ByteArrayToHexString(this byte[] value)
         {
             if (value == null)
                 return null;

@@ -70,11 +70,11 @@ namespace Dalbetec.ArchivesClient.AcknowledgementParsing
                                 //a hash-elő algoritmus vagy SHA-1 vagy SHA-256 lehet
                                 if (algName == "SHA1")
                                 {
-                                    hashAlgorithm = HashAlgorithms.Sha1;
+                                    hashAlgorithm = HashAlgorithms.SHA1;
                                 }
                                 else if (algName == "SHA256")
                                 {
-                                    hashAlgorithm = HashAlgorithms.Sha2;
+                                    hashAlgorithm = HashAlgorithms.SHA256;
                                 }
                                 else
                                 {

@@ -1,6 +1,7 @@
 using System.IO;
 using log4net;
 using Dalbetec.XSign4Net;
+using Dalbetec.XSign4Net.ES3;
 
 namespace Dalbetec.ArchivesClient.AcknowledgementParsing
 {
@@ -35,7 +36,7 @@ namespace Dalbetec.ArchivesClient.AcknowledgementParsing
                 log.DebugFormat("Trying to open as a dossier: {0}", file.FullName);
                 // The dossier is opened only to test its format and is closed at once; only
                 // NotADossierException selects the foreign path.
-                using (Dossier dossier = mXSign.OpenDossier(file.FullName)) { }
+                using (ES3Dossier dossier = mXSign.OpenDossier(file.FullName)) { }
                 log.DebugFormat("This is a dossier: {0}", file.FullName);
                 return mEt3Parser.Parse(file);
             }

@@ -23,20 +23,20 @@ namespace Dalbetec.ArchivesClient.AcknowledgementParsing
         #region Public methods
 
         /// <summary>
-        /// Egy hash algoritmus URI-ját megadva visszatér annak algoritmus típusával (pl.: <see cref="HashAlgorithms.Sha1"/>, <see cref="HashAlgorithms.Sha2"/>)
+        /// Egy hash algoritmus URI-ját megadva visszatér annak algoritmus típusával (pl.: <see cref="HashAlgorithms.SHA1"/>, <see cref="HashAlgorithms.SHA256"/>)
         /// </summary>
         /// <param name="uri">Az URL</param>
-        /// <returns><see cref="HashAlgorithms.Sha1"/> ha SHA-1, <see cref="HashAlgorithms.Sha2"/> ha SHA-256; egyébként kivételt dob.</returns>
+        /// <returns><see cref="HashAlgorithms.SHA1"/> ha SHA-1, <see cref="HashAlgorithms.SHA256"/> ha SHA-256; egyébként kivételt dob.</returns>
         public static HashAlgorithms ParseHashAlgorithmName(String uri)
         {
             // Any other digest method throws, so one unknown reference stops the whole parse.
             if (uri == SHA1_URL_NAME)
             {
-                return HashAlgorithms.Sha1;
+                return HashAlgorithms.SHA1;
             }
             else if (uri == SHA256_URL_NAME)
             {
-                return HashAlgorithms.Sha2;
+                return HashAlgorithms.SHA256;
             }
             else
             {

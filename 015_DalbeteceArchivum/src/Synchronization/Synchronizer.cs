@@ -97,7 +97,7 @@ namespace Dalbetec.eArchivum.Synchronization
                     }
 
                     //Allapot frissitese, ha file megvan.
-                    row.Status = File.Exists(row.Path) ? FileStatus.Archived : FileStatus.Confirmed;
+                    row.Status = File.Exists(row.Path) ? FileStatus.Confirmed : FileStatus.Archived;
                     // The casts throw if the catalogue entry has no archived or acknowledgement
                     // date.
                     row.SentDate = (DateTime)catalog.Current.ArchivedDate;

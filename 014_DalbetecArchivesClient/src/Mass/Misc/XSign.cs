@@ -52,9 +52,9 @@ namespace Dalbetec.ArchivesClient.Mass.Misc
 			mCurrentDecryptorFp = null;
 			mPINCache = new Dictionary<string, CertInfo>();
             mPossibleEncodings = new List<EFileEncoding>();
-            mPossibleEncodings.Add(new EFileEncoding(OutputEncoding.AsUTF8, Locale.Default));
-            mPossibleEncodings.Add(new EFileEncoding(OutputEncoding.AsAnsi, Locale.Default));
-            mPossibleEncodings.Add(new EFileEncoding(OutputEncoding.AsAnsi, Locale.Hu));
+            mPossibleEncodings.Add(new EFileEncoding(OutputEncoding.XS_ENCODING_UTF8, Locale.XS_DEFAULT));
+            mPossibleEncodings.Add(new EFileEncoding(OutputEncoding.XS_ENCODING_LOCAL, Locale.XS_DEFAULT));
+            mPossibleEncodings.Add(new EFileEncoding(OutputEncoding.XS_ENCODING_LOCAL, Locale.XS_HUN));
 
             CompositeAckParser defaultAck = new CompositeAckParser();
             defaultAck.Add(".et3", new XSignAckParser(xSignSession, workDirectory));
@@ -91,7 +91,7 @@ namespace Dalbetec.ArchivesClient.Mass.Misc
         {
             log.DebugFormat("Setting decryptor certificate: FingerPrint={0}", certInfo.FingerPrint);
 
-            mXSignSession.SetPrivateEncryptorKeyPKCS11v2(certInfo.PKCS11Provider, KeyRefType.Handle, certInfo.FingerPrint,
+            mXSignSession.SetPrivateEncryptorKeyPKCS11v2(certInfo.PKCS11Provider, KeyRefType.CertificateSHA1Fingerprint, certInfo.FingerPrint,
                 certInfo.CertUserPIN, null);
 
             mCurrentDecryptorFp = certInfo.FingerPrint;
@@ -130,7 +130,7 @@ namespace Dalbetec.ArchivesClient.Mass.Misc
 
             public static bool operator ==(EFileEncoding first, EFileEncoding second)
             {
-                return ((first.mOutputEncoding == second.mOutputEncoding) && (first.mOutputEncoding == OutputEncoding.AsUTF8)) ||
+                return ((first.mOutputEncoding == second.mOutputEncoding) && (first.mOutputEncoding == OutputEncoding.XS_ENCODING_UTF8)) ||
                        ((first.mOutputEncoding == second.mOutputEncoding) && (first.mLocale == second.mLocale));
             }
 
@@ -141,7 +141,7 @@ namespace Dalbetec.ArchivesClient.Mass.Misc
 
             public override string ToString()
             {
-                if (mOutputEncoding == OutputEncoding.AsUTF8)
+                if (mOutputEncoding == OutputEncoding.XS_ENCODING_UTF8)
                 {
                     return mOutputEncoding.ToString();
                 }
@@ -169,13 +169,13 @@ namespace Dalbetec.ArchivesClient.Mass.Misc
                     switch (r.GetAttribute("encoding").ToLower())
                     {
                         case "utf-8":
-                            return new EFileEncoding(OutputEncoding.AsUTF8, Locale.Default);
+                            return new EFileEncoding(OutputEncoding.XS_ENCODING_UTF8, Locale.XS_DEFAULT);
                         case "iso-8859-2":
-                            return new EFileEncoding(OutputEncoding.AsAnsi, Locale.Default);
+                            return new EFileEncoding(OutputEncoding.XS_ENCODING_LOCAL, Locale.XS_DEFAULT);
                         case "iso-8859-1":
-                            return new EFileEncoding(OutputEncoding.AsAnsi, Locale.Hu);
+                            return new EFileEncoding(OutputEncoding.XS_ENCODING_LOCAL, Locale.XS_HUN);
                         default:
-                            return new EFileEncoding(OutputEncoding.AsAnsi, Locale.Default);
+                            return new EFileEncoding(OutputEncoding.XS_ENCODING_LOCAL, Locale.XS_DEFAULT);
                     }
                 }
                 r.Close();
@@ -205,8 +205,8 @@ namespace Dalbetec.ArchivesClient.Mass.Misc
                 {
                     try
                     {
-                        mXSignSession.SetOutputEncoding(OutputEncoding.AsUTF8);
-                        mXSignSession.SetLocale(Locale.Default);
+                        mXSignSession.SetOutputEncoding(OutputEncoding.XS_ENCODING_UTF8);
+                        mXSignSession.SetLocale(Locale.XS_DEFAULT);
                         mXSignSession.SetCheckTrustedCertValidity(true);
                         
                         result = dossier.Validate(true, false, false, false);
@@ -438,7 +438,7 @@ namespace Dalbetec.ArchivesClient.Mass.Misc
         #region IAcknowledgementValidator Members
 
         public void ValidateAcknowledgement(Acknowledgement acknowledgement, FileMeta fileMeta) {
-            if (acknowledgement.Type == AcknowledgementType.Kit) {
+            if (acknowledgement.Type == AcknowledgementType.Et3Dossier) {
                 using (ES3Dossier es3 = mXSignSession.OpenDossier(acknowledgement.File.FullName)) {
                     Dalbetec.XSign4Net.ET3.Acknowledgement ack = new Dalbetec.XSign4Net.ET3.Acknowledgement(es3);
                     ack.CheckAcknowledgement(fileMeta.FileInfo.FullName);

@@ -83,7 +83,8 @@ static int set_signing_cert(const void *cd)
 EXPORT uint32_t XS_SetOption(uint32_t id, uintptr_t v)
 {
     switch (id) {
-    case 0: case 69: S.ades = (uint32_t)v; break;                      /* AdES type / level */
+    case 0: S.ades = (uint32_t)v; break;                               /* AdES type */
+    case 69: S.level = (uint32_t)v; break;                             /* signature level */
     case 5: S.status_cb = (uint32_t (*)(const char *))v; break;         /* status callback */
     case 13: return (uint32_t)set_signing_cert((const void *)v);        /* signing certificate */
     case 39: S.ack_version = (uint32_t)v; break;

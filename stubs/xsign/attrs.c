@@ -1,9 +1,119 @@
 /*
  * Stand-in for the native signing engine xsign.dll: the attributes of an object
- * (XSI_ATTRIBUTES_2) and of a PDF signature (XSI_PDF_ATTRIBUTES).
+ * (XSI_ATTRIBUTES_2), of a PDF signature (XSI_PDF_ATTRIBUTES), the certificate chain and the
+ * attached PKI items of a signature.
  */
 #include "engine.h"
 #include "layout.h"
 
-void *attributes2(obj_t *o, int slot) { (void)o; (void)slot; return NULL; }
+#define ACK_MAIN_TYPE 6
+
+/* XSI_ATTRIBUTES_2, natural alignment (002 Internal/XSI_ATTRIBUTES_2.cs) */
+typedef struct {
+    uint32_t structSize, mainType;
+    const char *pTitle, *pCategory, *pIdentifier, *pMainMimeType, *pSubMimeType, *pExtension,
+               *pDigestMethod, *pDigestValue, *pReferenceType;
+    uint32_t adesType, xadesVersion;
+    uint8_t qualified, basedOnEPES, isDocumentSafeViewed, isDocumentSignedByAServer;
+    const char *pSignerAlternativeName, *pCertificateInBase64, *pBeforeSigningTime, *pAfterSigningTime,
+               *pAfterFirstValidationTime, *pLastArchiveTSTime, *pLastArchiveTSValidityEnd,
+               *pSignatureTSCertExpiry, *pCertificateChainInfo, *pSignatureAlgorithm,
+               *pSignatureKeyDescription, *pCertSignAlgorithm, *pSignaturePolicy, *pSourceOfTrust,
+               *pSignerApplication, *pOrganizationIdentifier;
+    void *pSignProperties, *pQCResult;
+} XSI_ATTRIBUTES_2;
+
+/* XS_SIGN_PROPERTIES as the attributes hand it out (natural alignment, 80 bytes) */
+typedef struct {
+    uint32_t structSize;
+    const char *p[7];
+    uint32_t commentType;
+    void *pCommentDoc;
+} XS_SIGN_PROPERTIES_OUT;
+
+static int is_sig(obj_t *o) { return o->kind == K_SIG || o->kind == K_ASICSIG || o->kind == K_PDFSIG; }
+
+void *attributes2(obj_t *o, int s)
+{
+    XSI_ATTRIBUTES_2 *a = out_alloc(o, s, sizeof *a);
+    a->structSize = sizeof *a;
+    a->xadesVersion = 0xFFFFFFFFu;
+    if (o->kind == K_DOSSIER) {
+        a->mainType = o->dkind == DK_ACK ? ACK_MAIN_TYPE : 1;
+        a->pTitle = out_str(o, s, o->title);
+        a->pCategory = out_str(o, s, o->type);
+        a->pIdentifier = out_str(o, s, o->ident);
+        return a;
+    }
+    if (!is_sig(o)) {                                   /* document: the reference fields */
+        const char *m = o->mime ? o->mime : "application/octet-stream", *slash = strchr(m, '/');
+        char main[64] = "";
+        if (slash && (size_t)(slash - m) < sizeof main) { memcpy(main, m, (size_t)(slash - m)); main[slash - m] = 0; }
+        uint8_t d[32];
+        sha256(o->data, o->len, d);
+        char *dv = b64_encode(d, 32);
+        a->mainType = 0;
+        a->pTitle = out_str(o, s, o->title);
+        a->pCategory = out_str(o, s, "");
+        a->pIdentifier = out_str(o, s, o->ident);
+        a->pMainMimeType = out_str(o, s, slash ? main : m);
+        a->pSubMimeType = out_str(o, s, slash ? slash + 1 : "");
+        a->pExtension = out_str(o, s, o->ext);
+        a->pDigestMethod = out_str(o, s, "http://www.w3.org/2001/04/xmlenc#sha256");
+        a->pDigestValue = out_str(o, s, dv);
+        a->pReferenceType = out_str(o, s, "");
+        free(dv);
+        return a;
+    }
+    int ts = o->sigtype == ST_TIMESTAMP;
+    a->mainType = 0;
+    a->pTitle = out_str(o, s, o->signer_cn);
+    a->pCategory = out_str(o, s, ts ? TIMESTAMP_TEXT : "aláírás");
+    a->pIdentifier = out_str(o, s, o->ident);
+    a->adesType = (uint32_t)o->ades;
+    a->xadesVersion = ts ? 0xFFFFFFFFu : 4;             /* ETSI EN 1.0.0 */
+    a->basedOnEPES = o->props[0] != NULL;
+    a->pSignerAlternativeName = out_str(o, s, "");
+    a->pCertificateInBase64 = out_str(o, s, o->cert_b64);
+    a->pBeforeSigningTime = out_str(o, s, o->sigtime);
+    a->pAfterSigningTime = ts ? out_str(o, s, o->sigtime) : NULL;
+    a->pSignatureTSCertExpiry = *o->cert_expiry ? out_str(o, s, o->cert_expiry) : NULL;
+    a->pCertificateChainInfo = out_str(o, s, o->signer_dn);
+    a->pSignatureAlgorithm = out_str(o, s, ts ? "" : "http://www.w3.org/2001/04/xmldsig-more#rsa-sha256");
+    a->pSignatureKeyDescription = out_str(o, s, ts ? "" : "RSA");
+    a->pCertSignAlgorithm = out_str(o, s, ts ? "" : "sha256WithRSAEncryption");
+    a->pSignaturePolicy = out_str(o, s, o->props[0]);
+    a->pSourceOfTrust = out_str(o, s, "");
+    a->pSignerApplication = out_str(o, s, "xsign stand-in");
+    a->pOrganizationIdentifier = out_str(o, s, "");
+    if (!ts) {
+        XS_SIGN_PROPERTIES_OUT *p = out_alloc(o, s, sizeof *p);
+        p->structSize = sizeof *p;
+        for (int i = 0; i < 7; i++) p->p[i] = o->props[i] ? out_str(o, s, o->props[i]) : NULL;
+        p->commentType = (uint32_t)o->comment_type;
+        a->pSignProperties = p;
+    }
+    return a;
+}
+
+/* XS_CERTIFICATE_CHAIN, Pack=1 {uint32 count; char** certificates in Base64}: the signer's. */
+void *cert_chain(obj_t *o, int s)
+{
+    char *c = out_alloc(o, s, 12);
+    char **arr = out_alloc(o, s, sizeof(char *));
+    int n = o->cert_b64 && *o->cert_b64;
+    if (n) arr[0] = out_str(o, s, o->cert_b64);
+    wr_u32(c, 0, (uint32_t)n);
+    wr_ptr(c, 4, arr);
+    return c;
+}
+
+/* XS_ATTACHED_PKI_ITEM_LIST, Pack=1 {uint32 count; items}: this engine attaches none. */
+void *attached_items(obj_t *o, int s)
+{
+    char *l = out_alloc(o, s, 12);
+    wr_ptr(l, 4, out_alloc(o, s, 16));
+    return l;
+}
+
 void *pdf_attributes(obj_t *o, int slot) { (void)o; (void)slot; return NULL; }

@@ -62,7 +62,7 @@ typedef struct {
     char *cert_b64;               /* signer certificate (Base64 DER) */
     char *enc_cert_b64;           /* encrypting certificate */
     char *mass_id;                /* remote/mass signing session: signatures wait for a signed hash */
-    uint32_t ades, ack_version, out_encoding;
+    uint32_t ades, level, ack_version, out_encoding;
     obj_t *root;                  /* keeps session-wide outputs (handle 0) */
 } session_t;
 

@@ -77,8 +77,7 @@ EXPORT uint32_t XS_GetInformation(uint32_t h, uint32_t id, void **pp)
     if (id < SLOT_IO) out_reset(o, (int)id);
     void *v = object_info(o, id, &rc);
     if (rc) return rc;
-    if (!v) return XSR_INVALID_OPERATION;
-    *pp = v;
+    *pp = v;                                /* NULL: the object has no such item */
     return XSR_OK;
 }
 

@@ -72,6 +72,10 @@ void *info_struct(obj_t *o, uint32_t id, uint32_t *rc)
     }
     case 32:
         return attributes2(o, s);
+    case 21:
+        return attached_items(o, s);
+    case 34:
+        return cert_chain(o, s);
     case 30:
         return o->kind == K_PDFSIG ? pdf_attributes(o, s) : NULL;
     case 35: return o->kind == K_ASIC ? int_info(o, s, o->asic_main) : NULL;

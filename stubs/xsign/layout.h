@@ -72,6 +72,8 @@ typedef struct __attribute__((packed)) {
 struct obj;
 void *attributes2(struct obj *o, int slot);
 void *pdf_attributes(struct obj *o, int slot);
+void *cert_chain(struct obj *o, int slot);
+void *attached_items(struct obj *o, int slot);
 void *info_struct(struct obj *o, uint32_t id, uint32_t *rc);
 uint32_t set_info_struct(struct obj *o, uint32_t id, void *v);
 

@@ -53,7 +53,9 @@ int sign_new(obj_t *c, int kind, int sigtype, const void *props, obj_t **out)
     now_iso(t);
     obj_set(&s->sigtime, t);
     s->sigtype = sigtype;
-    s->ades = sigtype == ST_TIMESTAMP ? 0 : (S.ades ? (int)S.ades : 1);
+    /* AdES type, or the one a signature level (B-B ... E-A) stands for */
+    static const int level_ades[] = {1, 1, 3, 6, 7, 1, 2, 3, 5, 6, 7};
+    s->ades = sigtype == ST_TIMESTAMP ? 0 : S.ades ? (int)S.ades : S.level <= 10 ? level_ades[S.level] : 1;
     next_ident(c, &s->ident, "Signature");
     if (sigtype != ST_TIMESTAMP) sig_set_cert_b64(s, S.cert_b64);
     else { sig_set_cert_b64(s, ""); obj_set(&s->signer_cn, "TSA"); }

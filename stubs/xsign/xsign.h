@@ -7,6 +7,10 @@
 #ifndef XSIGN_STUB_H
 #define XSIGN_STUB_H
 
+#ifndef _GNU_SOURCE
+#define _GNU_SOURCE
+#endif
+
 #include <ctype.h>
 #include <stdarg.h>
 #include <stdint.h>

@@ -330,7 +330,7 @@ namespace Dalbetec.eArchivum.Winforms
         }
 
         /// <summary>
-        /// Runs once for each row whose file is no longer at its saved path. A LocallyArchived row
+        /// Runs once for each row whose file is no longer at its saved path. A Confirmed (locally archived) row
         /// drops back to Archived and stays in the list, because the server copy can still be
         /// downloaded. Any other row is left out of the list and collected, so that SetFilesView
         /// can show all of them in one dialog.
@@ -338,7 +338,7 @@ namespace Dalbetec.eArchivum.Winforms
         void mFileMetaModel_MissingFiles(object sender, MissingEventArgs<DSFileMeta.FileMetaRow> missingEventArgs)
         {
             var fileMeta = missingEventArgs.MissingElement;
-            if (fileMeta.Status == FileStatus.LocallyArchived)
+            if (fileMeta.Status == FileStatus.Confirmed)
             {
                 log.DebugFormat("Changing status because file does not exist in the saved path: {0}", fileMeta.FileName);
                 fileMeta.Status = FileStatus.Archived;
@@ -679,7 +679,7 @@ namespace Dalbetec.eArchivum.Winforms
                 } 
                 else if (treeViewFolders.SelectedNode == mArchivedNode)
                 {
-                    SetFilesView(allFiles.Where(fm => fm.Status == FileStatus.Archived || fm.Status == FileStatus.LocallyArchived), quickSearch);
+                    SetFilesView(allFiles.Where(fm => fm.Status == FileStatus.Archived || fm.Status == FileStatus.Confirmed), quickSearch);
                 }
                 else if (treeViewFolders.SelectedNode != mSearchResultNode)
                 {
@@ -702,14 +702,14 @@ namespace Dalbetec.eArchivum.Winforms
                         else
                         {
                             //directories
-                            SetFilesView(mFileManager.GetFiles((DateTime)treeViewFolders.SelectedNode.Tag, FileStatus.LocallyArchived, FileStatus.Archived), quickSearch);
+                            SetFilesView(mFileManager.GetFiles((DateTime)treeViewFolders.SelectedNode.Tag, FileStatus.Confirmed, FileStatus.Archived), quickSearch);
                         }
                     }
                 }
 
                 // countAll adds every status group, including statuses with no folder of their
                 // own, so the root total can be larger than the sum of the folder counts. Archived
-                // and LocallyArchived share one folder, hence the += for both cases.
+                // and Confirmed (locally archived) share one folder, hence the += for both cases.
                 int countAll = 0, countSendable = 0, countSent = 0, countError = 0, countArchived = 0;
                 foreach (var fileCount in allFiles.GroupBy(fm => fm.Status).Select(fmg => new { Status = fmg.Key, Count = fmg.Count() }))
                 {
@@ -723,7 +723,7 @@ namespace Dalbetec.eArchivum.Winforms
                             countSent = fileCount.Count;
                             break;
                         case FileStatus.Archived:
-                        case FileStatus.LocallyArchived:
+                        case FileStatus.Confirmed:
                             countArchived += fileCount.Count;
                             break;
                         case FileStatus.Error:
@@ -754,7 +754,7 @@ namespace Dalbetec.eArchivum.Winforms
                 // child node per day. For example, three files confirmed at different hours on the
                 // same day give one node with a count of 3.
                 foreach (var countByDate
-                    in allFiles.Where(fm => fm.Status == FileStatus.Archived || fm.Status == FileStatus.LocallyArchived)
+                    in allFiles.Where(fm => fm.Status == FileStatus.Archived || fm.Status == FileStatus.Confirmed)
                     .GroupBy(fm => fm.ConfirmedDate.Date).Select(fmg => new { Date = fmg.Key, Count = fmg.Count() }).OrderBy(fmg => fmg.Date))
                 {
                     mEmptyNodes.Remove(countByDate.Date);
@@ -1126,7 +1126,7 @@ namespace Dalbetec.eArchivum.Winforms
 
                     tsmiFileDetails.Enabled = true;
                     ctsmiFileDetails.Enabled = true;
-                    ctsmiDownloadFile.Enabled = fm.Status == FileStatus.Archived || fm.Status == FileStatus.LocallyArchived;
+                    ctsmiDownloadFile.Enabled = fm.Status == FileStatus.Archived || fm.Status == FileStatus.Confirmed;
                 }
             }
             else if (mFileMetaView.SelectedItems.Count > 1)
@@ -1184,7 +1184,7 @@ namespace Dalbetec.eArchivum.Winforms
                             }
                             whatToCheck--;
                         }
-                        if (fileMeta.Status != FileStatus.Archived && fileMeta.Status != FileStatus.LocallyArchived)
+                        if (fileMeta.Status != FileStatus.Archived && fileMeta.Status != FileStatus.Confirmed)
                         {
                             ctsmiDownloadFile.Enabled = false;
 
@@ -1931,14 +1931,14 @@ namespace Dalbetec.eArchivum.Winforms
 
                     return;
                 }
-                if (keys.DownloadAction == DownloadAction.Save)
+                if (keys.DownloadAction == DownloadAction.Add)
                 {
                     log.DebugFormat("Adding downloaded file to local repository: {0}", sel.Path);
                     sel.FileInfo = new FileInfo(download.DestinationPath);
                     // The receipt path is the download path plus ".et3". For example, "a.es3" gets
                     // "a.es3.et3".
                     sel.AcknowledgementPath = download.DestinationPath + ".et3";
-                    sel.Status = FileStatus.LocallyArchived;
+                    sel.Status = FileStatus.Confirmed;
 
                     RefreshView(tstbSearch.Text);
                 }
@@ -2088,7 +2088,7 @@ namespace Dalbetec.eArchivum.Winforms
 
                 using (var keys = new DownloadRegistryKeys(false))
                 {
-                    if (keys.DownloadAction != DownloadAction.Save)
+                    if (keys.DownloadAction != DownloadAction.Add)
                     {
                         log.Debug("Download files: do not save downloaded files path in local repository.");
                         return;
@@ -2101,7 +2101,7 @@ namespace Dalbetec.eArchivum.Winforms
                         {
                             log.DebugFormat("Saving downloaded files path to local repository: {0}", pair.Key.DestinationPath);
                             pair.Value.FileInfo = new FileInfo(pair.Key.DestinationPath);
-                            pair.Value.Status = FileStatus.LocallyArchived;
+                            pair.Value.Status = FileStatus.Confirmed;
                         }
                     }
 

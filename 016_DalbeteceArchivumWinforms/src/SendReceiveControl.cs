@@ -5,8 +5,6 @@ using System.Windows.Forms;
 using Dalbetec.ArchivesClient.Confirmation;
 using Dalbetec.ArchivesClient.Mass;
 using Dalbetec.Common;
-using Dalbetec.Common.Diagnostics;
-using Dalbetec.Common.ThreadHelpers;
 
 namespace Dalbetec.eArchivum.Winforms
 {

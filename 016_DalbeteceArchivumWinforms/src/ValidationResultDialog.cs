@@ -6,12 +6,10 @@ using System.Windows.Forms;
 using log4net;
 
 using Dalbetec.ArchivesClient.Mass.Validation;
-using Dalbetec.eArchivum.Domain.Dto;
 using Dalbetec.eArchivum.Winforms.Localization;
 using Dalbetec.Windows.Forms;
 using Dalbetec.Windows.Forms.TreeViewExtensions;
 using Dalbetec.Windows.Forms.Icons;
-using Dalbetec.Windows.Forms.TaskbarExtensions;
 using Dalbetec.XSign4Net;
 
 namespace Dalbetec.eArchivum.Winforms
@@ -252,7 +250,7 @@ namespace Dalbetec.eArchivum.Winforms
             TreeNode signature = new TreeNode(signatureValidationResult.Signer);
 
             ValidationXmlParts type = signatureValidationResult.Type.ToValidationXmlParts();
-            XSignAdesType adesType = XSignAdesType.Undefined;
+            XSignAdesType adesType = XSignAdesType.XS_NON_ADES;
             if (type != ValidationXmlParts.TIMESTAMP)
             {
                 adesType = signatureValidationResult.XadesTypeText.ToAdesType();
@@ -293,7 +291,7 @@ namespace Dalbetec.eArchivum.Winforms
         {
             // BES is passed so that a SIG or COUNTERSIG given without a type gets the BES/EPES
             // icon.
-            SetImage(node, type, XSignAdesType.BES); //default icon for signatures
+            SetImage(node, type, XSignAdesType.XS_ADES_BES); //default icon for signatures
         }
 
         /// <summary>
@@ -302,37 +300,37 @@ namespace Dalbetec.eArchivum.Winforms
         /// </summary>
         private void SetImage(TreeNode node, ValidationXmlParts type, XSignAdesType adesType)
         {
-            if (type == ValidationXmlParts.SIG)
+            if (type == ValidationXmlParts.SIGNATURE)
             {
                 switch (adesType)
                 {
-                    case XSignAdesType.BES:
-                    case XSignAdesType.EPES:
+                    case XSignAdesType.XS_ADES_BES:
+                    case XSignAdesType.XS_ADES_EPES:
                         {
                             node.ImageIndex = 6;
                             node.SelectedImageIndex = 6;
                             break;
                         }
-                    case XSignAdesType.C:
+                    case XSignAdesType.XS_ADES_C:
                         {
                             node.ImageIndex = 4;
                             node.SelectedImageIndex = 4;
                             break;                            
                         }
-                    case XSignAdesType.X_L:
+                    case XSignAdesType.XS_ADES_X_L:
                         {
                             node.ImageIndex = 5;
                             node.SelectedImageIndex = 5;
                             break;
                         }                        
-                    case XSignAdesType.XLType1:
-                    case XSignAdesType.XLType2:
+                    case XSignAdesType.XS_ADES_X:
+                    case XSignAdesType.XS_ADES_A:
                         {
                             node.ImageIndex = 3;
                             node.SelectedImageIndex = 3;
                             break;                            
                         }
-                    case XSignAdesType.T:
+                    case XSignAdesType.XS_ADES_T:
                         {
                             node.ImageIndex = 2;
                             node.SelectedImageIndex = 2;
@@ -345,33 +343,33 @@ namespace Dalbetec.eArchivum.Winforms
             {
                 switch (adesType)
                 {
-                    case XSignAdesType.BES:
-                    case XSignAdesType.EPES:
+                    case XSignAdesType.XS_ADES_BES:
+                    case XSignAdesType.XS_ADES_EPES:
                         {
                             node.ImageIndex = 11;
                             node.SelectedImageIndex = 11;
                             break;
                         }
-                    case XSignAdesType.C:
+                    case XSignAdesType.XS_ADES_C:
                         {
                             node.ImageIndex = 9;
                             node.SelectedImageIndex = 9;
                             break;
                         }
-                    case XSignAdesType.X_L:
+                    case XSignAdesType.XS_ADES_X_L:
                         {
                             node.ImageIndex = 10;
                             node.SelectedImageIndex = 10;
                             break;
                         }
-                    case XSignAdesType.XLType1:
-                    case XSignAdesType.XLType2:
+                    case XSignAdesType.XS_ADES_X:
+                    case XSignAdesType.XS_ADES_A:
                         {
                             node.ImageIndex = 8;
                             node.SelectedImageIndex = 8;
                             break;
                         }
-                    case XSignAdesType.T:
+                    case XSignAdesType.XS_ADES_T:
                         {
                             node.ImageIndex = 7;
                             node.SelectedImageIndex = 7;

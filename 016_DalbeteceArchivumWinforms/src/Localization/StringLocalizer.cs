@@ -15,17 +15,17 @@ namespace Dalbetec.eArchivum.Winforms.Localization
         {
             switch (status)
             {
-                case FileStatus.NONE:
+                case FileStatus.Undefined:
                     return "Nem definiált";
-                case FileStatus.COMMITTED:
+                case FileStatus.Sendable:
                     return "Küldésre vár";
-                case FileStatus.NOTIFIED:
+                case FileStatus.Sent:
                     return "Átvételi elismervényre vár";
-                case FileStatus.ACKNOWLEDGED:
+                case FileStatus.Confirmed:
                     return "Archivált";
-                case FileStatus.ACKNOWLEDGED_DELETED:
+                case FileStatus.Archived:
                     return "Archivált <lokálisan nem elérhető>";
-                case FileStatus.ERROR:
+                case FileStatus.Error:
                     return "Hibás";
                 default:
                     return "Ismeretlen";
@@ -37,7 +37,7 @@ namespace Dalbetec.eArchivum.Winforms.Localization
         /// Resources.Culture, so the input must come from the same resource set. Unknown text
         /// throws ArgumentException.
         /// </summary>
-        public static ValidationXmlParts ToValidationXmlParts(string str)
+        public static ValidationXmlParts ToValidationXmlParts(this string str)
         {
             if (str == Resources.XSL_TYPECOUNTERSIGNATURE) return ValidationXmlParts.COUNTERSIG;
             if (str == Resources.XSL_TYPEEACKNOWLEDGEMENT) return ValidationXmlParts.ACK;
@@ -53,16 +53,16 @@ namespace Dalbetec.eArchivum.Winforms.Localization
         /// from T upward give the same type, so only BES and EPES stay distinct. Unknown text
         /// throws ArgumentException.
         /// </summary>
-        public static XSignAdesType ToAdesType(string str)
+        public static XSignAdesType ToAdesType(this string str)
         {
-            if (str == Resources.XSL_S_XADES_BES) return XSignAdesType.XadesBes;
-            if (str == Resources.XSL_S_XADES_EPES) return XSignAdesType.XadesEpes;
+            if (str == Resources.XSL_S_XADES_BES) return XSignAdesType.XS_ADES_BES;
+            if (str == Resources.XSL_S_XADES_EPES) return XSignAdesType.XS_ADES_EPES;
             // A plain T name falls into this branch too, not into the EPES one.
-            if (str == Resources.XSL_S_XADES_T_EPES || str == Resources.XSL_S_XADES_T) return XSignAdesType.XadesT;
-            if (str == Resources.XSL_S_XADES_C_EPES || str == Resources.XSL_S_XADES_C) return XSignAdesType.XadesC;
-            if (str == Resources.XSL_S_XADES_X_EPES || str == Resources.XSL_S_XADES_X) return XSignAdesType.XadesX;
-            if (str == Resources.XSL_S_XADES_XL_EPES || str == Resources.XSL_S_XADES_XL) return XSignAdesType.XadesXl;
-            if (str == Resources.XSL_S_XADES_A_EPES || str == Resources.XSL_S_XADES_A) return XSignAdesType.XadesA;
+            if (str == Resources.XSL_S_XADES_T_EPES || str == Resources.XSL_S_XADES_T) return XSignAdesType.XS_ADES_T;
+            if (str == Resources.XSL_S_XADES_C_EPES || str == Resources.XSL_S_XADES_C) return XSignAdesType.XS_ADES_C;
+            if (str == Resources.XSL_S_XADES_X_EPES || str == Resources.XSL_S_XADES_X) return XSignAdesType.XS_ADES_X;
+            if (str == Resources.XSL_S_XADES_XL_EPES || str == Resources.XSL_S_XADES_XL) return XSignAdesType.XS_ADES_X_L;
+            if (str == Resources.XSL_S_XADES_A_EPES || str == Resources.XSL_S_XADES_A) return XSignAdesType.XS_ADES_A;
 
             throw new ArgumentException(string.Format("Unknown AdES type string: {0}", str), nameof(str));
         }

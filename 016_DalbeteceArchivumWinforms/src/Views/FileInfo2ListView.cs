@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Windows.Forms;
 
-using Dalbetec.Checking.Store;
 using Dalbetec.IO;
 using Dalbetec.Windows.Forms.Icons;
 

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Windows.Forms;
 
-using Dalbetec.Checking.Store;
 using Dalbetec.eArchivum.Winforms.Localization;
 using Dalbetec.IO;
 using Dalbetec.Windows.Forms.Icons;
@@ -35,22 +34,23 @@ namespace Dalbetec.eArchivum.Winforms.Views
 			String iconKey = extension;
 
 			// Known statuses get an overlaid icon, and ImageKey takes the key returned by the
-			// 16x16 cache. The 32x32 cache is loaded with the same arguments.
+			// 16x16 cache. The 32x32 cache is loaded with the same arguments. An overlay's value is
+			// the index of its image in the order Program adds them: up, OK, warning, archived.
 			switch (fileMeta.Status)
 			{
-				case Dalbetec.ArchivesClient.Mass.FileStatus.OK:
+				case Dalbetec.ArchivesClient.Mass.FileStatus.Confirmed:
 					iconKey = Program.FileIconCache16x16.LoadIcon(extension, FileIconCache.IconOverlay.OK);
 					Program.FileIconCache32x32.LoadIcon(extension, FileIconCache.IconOverlay.OK);
 					break;
-				case Dalbetec.ArchivesClient.Mass.FileStatus.TIMESTAMP_WARNING:
+				case Dalbetec.ArchivesClient.Mass.FileStatus.Error:
 					iconKey = Program.FileIconCache16x16.LoadIcon(extension, FileIconCache.IconOverlay.WARNING);
 					Program.FileIconCache32x32.LoadIcon(extension, FileIconCache.IconOverlay.WARNING);
 					break;
-				case Dalbetec.ArchivesClient.Mass.FileStatus.NOT_IN_ARCHIVE:
+				case Dalbetec.ArchivesClient.Mass.FileStatus.Sent:
 					iconKey = Program.FileIconCache16x16.LoadIcon(extension, FileIconCache.IconOverlay.NO_SIGN);
 					Program.FileIconCache32x32.LoadIcon(extension, FileIconCache.IconOverlay.NO_SIGN);
 					break;
-				case Dalbetec.ArchivesClient.Mass.FileStatus.TAMPERED:
+				case Dalbetec.ArchivesClient.Mass.FileStatus.Archived:
 					iconKey = Program.FileIconCache16x16.LoadIcon(extension, FileIconCache.IconOverlay.ERROR);
 					Program.FileIconCache32x32.LoadIcon(extension, FileIconCache.IconOverlay.ERROR);
 					break;

@@ -1,4 +1,3 @@
-using Dalbetec.eArchivum.Winforms.Uploading;
 using System.Windows.Forms;
 
 namespace Dalbetec.eArchivum.Winforms.Views

@@ -1,4 +1,3 @@
-using Dalbetec.eArchivum.Winforms.Databasing;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;

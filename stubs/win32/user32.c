@@ -1,0 +1,49 @@
+/*
+ * Stand-in for the Windows user32.dll window functions the programs reach on Linux. Windows Forms
+ * on Mono draws its own X11 windows, which no Win32 window handle names, so these answer as the
+ * Windows functions do when they find no window: FindWindow returns NULL, the functions taking a
+ * window handle return FALSE with ERROR_INVALID_WINDOW_HANDLE (read through errno by Mono's
+ * SetLastError).
+ */
+#include <errno.h>
+#include <stddef.h>
+
+#define ERROR_INVALID_WINDOW_HANDLE 1400
+
+typedef int BOOL;
+typedef void *HWND;
+
+HWND FindWindow(const char *className, const char *windowName)
+{
+    (void)className;
+    (void)windowName;
+    errno = 0;
+    return NULL;
+}
+
+HWND FindWindowA(const char *className, const char *windowName)
+{
+    return FindWindow(className, windowName);
+}
+
+BOOL IsIconic(HWND window)
+{
+    (void)window;
+    errno = ERROR_INVALID_WINDOW_HANDLE;
+    return 0;
+}
+
+BOOL ShowWindow(HWND window, int command)
+{
+    (void)window;
+    (void)command;
+    errno = ERROR_INVALID_WINDOW_HANDLE;
+    return 0;
+}
+
+BOOL SetForegroundWindow(HWND window)
+{
+    (void)window;
+    errno = ERROR_INVALID_WINDOW_HANDLE;
+    return 0;
+}

@@ -369,11 +369,11 @@ namespace Dalbetec.eSzigno.Client {
             switch (iDT.FileType) {
                 case FileTypes.EFile:
                     view = new EFileSchemaContainer(this, XSignSession, mFileIconCache16x16, FileIconCache32x32, null, metadataArgs);
-                    Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.XADESNewFile);
+                    Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.ES3_New);
                     break;
                 case FileTypes.ASiCContainer:
                     view = new ASiCView(XSignSession, mFileIconCache16x16, FileIconCache32x32, null);
-                    Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.ASiCNewFile);
+                    Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.ASiC_New);
                     break;
                 case FileTypes.PDF:
                     using (OpenFileDialog dlg = new OpenFileDialog()) {
@@ -384,7 +384,7 @@ namespace Dalbetec.eSzigno.Client {
                         try {
                             if (result == DialogResult.OK) {
                                 view = new PdfView(XSignSession, mFileIconCache16x16, FileIconCache32x32, new FileInfo(dlg.FileName));
-                                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.PDFNewFile);
+                                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.PdfOpen);
                             }
                             else if (result == DialogResult.Cancel)
                                 return;
@@ -412,7 +412,7 @@ namespace Dalbetec.eSzigno.Client {
                     {
                         return;
                     }
-                    MassSigner.Sign(Application.OpenForms["MainForm"], XSignSession, this, MassSignType.TimeStamp);
+                    MassSigner.Sign(Application.OpenForms["MainForm"], XSignSession, this, MassSignType.PDF);
                     return;
                 default: // DocumentTypes.XAdES
                     IEFileSchema eFileView = null;
@@ -420,7 +420,7 @@ namespace Dalbetec.eSzigno.Client {
                     if (documentSchema != null)
                         eFileView = SchemaLoader.EFileSchemas[iDS.SchemaInfo];
                     view = new EFileSchemaContainer(this, XSignSession, mFileIconCache16x16, FileIconCache32x32, eFileView, metadataArgs);
-                    Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.XADESNewFile);
+                    Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.ES3_New);
                     break;
             }
             if (view == null) {
@@ -574,11 +574,11 @@ namespace Dalbetec.eSzigno.Client {
 
         private void NewClick(object sender, EventArgs e) {
             if (sender == tsbtnNew) {
-                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.ToolBarNew);
+                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.NewFromButton);
                 SelectNewFile();
             }
             else if (sender == tsmiNew) {
-                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.MenuNew);
+                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.NewFromMenu);
                 // The menu item always opens the dialog, whatever the "don't ask again" setting.
                 SelectNewFile(true);
             }
@@ -611,23 +611,23 @@ namespace Dalbetec.eSzigno.Client {
                 if (DocumentType.IsTypeOf(FileTypes.EFile, file) || DocumentType.IsTypeOf(FileTypes.ForeignDossier, file)) {
                     try {
                         view = new EFileSchemaContainer(this, XSignSession, mFileIconCache16x16, FileIconCache32x32, file, SchemaLoader.EFileSchemas.Values);
-                        Statistic.IncrementCounter(Statistic.CounterName.OpenXML);
+                        Statistic.IncrementCounter(Statistic.CounterName.ES3_Open);
                     } 
                     catch (NotADossierException) {
                         // Megnyitás idegen dossziétípusként
                         view = new ForeignDossierView(XSignSession, mFileIconCache16x16, FileIconCache32x32, file);
-                        Statistic.IncrementCounter(Statistic.CounterName.OpenItsmeEU);
+                        Statistic.IncrementCounter(Statistic.CounterName.XML_Open);
                     }
                 }
                 else if (DocumentType.IsTypeOf(FileTypes.ASiCContainer, file)) {
                     // Megnyitás ASiC konténerként
                     view = new ASiCView(XSignSession, mFileIconCache16x16, FileIconCache32x32, file);
-                    Statistic.IncrementCounter(Statistic.CounterName.OpenASiC);
+                    Statistic.IncrementCounter(Statistic.CounterName.ASiC_Open);
                 }
                 else if (DocumentType.IsTypeOf(FileTypes.PDF, file)) {
                     // Megnyitás PDF-ként
                     view = new PdfView(XSignSession, mFileIconCache16x16, FileIconCache32x32, file);
-                    Statistic.IncrementCounter(Statistic.CounterName.OpenPDF);
+                    Statistic.IncrementCounter(Statistic.CounterName.PdfOpen);
                 }
                 else if (DocumentType.IsTypeOf(FileTypes.Any, file)) {
                     // Bármilyen, bármelyik formában
@@ -670,7 +670,7 @@ namespace Dalbetec.eSzigno.Client {
             // 1. eAkta séma?
             try {
                 view = new EFileSchemaContainer(this, XSignSession, mFileIconCache16x16, FileIconCache32x32, file, SchemaLoader.EFileSchemas.Values);
-                Statistic.IncrementCounter(Statistic.CounterName.OpenXML);
+                Statistic.IncrementCounter(Statistic.CounterName.ES3_Open);
                 return true;
             }
             catch (XSignException) {
@@ -678,7 +678,7 @@ namespace Dalbetec.eSzigno.Client {
             // 2. Itsme EU
             try {
                 view = new ForeignDossierView(XSignSession, mFileIconCache16x16, FileIconCache32x32, file);
-                Statistic.IncrementCounter(Statistic.CounterName.OpenItsmeEU);
+                Statistic.IncrementCounter(Statistic.CounterName.XML_Open);
                 return true;
             }
             catch (XSignException) {
@@ -686,7 +686,7 @@ namespace Dalbetec.eSzigno.Client {
             // 3. ASiC
             try {
                 view = new ASiCView(XSignSession, mFileIconCache16x16, FileIconCache32x32, file);
-                Statistic.IncrementCounter(Statistic.CounterName.OpenASiC);
+                Statistic.IncrementCounter(Statistic.CounterName.ASiC_Open);
                 return true;
             }
             catch (XSignException) {
@@ -718,10 +718,10 @@ namespace Dalbetec.eSzigno.Client {
 
         private void OpenClick(object sender, EventArgs e) {
             if (sender == tsbtnOpen) {
-                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.ToolBarOpen);
+                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.OpenFromButton);
             }
             else if (sender == tsmiOpen) {
-                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.MenuOpen);
+                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.OpenFromMenu);
             }
 
 			using (OpenFileDialog dlg = new OpenFileDialog()) {
@@ -799,10 +799,10 @@ namespace Dalbetec.eSzigno.Client {
         private void Save_Click(object sender, EventArgs e) {
             if (mView == null) return;
             if (sender == tsbtnSave) {
-                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.ToolBarSave);
+                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.SaveFromButton);
             }
             else if (sender == tsmiSave) {
-                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.MenuSave);
+                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.SaveFromMenu);
             }
             bool cancel = false;
             SaveFile(mView, ref cancel);
@@ -811,7 +811,7 @@ namespace Dalbetec.eSzigno.Client {
         private void SaveAs_Click(object sender, EventArgs e) {
             if (mView == null) return;
             if (sender == tsmiSaveAs) {
-                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.MenuSaveAs);
+                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.SaveAsFromMenu);
             }
             bool cancel = false;
             SaveFileAs(mView, ref cancel);
@@ -819,7 +819,7 @@ namespace Dalbetec.eSzigno.Client {
 
         #region Open MRU
         private void OpenClickMRU(object sender, EventArgs e) {
-            Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.OpenMRU);
+            Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.RecentFileFromMenu);
             // The item's ToString gives its Text, which holds the full path.
             OpenFile(new FileInfo(sender.ToString()));
         }
@@ -835,13 +835,13 @@ namespace Dalbetec.eSzigno.Client {
 
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData) {
             if (keyData == (Keys.Control | Keys.O)) {
-                Dalbetec.eSzigno.Client.Shared.Statistic.IncrementCounter(Dalbetec.eSzigno.Client.Shared.Statistic.CounterName.CtrlO);
+                Dalbetec.eSzigno.Client.Shared.Statistic.IncrementCounter(Dalbetec.eSzigno.Client.Shared.Statistic.CounterName.OpenFromHotKey);
             }
             else if (keyData == (Keys.Control | Keys.N)) {
-                Dalbetec.eSzigno.Client.Shared.Statistic.IncrementCounter(Dalbetec.eSzigno.Client.Shared.Statistic.CounterName.CtrlN);
+                Dalbetec.eSzigno.Client.Shared.Statistic.IncrementCounter(Dalbetec.eSzigno.Client.Shared.Statistic.CounterName.NewFromHotKey);
             }
             else if (keyData == (Keys.Control | Keys.S)) {
-                Dalbetec.eSzigno.Client.Shared.Statistic.IncrementCounter(Dalbetec.eSzigno.Client.Shared.Statistic.CounterName.CtrlS);
+                Dalbetec.eSzigno.Client.Shared.Statistic.IncrementCounter(Dalbetec.eSzigno.Client.Shared.Statistic.CounterName.SaveFromHotKey);
             }
             else if (keyData == (Keys.Control | Keys.F4) || keyData == (Keys.Control | Keys.W)) {
                 if (SelectedView != null) {

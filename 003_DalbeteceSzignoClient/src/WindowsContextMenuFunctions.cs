@@ -37,11 +37,11 @@ namespace Dalbetec.eSzigno.Client
 			mLoc = LocalizedString.Instance;
 			// The session locale is set only for Hungarian and English. Any other language keeps
 			// the session default.
-			if(LanguageManager.CurrentLanguage == Language.Hungarian) {
-				mSession.SetLocale(Locale.Hungarian);
+			if(LanguageManager.CurrentLanguage == Language.HUN) {
+				mSession.SetLocale(Locale.XS_HUN);
 			}
-			else if(LanguageManager.CurrentLanguage == Language.English) {
-				mSession.SetLocale(Locale.English);
+			else if(LanguageManager.CurrentLanguage == Language.ENG) {
+				mSession.SetLocale(Locale.XS_ENG);
 			}
 		}
 
@@ -52,10 +52,10 @@ namespace Dalbetec.eSzigno.Client
 			mIsMobileSign = isMobileSign;
 
 			if(isMobileSign) {
-				Statistic.IncrementCounter(Statistic.CounterName.MobileSignatureOnPdf);
+				Statistic.IncrementCounter(Statistic.CounterName.PDF_MobileSignFromWindowsContextMenu);
 			}
 			else {
-				Statistic.IncrementCounter(Statistic.CounterName.SignatureOnPdf);
+				Statistic.IncrementCounter(Statistic.CounterName.PDF_SignFromWindowsContextMenu);
 			}
 
 			InnerSigningHandler(file, filePath =>
@@ -101,7 +101,7 @@ namespace Dalbetec.eSzigno.Client
 							mSession.SetSignatureType(new SignatureType(eSignatureType.PDF));
 							// The modification check is skipped here because the user has already
 							// confirmed it above.
-							sig = pdf.Sign(PDFIgnoreModificationCheckError.Yes);
+							sig = pdf.Sign(PDFIgnoreModificationCheckError.IGNORE_ALL);
 							XSignSessionEx.ApplySigningSettings(mSession);
 							return new List<String>{ sig.GetUnsignedHashBase64() };
 						};
@@ -141,7 +141,7 @@ namespace Dalbetec.eSzigno.Client
 					LongProcessWithStatus.Show(null, mLoc.sign, mSession, delegate()
 					{
 						// Ha alászálltunk, akkor lementünk.
-						if(null != pdf.Sign(PDFIgnoreModificationCheckError.Yes)) {
+						if(null != pdf.Sign(PDFIgnoreModificationCheckError.IGNORE_ALL)) {
 							pdf.Save(file);
 						}
 					});
@@ -190,10 +190,10 @@ namespace Dalbetec.eSzigno.Client
 			mIsMobileSign = isMobileSign;
 
 			if(isMobileSign) {
-				Statistic.IncrementCounter(Statistic.CounterName.MobileSignatureOnEs3);
+				Statistic.IncrementCounter(Statistic.CounterName.ES3_MobileSignFromWindowsContextMenu);
 			}
 			else {
-				Statistic.IncrementCounter(Statistic.CounterName.SignatureOnEs3);
+				Statistic.IncrementCounter(Statistic.CounterName.ES3_SignFromWindowsContextMenu);
 			}
 
 			InnerSigningHandler(file, filePath =>
@@ -212,7 +212,7 @@ namespace Dalbetec.eSzigno.Client
 							var ver = new AdvancedSettings(false).AcknowledgementVersion;
 							// For acknowledgement dossiers, the comment is turned off when the
 							// settings select AcknowledgementVersion V2.
-							x.CommentEnabled = ver == AcknowledgementVersion.V2 ? false : true;
+							x.CommentEnabled = ver == AcknowledgementVersion.XS_ACKNOWLEDGEMENT_VERSION_2 ? false : true;
 						}
 
 						x.mCenterScreenAndShowInTaskbar = true;

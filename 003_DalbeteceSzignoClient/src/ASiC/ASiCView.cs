@@ -113,7 +113,7 @@ namespace Dalbetec.eSzigno.Client.ASiC
                 if (file == null)
                 {
                     ao.PostProgressChanged(new ProgressChangedArgsEx(
-                        mLoc.create_asic_container, 0, ProgressLength.Indefinite));
+                        mLoc.create_asic_container, 0, ProgressLength.Unknown));
 
                     mASiCContainer = mXSignSession.NewASiCContainer();
                     return;
@@ -121,7 +121,7 @@ namespace Dalbetec.eSzigno.Client.ASiC
                 else
                 {
                     ao.PostProgressChanged(new ProgressChangedArgsEx(
-                        String.Format(mLoc.open_asic_container, file.FullName), 0, ProgressLength.Indefinite));
+                        String.Format(mLoc.open_asic_container, file.FullName), 0, ProgressLength.Unknown));
 
                     mASiCContainer = mXSignSession.OpenASiCContainer(file.FullName);
                     List<string> paths = new List<string>();
@@ -215,7 +215,7 @@ namespace Dalbetec.eSzigno.Client.ASiC
                     if (document.GetSignatures().Count <= 0)
                     {
                         using (YesNoDialog dlg = new YesNoDialog(String.Format(mLoc.file_rewrite, document.PathInContainer),
-                                    mLoc.edit_document, SystemIcons.Question, Language.Undefined))
+                                    mLoc.edit_document, SystemIcons.Question, null))
                         {
                             if (dlg.ShowDialog(Application.OpenForms["MainForm"]) != DialogResult.Yes)
                             {
@@ -233,7 +233,7 @@ namespace Dalbetec.eSzigno.Client.ASiC
                                     {
                                         asyncOp.PostProgressChanged(new ProgressChangedArgsEx(
                                                                         mLoc.insert_document_changes,
-                                                                        0, ProgressLength.Indefinite));
+                                                                        0, ProgressLength.Unknown));
 
                                         string title = document.PathInContainer;
                                         document.Remove();
@@ -283,7 +283,7 @@ namespace Dalbetec.eSzigno.Client.ASiC
         public void SaveData(FileInfo file, IAsyncOperation<ProgressChangedArgsEx> asyncOperation)
         {
             asyncOperation.PostProgressChanged(new ProgressChangedArgsEx(
-            String.Format(mLoc.container_save, file.FullName), 0, ProgressLength.Indefinite));
+            String.Format(mLoc.container_save, file.FullName), 0, ProgressLength.Unknown));
             mASiCContainer.Save(file.FullName);
         }
         public void SaveBackupData(DirectoryInfo backupDir)
@@ -881,7 +881,7 @@ namespace Dalbetec.eSzigno.Client.ASiC
             if (sigInfo.GetSignedDocuments().Count > 1)
             {
                 using (YesNoDialog dlg = new YesNoDialog(mLoc.delete_signature_warning,
-                        mLoc.delete_signature, SystemIcons.Question, Language.Undefined))
+                        mLoc.delete_signature, SystemIcons.Question, null))
                 {
 
                     if (dlg.ShowDialog(Application.OpenForms["MainForm"]) != DialogResult.Yes)
@@ -951,7 +951,7 @@ namespace Dalbetec.eSzigno.Client.ASiC
                         ao.PostProgressChanged(new ProgressChangedArgsEx(
                             String.Format(mLoc.insert_document + ": {0}", Path.GetFileName(paths[currentDocInserted])), 
                             currentDocInserted * 100 / paths.Length,
-                            paths.Length == 1 ? ProgressLength.Indefinite : ProgressLength.Definite));
+                            paths.Length == 1 ? ProgressLength.Unknown : ProgressLength.Known));
 
                         string title = Path.GetFileName(paths[currentDocInserted]);
                         if (titles.Length != 0)
@@ -999,11 +999,11 @@ namespace Dalbetec.eSzigno.Client.ASiC
         {
             if (sender == tsbtnInsertDoc)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.InsertDocBtnClick);
+                Statistic.IncrementCounter(Statistic.CounterName.ASiC_InsertDocumentFromButton);
             }
             else if (sender == tsmiInsertDoc)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.InsertDocMenuClick);
+                Statistic.IncrementCounter(Statistic.CounterName.ASiC_InsertDocumentFromMenu);
             }
             using (OpenFileDialog dlgOpen = new OpenFileDialog())
             {
@@ -1020,11 +1020,11 @@ namespace Dalbetec.eSzigno.Client.ASiC
         {
             if (sender == tsbtnExportDoc)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.ExportDocBtnClick);
+                Statistic.IncrementCounter(Statistic.CounterName.ASiC_ExportDocumentFromButton);
             }
             else if (sender == tsmiExportDoc)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.ExportDocMenuClick);
+                Statistic.IncrementCounter(Statistic.CounterName.ASiC_ExportDocumentFromMenu);
             }
             ASiCDocument doc = SelectedDocument;
             if (doc == null)
@@ -1049,7 +1049,7 @@ namespace Dalbetec.eSzigno.Client.ASiC
             {
                 ao.PostProgressChanged(new ProgressChangedArgsEx(
                         String.Format(mLoc.export_document_to_file, doc.PathInContainer, filePath),
-                        0, ProgressLength.Indefinite
+                        0, ProgressLength.Unknown
                     )
                 );
                 doc.Save(filePath);
@@ -1060,15 +1060,15 @@ namespace Dalbetec.eSzigno.Client.ASiC
         {
             if (sender == tsbtnDeleteDoc)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.DeleteDocBtnClick);
+                Statistic.IncrementCounter(Statistic.CounterName.ASiC_DeleteDocumentFromButton);
             }
             else if (sender == tsmiDeleteDoc)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.DeleteDocMenuClick);
+                Statistic.IncrementCounter(Statistic.CounterName.ASiC_DeleteDocumentFromMenu);
             }
             else if (sender == highlightableTree)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.DeleteDocKeyClick);
+                Statistic.IncrementCounter(Statistic.CounterName.ASiC_DeleteDocumentFromView);
             }
             ASiCDocument doc = SelectedDocument;
             if (doc == null)
@@ -1077,7 +1077,7 @@ namespace Dalbetec.eSzigno.Client.ASiC
             }
             using (YesNoDialog dlg =
                 new YesNoDialog(String.Format(mLoc.delete_document_warning, Path.GetFileName(doc.PathInContainer)),
-                        mLoc.delete_document, SystemIcons.Question, Language.Undefined))
+                        mLoc.delete_document, SystemIcons.Question, null))
             {
 
                 if (dlg.ShowDialog(Application.OpenForms["MainForm"]) != DialogResult.Yes)
@@ -1197,15 +1197,15 @@ namespace Dalbetec.eSzigno.Client.ASiC
             }
             if (sender == tsbtnSign)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.Sign2BtnClick);
+                Statistic.IncrementCounter(Statistic.CounterName.ASiC_SignSelectedDocumentsFromButton);
             }
             else if (sender == tsmiSign)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.Sign2MenuClick);
+                Statistic.IncrementCounter(Statistic.CounterName.ASiC_SignSelectedDocumentsFromMenu);
             }
             else if (sender == ctsmiSign)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.Sign2KeyClick);
+                Statistic.IncrementCounter(Statistic.CounterName.ASiC_SignSelectedDocumentsFromContextMenu);
             }
             if (highlightableTree.SelectedNode == mRoot)
             {
@@ -1226,11 +1226,11 @@ namespace Dalbetec.eSzigno.Client.ASiC
             }
             if (sender == tsbtnSignAll)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.SignAllBtnClick);
+                Statistic.IncrementCounter(Statistic.CounterName.ASiC_SignAllDocumentsFromButton);
             }
             else if (sender == tsmiSignAll)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.SignAllMenuClick);
+                Statistic.IncrementCounter(Statistic.CounterName.ASiC_SignAllDocumentsFromMenu);
             }
             Statistic.Sign();
             if (!GetSignProperties(out signProperties))
@@ -1330,15 +1330,15 @@ namespace Dalbetec.eSzigno.Client.ASiC
         {
             if (sender == tsbtnValidateSignature)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.ValidateSigBtnClick);
+                Statistic.IncrementCounter(Statistic.CounterName.ASiC_ValidateSignatureFromButton);
             }
             else if (sender == ctsmiValidateSignature)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.ValidateSigMenuClick);
+                Statistic.IncrementCounter(Statistic.CounterName.ASiC_ValidateSignatureFromContextMenu);
             }
             else if (sender == tsmiValidateSignature)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.ValidateSigKeyClick);
+                Statistic.IncrementCounter(Statistic.CounterName.ASiC_ValidateSignatureFromMenu);
             }
             ValidateSignature();
         }
@@ -1406,18 +1406,18 @@ namespace Dalbetec.eSzigno.Client.ASiC
             }
             if (sender == tsmiDeleteSignature)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.DeleteSigMenuClick);
+                Statistic.IncrementCounter(Statistic.CounterName.ASiC_DeleteSignatureFromMenu);
             }
             else if (sender == ctsmiDeleteSignature)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.DeleteSigKeyClick);
+                Statistic.IncrementCounter(Statistic.CounterName.ASiC_DeleteSignatureFromContextMenu);
             }
             else if (sender == highlightableTree)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.DeleteSigDoubleClick);
+                Statistic.IncrementCounter(Statistic.CounterName.ASiC_DeleteSignatureFromView);
             }
             using (YesNoDialog dlg = new YesNoDialog(
-                    mLoc.delete_signature_confirmation, mLoc.delete_signature, SystemIcons.Question, Language.Undefined))
+                    mLoc.delete_signature_confirmation, mLoc.delete_signature, SystemIcons.Question, null))
             {
 
                 if (dlg.ShowDialog(Application.OpenForms["MainForm"]) != DialogResult.Yes)
@@ -1440,11 +1440,11 @@ namespace Dalbetec.eSzigno.Client.ASiC
             }
             if (sender == ctsmiSignatureDetails)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.SigDetailsMenuClick);
+                Statistic.IncrementCounter(Statistic.CounterName.ASiC_SignatureDetailsFromContextMenu);
             }
             else if (sender == tsmiSignatureDetails)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.SigDetailsBtnClick);
+                Statistic.IncrementCounter(Statistic.CounterName.ASiC_SignatureDetailsFromMenu);
             }
             using (SignatureDetailsDialog dlg = new SignatureDetailsDialog())
             {
@@ -1475,11 +1475,11 @@ namespace Dalbetec.eSzigno.Client.ASiC
             }
             if (sender == tsmiEditDocument)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.EditDocMenuClick);
+                Statistic.IncrementCounter(Statistic.CounterName.ASiC_EditDocumentFromMenu);
             }
             else if (sender == highlightableTree)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.EditDocDoubleClick);
+                Statistic.IncrementCounter(Statistic.CounterName.ASiC_EditDocumentFromView);
             }
             if (doc.FileSize >= mASiCContainer.DocSizeLimit)
             {
@@ -1514,15 +1514,15 @@ namespace Dalbetec.eSzigno.Client.ASiC
             }
             if (sender == tsmiCertificateDetails)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.SigCertMenuClick);
+                Statistic.IncrementCounter(Statistic.CounterName.ASiC_CertificateDetailsFromMenu);
             }
             else if (sender == ctsmiCertificateDetails)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.SigCertKeyClick);
+                Statistic.IncrementCounter(Statistic.CounterName.ASiC_CertificateDetailsFromContextMenu);
             }
             else if (sender == highlightableTree)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.SigCertDoubleClick);
+                Statistic.IncrementCounter(Statistic.CounterName.ASiC_CertificateDetailsFromView);
             }
             X509Certificate2 cert = sig.GetCertificate();
             if (cert == null)
@@ -1564,15 +1564,15 @@ namespace Dalbetec.eSzigno.Client.ASiC
             bool res = false;
             if (sender == tsbtnCreateAck)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.CreateAckBtnClick);
+                Statistic.IncrementCounter(Statistic.CounterName.ASiC_CreateAcknowledgementFromButton);
             }
             else if (sender == ctsmiCreateAck)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.CreateAckMenuClick);
+                Statistic.IncrementCounter(Statistic.CounterName.ASiC_CreateAcknowledgementFromContextMenu);
             }
             else if (sender == tsmiCreateAck)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.CreateAckKeyClick);
+                Statistic.IncrementCounter(Statistic.CounterName.ASiC_CreateAcknowledgementFromMenu);
             }
             if (mInfo.HasChanges || mInfo.File == null)
             {
@@ -1611,7 +1611,7 @@ namespace Dalbetec.eSzigno.Client.ASiC
                     if (File.Exists(ackFile))
                     {
                         DialogResult result;
-                        using (YesNoDialog ynd = new YesNoDialog(String.Format(mLoc.ack_overwrite, ackFile), mLoc.create_ack, SystemIcons.Question, Language.Undefined))
+                        using (YesNoDialog ynd = new YesNoDialog(String.Format(mLoc.ack_overwrite, ackFile), mLoc.create_ack, SystemIcons.Question, null))
                         {
                             result = ynd.ShowDialog(Application.OpenForms["MainForm"]);
                         }
@@ -1676,7 +1676,7 @@ namespace Dalbetec.eSzigno.Client.ASiC
                 case Keys.Enter:
                     if (bCtrl)
                     {
-                        Statistic.IncrementCounter(Statistic.CounterName.MassSignKeyClick);
+                        Statistic.IncrementCounter(Statistic.CounterName.ASiC_SignFromHotKey);
                         Sign_Click(sender, e);
                     }
                     else if (SelectedDocument != null)
@@ -1719,7 +1719,7 @@ namespace Dalbetec.eSzigno.Client.ASiC
                 case Keys.K:
                     if (tsbtnExportDoc.Enabled && bCtrl)
                     {
-                        Statistic.IncrementCounter(Statistic.CounterName.DocExportKeyClick);
+                        Statistic.IncrementCounter(Statistic.CounterName.ASiC_ExportDocumentFromHotKey);
                         ExportDoc_Click(sender, e);
                     }
                     break;
@@ -1728,12 +1728,12 @@ namespace Dalbetec.eSzigno.Client.ASiC
                     {
                         if (bCtrl)
                         {
-                            Statistic.IncrementCounter(Statistic.CounterName.DocScanKeyClick);
+                            Statistic.IncrementCounter(Statistic.CounterName.ASiC_ScannerFromHotKey);
                             InsertDoc_Click(sender, e);
                         }
                         else if (bCtrlShift)
                         {
-                            Statistic.IncrementCounter(Statistic.CounterName.DocDirectScanKeyClick);
+                            Statistic.IncrementCounter(Statistic.CounterName.ASiC_ScannerFromHotKey);
                             InsertFromScanner_Click(sender, e);
                         }
                     }
@@ -1744,15 +1744,15 @@ namespace Dalbetec.eSzigno.Client.ASiC
         {
             if (sender == ctsmiSendAsEmail)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.SendEMailKeyClick);
+                Statistic.IncrementCounter(Statistic.CounterName.ASiC_SendMailFromContextMenu);
             }
             else if (sender == tsmiSendAsEmail)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.SendEMailMenuClick);
+                Statistic.IncrementCounter(Statistic.CounterName.ASiC_SendMailFromMenu);
             }
             else if (sender == tsbtnSendAsEmail)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.SendEMailBtnClick);
+                Statistic.IncrementCounter(Statistic.CounterName.ASiC_SendMailFromButton);
             }
             if (mInfo.HasChanges || mInfo.File == null)
             {
@@ -1766,11 +1766,11 @@ namespace Dalbetec.eSzigno.Client.ASiC
         {
             if (sender == ctsmiSendOnline)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.SendOnlineKeyClick);
+                Statistic.IncrementCounter(Statistic.CounterName.ASiC_SendOnlineFromContextMenu);
             }
             else if (sender == tsmiSendOnline)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.SendOnlineMenuClick);
+                Statistic.IncrementCounter(Statistic.CounterName.ASiC_SendOnlineFromMenu);
             }
             if (mInfo.HasChanges || mInfo.File == null)
             {
@@ -1870,22 +1870,22 @@ namespace Dalbetec.eSzigno.Client.ASiC
         {
             if (sender == tsbtnScanner)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.ScanBtnClick);
+                Statistic.IncrementCounter(Statistic.CounterName.ASiC_ScannerFromButton);
             }
             else if (sender == ctsmiScanner)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.ScanKeyClick);
+                Statistic.IncrementCounter(Statistic.CounterName.ASiC_ScannerFromContextMenu);
             }
             else if (sender == tsmiScanner)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.ScanMenuClick);
+                Statistic.IncrementCounter(Statistic.CounterName.ASiC_ScannerFromMenu);
             }
             System.Diagnostics.Process.Start("EszignoScanner.exe");
         }
 
         private void tsmiAttr_Click(object sender, System.EventArgs e)
         {
-            Statistic.IncrementCounter(Statistic.CounterName.AttributeCertDetailButton);
+            Statistic.IncrementCounter(Statistic.CounterName.ASiC_AttributeCertView);
 
             using (AttributeCertDialog dlg = new AttributeCertDialog(mSelectedAttrCert))
             {
@@ -1920,15 +1920,15 @@ namespace Dalbetec.eSzigno.Client.ASiC
             }
             if (sender == tsbtnMobileSign)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.SignMobileBtnClick);
+                Statistic.IncrementCounter(Statistic.CounterName.ASiC_ESignFromButton);
             }
             else if (sender == ctsmiMobile)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.SignMobileKeyClick);
+                Statistic.IncrementCounter(Statistic.CounterName.ASiC_ESignFromContextMenu);
             }
             else if (sender == tsmiMobile)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.SignMobileMenuClick);
+                Statistic.IncrementCounter(Statistic.CounterName.ASiC_ESignFromMenu);
             }
             Statistic.Sign();
 
@@ -2033,9 +2033,9 @@ namespace Dalbetec.eSzigno.Client.ASiC
         {
             try
             {
-                mXSignSession.SetWorkSilent(WorkMode.WM_NotAllowDialog);
+                mXSignSession.SetWorkSilent(WorkMode.XS_SILENT);
                 mXSignSession.SetSignatureType(new SignatureType(1, TypeOfAdES.esInAccordancewithIETF));
-                mXSignSession.SetRevocationCheckingMode(RevocationCheckingMode.RC_Disabled);
+                mXSignSession.SetRevocationCheckingMode(RevocationCheckingMode.XS_REV_CHECK_OFF);
                 ES3Dossier doss = mXSignSession.NewDossier();
                 doss.InsertDocument(mInfo.File.FullName, Transformations.TR_NonXML);
                 string inner = doss.Validate(true, false, true, false);
@@ -2053,7 +2053,7 @@ namespace Dalbetec.eSzigno.Client.ASiC
             }
             finally
             {
-                mXSignSession.SetWorkSilent(WorkMode.WM_AllowDialog);
+                mXSignSession.SetWorkSilent(WorkMode.XS_NON_SILENT);
                 using (var revSettings = new RevocationSettings(false))
                 {
                     mXSignSession.SetRevocationCheckingMode(revSettings.RevocationStatusCheckSign);
@@ -2066,7 +2066,7 @@ namespace Dalbetec.eSzigno.Client.ASiC
         {
             if (sender == tsmiSendToArchive)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.SendToArchiveMenuClick);
+                Statistic.IncrementCounter(Statistic.CounterName.ASiC_SendToArchiveFromMenu);
             }
             if (mInfo.HasChanges || mInfo.File == null)
             {

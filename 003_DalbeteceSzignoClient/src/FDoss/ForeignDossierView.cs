@@ -134,7 +134,7 @@ namespace Dalbetec.eSzigno.Client.FDoss
                                                                                   FullName), 0,
                                                                               Dalbetec.Common.
                                                                                   ProgressLength.
-                                                                                  Short)
+                                                                                  Unknown)
                                                 );
                               mForeignDossier = mXSignSession.OpenForeignDossier(file.FullName);
                           }
@@ -368,7 +368,7 @@ namespace Dalbetec.eSzigno.Client.FDoss
                 new Dalbetec.Common.ProgressChangedArgsEx(
                     string.Format(mLoc.save_document_to_file,
                         mRoot.Text, file.FullName),
-                    0, Dalbetec.Common.ProgressLength.Short));
+                    0, Dalbetec.Common.ProgressLength.Unknown));
             // The package is saved to the path chosen by the caller. The progress text shows the
             // root label.
             mForeignDossier.Save(file.FullName);
@@ -416,15 +416,15 @@ namespace Dalbetec.eSzigno.Client.FDoss
         {
             if (sender == tsbtnValidateSignature)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.VerifyBtn);
+                Statistic.IncrementCounter(Statistic.CounterName.XML_ValidateSignatureFromButton);
             }
             else if (sender == tsmiValidateSignature)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.VerifyMenu);
+                Statistic.IncrementCounter(Statistic.CounterName.XML_ValidateSignatureFromMenu);
             }
             else if (sender == ctsmiValidateSignature)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.VerifyContext);
+                Statistic.IncrementCounter(Statistic.CounterName.XML_ValidateSignatureFromContextMenu);
             }
             ValidateSignature();
         }
@@ -524,15 +524,15 @@ namespace Dalbetec.eSzigno.Client.FDoss
             }
             if (sender == tsmiCertificateDetails)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.CertificateMenu);
+                Statistic.IncrementCounter(Statistic.CounterName.XML_CertificateDetailsFromMenu);
             }
             else if (sender == treeView1)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.CertificateDoubleClick);
+                Statistic.IncrementCounter(Statistic.CounterName.XML_CertificateDetailsFromView);
             }
             else if (sender == ctsmiCertView)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.CertificateContext);
+                Statistic.IncrementCounter(Statistic.CounterName.XML_CertificateDetailsFromContextMenu);
             }
 
             // A signature without a certificate silently does nothing.
@@ -556,15 +556,15 @@ namespace Dalbetec.eSzigno.Client.FDoss
 
             if (sender == tsmiEditDocument)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.EditFormatMenu);
+                Statistic.IncrementCounter(Statistic.CounterName.XML_EditDocumentFromMenu);
             }
             else if (sender == treeView1)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.EditDoubleClick);
+                Statistic.IncrementCounter(Statistic.CounterName.XML_EditDocumentFromView);
             }
             else if (sender == ctsmiEditDocument)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.EditContext);
+                Statistic.IncrementCounter(Statistic.CounterName.XML_EditDocumentFromContextMenu);
             }
             try
             {
@@ -882,15 +882,15 @@ namespace Dalbetec.eSzigno.Client.FDoss
             bool created = false;
             if (sender == tsbtnCreateAck)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.CreateAckBtn);
+                Statistic.IncrementCounter(Statistic.CounterName.XML_CreateAcknowledgementFromButton);
             }
             else if (sender == ctsmiCheckAck)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.CreateAckContext);
+                Statistic.IncrementCounter(Statistic.CounterName.XML_CreateAcknowledgementFromContextMenu);
             }
             else if (sender == tsmiCreateAck)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.CreateAckMenu);
+                Statistic.IncrementCounter(Statistic.CounterName.XML_CreateAcknowledgementFromMenu);
             }
             // An acknowledgement is built from the package file on disk, so the view must have no
             // unsaved changes. A view opened from an in-memory package starts with HasChanges set
@@ -947,7 +947,7 @@ namespace Dalbetec.eSzigno.Client.FDoss
                     if (File.Exists(ackPath))
                     {
                         DialogResult overwrite;
-                        using (YesNoDialog ynd = new YesNoDialog(string.Format(mLoc.ack_overwrite, ackPath), mLoc.create_ack, SystemIcons.Question,Dalbetec.Localization.Language.DefaultLanguage))
+                        using (YesNoDialog ynd = new YesNoDialog(string.Format(mLoc.ack_overwrite, ackPath), mLoc.create_ack, SystemIcons.Question,null))
                         {
                             overwrite = ynd.ShowDialog(Application.OpenForms["MainForm"]);
                         }
@@ -1003,11 +1003,11 @@ namespace Dalbetec.eSzigno.Client.FDoss
             string ackFile;
             if (sender == tsbtnCheckAck)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.CheckAckBtn);
+                Statistic.IncrementCounter(Statistic.CounterName.XML_CheckAcknowledgementFromButton);
             }
             else if (sender == tsmiCheckAck)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.CheckAckMenu);
+                Statistic.IncrementCounter(Statistic.CounterName.XML_CheckAcknowledgementFromMenu);
             }
             // Checking also requires a saved package with no pending changes.
             if (mInfo.HasChanges || mInfo.File.FullName == null)
@@ -1051,7 +1051,7 @@ namespace Dalbetec.eSzigno.Client.FDoss
 
         private void ctsmiAttrCert_Click(object sender, EventArgs e)
         {
-            Statistic.IncrementCounter(Statistic.CounterName.AttrCertContext);
+            Statistic.IncrementCounter(Statistic.CounterName.XML_AttributeCertView);
             // The dialog shows the last attribute certificate that was selected or right-clicked.
             using (Dalbetec.eSzigno.Client.Shared.Signatures.AttributeCertDialog acd = new Dalbetec.eSzigno.Client.Shared.Signatures.AttributeCertDialog(mSelectedAttrCert))
             {
@@ -1062,15 +1062,15 @@ namespace Dalbetec.eSzigno.Client.FDoss
         {
             if (sender == tsbtnSendAsEmail)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.SendBtn);
+                Statistic.IncrementCounter(Statistic.CounterName.XML_SendMailFromButton);
             }
             else if (sender == ctsmiSendAsEmail)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.SendContext);
+                Statistic.IncrementCounter(Statistic.CounterName.XML_SendMailFromContextMenu);
             }
             else if (sender == tsmiSendAsEmail)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.SendMenu);
+                Statistic.IncrementCounter(Statistic.CounterName.XML_SendMailFromMenu);
             }
             // Sending attaches the file on disk, so unsaved changes block it.
             if (mInfo.HasChanges || mInfo.File == null)
@@ -1090,11 +1090,11 @@ namespace Dalbetec.eSzigno.Client.FDoss
             }
             if (sender == ctsmiSignatureDetails)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.DetailsContext);
+                Statistic.IncrementCounter(Statistic.CounterName.XML_SignatureDetailsFromContextMenu);
             }
             else if (sender == tsmiSignatureDetails)
             {
-                Statistic.IncrementCounter(Statistic.CounterName.SignerDetailsDialog);
+                Statistic.IncrementCounter(Statistic.CounterName.XML_SignatureDetailsFromMenu);
             }
             // SelectedSignature is read from the current tree selection on each access. The dialog
             // data relies on the selection not changing while it is built.

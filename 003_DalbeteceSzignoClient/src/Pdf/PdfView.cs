@@ -236,7 +236,7 @@ namespace Dalbetec.eSzigno.Client.Pdf
                     throw new NotSupportedException("New PDF document is not supported yet.");
                 else
                 {
-                    ao.PostProgressChanged(new ProgressChangedArgsEx(string.Format(mLoc.open_pdf, file.FullName), 0, ProgressLength.Indeterminate));
+                    ao.PostProgressChanged(new ProgressChangedArgsEx(string.Format(mLoc.open_pdf, file.FullName), 0, ProgressLength.Unknown));
                     mPdfDocument = mXSignSession.OpenPdfDocument(file.FullName, password);
                 }
             }
@@ -472,7 +472,7 @@ namespace Dalbetec.eSzigno.Client.Pdf
 
         public void SaveData(FileInfo file, IAsyncOperation<ProgressChangedArgsEx> asyncOperation)
         {
-            asyncOperation.PostProgressChanged(new ProgressChangedArgsEx(string.Format(mLoc.save_pdf, file.FullName), 0, ProgressLength.Indeterminate));
+            asyncOperation.PostProgressChanged(new ProgressChangedArgsEx(string.Format(mLoc.save_pdf, file.FullName), 0, ProgressLength.Unknown));
             mPdfDocument.Save(file.FullName);
         }
 
@@ -597,7 +597,7 @@ namespace Dalbetec.eSzigno.Client.Pdf
                     TypeOfHolder.PhysicalPerson, 
                     qc.QualificationSource,
                     true);
-                if (qc.Qualification == Qualification.NonQualified)
+                if (qc.Qualification == Qualification.QUALIFICATION_NON_QUALIFIED)
                     qcString = mLoc.x509si_unkown;
 
                 mDetailsView.AddListViewitem(mLoc.signature_type, qcString, true);
@@ -841,15 +841,15 @@ namespace Dalbetec.eSzigno.Client.Pdf
         {
             if (sender == tsbtnValidateSignature)
             {
-                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.SignatureSelectedToolBarValidate);
+                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.Pdf_ValidateSignatureFromButton);
             }
             else if (sender == ctsmiValidateSignature)
             {
-                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.SignatureSelectedContextValidate);
+                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.Pdf_ValidateSignatureFromContextMenu);
             }
             else if (sender == tsmiValidateSignature)
             {
-                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.SignatureSelectedFilesValidate);
+                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.Pdf_ValidateSignatureFromMenu);
             }
             ValidateSignature();
         }
@@ -891,15 +891,15 @@ namespace Dalbetec.eSzigno.Client.Pdf
                 return;
             if (sender == tsmiCertificateDetails)
             {
-                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.CertificateInformationByToolBar);
+                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.Pdf_CertificateDetailsFromMenu);
             }
             else if (sender == ctsmiCertificateDetails)
             {
-                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.CertificateInformationByContextMenu);
+                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.Pdf_CertificateDetailsFromContextMenu);
             }
             else if (sender == treeView1)
             {
-                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.CertificateInformationByFile);
+                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.Pdf_CertificateDetailsFromView);
             }
             X509Certificate2 cert = sig.GetCertificate();
             if (cert == null)
@@ -942,11 +942,11 @@ namespace Dalbetec.eSzigno.Client.Pdf
 
             if (sender == this.tsbtnSign)
             {
-                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.SignatureToolbar);
+                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.Pdf_SignSelectedDocumentsFromButton);
             }
             else if (sender == this.tsmiSign)
             {
-                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.SignatureFileMenu);
+                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.Pdf_SignSelectedDocumentsFromMenu);
             }
 
             this.Sign(mPdfDocument);
@@ -986,7 +986,7 @@ namespace Dalbetec.eSzigno.Client.Pdf
                     delegate()
                     {
                     mPdfDocument.SetPdfSigningData(eSzigno.Client.Shared.Settings.PdfSigningDataBuilder.Build());
-                    mPdfDocument.Sign(PDFIgnoreModificationCheckError.DoNot);
+                    mPdfDocument.Sign(PDFIgnoreModificationCheckError.IGNORE_NO);
                 }, cc) == DialogResult.Cancel)
                     return;
                 // The changes and backup flags are set only when signing was not cancelled. The
@@ -1031,15 +1031,15 @@ namespace Dalbetec.eSzigno.Client.Pdf
         {
             if (sender == tsbtnSendAsEmail)
             {
-                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.SendAsEmailToolBarButtonDocument);
+                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.Pdf_SendMailFromButton);
             }
             else if (sender == ctsmiSendAsEmail)
             {
-                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.SendAsEmailContextMenuDocument);
+                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.Pdf_SendMailFromContextMenu);
             }
             else if (sender == tsmiSendAsEmail)
             {
-                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.SendAsEmailFileMenuDocument);
+                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.Pdf_SendMailFromMenu);
             }
             // Unsaved changes, or a document never saved, block sending.
             if (mInfo.HasChanges || mInfo.File == null)
@@ -1054,11 +1054,11 @@ namespace Dalbetec.eSzigno.Client.Pdf
         {
             if (sender == ctsmiSendOnline)
             {
-                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.SendAsOnlineContextMenuDocument);
+                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.Pdf_SendOnlineFromContextMenu);
             }
             else if (sender == tsmiSendOnline)
             {
-                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.SendAsOnlineFileMenuDocument);
+                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.Pdf_SendOnlineFromMenu);
             }
             if (mInfo.HasChanges || mInfo.File == null)
             {
@@ -1112,14 +1112,14 @@ namespace Dalbetec.eSzigno.Client.Pdf
 
            if (sender == tsbtnCreateAck)
             {
-                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.AcknowledgedToolBarButtonDocument);
+                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.Pdf_CreateAcknowledgementFromButton);
             }
             else if (sender == ctsmiCreateAck)
             {
-                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.AcknowledgedContextMenuDocument);
+                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.Pdf_CreateAcknowledgementFromContextMenu);
             }else if (sender == tsmiCreateAck)
             {
-                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.AcknowledgedFileMenuDocument);
+                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.Pdf_CreateAcknowledgementFromMenu);
             }
 
             if (mInfo.HasChanges || mInfo.File == null)
@@ -1161,7 +1161,7 @@ namespace Dalbetec.eSzigno.Client.Pdf
                     {
                         // Overwrite existing file?
                         DialogResult dlgResult;
-                        using (YesNoDialog dlg = new YesNoDialog(string.Format(mLoc.ack_overwrite, fileName), mLoc.create_ack, SystemIcons.Question, Language.Undefined))
+                        using (YesNoDialog dlg = new YesNoDialog(string.Format(mLoc.ack_overwrite, fileName), mLoc.create_ack, SystemIcons.Question, null))
                         {
                             dlgResult = dlg.ShowDialog(Application.OpenForms["MainForm"]);
                         }
@@ -1240,15 +1240,15 @@ namespace Dalbetec.eSzigno.Client.Pdf
 
             if (sender == tsbtnMobileSign)
             {
-                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.SignatureMobileToolbar);
+                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.Pdf_ESignFromButton);
             }
             else if (sender == ctsmiSignMobile)
             {
-                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.SignatureMobileContext);
+                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.Pdf_ESignFromContextMenu);
             }
             else if (sender == tsmiSignMobile)
             {
-                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.SignatureMobileMainMenu);
+                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.Pdf_ESignFromMenu);
             }
 
             eSzigno.Client.Shared.Statistic.Sign();
@@ -1285,7 +1285,7 @@ namespace Dalbetec.eSzigno.Client.Pdf
                                 this.mXSignSession.SetSignatureType(new SignatureType(1, default(TypeOfAdES)));
                                 this.mPdfDocument.SetPdfSigningData(PdfSigningDataBuilder.Build());
 
-                                sig = this.mPdfDocument.Sign(PDFIgnoreModificationCheckError.AllowAll);
+                                sig = this.mPdfDocument.Sign(PDFIgnoreModificationCheckError.IGNORE_ALL);
                                 XSignSessionEx.ApplySigningSettings(this.mXSignSession);
 
                                 List<string> retList = new List<string>();
@@ -1369,8 +1369,8 @@ namespace Dalbetec.eSzigno.Client.Pdf
         {
             try
             {
-                mXSignSession.SetWorkSilent(WorkMode.Silent);
-                mXSignSession.SetRevocationCheckingMode(RevocationCheckingMode.OnlyOffline);
+                mXSignSession.SetWorkSilent(WorkMode.XS_SILENT);
+                mXSignSession.SetRevocationCheckingMode(RevocationCheckingMode.XS_REV_CHECK_OFF);
                 mValidatedSigs = new Dictionary<TreeNode, XSignSignatureValidationResult>();
                 TreeNode root = treeView1.Nodes[0];
                 
@@ -1400,7 +1400,7 @@ namespace Dalbetec.eSzigno.Client.Pdf
             }
             finally
             {
-                mXSignSession.SetWorkSilent(WorkMode.Normal);
+                mXSignSession.SetWorkSilent(WorkMode.XS_NON_SILENT);
             }
 
         }
@@ -1414,7 +1414,7 @@ namespace Dalbetec.eSzigno.Client.Pdf
 
             if (sender == tsmiSendToArchive)
             {
-                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.SendToArchiveFileMenuDocument);
+                Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.Pdf_SendToArchiveFromMenu);
             }
             Dictionary<string, string> additionalData = null;
             if (mInfo.HasChanges || mInfo.File == null)
@@ -1502,7 +1502,7 @@ namespace Dalbetec.eSzigno.Client.Pdf
             PdfSignature sigNode = treeView1.SelectedNode.Tag as PdfSignature;
             if (sigNode != null)
             {
-                using (YesNoDialog ynd = new YesNoDialog(mLoc.delete_signature_confirmation, mLoc.delete_signature, SystemIcons.Question, Language.Undefined))
+                using (YesNoDialog ynd = new YesNoDialog(mLoc.delete_signature_confirmation, mLoc.delete_signature, SystemIcons.Question, null))
                 {
                     if (ynd.ShowDialog(Application.OpenForms["MainForm"]) != DialogResult.Yes)
                         return;
@@ -1542,7 +1542,7 @@ namespace Dalbetec.eSzigno.Client.Pdf
                 case Keys.Enter:
                     if (ctrlKey)
                     {
-                        eSzigno.Client.Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.SignatureKeyCombination);
+                        eSzigno.Client.Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.Pdf_SignFromHotKey);
                         this.Sign_Click(sender, e);
                     }
                     else if (treeView1.SelectedNode.Tag is PdfSignature)
@@ -1559,7 +1559,7 @@ namespace Dalbetec.eSzigno.Client.Pdf
 
         private void tsmiAttr_Click(object sender, EventArgs e)
         {
-            Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.AttrCertInformation);
+            Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.PDF_AttributeCertView);
             using (AttributeCertDialog dlg = new AttributeCertDialog(mSelectedAttrCert))
             {
                 dlg.ShowDialog(Application.OpenForms["MainForm"]);

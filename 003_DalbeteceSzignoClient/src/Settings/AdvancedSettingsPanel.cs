@@ -56,11 +56,11 @@ namespace Dalbetec.eSzigno.Client.Settings
                 var ackVersion = advancedSettings.AcknowledgementVersion;
                 switch (ackVersion)
                 {
-                    case XSign4Net.AcknowledgementVersion.V1:
+                    case XSign4Net.AcknowledgementVersion.XS_ACKNOWLEDGEMENT_VERSION_1:
                         cbAcknowledgementVersion.Text = ACK_VERSION_1;
                         break;
                     // Any stored version other than V1 is shown as V2.
-                    case XSign4Net.AcknowledgementVersion.V2:
+                    case XSign4Net.AcknowledgementVersion.XS_ACKNOWLEDGEMENT_VERSION_2:
                     default:
                         cbAcknowledgementVersion.Text = ACK_VERSION_2;
                         break;
@@ -108,10 +108,10 @@ namespace Dalbetec.eSzigno.Client.Settings
                 switch( cbAcknowledgementVersion.Text )
                 {
                     case ACK_VERSION_1:
-                        advancedSettings.AcknowledgementVersion = XSign4Net.AcknowledgementVersion.V1;
+                        advancedSettings.AcknowledgementVersion = XSign4Net.AcknowledgementVersion.XS_ACKNOWLEDGEMENT_VERSION_1;
                         break;
                     case ACK_VERSION_2:
-                        advancedSettings.AcknowledgementVersion = XSign4Net.AcknowledgementVersion.V2;
+                        advancedSettings.AcknowledgementVersion = XSign4Net.AcknowledgementVersion.XS_ACKNOWLEDGEMENT_VERSION_2;
                         break;
                 }
 

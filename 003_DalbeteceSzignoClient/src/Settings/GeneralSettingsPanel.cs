@@ -58,10 +58,10 @@ namespace Dalbetec.eSzigno.Client.Settings {
         public Dalbetec.XSign4Net.MELASZReady MELASZReady {
             get {
                 string melaszStandard = cbStandard.Text;
-                if ( melaszStandard == ST_ADES_132 || melaszStandard == ST_ADES_142 || melaszStandard == ST_ADES_EN_100 ) return Dalbetec.XSign4Net.MELASZReady.NotReady;
-                if ( melaszStandard == ST_ADES_132_MELASZ_20 || melaszStandard == ST_ADES_142_MELASZ_20 ) return Dalbetec.XSign4Net.MELASZReady.Ready_20;
+                if ( melaszStandard == ST_ADES_132 || melaszStandard == ST_ADES_142 || melaszStandard == ST_ADES_EN_100 ) return Dalbetec.XSign4Net.MELASZReady.XS_MELASZ_READY_NONE;
+                if ( melaszStandard == ST_ADES_132_MELASZ_20 || melaszStandard == ST_ADES_142_MELASZ_20 ) return Dalbetec.XSign4Net.MELASZReady.XS_MELASZ_READY_2_0;
 
-                return Dalbetec.XSign4Net.MELASZReady.NotReady;
+                return Dalbetec.XSign4Net.MELASZReady.XS_MELASZ_READY_NONE;
             }
         }
 
@@ -84,15 +84,15 @@ namespace Dalbetec.eSzigno.Client.Settings {
                 chbShowSigProp.Checked = settings.ShowSigProp;
 
                 switch ( settings.MELASZReady ) {
-                    case Dalbetec.XSign4Net.MELASZReady.NotReady:
+                    case Dalbetec.XSign4Net.MELASZReady.XS_MELASZ_READY_NONE:
                         switch ( settings.XAdESVersion ) {
-                            case Dalbetec.XSign4Net.XAdESVersion.XAdES_1_3_2:
+                            case Dalbetec.XSign4Net.XAdESVersion.XS_XADES_VERSION_1_3_2:
                                 cbStandard.Text = ST_ADES_132;
                                 break;
-                            case Dalbetec.XSign4Net.XAdESVersion.XAdES_1_4_2:
+                            case Dalbetec.XSign4Net.XAdESVersion.XS_XADES_VERSION_1_4_2:
                                 cbStandard.Text = ST_ADES_142;
                                 break;
-                            case Dalbetec.XSign4Net.XAdESVersion.XAdES_EN_1_0_0:
+                            case Dalbetec.XSign4Net.XAdESVersion.XS_XADES_VERSION_EN_1_0_0:
                                 cbStandard.Text = ST_ADES_EN_100;
                                 break;
                             default:
@@ -103,14 +103,14 @@ namespace Dalbetec.eSzigno.Client.Settings {
                     // With MELASZ 2.0, only 1.4.2 keeps its version. Every other version,
                     // including EN 1.0.0, is shown as 1.3.2 + MELASZ 2.0, and the settings object
                     // is set to 1.3.2 to match.
-                    case Dalbetec.XSign4Net.MELASZReady.Ready_20:
+                    case Dalbetec.XSign4Net.MELASZReady.XS_MELASZ_READY_2_0:
                         switch ( settings.XAdESVersion ) {
-                            case Dalbetec.XSign4Net.XAdESVersion.XAdES_1_4_2:
+                            case Dalbetec.XSign4Net.XAdESVersion.XS_XADES_VERSION_1_4_2:
                                 cbStandard.Text = ST_ADES_142_MELASZ_20;
                                 break;
-                            case Dalbetec.XSign4Net.XAdESVersion.XAdES_1_3_2:
+                            case Dalbetec.XSign4Net.XAdESVersion.XS_XADES_VERSION_1_3_2:
                             default:
-                                settings.XAdESVersion = Dalbetec.XSign4Net.XAdESVersion.XAdES_1_3_2;
+                                settings.XAdESVersion = Dalbetec.XSign4Net.XAdESVersion.XS_XADES_VERSION_1_3_2;
                                 cbStandard.Text = ST_ADES_132_MELASZ_20;
                                 break;
                         }
@@ -169,24 +169,24 @@ namespace Dalbetec.eSzigno.Client.Settings {
                 // Text matching no entry leaves the stored standard unchanged.
                 switch ( cbStandard.Text ) {
                     case ST_ADES_132:
-                        settings.MELASZReady = Dalbetec.XSign4Net.MELASZReady.NotReady;
-                        settings.XAdESVersion = Dalbetec.XSign4Net.XAdESVersion.XAdES_1_3_2;
+                        settings.MELASZReady = Dalbetec.XSign4Net.MELASZReady.XS_MELASZ_READY_NONE;
+                        settings.XAdESVersion = Dalbetec.XSign4Net.XAdESVersion.XS_XADES_VERSION_1_3_2;
                         break;
                     case ST_ADES_132_MELASZ_20:
-                        settings.MELASZReady = Dalbetec.XSign4Net.MELASZReady.Ready_20;
-                        settings.XAdESVersion = Dalbetec.XSign4Net.XAdESVersion.XAdES_1_3_2;
+                        settings.MELASZReady = Dalbetec.XSign4Net.MELASZReady.XS_MELASZ_READY_2_0;
+                        settings.XAdESVersion = Dalbetec.XSign4Net.XAdESVersion.XS_XADES_VERSION_1_3_2;
                         break;
                     case ST_ADES_142:
-                        settings.MELASZReady = Dalbetec.XSign4Net.MELASZReady.NotReady;
-                        settings.XAdESVersion = Dalbetec.XSign4Net.XAdESVersion.XAdES_1_4_2;
+                        settings.MELASZReady = Dalbetec.XSign4Net.MELASZReady.XS_MELASZ_READY_NONE;
+                        settings.XAdESVersion = Dalbetec.XSign4Net.XAdESVersion.XS_XADES_VERSION_1_4_2;
                         break;
                     case ST_ADES_142_MELASZ_20:
-                        settings.MELASZReady = Dalbetec.XSign4Net.MELASZReady.Ready_20;
-                        settings.XAdESVersion = Dalbetec.XSign4Net.XAdESVersion.XAdES_1_4_2;
+                        settings.MELASZReady = Dalbetec.XSign4Net.MELASZReady.XS_MELASZ_READY_2_0;
+                        settings.XAdESVersion = Dalbetec.XSign4Net.XAdESVersion.XS_XADES_VERSION_1_4_2;
                         break;
                     case ST_ADES_EN_100:
-                        settings.MELASZReady = Dalbetec.XSign4Net.MELASZReady.NotReady;
-                        settings.XAdESVersion = Dalbetec.XSign4Net.XAdESVersion.XAdES_EN_1_0_0;
+                        settings.MELASZReady = Dalbetec.XSign4Net.MELASZReady.XS_MELASZ_READY_NONE;
+                        settings.XAdESVersion = Dalbetec.XSign4Net.XAdESVersion.XS_XADES_VERSION_EN_1_0_0;
                         break;
                 }
 
@@ -240,23 +240,23 @@ namespace Dalbetec.eSzigno.Client.Settings {
         private void GetSignatureStandard( out Dalbetec.XSign4Net.MELASZReady melaszReady, out Dalbetec.XSign4Net.XAdESVersion xadesVersion ) {
             string signatureStandard = cbStandard.Text;
             if ( signatureStandard == ST_ADES_132 ) {
-                melaszReady = Dalbetec.XSign4Net.MELASZReady.NotReady;
-                xadesVersion = Dalbetec.XSign4Net.XAdESVersion.XAdES_1_3_2;
+                melaszReady = Dalbetec.XSign4Net.MELASZReady.XS_MELASZ_READY_NONE;
+                xadesVersion = Dalbetec.XSign4Net.XAdESVersion.XS_XADES_VERSION_1_3_2;
             } else if ( signatureStandard == ST_ADES_132_MELASZ_20 ) {
-                melaszReady = Dalbetec.XSign4Net.MELASZReady.Ready_20;
-                xadesVersion = Dalbetec.XSign4Net.XAdESVersion.XAdES_1_3_2;
+                melaszReady = Dalbetec.XSign4Net.MELASZReady.XS_MELASZ_READY_2_0;
+                xadesVersion = Dalbetec.XSign4Net.XAdESVersion.XS_XADES_VERSION_1_3_2;
             } else if ( signatureStandard == ST_ADES_142 ) {
-                melaszReady = Dalbetec.XSign4Net.MELASZReady.NotReady;
-                xadesVersion = Dalbetec.XSign4Net.XAdESVersion.XAdES_1_4_2;
+                melaszReady = Dalbetec.XSign4Net.MELASZReady.XS_MELASZ_READY_NONE;
+                xadesVersion = Dalbetec.XSign4Net.XAdESVersion.XS_XADES_VERSION_1_4_2;
             } else if ( signatureStandard == ST_ADES_142_MELASZ_20 ) {
-                melaszReady = Dalbetec.XSign4Net.MELASZReady.Ready_20;
-                xadesVersion = Dalbetec.XSign4Net.XAdESVersion.XAdES_1_4_2;
+                melaszReady = Dalbetec.XSign4Net.MELASZReady.XS_MELASZ_READY_2_0;
+                xadesVersion = Dalbetec.XSign4Net.XAdESVersion.XS_XADES_VERSION_1_4_2;
             } else if ( signatureStandard == ST_ADES_EN_100 ) {
-                melaszReady = Dalbetec.XSign4Net.MELASZReady.NotReady;
-                xadesVersion = Dalbetec.XSign4Net.XAdESVersion.XAdES_EN_1_0_0;
+                melaszReady = Dalbetec.XSign4Net.MELASZReady.XS_MELASZ_READY_NONE;
+                xadesVersion = Dalbetec.XSign4Net.XAdESVersion.XS_XADES_VERSION_EN_1_0_0;
             } else {
-                melaszReady = Dalbetec.XSign4Net.MELASZReady.NotReady;
-                xadesVersion = Dalbetec.XSign4Net.XAdESVersion.XAdES_1_3_2;
+                melaszReady = Dalbetec.XSign4Net.MELASZReady.XS_MELASZ_READY_NONE;
+                xadesVersion = Dalbetec.XSign4Net.XAdESVersion.XS_XADES_VERSION_1_3_2;
             }
 
         }

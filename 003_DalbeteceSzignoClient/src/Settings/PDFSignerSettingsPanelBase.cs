@@ -72,7 +72,7 @@ namespace Dalbetec.eSzigno.Client.Settings
 					defaultSettings.Language = generalSettings.Language;
 					// XAdES_BES_4 forces PAdES on and locks the box. This is the same rule as in
 					// PadesChanged.
-					if (generalSettings.XAdESVersion == XAdESVersion.XAdES_BES_4)
+					if (generalSettings.XAdESVersion == XAdESVersion.XS_XADES_VERSION_EN_1_0_0)
 					{
 						cbPadesEnabled.Checked = true;
 						cbPadesEnabled.Enabled = false;
@@ -191,7 +191,7 @@ namespace Dalbetec.eSzigno.Client.Settings
 		/// </summary>
 		public void PadesChanged(object sender, EventArgs e)
 		{
-			if (mGeneralSettingsPanel.XAdESVersion == XAdESVersion.XAdES_BES_4)
+			if (mGeneralSettingsPanel.XAdESVersion == XAdESVersion.XS_XADES_VERSION_EN_1_0_0)
 			{
 				cbPadesEnabled.Checked = true;
 				cbPadesEnabled.Enabled = false;

@@ -39,7 +39,7 @@ namespace Dalbetec.eSzigno.Client.Settings
 
         private void GeneralSettingsPanel_SignatureStandardChanged(object sender, EventArgs e)
         {
-            bool levels = mGeneralSettingsPanel.XAdESVersion == XAdESVersion.XAdES_EN_1_0_0;
+            bool levels = mGeneralSettingsPanel.XAdESVersion == XAdESVersion.XS_XADES_VERSION_EN_1_0_0;
             cbSignatureLevel.Enabled = levels;
             cbAdesType.Enabled = !levels;
         }

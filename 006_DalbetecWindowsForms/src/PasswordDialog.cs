@@ -1,0 +1,91 @@
+using System;
+using System.Drawing;
+using System.Security;
+using System.Windows.Forms;
+
+namespace Dalbetec.Windows.Forms
+{
+    /// <summary>
+    /// Asks for a password or PIN. The typed text is masked and handed out only as a read-only
+    /// SecureString.
+    /// </summary>
+    public class PasswordDialog : Form
+    {
+        private Label lMessage;
+        private TextBox tbPassword;
+        private Button btnOK;
+        private Button btnCancel;
+
+        public PasswordDialog()
+        {
+            InitializeComponent();
+        }
+
+        public string Message
+        {
+            get { return lMessage.Text; }
+            set { lMessage.Text = value; }
+        }
+
+        /// <summary>
+        /// The typed password; a new read-only copy on every read.
+        /// </summary>
+        public SecureString Password
+        {
+            get
+            {
+                SecureString password = new SecureString();
+                foreach (char c in tbPassword.Text)
+                {
+                    password.AppendChar(c);
+                }
+                password.MakeReadOnly();
+                return password;
+            }
+        }
+
+        private void InitializeComponent()
+        {
+            lMessage = new Label();
+            tbPassword = new TextBox();
+            btnOK = new Button();
+            btnCancel = new Button();
+            SuspendLayout();
+
+            lMessage.Location = new Point(12, 9);
+            lMessage.Size = new Size(336, 42);
+            lMessage.Text = "Jelszó:";
+
+            tbPassword.Location = new Point(12, 56);
+            tbPassword.Size = new Size(336, 20);
+            tbPassword.PasswordChar = '*';
+            tbPassword.UseSystemPasswordChar = true;
+
+            btnOK.Text = "OK";
+            btnOK.DialogResult = DialogResult.OK;
+            btnOK.Location = new Point(192, 88);
+            btnOK.Size = new Size(75, 23);
+
+            btnCancel.Text = "Mégse";
+            btnCancel.DialogResult = DialogResult.Cancel;
+            btnCancel.Location = new Point(273, 88);
+            btnCancel.Size = new Size(75, 23);
+
+            AcceptButton = btnOK;
+            CancelButton = btnCancel;
+            ClientSize = new Size(360, 122);
+            Controls.Add(lMessage);
+            Controls.Add(tbPassword);
+            Controls.Add(btnOK);
+            Controls.Add(btnCancel);
+            FormBorderStyle = FormBorderStyle.FixedDialog;
+            MinimizeBox = false;
+            MaximizeBox = false;
+            ShowInTaskbar = false;
+            StartPosition = FormStartPosition.CenterParent;
+            Text = "Jelszó";
+            ResumeLayout(false);
+            PerformLayout();
+        }
+    }
+}

@@ -71,3 +71,116 @@ HANDLE CreateMutexA(void *attributes, BOOL initialOwner, const char *name)
 {
     return CreateMutex(attributes, initialOwner, name);
 }
+
+/*
+ * Ownership of a mutex (WaitForSingleObject, ReleaseMutex): an exclusive flock on a second file
+ * beside the handle's lock file, opened per handle, so the kernel frees it when its owner ends as
+ * Windows abandons a dead owner's mutex. A handle that owns the mutex may take it again; each take
+ * needs its own ReleaseMutex.
+ */
+#define WAIT_OBJECT_0 0u
+#define WAIT_TIMEOUT 258u
+#define WAIT_FAILED 0xFFFFFFFFu
+#define INFINITE 0xFFFFFFFFu
+#define ERROR_INVALID_HANDLE 6
+#define ERROR_NOT_OWNER 288
+#define MAX_HANDLES 4096
+
+static int owner_fd[MAX_HANDLES];
+static unsigned owner_count[MAX_HANDLES];
+
+static int handle_fd(HANDLE handle)
+{
+    intptr_t fd = (intptr_t)handle - 1;
+    if (handle == NULL || fd < 0 || fd >= MAX_HANDLES) {
+        errno = ERROR_INVALID_HANDLE;
+        return -1;
+    }
+    return (int)fd;
+}
+
+/* Opens the owner file of the handle's lock file, once per handle. */
+static int open_owner(int fd)
+{
+    char link[64], path[4096 + 8];
+    ssize_t n;
+
+    if (owner_fd[fd] > 0)
+        return owner_fd[fd];
+    snprintf(link, sizeof(link), "/proc/self/fd/%d", fd);
+    n = readlink(link, path, 4096);
+    if (n < 0)
+        return -1;
+    path[n] = '\0';
+    strcat(path, ".owner");
+    owner_fd[fd] = open(path, O_RDWR | O_CREAT | O_CLOEXEC, 0600);
+    return owner_fd[fd];
+}
+
+unsigned WaitForSingleObject(HANDLE handle, unsigned milliseconds)
+{
+    int fd = handle_fd(handle), ofd;
+    unsigned waited = 0;
+
+    if (fd < 0)
+        return WAIT_FAILED;
+    if (owner_count[fd] > 0) {
+        owner_count[fd]++;
+        errno = ERROR_SUCCESS;
+        return WAIT_OBJECT_0;
+    }
+    ofd = open_owner(fd);
+    if (ofd < 0)
+        return WAIT_FAILED;
+    while (flock(ofd, LOCK_EX | LOCK_NB) != 0) {
+        if (errno != EWOULDBLOCK)
+            return WAIT_FAILED;
+        if (milliseconds != INFINITE && waited >= milliseconds) {
+            errno = ERROR_SUCCESS;
+            return WAIT_TIMEOUT;
+        }
+        usleep(10000);
+        waited += 10;
+    }
+    owner_count[fd] = 1;
+    errno = ERROR_SUCCESS;
+    return WAIT_OBJECT_0;
+}
+
+BOOL ReleaseMutex(HANDLE handle)
+{
+    int fd = handle_fd(handle);
+
+    if (fd < 0)
+        return 0;
+    if (owner_count[fd] == 0) {
+        errno = ERROR_NOT_OWNER;
+        return 0;
+    }
+    if (--owner_count[fd] == 0)
+        flock(owner_fd[fd], LOCK_UN);
+    errno = ERROR_SUCCESS;
+    return 1;
+}
+
+BOOL CloseHandle(HANDLE handle)
+{
+    int fd = handle_fd(handle);
+
+    if (fd < 0)
+        return 0;
+    if (owner_fd[fd] > 0)
+        close(owner_fd[fd]);
+    owner_fd[fd] = 0;
+    owner_count[fd] = 0;
+    if (close(fd) != 0)
+        return 0;
+    errno = ERROR_SUCCESS;
+    return 1;
+}
+
+/* Mono reads the last error from errno. */
+void SetLastError(unsigned code)
+{
+    errno = (int)code;
+}

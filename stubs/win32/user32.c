@@ -7,6 +7,7 @@
  */
 #include <errno.h>
 #include <stddef.h>
+#include <stdint.h>
 
 #define ERROR_INVALID_WINDOW_HANDLE 1400
 
@@ -45,5 +46,31 @@ BOOL SetForegroundWindow(HWND window)
 {
     (void)window;
     errno = ERROR_INVALID_WINDOW_HANDLE;
+    return 0;
+}
+
+/* Messages to a window: no Win32 window exists, so nothing receives them. */
+long SendMessage(HWND window, unsigned message, intptr_t wParam, intptr_t lParam)
+{
+    (void)window;
+    (void)message;
+    (void)wParam;
+    (void)lParam;
+    errno = ERROR_INVALID_WINDOW_HANDLE;
+    return 0;
+}
+
+long SendMessageTimeout(HWND window, unsigned message, intptr_t wParam, intptr_t lParam,
+                        unsigned flags, unsigned timeout, intptr_t *result)
+{
+    (void)message;
+    (void)wParam;
+    (void)lParam;
+    (void)flags;
+    (void)timeout;
+    if (result != NULL)
+        *result = 0;
+    errno = ERROR_INVALID_WINDOW_HANDLE;
+    (void)window;
     return 0;
 }

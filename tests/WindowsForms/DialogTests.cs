@@ -182,6 +182,23 @@ namespace Security.Tests.WindowsForms
             Assert.Equal("Test Alpha", root);
         }
 
+        [Fact]
+        public void ProgressDialogRunsTheMethodInTheBackgroundAndRethrowsItsError()
+        {
+            int uiThread = Thread.CurrentThread.ManagedThreadId, workThread = uiThread;
+            DialogResult result = ProgressDialog.ShowProgressDialog(null, "Work", op =>
+            {
+                workThread = Thread.CurrentThread.ManagedThreadId;
+                op.PostProgressChanged(new Dalbetec.Common.ProgressChangedArgsEx("half", 50, Dalbetec.Common.ProgressLength.Known));
+            });
+            Assert.Equal(DialogResult.OK, result);
+            Assert.NotEqual(uiThread, workThread);
+
+            InvalidOperationException thrown = Assert.Throws<InvalidOperationException>(() =>
+                ProgressDialog.ShowProgressDialog(null, "Work", true, op => { throw new InvalidOperationException("failed"); }));
+            Assert.Equal("failed", thrown.Message);
+        }
+
         private class Worker : LongProcessDialog
         {
         }

@@ -321,6 +321,31 @@ EXPORT uint32_t XS_SignFrame(uint32_t h, const void *data, uint32_t *sig) { retu
 EXPORT uint32_t XS_CountersignFrame(uint32_t h, const void *data, uint32_t *sig) { return sign_frame(h, data, sig, ST_COUNTER); }
 EXPORT uint32_t XS_TimeStampFrame(uint32_t h, const void *data, uint32_t *sig) { (void)data; return sign_frame(h, NULL, sig, ST_TIMESTAMP); }
 
+/* XS_SIGN_DOCUMENTS_DATA, Pack=1 {structSize; XS_HANDLE_ARRAY* pDocsHandles@4;
+ * XS_SIGN_PROPERTIES* pSignProperties@12}: one signature over the listed documents. */
+EXPORT uint32_t XS_SignDocuments(const void *data)
+{
+    NEED_INIT();
+    if (!data) return XSR_ARGUMENTS_BAD;
+    const XS_HANDLE_ARRAY *docs = rd_ptr(data, 4);
+    if (!docs || !docs->count) return XSR_ARGUMENTS_BAD;
+    obj_t *first = obj_get((uint32_t)docs->pHandles[0], K_DOC), *s;
+    if (!first) return XSR_INVALID_HANDLE_ERROR;
+    obj_t *c = first->owner;
+    for (uint32_t i = 0; i < docs->count; i++) {
+        obj_t *d = obj_get((uint32_t)docs->pHandles[i], K_DOC);
+        if (!d || d->owner != c) return XSR_INVALID_HANDLE_ERROR;
+    }
+    int rc = sign_new(c, K_SIG, ST_SIGNATURE, rd_ptr(data, 12), &s);
+    if (rc) return (uint32_t)rc;
+    for (int i = 0; i < s->nrefs; i++) { free(s->ref_id[i]); free(s->ref_hash[i]); }
+    s->nrefs = 0;
+    for (uint32_t i = 0; i < docs->count; i++) sig_add_ref(s, obj_get((uint32_t)docs->pHandles[i], K_DOC));
+    if (s->comment_doc) sig_add_ref(s, s->comment_doc);
+    sig_unsigned_hash(s);
+    return XSR_OK;
+}
+
 EXPORT uint32_t XS_ValidateSignature(uint32_t h, void *p)
 {
     (void)p;

@@ -96,6 +96,7 @@ int status(const char *msg);
 /* signing and validation (sign.c) */
 int sign_new(obj_t *container, int kind, int sigtype, const void *props, obj_t **out);
 int sig_check(obj_t *s);
+void sig_unsigned_hash(obj_t *s);
 void validation_xml(obj_t *c, int recursive, buf_t *b);
 obj_t *pdf_parse(uint8_t *data, size_t len);
 

@@ -28,7 +28,7 @@ static void read_props(obj_t *s, const void *p)
     }
 }
 
-static void sig_unsigned_hash(obj_t *s)
+void sig_unsigned_hash(obj_t *s)
 {
     buf_t b = {0};
     for (int i = 0; i < s->nrefs; i++) buf_fmt(&b, "%s %s\n", s->ref_hash[i], s->ref_id[i]);
@@ -136,6 +136,22 @@ static int doc_signed(obj_t *c, obj_t *d)
     return 0;
 }
 
+static int sig_covers(obj_t *s, obj_t *d)
+{
+    for (int r = 0; r < s->nrefs; r++)
+        if (!strcmp(s->ref_id[r], d->ident)) return 1;
+    return 0;
+}
+
+/* A frame signature covers every visible document; the others are reported under each
+ * document they cover. */
+static int sig_frame(obj_t *c, obj_t *s)
+{
+    for (int i = 0; i < c->docs.n; i++)
+        if (!c->docs.v[i]->hidden && !sig_covers(s, c->docs.v[i])) return 0;
+    return 1;
+}
+
 static void doc_attrs(obj_t *c, obj_t *d, buf_t *b, const char *title)
 {
     buf_str(b, "<document title=\"");
@@ -214,8 +230,11 @@ void validation_xml(obj_t *c, int recursive, buf_t *b)
             validation_xml(inner, recursive, b);
             obj_free(inner);
         }
+        for (int s = 0; s < c->sigs.n; s++)
+            if (!sig_frame(c, c->sigs.v[s]) && sig_covers(c->sigs.v[s], d)) sig_xml(c->sigs.v[s], b, 1);
         buf_str(b, "</document>");
     }
-    for (int i = 0; i < c->sigs.n; i++) sig_xml(c->sigs.v[i], b, 1);
+    for (int i = 0; i < c->sigs.n; i++)
+        if (sig_frame(c, c->sigs.v[i])) sig_xml(c->sigs.v[i], b, 1);
     buf_str(b, "</dossier>");
 }

@@ -53,31 +53,37 @@ EXPORT uint32_t XS_Finalize(void *p)
 
 EXPORT uint32_t XS_Register(void *p) { (void)p; return XSR_NOT_REGISTERED; }
 
-/* Signer certificate from XS_CERTIFICATE_DATA: a buffer or file with a DER/PEM certificate, or
- * a key referenced by the SHA-1 thumbprint of its certificate. */
-static int set_signing_cert(const void *cd)
+/* A certificate from XS_CERTIFICATE_DATA: a buffer or file with a DER/PEM certificate, or a key
+ * referenced by the SHA-1 thumbprint of its certificate. Stored Base64 in *out. */
+static int cert_from_data(const void *cd, char **out)
 {
-    if (!cd) { free(S.cert_b64); S.cert_b64 = NULL; return XSR_OK; }
+    if (!cd) { free(*out); *out = NULL; return XSR_OK; }
     uint32_t form = rd_u32(cd, CERT_KEYFORM);
     const char *path = rd_ptr(cd, CERT_PATH), *cpath = rd_ptr(cd, CERT_CERTPATH);
     const XS_BUFFER *b = rd_ptr(cd, CERT_BUFFER);
     const void *key = rd_ptr(cd, CERT_PKCS11);
     uint8_t *data;
     size_t n;
+    int rc = XSR_CERTIFICATE_INVALID;
+    char *keep = S.cert_b64;                   /* the finders below store into S.cert_b64 */
+    S.cert_b64 = NULL;
     if (key) {
         const char *ref = rd_ptr(key, PKCS11_KEYREF);
-        if (rd_u32(key, PKCS11_KEYREFTYPE) == KEYREF_SHA1 && ref && *ref) return session_cert_by_thumbprint(ref);
-        return XSR_CERTIFICATE_INVALID;
+        if (rd_u32(key, PKCS11_KEYREFTYPE) == KEYREF_SHA1 && ref && *ref) rc = session_cert_by_thumbprint(ref);
+    } else {
+        if (form == KEYFORM_PEM) path = cpath;
+        if (b && b->pBuffer) rc = session_set_cert(b->pBuffer, b->bufferLength);
+        else if (path && *path) {
+            if (read_file(path, &data, &n)) rc = XSR_FILE_READ_ERROR;
+            else { rc = session_set_cert(data, n); free(data); }
+        }
     }
-    if (form == KEYFORM_PEM) path = cpath;
-    if (b && b->pBuffer) return session_set_cert(b->pBuffer, b->bufferLength);
-    if (path && *path) {
-        if (read_file(path, &data, &n)) return XSR_FILE_READ_ERROR;
-        int rc = session_set_cert(data, n);
-        free(data);
-        return rc;
-    }
-    return XSR_CERTIFICATE_INVALID;
+    char *found = S.cert_b64;
+    S.cert_b64 = keep;
+    if (rc) { free(found); return rc; }
+    free(*out);
+    *out = found;
+    return XSR_OK;
 }
 
 EXPORT uint32_t XS_SetOption(uint32_t id, uintptr_t v)
@@ -86,7 +92,8 @@ EXPORT uint32_t XS_SetOption(uint32_t id, uintptr_t v)
     case 0: S.ades = (uint32_t)v; break;                               /* AdES type */
     case 69: S.level = (uint32_t)v; break;                             /* signature level */
     case 5: S.status_cb = (uint32_t (*)(const char *))v; break;         /* status callback */
-    case 13: return (uint32_t)set_signing_cert((const void *)v);        /* signing certificate */
+    case 13: return (uint32_t)cert_from_data((const void *)v, &S.cert_b64);      /* signing certificate */
+    case 28: return (uint32_t)cert_from_data((const void *)v, &S.enc_cert_b64);  /* encrypting certificate */
     case 39: S.ack_version = (uint32_t)v; break;
     case 44: S.out_encoding = (uint8_t)v; break;
     case 87: free(S.mass_id); S.mass_id = xstrdup((const char *)v); break; /* mass signing session */

@@ -116,6 +116,41 @@ namespace Security.Tests.WindowsForms
             }
         }
 
+        private class MouseTree : TreeViewEx
+        {
+            public void MoveTo(TreeNode node)
+            {
+                Point p = new Point(node.Bounds.X + 2, node.Bounds.Y + node.Bounds.Height / 2);
+                OnMouseMove(new MouseEventArgs(MouseButtons.None, 0, p.X, p.Y, 0));
+            }
+        }
+
+        [Fact]
+        public void HighlightFollowsTheMouseButSkipsNodesThatAreNotHighlightable()
+        {
+            TreeNodeEx target = new TreeNodeEx("target", 0, 0);
+            TreeNodeEx fixedNode = new TreeNodeEx("fixed", 0, 0) { Highlightable = false };
+            using (Form form = new Form())
+            {
+                MouseTree tree = new MouseTree { Dock = DockStyle.Fill, HighlightTracking = true };
+                tree.Nodes.Add(new TreeNodeEx("root", new TreeNode[] { target, fixedNode }));
+                form.Controls.Add(tree);
+                form.Show();
+                tree.ExpandAll();
+                Application.DoEvents();
+
+                tree.MoveTo(target);
+                Assert.Same(target, tree.HighLightedNode);
+                Assert.Equal(SystemColors.Highlight, target.BackColor);
+                tree.MoveTo(fixedNode);
+                Assert.Same(target, tree.HighLightedNode);
+
+                tree.HighlightTracking = false;
+                Assert.Null(tree.HighLightedNode);
+                Assert.Equal(SystemColors.ControlText, target.ForeColor);
+            }
+        }
+
         [Fact]
         public void FileIconCacheKeysIconsByExtensionAndOverlaysAKeyOfTheirOwn()
         {

@@ -19,15 +19,15 @@ namespace Security.Tests.WindowsForms
     public class DialogTests
     {
         /// <summary>
-        /// Runs the action on the first open form of type T once a modal loop shows it; the action
-        /// closes it.
+        /// Runs the action on the first open form of type T (with the title, if given) once a
+        /// modal loop shows it, then closes it.
         /// </summary>
-        internal static void WhenShown<T>(Action<T> action) where T : Form
+        internal static void WhenShown<T>(Action<T> action, string title = null) where T : Form
         {
             Timer timer = new Timer { Interval = 50 };
             timer.Tick += (s, e) =>
             {
-                T form = Application.OpenForms.OfType<T>().FirstOrDefault();
+                T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => title == null || f.Text == title);
                 if (form == null) return;
                 timer.Stop();
                 timer.Dispose();
@@ -156,12 +156,12 @@ namespace Security.Tests.WindowsForms
                 Assert.Equal(new[] { "Test Alpha", "Test Beta" }, list.Items.Cast<ListViewItem>().Select(i => i.Text));
                 list.Items[1].Selected = true;
                 ((Button)dlg.AcceptButton).PerformClick();
-            });
+            }, "Title");
             X509Certificate2Collection chosen = X509UI.SelectFromCollection(null, certificates, "Title", "Choose one", X509SelectionFlag.SingleSelection);
             Assert.Equal("Choose one", message);
             Assert.Equal(Beta.Thumbprint, chosen.Cast<X509Certificate2>().Single().Thumbprint);
 
-            WhenShown<Form>(dlg => ((Button)dlg.CancelButton).PerformClick());
+            WhenShown<Form>(dlg => ((Button)dlg.CancelButton).PerformClick(), "Title");
             Assert.Empty(X509UI.SelectFromCollection(null, certificates, "Title", "Choose one", X509SelectionFlag.SingleSelection));
         }
 
@@ -175,7 +175,7 @@ namespace Security.Tests.WindowsForms
                 TabControl pages = dlg.Controls.OfType<TabControl>().Single();
                 values = pages.TabPages[1].Controls.OfType<ListView>().Single().Items.Cast<ListViewItem>().Select(i => (string)i.Tag).ToList();
                 root = pages.TabPages[2].Controls.OfType<TreeView>().Single().Nodes[0].Text;
-            });
+            }, "Tanúsítvány");
             X509UI.DisplayCertificate(null, Alpha);
             Assert.Contains(Alpha.Thumbprint, values);
             Assert.Contains("CN=Test Alpha", values);

@@ -47,7 +47,7 @@ namespace Dalbetec.XSign4Net
                 case FunctionResults.XSR_MODULE_NOT_FOUND:
                     throw new XSignException(local_message.module_not_found, new System.DllNotFoundException(local_message.module_not_found));
                 case FunctionResults.XSR_NOT_INITIALIZED:
-                    throw new XSignNotInitializedException(local_message.not_initialized);
+                    throw new NotInitializedException(local_message.not_initialized);
                 case FunctionResults.XSR_ACTION_CANCELLED:
                     throw new XsignActionCancelledException(local_message.action_cancelled);
                 case FunctionResults.XSR_CERTIFICATE_INVALID:
@@ -59,13 +59,13 @@ namespace Dalbetec.XSign4Net
                 case FunctionResults.XSR_NOT_IMPLEMENTED:
                     throw new XSignException(local_message.not_implemented, new NotImplementedException());
                 case FunctionResults.XSR_NOT_REGISTERED:
-                    throw new XsignNotRegisteredException(local_message.not_registered);
+                    throw new NotRegisteredException(local_message.not_registered);
                 case FunctionResults.XSR_INPUT_NOT_XML:
                     throw new NotAnXMLException(local_message.input_not_xml);
                 case FunctionResults.XSR_SIGNATURE_CORRUPT:
                     throw new CorruptSignatureException(local_message.signature_corrupt);
                 case FunctionResults.XSR_INCOMPLETE_VALIDATION:
-                    throw new XSignValidationException(local_message.incomplete_validation);
+                    throw new ValidationException(local_message.incomplete_validation, null);
                 // Unlike the other cases, this exception carries no localized message and is not
                 // an XSignException.
                 case FunctionResults.XSR_INVALID_OPERATION:
@@ -74,6 +74,26 @@ namespace Dalbetec.XSign4Net
                     throw new XSignException(local_message.bad_pin);
                 case FunctionResults.XSR_PROTOCOL_ERROR:
                     throw new XSignException(local_message.protocol_error);
+                case FunctionResults.XSR_PDF_SETTINGS_ERROR:
+                    throw new XSignException(local_message.pdf_settings_error);
+                case FunctionResults.XSR_BAD_FILE_FORMAT:
+                    throw new WrongFileFormatException(local_message.pdf_bad_file_format);
+                case FunctionResults.XSR_CERT_NOT_REGISTERED:
+                    throw new CertNotRegisteredException(local_message.cert_not_registered);
+                case FunctionResults.XSR_BAD_USER_PASS:
+                    throw new BadUserPassException(local_message.bad_user_pass);
+                case FunctionResults.XSR_CERT_NOT_MATCH_REQ:
+                    throw new CertNotMatchRequirementsException(local_message.cert_not_match_req);
+                case FunctionResults.XSR_ENCODING_CERT_MISSING:
+                    throw new EncodingCertMissingException(local_message.encoding_cert_missing);
+                case FunctionResults.XSR_CONNECTION_ERROR:
+                    throw new ConnectionException(local_message.connection_error);
+                case FunctionResults.XSR_REMOTE_SERVICE_ERROR:
+                    throw new RemoteServiceException(local_message.remote_service_error);
+                case FunctionResults.XSR_OPERATION_NOT_REGISTERED:
+                    throw new OperationNotRegisteredException(local_message.operation_not_registered);
+                case FunctionResults.XSR_SIGNATURE_POST_MODIFICATION:
+                    throw new PDFModificationException(local_message.signature_post_modification);
                 // Any code without a case here, including enum members not listed, raises a plain
                 // Exception rather than an XSignException.
                 default:

@@ -15,17 +15,17 @@ namespace Dalbetec.XSign4Net
         /// <summary>
         /// Keys are metadata names; each value carries its own display name.
         /// </summary>
-        IDictionary<string, XSignMetaDataValue> MetaData { get; set; }
+        IDictionary<string, MetaDataValue> MetaData { get; set; }
         long Size { get; }
         /// <summary>
         /// Tells which of Base64, Zip and Encrypt were applied when the document was inserted.
         /// </summary>
         Transformations Transformations { get; }
 
-        IList<IXSignSignature> GetSignatures();
-        IList<XSignAttachedCertificate> GetRecipientCertificates();
-        IXSignSignature Sign(SignProperties signProperties, SignatureComment signatureComment);
-        IXSignSignature AddTimeStamp();
+        IList<ISignatureBase> GetSignatures();
+        IList<AttachedCertificate> GetRecipientCertificates();
+        ES3.ES3Signature Sign(SignProperties signProperties, SignatureComment signatureComment);
+        ES3.ES3TimeStamp AddTimeStamp();
         byte[] Save();
         void Delete();
         void Encrypt();

@@ -17,7 +17,7 @@ namespace Dalbetec.XSign4Net
         string Category { get; }
         bool IsAcknowledgement { get; }
         string XmlNameSpace { get; }
-        IDictionary<string, XSignMetaDataValue> MetaData { get; set; }
+        IDictionary<string, MetaDataValue> MetaData { get; set; }
         long Size { get; }
 
         IList<IXSignDocument> GetDocuments();

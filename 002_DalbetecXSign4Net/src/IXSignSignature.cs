@@ -35,11 +35,11 @@ namespace Dalbetec.XSign4Net
         SignatureComment CommentDocument { get; }
 
         XSignSignatureValidationResult Validate();
-        IList<XSignAttachedTS> GetAttachedTimeStamps();
-        IList<XSignAttachedCertificate> GetAttachedCertificates();
-        IList<XSignAttachedCRL> GetAttachedCRLs();
-        IList<XSignAttachedOCSP> GetAttachedOCSPs();
-        IList<XSignAttachedAttributeCert> GetAttachedAttributeCertificates();
+        IList<AttachedTS> GetAttachedTimeStamps();
+        IList<AttachedCertificate> GetAttachedCertificates();
+        IList<AttachedCRL> GetAttachedCRLs();
+        IList<AttachedOCSP> GetAttachedOCSPs();
+        IList<AttachedAttributeCert> GetAttachedAttributeCertificates();
         IList<XSignSignatureReference> GetReferences();
         X509Certificate2 GetCertificate();
         IList<X509Certificate2> GetSignerCertificateChain();

@@ -139,6 +139,36 @@ namespace Dalbetec.XSign4Net
         /// <summary>
         /// Localized string
         /// </summary>
+        public readonly string cert_not_registered;
+
+        /// <summary>
+        /// Localized string
+        /// </summary>
+        public readonly string bad_user_pass;
+
+        /// <summary>
+        /// Localized string
+        /// </summary>
+        public readonly string connection_error;
+
+        /// <summary>
+        /// Localized string
+        /// </summary>
+        public readonly string remote_service_error;
+
+        /// <summary>
+        /// Localized string
+        /// </summary>
+        public readonly string operation_not_registered;
+
+        /// <summary>
+        /// Localized string
+        /// </summary>
+        public readonly string signature_post_modification;
+
+        /// <summary>
+        /// Localized string
+        /// </summary>
         public readonly string not_determined;
 
         /// <summary>
@@ -523,6 +553,18 @@ namespace Dalbetec.XSign4Net
                 ResourceManager.GetString(FunctionResults.XSR_CERT_NOT_MATCH_REQ.ToString());
             encoding_cert_missing =
                 ResourceManager.GetString(FunctionResults.XSR_ENCODING_CERT_MISSING.ToString());
+            cert_not_registered =
+                ResourceManager.GetString(FunctionResults.XSR_CERT_NOT_REGISTERED.ToString());
+            bad_user_pass =
+                ResourceManager.GetString(FunctionResults.XSR_BAD_USER_PASS.ToString());
+            connection_error =
+                ResourceManager.GetString(FunctionResults.XSR_CONNECTION_ERROR.ToString());
+            remote_service_error =
+                ResourceManager.GetString(FunctionResults.XSR_REMOTE_SERVICE_ERROR.ToString());
+            operation_not_registered =
+                ResourceManager.GetString(FunctionResults.XSR_OPERATION_NOT_REGISTERED.ToString());
+            signature_post_modification =
+                ResourceManager.GetString(FunctionResults.XSR_SIGNATURE_POST_MODIFICATION.ToString());
            
             // Plain keys from here on; a key missing from the resources makes GetString return
             // null, not throw, so the field is null.

@@ -49,7 +49,7 @@ namespace Dalbetec.XSign4Net
 							// pointers it takes 24 bytes.
 							optionData = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(IntPtr)) * 3);
 							Marshal.Copy(elements, 0, optionData, elements.Length);
-							InformationUtils.SetOption(XS_OPTION_ID.XSO_SELECT_ROLE_STRUCT, optionData);
+							XSInformationUtils.SetOption(XS_OPTION_ID.XSO_SELECT_ROLE_STRUCT, optionData);
 						}
 						finally
 						{
@@ -121,7 +121,7 @@ namespace Dalbetec.XSign4Net
 								IntPtr[] elements = new[] { url.Pointer, role.Pointer, roleNameType.Pointer };
 								optionData = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(IntPtr)) * 3);
 								Marshal.Copy(elements, 0, optionData, elements.Length);
-								InformationUtils.SetOption(XS_OPTION_ID.XSO_SELECT_ROLE_STRUCT, optionData);
+								XSInformationUtils.SetOption(XS_OPTION_ID.XSO_SELECT_ROLE_STRUCT, optionData);
 							}
 							finally
 							{
@@ -160,7 +160,7 @@ namespace Dalbetec.XSign4Net
 													// All three blocks are freed only after this call,
 													// because the role struct reaches the token struct
 													// through attributeStruct.
-													InformationUtils.SetOption(XS_OPTION_ID.XSO_SELECT_ROLE_STRUCT_EX, roleStruct);
+													XSInformationUtils.SetOption(XS_OPTION_ID.XSO_SELECT_ROLE_STRUCT_EX, roleStruct);
 												}
 												finally
 												{

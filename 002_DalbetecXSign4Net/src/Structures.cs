@@ -92,7 +92,10 @@ namespace Dalbetec.XSign4Net
 	public enum TypeOfAdES
 	{
 		ADES_TYPE = 0,
-		SIGNATURE_LEVEL = 1
+		SIGNATURE_LEVEL = 1,
+		XS_EN_1_0_0 = 2,
+		XS_EN_1_1_0 = 3,
+		XS_A = 7
 	};
 
 	#endregion Enums
@@ -205,7 +208,7 @@ namespace Dalbetec.XSign4Net.ES3.Internal
 		Byte Recursive { get; set; }
 		Byte ForceValidateAllSignatures { get; set; }
 		Byte ShowProperties { get; set; }
-		UInt32 TruncateToAdESType { get; set; }
+		UInt32 TruncateToXAdESType { get; set; }
 		UInt32 AddTimestamp { get; set; }
 		Byte CheckDocumentFormat { get; set; }
 		IntPtr POut { get; set; }

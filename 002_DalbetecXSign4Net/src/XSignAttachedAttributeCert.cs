@@ -1,4 +1,5 @@
 using System;
+using Dalbetec.Sdk.Commons;
 using System.Collections.Generic;
 using System.Linq;
 

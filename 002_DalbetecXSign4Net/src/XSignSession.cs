@@ -18,7 +18,6 @@ namespace Dalbetec.XSign4Net
     using System.Security;
     using System.Security.Cryptography.X509Certificates;
     using System.Text;
-    using Dalbetec.Sdk.Localization;
 
     /// <summary>
     /// Managed front end to the native signing engine. The constructor allows only one live
@@ -169,7 +168,7 @@ namespace Dalbetec.XSign4Net
                     throw new InvalidOperationException("Egyidőben csak egy XSignSession példány létezhet alkalmazásonként!");
                 }
 
-                mLoc = Dalbetec.Sdk.Localization.LocalizedString.Instance;
+                mLoc = LocalizedString.Instance;
                 // The flag is claimed before the remaining setup. The catch below releases it
                 // again if anything in the constructor throws, so a failed construction does not
                 // block later ones.
@@ -530,12 +529,12 @@ namespace Dalbetec.XSign4Net
                 case TypeOfAdES.ADES_TYPE:
                     {
                         ErrorCodeParser.ParseResult((long)SetUIntOption((uint)XS_OPTION_ID.XSO_SIGNATURE_LEVEL, 0));
-                        ErrorCodeParser.ParseResult((long)SetUIntOption((uint)XS_OPTION_ID.XSO_ADES_TYPE, signatureType.adesType));
+                        ErrorCodeParser.ParseResult((long)SetUIntOption((uint)XS_OPTION_ID.XSO_XADES_TYPE, signatureType.adesType));
                         break;
                     }
                 case TypeOfAdES.SIGNATURE_LEVEL:
                     {
-                        ErrorCodeParser.ParseResult((long)SetUIntOption((uint)XS_OPTION_ID.XSO_ADES_TYPE, 0));
+                        ErrorCodeParser.ParseResult((long)SetUIntOption((uint)XS_OPTION_ID.XSO_XADES_TYPE, 0));
                         ErrorCodeParser.ParseResult((long)SetUIntOption((uint)XS_OPTION_ID.XSO_SIGNATURE_LEVEL, signatureType.adesType));
                         break;
                     }
@@ -565,7 +564,7 @@ namespace Dalbetec.XSign4Net
                 throw new ObjectDisposedException("XSignSession");
             }
 
-            ErrorCodeParser.ParseResult((long)SetUIntOption((uint)XS_OPTION_ID.XSO_ACKNOWLEDGEMENT_VERSION, (uint)acknowledgementVersion));
+            ErrorCodeParser.ParseResult((long)SetUIntOption((uint)XS_OPTION_ID.XSO_ACK_VERSION, (uint)acknowledgementVersion));
         }
 
         public void SetXAdESVersion(XAdESVersion xadesVersion)
@@ -585,7 +584,7 @@ namespace Dalbetec.XSign4Net
                 throw new ObjectDisposedException("XSignSession");
             }
 
-            ErrorCodeParser.ParseResult((long)SetUIntOption((uint)XS_OPTION_ID.XSO_REVOCATION_MODE, (uint)revocationCheckingMode));
+            ErrorCodeParser.ParseResult((long)SetUIntOption((uint)XS_OPTION_ID.XSO_REVOCATION_CHECKING_MODE, (uint)revocationCheckingMode));
         }
 
         public void SetConnectionTimeout(uint timeout_in_milliseconds)
@@ -855,7 +854,7 @@ namespace Dalbetec.XSign4Net
                 throw new ObjectDisposedException("XSignSession");
             }
 
-            ErrorCodeParser.ParseResult((long)SetIntPtrOption((uint)XS_OPTION_ID.XSO_WINDOW, handle));
+            ErrorCodeParser.ParseResult((long)SetIntPtrOption((uint)XS_OPTION_ID.XSO_MAIN_WINDOW, handle));
         }
 
         /// <summary>
@@ -871,7 +870,7 @@ namespace Dalbetec.XSign4Net
 
             // The enum value is passed on as a number, and the engine decides what each value
             // means.
-            ErrorCodeParser.ParseResult((long)SetUIntOption((uint)XS_OPTION_ID.XSO_WORK_MODE, (uint)mode));
+            ErrorCodeParser.ParseResult((long)SetUIntOption((uint)XS_OPTION_ID.XSO_WORK_SILENT, (uint)mode));
         }
 
         public void SetAttributeCertAuthority(string attrCertURL, bool enabled, AttributeCertVersion acVersion = AttributeCertVersion.v1)
@@ -971,7 +970,7 @@ namespace Dalbetec.XSign4Net
             mEncryptingPasswordCallback = encryptingPasswordCallback;
             if (mEncryptingPasswordCallback != null)
             {
-                ErrorCodeParser.ParseResult((long)SetEncryptingPasswordCallback((int)XS_OPTION_ID.XSO_ENCRYPTING_PASSWORD_CALLBACK, mEncryptingPasswordCallback));
+                ErrorCodeParser.ParseResult((long)SetEncryptingPasswordCallback((int)XS_OPTION_ID.XSO_ENCRYPTING_PASS_CALLBACK, mEncryptingPasswordCallback));
             }
         }
 
@@ -988,13 +987,13 @@ namespace Dalbetec.XSign4Net
             if (roleCertCallback != null)
             {
                 mRCCallbackStore = roleCertCallback;
-                ErrorCodeParser.ParseResult((long)SetRoleCertCallback((int)XS_OPTION_ID.XSO_ROLECERT_CALLBACK, roleCertCallback));
+                ErrorCodeParser.ParseResult((long)SetRoleCertCallback((int)XS_OPTION_ID.XSO_ROLE_CERT_CALLBACK, roleCertCallback));
             }
 
             if (storeRoleCallback != null)
             {
                 mSRDFCallbackStore = storeRoleCallback;
-                ErrorCodeParser.ParseResult((long)SetStoreRoleDescriptionFileCallback((int)XS_OPTION_ID.XSO_STORE_ROLEDESCFILE_CALLBACK, storeRoleCallback));
+                ErrorCodeParser.ParseResult((long)SetStoreRoleDescriptionFileCallback((int)XS_OPTION_ID.XSO_ROLE_CERT_FILE_STORE_CALLBACK, storeRoleCallback));
             }
         }
 
@@ -1008,25 +1007,25 @@ namespace Dalbetec.XSign4Net
             if (roleCertCallback != null)
             {
                 mRCCallbackStore = roleCertCallback;
-                ErrorCodeParser.ParseResult((long)SetRoleCertCallback((int)XS_OPTION_ID.XSO_ROLECERT_CALLBACK, roleCertCallback));
+                ErrorCodeParser.ParseResult((long)SetRoleCertCallback((int)XS_OPTION_ID.XSO_ROLE_CERT_CALLBACK, roleCertCallback));
             }
 
             if (storeRoleCallbackEx != null)
             {
                 mSRDFCallbackStoreEx = storeRoleCallbackEx;
-                ErrorCodeParser.ParseResult((long)SetStoreRoleDescriptionFileCallbackEx((int)XS_OPTION_ID.XSO_STORE_ROLEDESCFILE_EX_CALLBACK, storeRoleCallbackEx));
+                ErrorCodeParser.ParseResult((long)SetStoreRoleDescriptionFileCallbackEx((int)XS_OPTION_ID.XSO_ROLE_CERT_FILE_STORE_CALLBACK_EX, storeRoleCallbackEx));
             }
 
             if (errorCallback != null)
             {
                 mCHRCECallbackStore = errorCallback;
-                ErrorCodeParser.ParseResult((long)SetHandleRoleCertErrorCallback((int)XS_OPTION_ID.XSO_HANDLE_ROLECERT_ERROR_CALLBACK, errorCallback));
+                ErrorCodeParser.ParseResult((long)SetHandleRoleCertErrorCallback((int)XS_OPTION_ID.XSO_ROLE_CERT_HANDLE_ERROR_CALLBACK, errorCallback));
             }
 
             if (clearCacheCallback != null)
             {
                 mCCCallbackStore = clearCacheCallback;
-                ErrorCodeParser.ParseResult((long)SetHandleRoleCertClearCacheCallback((int)XS_OPTION_ID.XSO_HANDLE_ROLECERT_CLEARCACHE_CALLBACK, clearCacheCallback));
+                ErrorCodeParser.ParseResult((long)SetHandleRoleCertClearCacheCallback((int)XS_OPTION_ID.XSO_ROLE_CERT_CLEAR_CACHE_CALLBACK, clearCacheCallback));
             }
         }
 
@@ -1041,13 +1040,13 @@ namespace Dalbetec.XSign4Net
             // delegates stay reachable until the engine no longer holds their pointers. If a
             // clearing call throws, the remaining registrations and references are left as they
             // were.
-            ErrorCodeParser.ParseResult((long)SetRoleCertCallback((int)XS_OPTION_ID.XSO_ROLECERT_CALLBACK, null));
-            ErrorCodeParser.ParseResult((long)SetStoreRoleDescriptionFileCallback((int)XS_OPTION_ID.XSO_STORE_ROLEDESCFILE_CALLBACK, null));
+            ErrorCodeParser.ParseResult((long)SetRoleCertCallback((int)XS_OPTION_ID.XSO_ROLE_CERT_CALLBACK, null));
+            ErrorCodeParser.ParseResult((long)SetStoreRoleDescriptionFileCallback((int)XS_OPTION_ID.XSO_ROLE_CERT_FILE_STORE_CALLBACK, null));
             // The extended store option is cleared through the non-extended delegate signature.
             // This works because a null delegate marshals to a null pointer either way.
-            ErrorCodeParser.ParseResult((long)SetStoreRoleDescriptionFileCallback((int)XS_OPTION_ID.XSO_STORE_ROLEDESCFILE_EX_CALLBACK, null));
-            ErrorCodeParser.ParseResult((long)SetHandleRoleCertErrorCallback((int)XS_OPTION_ID.XSO_HANDLE_ROLECERT_ERROR_CALLBACK, null));
-            ErrorCodeParser.ParseResult((long)SetHandleRoleCertClearCacheCallback((int)XS_OPTION_ID.XSO_HANDLE_ROLECERT_CLEARCACHE_CALLBACK, null));
+            ErrorCodeParser.ParseResult((long)SetStoreRoleDescriptionFileCallback((int)XS_OPTION_ID.XSO_ROLE_CERT_FILE_STORE_CALLBACK_EX, null));
+            ErrorCodeParser.ParseResult((long)SetHandleRoleCertErrorCallback((int)XS_OPTION_ID.XSO_ROLE_CERT_HANDLE_ERROR_CALLBACK, null));
+            ErrorCodeParser.ParseResult((long)SetHandleRoleCertClearCacheCallback((int)XS_OPTION_ID.XSO_ROLE_CERT_CLEAR_CACHE_CALLBACK, null));
 
             mRCCallbackStore = null;
             mSRDFCallbackStore = null;
@@ -1173,7 +1172,7 @@ namespace Dalbetec.XSign4Net
             // resolved against the current directory at the time of the call. The byte-array
             // overload sets no base URI.
             string fullDossierPath = Path.GetFullPath(dossierPath);
-            InformationUtils.XS_SetStringInformation(xsDossierHandle, XS_INFORMATION.XSI_BASE_URI, StringUtils.GetBaseURIFromPath(fullDossierPath));
+            XSInformationUtils.XS_SetStringInformation(xsDossierHandle, XS_INFORMATION.XSI_BASE_URI, StringUtils.GetBaseURIFromPath(fullDossierPath));
 
             return new ForeignDossier(xsDossierHandle, this);
         }
@@ -1267,7 +1266,7 @@ namespace Dalbetec.XSign4Net
             }
 
             Byte x = System.Convert.ToByte(curl ? 1 : 0);
-            SetByteOption((uint)XS_OPTION_ID.XSO_CURL_DEBUG, x);
+            SetByteOption((uint)XS_OPTION_ID.XSO_ENABLE_CURL_DEBUG, x);
         }
 
         /// <summary>
@@ -1324,7 +1323,7 @@ namespace Dalbetec.XSign4Net
                 throw new ObjectDisposedException("XSignSession");
             }
 
-            ErrorCodeParser.ParseResult((long)SetByteOption((uint)XS_OPTION_ID.XSO_USE_WINDOWS_CERT_STORE, (byte)(useIt ? 1 : 0)));
+            ErrorCodeParser.ParseResult((long)SetByteOption((uint)XS_OPTION_ID.XSO_WIN_USE_CERT_STORE, (byte)(useIt ? 1 : 0)));
         }
 
         /// <summary>
@@ -1402,7 +1401,7 @@ namespace Dalbetec.XSign4Net
                 throw new ObjectDisposedException("XSignSession");
             }
 
-            ErrorCodeParser.ParseResult((long)SetByteOption((uint)XS_OPTION_ID.XSO_VERIFY_SRV_CERT, (byte)(validateSrvCert ? 1 : 0)));
+            ErrorCodeParser.ParseResult((long)SetByteOption((uint)XS_OPTION_ID.XSO_SRVCERT_VALIDATION, (byte)(validateSrvCert ? 1 : 0)));
         }
 
         /// <summary>
@@ -2005,7 +2004,7 @@ namespace Dalbetec.XSign4Net
                 throw new ObjectDisposedException("XSignSession");
             }
 
-            ErrorCodeParser.ParseResult((long)SetByteOption((uint)XS_OPTION_ID.XSO_WAIT_FOR_GRACE_PERIOD, (byte)(waitForGracePeriod ? 1 : 0)));
+            ErrorCodeParser.ParseResult((long)SetByteOption((uint)XS_OPTION_ID.XSO_WAIT_FOR_GRACEPERIOD, (byte)(waitForGracePeriod ? 1 : 0)));
         }
 
         /// <summary>
@@ -2246,7 +2245,7 @@ namespace Dalbetec.XSign4Net
             if (mRegistrationInformation == null)
             {
                 // Handle 0 queries session-wide information rather than a dossier.
-                XS_REGINFO registrationInfo = InformationUtils.XS_GetInformation<XS_REGINFO>(0, (uint)XS_INFORMATION.XSI_REGINFO);
+                XS_REGINFO registrationInfo = XSInformationUtils.XS_GetInformation<XS_REGINFO>(0, (uint)XS_INFORMATION.XSI_REGINFO);
                 mRegistrationInformation = new RegistrationInformation(
                     registrationInfo.ExpiryDate,
                     registrationInfo.RestrictionMask,
@@ -2287,7 +2286,7 @@ namespace Dalbetec.XSign4Net
                 throw new ObjectDisposedException("XSignSession");
             }
 
-            return InformationUtils.XS_GetStringInformation(0, XS_INFORMATION.XSI_USER_SIGNED_JWT);
+            return XSInformationUtils.XS_GetStringInformation(0, XS_INFORMATION.XSI_USER_SIGNED_JWT);
         }
 
         public void setRegInfoToNull()
@@ -2506,7 +2505,7 @@ namespace Dalbetec.XSign4Net
             {
                 Marshal.WriteInt32(handlePtr, 0);
 
-                ErrorCodeParser.ParseResult((long)GetIntPtrOption((uint)XS_OPTION_ID.XSO_INTERNAL_HANDLE, handlePtr));
+                ErrorCodeParser.ParseResult((long)GetIntPtrOption((uint)XS_OPTION_ID.XSO_SESSION_GETHANDLE, handlePtr));
 
                 return Marshal.ReadInt32(handlePtr);
             }
@@ -2535,7 +2534,7 @@ namespace Dalbetec.XSign4Net
             {
                 Marshal.WriteInt32(parameter, handle);
 
-                ErrorCodeParser.ParseResult((long)SetIntPtrOption((uint)XS_OPTION_ID.XSO_FORK_HANDLE, parameter));
+                ErrorCodeParser.ParseResult((long)SetIntPtrOption((uint)XS_OPTION_ID.XSO_SESSION_FORKINSTANCE, parameter));
             }
             finally
             {
@@ -2561,7 +2560,7 @@ namespace Dalbetec.XSign4Net
             {
                 Marshal.WriteInt32(parameter, handle);
 
-                ErrorCodeParser.ParseResult((long)SetIntPtrOption((uint)XS_OPTION_ID.XSO_RELEASE_HANDLE, parameter));
+                ErrorCodeParser.ParseResult((long)SetIntPtrOption((uint)XS_OPTION_ID.XSO_SESSION_RELEASEINSTANCE, parameter));
             }
             finally
             {
@@ -2629,7 +2628,7 @@ namespace Dalbetec.XSign4Net
             // are for the signing data.
             if (baseURI != null)
             {
-                InformationUtils.XS_SetStringInformation(xsDossierHandle, XS_INFORMATION.XSI_BASE_URI, XS_SIGN_FILES_DATA.EscapeUri(baseURI));
+                XSInformationUtils.XS_SetStringInformation(xsDossierHandle, XS_INFORMATION.XSI_BASE_URI, XS_SIGN_FILES_DATA.EscapeUri(baseURI));
             }
 
             // The file URIs and mime types are paired by position. The lists are handed over
@@ -2676,7 +2675,7 @@ namespace Dalbetec.XSign4Net
             // The version string is read from the engine once and then cached for the session.
             if (null == mSDKVersion)
             {
-                mSDKVersion = InformationUtils.XS_GetStringInformation(0, XS_INFORMATION.XSI_VERSION_INFO);
+                mSDKVersion = XSInformationUtils.XS_GetStringInformation(0, XS_INFORMATION.XSI_VERSION_INFO);
             }
 
             return mSDKVersion;
@@ -2765,7 +2764,7 @@ namespace Dalbetec.XSign4Net
                 throw new ObjectDisposedException("XSignSession");
             }
 
-            ErrorCodeParser.ParseResult((long)SetByteOption((uint)XS_OPTION_ID.XSO_DIGEST_ALGORITHM_OF_OCSP_REQUEST, (byte)digestAlgorithm));
+            ErrorCodeParser.ParseResult((long)SetByteOption((uint)XS_OPTION_ID.XSO_OCSP_CERTID_DIGEST_ALGORITHM, (byte)digestAlgorithm));
         }
 
         /// <summary>

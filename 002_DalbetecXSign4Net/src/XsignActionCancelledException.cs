@@ -9,7 +9,7 @@ namespace Dalbetec.XSign4Net
     /// The operation has been cancelled.
     /// </summary>
     [Serializable]
-    public class XsignActionCancelledException : XSignException
+    public class XsignActionCancelledException : ActionCancelledException
     {
 
         /// <summary>

@@ -1,13 +1,22 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace Dalbetec.XSign4Net.PI
+using Dalbetec.XSign4Net.Internal;
+using Dalbetec.Sdk.Commons;
+using Dalbetec.XSign4Net.ES3;
+using Dalbetec.XSign4Net.XML;
+
+namespace Dalbetec.XSign4Net.ET3
 {
 	/// <summary>
-	/// Represents an acknowledgement object
+	/// Represents an acknowledgement object. Built on an open dossier (version 1: e-dossier,
+	/// version 2: signed XML) it owns that dossier: Save writes it and Dispose frees it.
 	/// </summary>
-	class Acknowledgement
+	public class Acknowledgement : IDisposable
 	{
+		private readonly ES3Dossier mES3Dossier;
+		private readonly ForeignDossier mForeignDossier;
+
 		/// <summary>
 		/// Native handle of the object; every call in this class passes it to the engine and never
 		/// replaces it.
@@ -34,6 +43,50 @@ namespace Dalbetec.XSign4Net.PI
         {
             mHandle = handle;
         }	
+
+        public Acknowledgement(ES3Dossier dossier) : this(dossier.Handle)
+        {
+            mES3Dossier = dossier;
+        }
+
+        public Acknowledgement(ForeignDossier dossier) : this(dossier.Handle)
+        {
+            mForeignDossier = dossier;
+        }
+
+        /// <summary>
+        /// Writes the acknowledgement to the given file.
+        /// </summary>
+        public void Save(String path)
+        {
+            if (mES3Dossier != null)
+            {
+                mES3Dossier.Save(path);
+            }
+            else if (mForeignDossier != null)
+            {
+                mForeignDossier.Save(path);
+            }
+            else
+            {
+                throw new InvalidOperationException("The acknowledgement has no dossier to save.");
+            }
+        }
+
+        /// <summary>
+        /// Frees the dossier the acknowledgement was built on.
+        /// </summary>
+        public void Dispose()
+        {
+            if (mES3Dossier != null)
+            {
+                mES3Dossier.Dispose();
+            }
+            if (mForeignDossier != null)
+            {
+                mForeignDossier.Dispose();
+            }
+        }
 
         /// <summary>
         /// Gets a value indicating whether this instance is acknowledgement.
@@ -70,7 +123,7 @@ namespace Dalbetec.XSign4Net.PI
 
                 // The base URI is set from the dossier path before the check runs, so the engine
                 // sees it during the check.
-                XSInformationUtils.XS_SetStringInformation(mHandle, XS_INFORMATION.XSI_BASE_URI, StringUtils.getBaseURIFromPath(dossierPath));
+                XSInformationUtils.XS_SetStringInformation(mHandle, XS_INFORMATION.XSI_BASE_URI, StringUtils.GetBaseURIFromPath(dossierPath));
 
                 // The native status is widened to Int64 before ErrorCodeParser turns it into an
                 // exception or lets it pass.

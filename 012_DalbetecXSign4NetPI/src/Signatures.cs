@@ -1,8 +1,8 @@
+using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
-using Dalbetec.XSign4Net.Pdf;
 
-namespace Dalbetec.XSign4Net.PI
+namespace Dalbetec.XSign4Net.Internal
 {
    internal static class Signatures
    {
@@ -28,16 +28,16 @@ namespace Dalbetec.XSign4Net.PI
 
       #endregion
 
-      public static IList<IXSignSignature> GetSignatures( uint handle)
+      public static IList<T> GetSignatures<T>( uint handle, Func<uint, T> createSignature)
       {
-      	 List<IXSignSignature> sigList = new List<IXSignSignature>();
+      	 List<T> sigList = new List<T>();
       	 uint tmpHandle = INVALID_HANDLE;
          uint r = XS_GetFirstSignatureHandle(handle, out tmpHandle);
          // The loop goes by the return code, not by the handle; each successful call yields one
          // more signature handle for the same document.
          while (r != INVALID_HANDLE)
          {
-         	 sigList.Add(new EFile.XSignSignature(tmpHandle));
+         	 sigList.Add(createSignature(tmpHandle));
          	 r = XS_GetNextSignatureHandle( handle, out tmpHandle);
          }
          

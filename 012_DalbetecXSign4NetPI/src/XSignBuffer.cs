@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace Dalbetec.XSign4Net.PI
+namespace Dalbetec.XSign4Net.Internal
 {
     /// <summary>
     /// Copies a managed byte array into HGlobal memory and exposes it as an XS_BUFFER. Dispose

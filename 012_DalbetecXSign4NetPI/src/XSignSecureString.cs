@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Security.Cryptography;
 
-namespace Dalbetec.XSign4Net.PI
+namespace Dalbetec.XSign4Net.Internal
 {
     /// <summary>
     /// Copies a SecureString into HGlobal memory as a zero-terminated string in XSignCharEncoding.

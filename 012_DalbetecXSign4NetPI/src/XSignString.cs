@@ -4,9 +4,8 @@ using System.Linq;
 using System.Text;
 using System.Runtime.InteropServices;
 
-using Dalbetec.XSign4Net.PI;
 
-namespace Dalbetec.XSign4Net.PI
+namespace Dalbetec.XSign4Net.Internal
 {
   /// <summary>
   /// A helper class for passing initialized and free-able XSign strings to XSign methods.
@@ -68,6 +67,26 @@ namespace Dalbetec.XSign4Net.PI
       }
 
       return (encoding.GetString(byteBuffer.ToArray()));
+    }
+
+    /// <summary>
+    /// Reads a date the engine gives as text (ISO-8601, e.g. "2024-05-31" or
+    /// "2024-05-31T12:00:00Z"); a zero pointer or empty text gives null.
+    /// </summary>
+    internal static DateTime? GetDateTime(IntPtr ptr)
+    {
+      if (ptr == IntPtr.Zero)
+      {
+        return (null);
+      }
+
+      string text = GetString(ptr);
+      if (String.IsNullOrEmpty(text))
+      {
+        return (null);
+      }
+
+      return (DateTime.Parse(text, System.Globalization.CultureInfo.InvariantCulture));
     }
 
     internal XSignString(string cSharpString) : this(cSharpString, mXSignCharEncoding)

@@ -1,9 +1,8 @@
 using System;
 using System.Runtime.InteropServices;
 
-using Dalbetec.XSign4Net.PI;
 
-namespace Dalbetec.XSign4Net.PI
+namespace Dalbetec.XSign4Net.Internal
 {
   /// <summary>
   /// A helper class for passing initialized and free-able XSign structures to XSign methods.

@@ -24,10 +24,10 @@ namespace Dalbetec.XSign4Net.ASiC
         void SetSignedHash(byte[] hashValue, AddTimeStamp addTimeStamp);
         void Verify();
         void Remove();
-        IList<XSignAttachedTS> GetAttachedTimeStamps();
-        IList<XSignAttachedCertificate> GetAttachedCertificates();
-        IList<XSignAttachedCRL> GetAttachedCRLs();
-        IList<XSignAttachedOCSP> GetAttachedOCSPs();
-        IList<XSignAttachedAttributeCert> GetAttachedAttributeCertificates();
+        IList<AttachedTS> GetAttachedTimeStamps();
+        IList<AttachedCertificate> GetAttachedCertificates();
+        IList<AttachedCRL> GetAttachedCRLs();
+        IList<AttachedOCSP> GetAttachedOCSPs();
+        IList<AttachedAttributeCert> GetAttachedAttributeCertificates();
     }
 }

@@ -16,18 +16,18 @@ namespace Dalbetec.XSign4Net.ES3
 			{
 				// The engine reports the count as text; Convert.ToByte throws OverflowException
 				// above 255 and FormatException for non-numeric text.
-				return Convert.ToByte(InformationUtils.XS_GetStringInformation(mHandle, XS_INFORMATION.XSI_TRFLIST_COUNT));
+				return Convert.ToByte(XSInformationUtils.XS_GetStringInformation(mHandle, XS_INFORMATION.XSI_TRFLIST_COUNT));
 			}
 		}
 
 		public string GetTransformationAlgorithm(UInt32 index)
 		{
-			return InformationUtils.XS_GetStringInformation(mHandle, XS_INFORMATION.XSI_TRF_ALGORITHM, index);
+			return XSInformationUtils.XS_GetStringInformation(mHandle, XS_INFORMATION.XSI_TRF_ALGORITHM, index);
 		}
 		
 		public string GetTransformationParam(UInt32 index)
 		{
-			return InformationUtils.XS_GetStringInformation(mHandle, XS_INFORMATION.XSI_TRF_XPATH_PARAM, index);
+			return XSInformationUtils.XS_GetStringInformation(mHandle, XS_INFORMATION.XSI_TRF_XPATH_PARAM, index);
 		}
 		
 	}

@@ -27,7 +27,7 @@ namespace Dalbetec.XSign4Net.ES3
 		{
 			get
 			{
-				return InformationUtils.XS_GetStringInformation(mHandle, XS_INFORMATION.XSI_NAMESPACE);
+				return XSInformationUtils.XS_GetStringInformation(mHandle, XS_INFORMATION.XSI_NAMESPACE);
 			}
 		}
 
@@ -214,9 +214,9 @@ namespace Dalbetec.XSign4Net.ES3
 			if (mDisposed) throw new ObjectDisposedException("EDossier");
 			// The using block keeps InsertDocData, and anything it allocated for InsertedDocData,
 			// alive until the native insert has returned.
-			using (var data = new InsertDocData(filePath, title, transformations, mimeType))
+			using (var data = new XSignInsertDocData(filePath, title, transformations, mimeType))
 			{
-				return InsertDocument(data.InsertedDocData);
+				return InsertDocument(data.InsertDocData);
 			}
 		}
 
@@ -277,9 +277,9 @@ namespace Dalbetec.XSign4Net.ES3
 			if (mDisposed) throw new ObjectDisposedException("EDossier");
 			// InsertDocData takes mimeType before extension, which is the reverse of this method's
 			// own parameter order.
-			using (var data = new InsertDocData(documentData, title, mimeType, extension, transformations))
+			using (var data = new XSignInsertDocData(documentData, title, mimeType, extension, transformations))
 			{
-				return InsertDocument(data.InsertedDocData);
+				return InsertDocument(data.InsertDocData);
 			}
 		}
 
@@ -312,7 +312,7 @@ namespace Dalbetec.XSign4Net.ES3
 			if (mDisposed) throw new ObjectDisposedException("EDossier");
 			// pSignProperties points at the properties marshaled by XSignProperties, so the native
 			// call must finish inside this using block.
-			using (var xsSignProperties = new XSignProperties(signProperties, signatureComment))
+			using (var xsSignProperties = new XSignSignProperties(signProperties, signatureComment))
 			{
 				// structSize is the marshaled size of XS_SIGN_FRAME_DATA and has to be computed
 				// the same way if the struct changes.
@@ -344,7 +344,7 @@ namespace Dalbetec.XSign4Net.ES3
 			if (docsToSign.Count == 0)
 				return;
 			
-			using (var xsSignProperties = new XSignProperties(signProperties, signatureComment))
+			using (var xsSignProperties = new XSignSignProperties(signProperties, signatureComment))
 			{
 				var signData = new XS_SIGN_DOCUMENTS_DATA
 				{
@@ -432,7 +432,7 @@ namespace Dalbetec.XSign4Net.ES3
 		{
 			get
 			{
-				return int.Parse(InformationUtils.XS_GetStringInformation(mHandle, XS_INFORMATION.XSI_OBJ_SIZE));
+				return int.Parse(XSInformationUtils.XS_GetStringInformation(mHandle, XS_INFORMATION.XSI_OBJ_SIZE));
 			}
 		}
 
@@ -450,7 +450,7 @@ namespace Dalbetec.XSign4Net.ES3
 
 			UInt32 docHandle;
 			var result = XS_GetFirstDocumentHandle(mHandle, out docHandle);
-			while (result != (UInt32)XSignErrorCode.XS_ERR_NO_MORE)
+			while (result != (UInt32)FunctionResults.XSR_END_OF_ITERATION)
 			{
 				resultDocs.Add(new ES3Document(docHandle, mSession));
 				result = XS_GetNextDocumentHandle(mHandle, out docHandle);
@@ -538,7 +538,7 @@ namespace Dalbetec.XSign4Net.ES3
 						data.Recursive = recursive ? (Byte)1 : (Byte)0;
 						data.ForceValidateAllSignatures = forceValidateAllSigantures ? (Byte)1 : (Byte)0;
 						data.ShowProperties = showProperties ? (Byte)1 : (Byte)0;
-						data.TruncateToAdESType = (UInt32)truncateToAdESType;
+						data.TruncateToXAdESType = (UInt32)truncateToAdESType;
 						data.AddTimestamp = (UInt32)addTimeStamp;
 						data.CheckDocumentFormat = (Byte)(checkDocumentFormat ? 1 : 0);
 						// POut points at the XS_IO_DATA wrapper, which is built from xsReport.
@@ -674,9 +674,9 @@ namespace Dalbetec.XSign4Net.ES3
 			// Each handle is wrapped according to its XSI_TYPE string. Only a value equal to the
 			// localized timestamp text gives an ES3TimeStamp; every other type becomes an
 			// ES3Signature.
-			return SignatureUtils.GetSignatures<ISignatureBase>(mHandle, (handle) =>
+			return Signatures.GetSignatures<ISignatureBase>(mHandle, (handle) =>
 			                                                        	{
-			                                                        		var sigType = InformationUtils.XS_GetStringInformation(handle, XS_INFORMATION.XSI_TYPE);
+			                                                        		var sigType = XSInformationUtils.XS_GetStringInformation(handle, XS_INFORMATION.XSI_TYPE);
 				                                                        	if (LocalizedString.Instance.timestamp.Equals(sigType))
 				                                                        	{
 																				return new ES3TimeStamp(handle);
@@ -702,7 +702,7 @@ namespace Dalbetec.XSign4Net.ES3
 		public Boolean IsAcknowledgement
 		{
 			// The attributes are read from the engine on every access.
-			get { return InformationUtils.XS_GetAttributes2(mHandle).MainType == ATTR_ACK_MAIN_TYPE; }
+			get { return XSInformationUtils.XS_GetAttributes2(mHandle).MainType == ATTR_ACK_MAIN_TYPE; }
 		}
 		
 		/// <summary>
@@ -716,7 +716,7 @@ namespace Dalbetec.XSign4Net.ES3
 		public ES3Signature AddCounterSignature(SignProperties signProperties, SignatureComment signatureComment)
 		{
 			if (mDisposed) throw new ObjectDisposedException("EDossier");
-			using (var xsSignProperties = new XSignProperties(signProperties, signatureComment))
+			using (var xsSignProperties = new XSignSignProperties(signProperties, signatureComment))
 			{
 				// Built exactly like the frame data in Sign; only the native entry point differs.
 				var signFrameData = new XS_SIGN_FRAME_DATA

@@ -83,6 +83,7 @@ namespace Dalbetec.XSign4Net.Internal
         XSO_ROLE_CERT_FILE_STORE_CALLBACK_EX = 96,
         XSO_ROLE_CERT_HANDLE_ERROR_CALLBACK = 97,
         XSO_ROLE_CERT_CLEAR_CACHE_CALLBACK = 98,
+        XSO_SIG_REQUIREMENTS_LEVEL = 99,
     }
     
     /// <summary>

@@ -426,6 +426,9 @@ namespace Dalbetec.XSign4Net.Internal
 		XSI_REGINFO = 44, //value 1 or 0
 		XSI_ADES_TYPE = 45, 		
 		XSI_LTV_ENABLED = 46, // value 1 or 0
+		XSI_TRFLIST_COUNT = 47,
+		XSI_TRF_ALGORITHM = 48,
+		XSI_TRF_XPATH_PARAM = 51,
 		/// <summary>
 		/// The numbering skips from 46 to 49; the values must match the engine, so the gap must not
 		/// be closed.

@@ -1,4 +1,5 @@
 using System;
+using Dalbetec.XSign4Net.PDF;
 
 namespace Dalbetec.XSign4Net.Pdf
 {

@@ -495,7 +495,7 @@ namespace Dalbetec.XSign4Net.PDF
 
             // The PDF_SIGNING_DATA id tells XS_SetInformation to read the third argument as an
             // XS_PDF_SIGNING_DATA.
-            long result = XS_SetPDFSigningData(this.mHandle, (uint)InformationIdentifier.PDF_SIGNING_DATA, ref pdfSigningDataStruct);
+            long result = XS_SetPDFSigningData(this.mHandle, (uint)XS_INFORMATION.XSI_PDF_SIGNING_DATA, ref pdfSigningDataStruct);
             ErrorCodeParser.ParseResult(result);
         }
 

@@ -185,7 +185,7 @@ namespace Dalbetec.XSign4Net.XAdES
          */
         public String ReferenceType
         {
-            get { return Attributes.RefType; }
+            get { return Attributes.ReferenceType; }
         }
 
         /**
@@ -334,7 +334,7 @@ namespace Dalbetec.XSign4Net.XAdES
             {
                 if (mCommentDocument == null)
                 {
-                    XS_COMMENT_DOC docStruct = InformationUtils.XS_GetInformation<XS_COMMENT_DOC>(mHandle, (uint)XS_INFORMATION.XSI_COMMENT_DOC);
+                    XS_COMMENT_DOC docStruct = XSInformationUtils.XS_GetInformation<XS_COMMENT_DOC>(mHandle, (uint)XS_INFORMATION.XSI_COMMENT_DOC);
                     // No comment document gives null, and nothing is cached, so each read repeats
                     // the native query.
                     if (docStruct.documentHandle == 0)
@@ -355,7 +355,7 @@ namespace Dalbetec.XSign4Net.XAdES
          */
         public IList<AttachedTS> GetAttachedTimeStamps()
         {
-            return InformationUtils.GetAttachedTimestamps(mHandle);
+            return XSInformationUtils.GetAttachedTimestamps(mHandle);
         }
 
         /**
@@ -367,7 +367,7 @@ namespace Dalbetec.XSign4Net.XAdES
          */
         public IList<AttachedCertificate> GetAttachedCertificates()
         {
-            return InformationUtils.GetAttachedCertificates(mHandle);
+            return XSInformationUtils.GetAttachedCertificates(mHandle);
         }
 
         /**
@@ -376,7 +376,7 @@ namespace Dalbetec.XSign4Net.XAdES
          */
         public IList<AttachedCRL> GetAttachedCRLs()
         {
-            return InformationUtils.GetAttachedCRLs(mHandle);
+            return XSInformationUtils.GetAttachedCRLs(mHandle);
         }
         
         /**
@@ -385,7 +385,7 @@ namespace Dalbetec.XSign4Net.XAdES
          */
         public IList<AttachedOCSP> GetAttachedOCSPs()
         {
-            return InformationUtils.GetAttachedOCSPs(mHandle);
+            return XSInformationUtils.GetAttachedOCSPs(mHandle);
         }
 
         /**
@@ -394,7 +394,7 @@ namespace Dalbetec.XSign4Net.XAdES
          */
         public IList<AttachedAttributeCert> GetAttachedAttributeCertificates()
         {
-            return InformationUtils.GetAttachedAttributeCertificates(mHandle);
+            return XSInformationUtils.GetAttachedAttributeCertificates(mHandle);
         }
         
         /**
@@ -454,7 +454,7 @@ namespace Dalbetec.XSign4Net.XAdES
          */
         public IList<X509Certificate2> GetSignerCertificateChain()
         {
-            return InformationUtils.GetCertificateChain(mHandle);
+            return XSInformationUtils.GetCertificateChain(mHandle);
         }
 
         /**
@@ -466,7 +466,7 @@ namespace Dalbetec.XSign4Net.XAdES
             {
                 if (mRevInfo == null)
                 {
-                    mRevInfo = InformationUtils.XS_GetStringInformation(mHandle, XS_INFORMATION.XSI_REV_INFO);
+                    mRevInfo = XSInformationUtils.XS_GetStringInformation(mHandle, XS_INFORMATION.XSI_REV_INFO);
                 }
                 return mRevInfo;
             }
@@ -605,7 +605,7 @@ namespace Dalbetec.XSign4Net.XAdES
         public String GetUnsignedHashBase64()
         {
             // Not cached; each call reads the value from the native side again.
-            return InformationUtils.XS_GetStringInformation(mHandle, XS_INFORMATION.XSI_UNSIGNED_HASH_B64ED);
+            return XSInformationUtils.XS_GetStringInformation(mHandle, XS_INFORMATION.XSI_UNSIGNED_HASH_B64ED);
         }
 
         /**
@@ -615,7 +615,7 @@ namespace Dalbetec.XSign4Net.XAdES
         public byte[] GetUnsignedHash()
         {
             // Decodes the same Base64 value that GetUnsignedHashBase64 returns.
-            return Convert.FromBase64String(InformationUtils.XS_GetStringInformation(mHandle, XS_INFORMATION.XSI_UNSIGNED_HASH_B64ED));
+            return Convert.FromBase64String(XSInformationUtils.XS_GetStringInformation(mHandle, XS_INFORMATION.XSI_UNSIGNED_HASH_B64ED));
         }
 
         /**
@@ -624,7 +624,7 @@ namespace Dalbetec.XSign4Net.XAdES
          */
         public void SetSignedHashBase64(String hashValueb64)
         {
-            InformationUtils.XS_SetStringInformation(mHandle, XS_INFORMATION.XSI_SIGNED_HASH_B64ED, hashValueb64);
+            XSInformationUtils.XS_SetStringInformation(mHandle, XS_INFORMATION.XSI_SIGNED_HASH_B64ED, hashValueb64);
         }
 
         /**
@@ -636,7 +636,7 @@ namespace Dalbetec.XSign4Net.XAdES
             // Stored in the same native field as SetSignedHashBase64, so the last setter called
             // wins.
             String hashB64 = Convert.ToBase64String(hashValue);
-            InformationUtils.XS_SetStringInformation(mHandle, XS_INFORMATION.XSI_SIGNED_HASH_B64ED, hashB64);
+            XSInformationUtils.XS_SetStringInformation(mHandle, XS_INFORMATION.XSI_SIGNED_HASH_B64ED, hashB64);
         }
 
         /// <summary>
@@ -682,6 +682,11 @@ namespace Dalbetec.XSign4Net.XAdES
         public DateTime? SigningTime
         {
             // The base class creation date, not BeforeSigningTime or AfterSigningTime.
+            get { return CreationDate; }
+        }
+
+        DateTime? ISignature.CreationDate
+        {
             get { return CreationDate; }
         }
         

@@ -52,7 +52,7 @@ namespace Dalbetec.XSign4Net.XML
             {                
                 throw new ObjectDisposedException("ForeignDossier");
             }
-            return SignatureUtils.GetSignatures<ForeignSignature>(mHandle, msig => new ForeignSignature(msig, mSession));
+            return Signatures.GetSignatures<ForeignSignature>(mHandle, msig => new ForeignSignature(msig, mSession));
         }
 
         private void Dispose(bool disposing)
@@ -112,7 +112,7 @@ namespace Dalbetec.XSign4Net.XML
         public bool IsAcknowledgement
         {
             // Queries the native attributes on every read; nothing is cached.
-            get { return InformationUtils.XS_GetAttributes2(mHandle).MainType == ATTR_ACK_MAIN_TYPE; }
+            get { return XSInformationUtils.XS_GetAttributes2(mHandle).MainType == ATTR_ACK_MAIN_TYPE; }
         }
     }
 }

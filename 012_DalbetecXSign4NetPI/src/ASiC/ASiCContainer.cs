@@ -2,7 +2,9 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.InteropServices;
 
-namespace Dalbetec.XSign4Net.PI.ASiC
+using Dalbetec.XSign4Net.Internal;
+
+namespace Dalbetec.XSign4Net.ASiC
 {
     /// <summary>
     /// This class owns one native container handle for the lifetime of the object. A handle of 0
@@ -378,7 +380,7 @@ namespace Dalbetec.XSign4Net.PI.ASiC
             try
             {
                 using (XSignString signatureNamePtr = new XSignString(signatureName))
-                using (Dalbetec.XSign4Net.PI.EFile.XSignSignProperties signPropertiesPtr = new Dalbetec.XSign4Net.PI.EFile.XSignSignProperties(signProperties, null))
+                using (XSignSignProperties signPropertiesPtr = new XSignSignProperties(signProperties, null))
                 {
                     // signPropertiesPtr.Pointer is used only inside its using block. The native
                     // sign call must finish before the properties are disposed.

@@ -4,7 +4,9 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using Dalbetec.XSign4Net.ASiC;
 
-namespace Dalbetec.XSign4Net.PI.ASiC
+using Dalbetec.XSign4Net.Internal;
+
+namespace Dalbetec.XSign4Net.ASiC
 {
     /// <summary>
     /// Class representing a document in an ASiC container
@@ -190,6 +192,27 @@ namespace Dalbetec.XSign4Net.PI.ASiC
                 XS_IO_DATA ioData = new XS_IO_DATA(xsPath);
 
                 ErrorCodeParser.ParseResult(XS_ASiC_ExportDocument(this.mHandle, ref ioData));
+            }
+        }
+
+        /// <summary>
+        /// The content of the document, exported into memory.
+        /// </summary>
+        public byte[] Content
+        {
+            get
+            {
+                CanDo();
+
+                using (XSignStruct<XS_BUFFER> xsBuffer = new XSignStruct<XS_BUFFER>(XS_BUFFER.Empty))
+                {
+                    XS_IO_DATA ioData = new XS_IO_DATA(xsBuffer);
+
+                    ErrorCodeParser.ParseResult(XS_ASiC_ExportDocument(this.mHandle, ref ioData));
+
+                    XS_BUFFER? buffer = XSignStruct<XS_BUFFER>.GetStruct(xsBuffer.Pointer);
+                    return buffer.HasValue ? buffer.Value.GetBytes() : null;
+                }
             }
         }
 

@@ -1,6 +1,8 @@
 using System;
 
-namespace Dalbetec.XSign4Net.PI.ASiC
+using Dalbetec.XSign4Net.Internal;
+
+namespace Dalbetec.XSign4Net.ASiC
 {
     /// <summary>
     /// Base class of all ASiC compontens (document and signature)

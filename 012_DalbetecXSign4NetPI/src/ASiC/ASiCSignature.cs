@@ -4,7 +4,9 @@ using System.Runtime.InteropServices;
 using Dalbetec.XSign4Net.ASiC;
 using System.Collections.Generic;
 
-namespace Dalbetec.XSign4Net.PI.ASiC
+using Dalbetec.XSign4Net.Internal;
+
+namespace Dalbetec.XSign4Net.ASiC
 {
     /// <summary>
     /// class representing a signature in an ASiC container
@@ -237,7 +239,7 @@ namespace Dalbetec.XSign4Net.PI.ASiC
         /// <summary>
         /// Returns the timestamps stored.
         /// </summary>
-        public IList<XSignAttachedTS> GetAttachedTimeStamps()
+        public IList<AttachedTS> GetAttachedTimeStamps()
         {
             // These accessors call the engine without CanDo, so they do not check for removal or
             // disposal first.
@@ -248,7 +250,7 @@ namespace Dalbetec.XSign4Net.PI.ASiC
         /// Returns the certificates stored.
         /// </summary>
         /// <returns>List of XSignAttachedCertificate objects</returns>
-        public IList<XSignAttachedCertificate> GetAttachedCertificates()
+        public IList<AttachedCertificate> GetAttachedCertificates()
         {
             return XSInformationUtils.GetAttachedCertificates(this.mHandle);
         }
@@ -257,7 +259,7 @@ namespace Dalbetec.XSign4Net.PI.ASiC
         /// Returns the CRLs stored.
         /// </summary>
         /// <returns>List of XSignAttachedCRL objects</returns>
-        public IList<XSignAttachedCRL> GetAttachedCRLs()
+        public IList<AttachedCRL> GetAttachedCRLs()
         {
             return XSInformationUtils.GetAttachedCRLs(this.mHandle);
         }
@@ -266,7 +268,7 @@ namespace Dalbetec.XSign4Net.PI.ASiC
         /// Returns the OCSPs stored.
         /// </summary>
         /// <returns>List of XSignAttachedOCSP objects</returns>
-        public IList<XSignAttachedOCSP> GetAttachedOCSPs()
+        public IList<AttachedOCSP> GetAttachedOCSPs()
         {
             return XSInformationUtils.GetAttachedOCSPs(this.mHandle);
         }
@@ -275,7 +277,7 @@ namespace Dalbetec.XSign4Net.PI.ASiC
         /// Returns the attribute certificates stored.
         /// </summary>
         /// <returns>List of XSignAttachedAttributeCert objects</returns>
-        public IList<XSignAttachedAttributeCert> GetAttachedAttributeCertificates()
+        public IList<AttachedAttributeCert> GetAttachedAttributeCertificates()
         {
             return XSInformationUtils.GetAttachedAttributeCertificates(this.mHandle);
         }

@@ -1,7 +1,9 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace Dalbetec.XSign4Net.PI.ASiC
+using Dalbetec.XSign4Net.Internal;
+
+namespace Dalbetec.XSign4Net.ASiC
 {
     /// <summary>
     /// C structure for XS_ASiC_GetUnsignedHash interface function

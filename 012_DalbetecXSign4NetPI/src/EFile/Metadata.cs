@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
-namespace Dalbetec.XSign4Net.PI.EFile
+namespace Dalbetec.XSign4Net.Internal
 {
 	/// <summary>
 	/// Marshals name to value metadata maps to and from the native information calls, using
@@ -24,7 +24,7 @@ namespace Dalbetec.XSign4Net.PI.EFile
 		/// <param name="handle">objektum amihez tartozik</param>
 		/// <returns>metadata név -> Érték párok</returns>
 		/// <exception cref="Dalbetec.XSign4Net.XSignException">Ha valamilyen hiba történt.</exception>
-		internal static IDictionary<string, XSignMetaDataValue> XS_GetMetaData(uint handle)
+		internal static IDictionary<string, MetaDataValue> XS_GetMetaData(uint handle)
         {
 			// The native call fills this with a pointer to an XS_METADATA_MAP that this method
 			// reads but never frees.
@@ -34,7 +34,7 @@ namespace Dalbetec.XSign4Net.PI.EFile
 
             XS_METADATA_MAP map = (XS_METADATA_MAP)Marshal.PtrToStructure(pStruct, typeof(XS_METADATA_MAP));
             
-            Dictionary<string, XSignMetaDataValue> dictionary = new Dictionary<string, XSignMetaDataValue>();
+            Dictionary<string, MetaDataValue> dictionary = new Dictionary<string, MetaDataValue>();
 			
 			// The array is walked by raw address, each step advancing by one marshalled
 			// XS_METADATA size; for example, with a size of 24, entry j sits at base + 24 * j.
@@ -44,7 +44,7 @@ namespace Dalbetec.XSign4Net.PI.EFile
 				XS_METADATA val = (XS_METADATA)Marshal.PtrToStructure(new IntPtr(i),typeof(XS_METADATA));
 				// Dictionary.Add throws ArgumentException if the native map holds the same key
 				// twice.
-				dictionary.Add(val.Key, new XSignMetaDataValue{Value=val.Value, DisplayName=val.DisplayName});
+				dictionary.Add(val.Key, new MetaDataValue{Value=val.Value, DisplayName=val.DisplayName});
 				i += Marshal.SizeOf(typeof(XS_METADATA));
 			}			
 			
@@ -56,7 +56,7 @@ namespace Dalbetec.XSign4Net.PI.EFile
 		/// </summary>
 		/// <param name="handle">objektum ahhoz amihez tartozik</param>
 		/// <param name="metaDataMap">metadata</param>
-		internal static void XS_SetMetaData(uint handle, IDictionary<string, XSignMetaDataValue> metaDataMap)
+		internal static void XS_SetMetaData(uint handle, IDictionary<string, MetaDataValue> metaDataMap)
         {
 			
 		    // Rejects the invalid handle before any unmanaged memory is allocated.
@@ -91,7 +91,7 @@ namespace Dalbetec.XSign4Net.PI.EFile
 			
 			    foreach (string key in metaDataMap.Keys)
 			    {
-                    XSignMetaDataValue val = metaDataMap[key];
+                    MetaDataValue val = metaDataMap[key];
                     
                     XSignString xSignKey = new XSignString(key);
 				    strings.Add(xSignKey);

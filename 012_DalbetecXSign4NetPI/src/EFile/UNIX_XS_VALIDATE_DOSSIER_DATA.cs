@@ -1,7 +1,9 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace Dalbetec.XSign4Net.PI.EFile
+using Dalbetec.XSign4Net.ES3.Internal;
+
+namespace Dalbetec.XSign4Net.Internal
 {
     /// <summary>
     /// Sequential layout for non-Windows builds, so the runtime inserts natural alignment padding

@@ -1,7 +1,9 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace Dalbetec.XSign4Net.PI.EFile
+using Dalbetec.XSign4Net.ES3.Internal;
+
+namespace Dalbetec.XSign4Net.Internal
 {
     /// <summary>
     /// Packed layout with explicit offsets and no padding, so each uint follows its bytes directly:

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace Dalbetec.XSign4Net.PI.EFile
+namespace Dalbetec.XSign4Net.Internal
 {
     /// <summary>
     /// Native input for creating an acknowledgement; only the dossier path is set, the other

@@ -1,6 +1,6 @@
 using System;
 
-namespace Dalbetec.XSign4Net.PI.EFile
+namespace Dalbetec.XSign4Net.Internal
 {
     /// <summary>
     /// Native interop layout; field order and types must match the engine's struct, so do not

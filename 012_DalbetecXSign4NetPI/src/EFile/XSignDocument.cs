@@ -2,7 +2,12 @@ using System;
 using System.Runtime.InteropServices;
 using System.Collections.Generic;
 
-namespace Dalbetec.XSign4Net.PI.EFile
+using Dalbetec.XSign4Net.Internal;
+
+using Dalbetec.XSign4Net.ES3.Internal;
+using Dalbetec.XSign4Net.ES3;
+
+namespace Dalbetec.XSign4Net
 {
     /// <summary>
     /// EFile-ba csomagolt dokumentum.
@@ -45,9 +50,20 @@ namespace Dalbetec.XSign4Net.PI.EFile
 
         private string mExtension;
 
+        /// <summary>
+        /// The session the document's signatures are read with.
+        /// </summary>
+        protected XSignSession mSession;
+
         internal XSignDocument(uint hDocument)
             : base(hDocument)
         {
+        }
+
+        internal XSignDocument(uint hDocument, XSignSession session)
+            : base(hDocument)
+        {
+            mSession = session;
         }				
         
         /// <summary>
@@ -84,6 +100,14 @@ namespace Dalbetec.XSign4Net.PI.EFile
         }
 
         /// <summary>
+        /// A dokumentum tartalma bájtokban (ISaveableDocument).
+        /// </summary>
+        public byte[] Content
+        {
+            get { return Save(); }
+        }
+
+        /// <summary>
         /// Kimenti a dokumentumot bájttömbbe.
         /// </summary>
         /// <param name="dontDecrypt">Meg van-e tiltva a dekódolás.</param>
@@ -116,7 +140,7 @@ namespace Dalbetec.XSign4Net.PI.EFile
         /// <param name="signProperties">Sign paraméterek objektum.</param>
         /// <param name="signatureComment">Aláíráshoz csatolni kívánt kommentár.</param>
         /// <returns>Keletkezett aláírás.</returns>
-        public IXSignSignature Sign(SignProperties signProperties, SignatureComment signatureComment)
+        public ES3Signature Sign(SignProperties signProperties, SignatureComment signatureComment)
         {
             // The signature properties must stay alive until XS_SignDocument returns, because only
             // their pointer is passed.
@@ -132,14 +156,14 @@ namespace Dalbetec.XSign4Net.PI.EFile
                 // that was filled in successfully.
                 ErrorCodeParser.ParseResult(XS_SignDocument(this.mHandle, ref signDocumentData, out hSignature));
 
-                return new XSignSignature(hSignature);
+                return new ES3Signature(hSignature, mSession);
             }
         }
 
         /// <summary>
         /// Időbélyeg ráírása a dokumentumra.
         /// </summary>        
-        public IXSignSignature AddTimeStamp()
+        public ES3TimeStamp AddTimeStamp()
         {
             uint signatureHandle;
 
@@ -147,7 +171,7 @@ namespace Dalbetec.XSign4Net.PI.EFile
             // library.
             ErrorCodeParser.ParseResult(XS_TimeStampDocument(this.mHandle, IntPtr.Zero, out signatureHandle));
 
-            return new XSignSignature(signatureHandle);
+            return new ES3TimeStamp(signatureHandle);
         }
 
         /// <summary>
@@ -225,7 +249,7 @@ namespace Dalbetec.XSign4Net.PI.EFile
         /// <summary>
         /// A titkosított dokumentum címzettjeinek tanúsítványai.
         /// </summary>
-        public IList<XSignAttachedCertificate> GetRecipientCertificates()
+        public IList<AttachedCertificate> GetRecipientCertificates()
         {
             // Checks the Transformations property, which makes a native query on each access.
             if ((Transformations & Transformations.Encrypt) != Transformations.Encrypt)
@@ -239,7 +263,7 @@ namespace Dalbetec.XSign4Net.PI.EFile
         /// <summary>
         /// A metaadatok kezelése.
         /// </summary>
-        public IDictionary<string, XSignMetaDataValue> MetaData
+        public IDictionary<string, MetaDataValue> MetaData
         {
             // Each get returns a fresh copy, so changes to the dictionary only take effect when it
             // is assigned back through the setter.
@@ -261,9 +285,19 @@ namespace Dalbetec.XSign4Net.PI.EFile
         /// Az dokumentumhoz fűzött aláírások.
         /// </summary>
         /// <returns>a dokumentumhoz fűzött aláírások gyűjteménye.</returns>
-        public IList<IXSignSignature> GetSignatures()
+        public IList<ISignatureBase> GetSignatures()
         {
-            return Signatures.GetSignatures(mHandle);
+            // As for the dossier: a signature whose type is the localized timestamp text is a
+            // timestamp, any other a signature.
+            return Signatures.GetSignatures<ISignatureBase>(mHandle, (handle) =>
+            {
+                var sigType = XSInformationUtils.XS_GetStringInformation(handle, XS_INFORMATION.XSI_TYPE);
+                if (LocalizedString.Instance.timestamp.Equals(sigType))
+                {
+                    return new ES3TimeStamp(handle);
+                }
+                return new ES3Signature(handle, mSession);
+            });
         }
 
         public void Delete()

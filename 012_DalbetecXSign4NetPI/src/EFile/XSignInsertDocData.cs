@@ -1,7 +1,10 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace Dalbetec.XSign4Net.PI.EFile
+using Dalbetec.XSign4Net.ES3.Internal;
+using Dalbetec.Sdk.Commons;
+
+namespace Dalbetec.XSign4Net.Internal
 {
 	/// <summary>
 	/// Builds an XS_INSERT_DOCUMENT_DATA from a file path or bytes and owns every native string and
@@ -90,9 +93,20 @@ namespace Dalbetec.XSign4Net.PI.EFile
 		}
         
         internal XSignInsertDocData(String filePath, string title, Transformations transformations)
+            : this(filePath, title, transformations, null)
+        {
+        }
+
+        /// <summary>
+        /// Like the three-argument form; a mimeType given overrides the one the extension implies.
+        /// </summary>
+        internal XSignInsertDocData(String filePath, string title, Transformations transformations, string mimeType)
         {
             string extension = FileUtils.CalculateExtension(filePath);
-            string mimeType = FileUtils.GetMimeTypeFromExtension(extension);
+            if (string.IsNullOrEmpty(mimeType))
+            {
+                mimeType = FileUtils.GetMimeTypeFromExtension(extension);
+            }
             extension = FileUtils.CalculateExtension(extension, false);
             
             mInsertDocData = new XS_INSERT_DOCUMENT_DATA();

@@ -1,7 +1,9 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace Dalbetec.XSign4Net.PI.EFile
+using Dalbetec.XSign4Net.Internal;
+
+namespace Dalbetec.XSign4Net
 {
 	/// <summary>
 	/// Az EFile objektumok közös ősosztálya.

@@ -1,7 +1,9 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace Dalbetec.XSign4Net.PI.EFile
+using Dalbetec.XSign4Net.ES3.Internal;
+
+namespace Dalbetec.XSign4Net.Internal
 {
     /// <summary>
     /// Builds a native XS_SIGN_PROPERTIES block and owns every unmanaged string and struct that it
@@ -141,7 +143,7 @@ namespace Dalbetec.XSign4Net.PI.EFile
                 {
                     ci_ext = ci_ext.Substring(1);
                 }
-                mInsertCommentDocData = new XSignInsertDocData(signatureComment.Content, signatureComment.Title, signatureComment.MIMEType, ci_ext, Transformations.BASE64); // Base64 is needed only for the native API
+                mInsertCommentDocData = new XSignInsertDocData(signatureComment.Content, signatureComment.Title, signatureComment.MIMEType, ci_ext, Transformations.Base64); // Base64 is needed only for the native API
                 // The inner struct is marshalled to unmanaged memory before its pointer is placed
                 // in the outer struct. mInsertCommentDocData must still be alive, because the
                 // struct can point into buffers that it owns.

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace Dalbetec.XSign4Net.PI.EFile
+namespace Dalbetec.XSign4Net.Internal
 {
     // ReSharper disable InconsistentNaming
 

@@ -2,8 +2,9 @@ using System;
 using System.Runtime.InteropServices;
 using System.Text;
 using Dalbetec.XSign4Net.Pdf;
+using Dalbetec.XSign4Net.PDF;
 
-namespace Dalbetec.XSign4Net.PI.Pdf
+namespace Dalbetec.XSign4Net.Internal
 {
    /// <summary>
    /// Structure to hold Pdf signing data
@@ -149,7 +150,7 @@ namespace Dalbetec.XSign4Net.PI.Pdf
          {
             // The pointer comes from an XSignString that is not kept here, so the unmanaged string
             // must outlive this struct for as long as the engine reads it.
-            if (valid(ItemFlag.signReason))
+            if (valid(ItemFlag.XS_PDFSDI_REASON))
                pSignReason = new XSignString(value).Pointer;
          }
       }
@@ -163,7 +164,7 @@ namespace Dalbetec.XSign4Net.PI.Pdf
 
          set
          {
-            if (valid(ItemFlag.signLocation))
+            if (valid(ItemFlag.XS_PDFSDI_LOCATION))
                pSignLocation = new XSignString(value).Pointer;
          }
       }
@@ -179,7 +180,7 @@ namespace Dalbetec.XSign4Net.PI.Pdf
 
          set
          {
-            if (valid(ItemFlag.signImgMode))
+            if (valid(ItemFlag.XS_PDFSDI_IMG_MODE))
                mSignImgMode = (uint)(value ? 0 : 1);
          }
       }
@@ -193,7 +194,7 @@ namespace Dalbetec.XSign4Net.PI.Pdf
 
          set
          {
-            if (valid(ItemFlag.signImgPath))
+            if (valid(ItemFlag.XS_PDFSDI_IMG_PATH))
                pSignImgPath = new XSignString(value).Pointer;
          }
       }
@@ -216,7 +217,7 @@ namespace Dalbetec.XSign4Net.PI.Pdf
 
          set
          {
-            if (valid(ItemFlag.signImgBuff))
+            if (valid(ItemFlag.XS_PDFSDI_IMG_BUFF))
             {
                // This memory is released only by Dispose; setting the buffer twice replaces the
                // pointer, and the first block is never freed. A null value throws here.
@@ -238,7 +239,7 @@ namespace Dalbetec.XSign4Net.PI.Pdf
 
          set
          {
-            if (valid(ItemFlag.signImgPage))
+            if (valid(ItemFlag.XS_PDFSDI_PAGENO))
                mSignImgPage = value;
          }
       }
@@ -252,7 +253,7 @@ namespace Dalbetec.XSign4Net.PI.Pdf
 
          set
          {
-            if (valid(ItemFlag.signImgAlign))
+            if (valid(ItemFlag.XS_PDFSDI_ALIGN))
                mSignImgAlign = (uint)value;
          }
       }
@@ -266,7 +267,7 @@ namespace Dalbetec.XSign4Net.PI.Pdf
 
          set
          {
-            if (valid(ItemFlag.signImgSize))
+            if (valid(ItemFlag.XS_PDFSDI_SIZE))
                mSignImgSize = value;
          }
       }
@@ -282,7 +283,7 @@ namespace Dalbetec.XSign4Net.PI.Pdf
          {
             // The size unit is controlled by the same flag as the size, so both are set together
             // or not at all.
-            if (valid(ItemFlag.signImgSize))
+            if (valid(ItemFlag.XS_PDFSDI_SIZE))
                mSignImgSizeMode = (uint)value;
          }
       }
@@ -296,7 +297,7 @@ namespace Dalbetec.XSign4Net.PI.Pdf
 
          set
          {
-            if (valid(ItemFlag.signImgPaddingX))
+            if (valid(ItemFlag.XS_PDFSDI_PADDING_X))
                mSignImgPaddingX = value;
          }
       }
@@ -310,7 +311,7 @@ namespace Dalbetec.XSign4Net.PI.Pdf
 
          set
          {
-            if (valid(ItemFlag.signImgPaddingY))
+            if (valid(ItemFlag.XS_PDFSDI_PADDING_Y))
                mSignImgPaddingY = value;
          }
       }
@@ -326,7 +327,7 @@ namespace Dalbetec.XSign4Net.PI.Pdf
          {
             // The padding mode is controlled by the X padding flag, so the value and its mode are
             // written together.
-            if (valid(ItemFlag.signImgPaddingX))
+            if (valid(ItemFlag.XS_PDFSDI_PADDING_X))
                mSignImgPaddingXMode = (uint)value;
          }
       }
@@ -338,7 +339,7 @@ namespace Dalbetec.XSign4Net.PI.Pdf
          set
          {
             // The Y mode likewise follows the Y padding flag.
-            if (valid(ItemFlag.signImgPaddingY))
+            if (valid(ItemFlag.XS_PDFSDI_PADDING_Y))
                mSignImgPaddingYMode = (uint)value;
          }
       }
@@ -352,7 +353,7 @@ namespace Dalbetec.XSign4Net.PI.Pdf
 
          set
          {
-            if (valid(ItemFlag.signImgTitle))
+            if (valid(ItemFlag.XS_PDFSDI_TITLE))
                pSignImgTitle = new XSignString(value).Pointer;
          }
       }
@@ -367,7 +368,7 @@ namespace Dalbetec.XSign4Net.PI.Pdf
 
          set
          {
-            if (valid(ItemFlag.signImgTitleMode))
+            if (valid(ItemFlag.XS_PDFSDI_TITLEMODE))
                mSignImgTitleMode = (uint)(value ? 0 : 1);
          }
       }
@@ -381,7 +382,7 @@ namespace Dalbetec.XSign4Net.PI.Pdf
 
          set
          {
-            if (valid(ItemFlag.signImgTitleFontSize))
+            if (valid(ItemFlag.XS_PDFSDI_TITLEFONTSIZE))
                mSignImgTitleFontSize = value;
          }
       }
@@ -395,7 +396,7 @@ namespace Dalbetec.XSign4Net.PI.Pdf
 
          set
          {
-            if (valid(ItemFlag.signImgTitlePaddingX))
+            if (valid(ItemFlag.XS_PDFSDI_TITLEPADDINGX))
                mSignImgTitlePaddingX = value;
          }
       }
@@ -409,7 +410,7 @@ namespace Dalbetec.XSign4Net.PI.Pdf
  
          set
          {
-            if (valid(ItemFlag.signImgTitlePaddingY))
+            if (valid(ItemFlag.XS_PDFSDI_TITLEPADDINGY))
                mSignImgTitlePaddingY = value;
          }
       }
@@ -424,7 +425,7 @@ namespace Dalbetec.XSign4Net.PI.Pdf
 
          set
          {
-            if (valid(ItemFlag.signImgTitleAlign))
+            if (valid(ItemFlag.XS_PDFSDI_TITLEALIGN))
                mSignImgTitleAlign = (uint)(value ? 0 : 1);
          }
       }
@@ -442,7 +443,7 @@ namespace Dalbetec.XSign4Net.PI.Pdf
 
          set
          {
-            if (valid(ItemFlag.disableImgAdjustPos))
+            if (valid(ItemFlag.XS_PDFSDI_ADJPOSDISABLE))
                mSignImgAdjPosDisable = (byte)(value ? 1 : 0);
          }
       }
@@ -457,7 +458,7 @@ namespace Dalbetec.XSign4Net.PI.Pdf
 
          set
          {
-            if (valid(ItemFlag.PAdES))
+            if (valid(ItemFlag.XS_PDFSDI_PADES))
                mPades = (uint)(value ? 1 : 0);
          }
       }

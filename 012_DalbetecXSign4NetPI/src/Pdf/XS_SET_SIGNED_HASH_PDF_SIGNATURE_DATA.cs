@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace Dalbetec.XSign4Net.PI.Pdf
+namespace Dalbetec.XSign4Net.Internal
 {
    [StructLayout(LayoutKind.Sequential)]
    internal struct XS_SET_SIGNED_HASH_PDF_SIGNATURE_DATA

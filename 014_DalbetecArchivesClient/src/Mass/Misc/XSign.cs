@@ -17,6 +17,7 @@ using Dalbetec.ArchivesClient.Metadata.Mireg;
 using Dalbetec.ArchivesClient.AcknowledgementParsing;
 using Dalbetec.XSign4Net.XML;
 using Acknowledgement = Dalbetec.ArchivesClient.AcknowledgementParsing.Acknowledgement;
+using CertificateNotFoundException = Dalbetec.ArchivesClient.CertificateManagement.CertificateNotFoundException;
 
 namespace Dalbetec.ArchivesClient.Mass.Misc
 {

@@ -451,13 +451,6 @@ namespace Dalbetec.XSign4Net.Internal
 		public IntPtr pKeyAndValueArray;
 	};
 
-	[StructLayout(LayoutKind.Sequential, Pack = 1)]
-	internal struct XS_METADATA_MAP
-	{
-		public UInt32 metadataCount;
-		public IntPtr pMetadataArray;
-	};
-
 	/// <summary>
 	/// Represents the data of an attached OCSP (single OCSP response).
 	/// </summary>

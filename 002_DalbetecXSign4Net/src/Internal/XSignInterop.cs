@@ -151,10 +151,10 @@ namespace Dalbetec.XSign4Net.Internal
     }
 
     /// <summary>
-    /// One metadata entry of an XS_METADATA_MAP (Pack = 1 like the map): {char* pKey; char*
-    /// pDisplayName; char* pValue}.
+    /// One metadata entry of an XS_METADATA_MAP {uint32 metadataCount; XS_METADATA* pMetadataArray}:
+    /// {char* pKey; char* pDisplayName; char* pValue}.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    [StructLayout(LayoutKind.Sequential)]
     internal struct XS_METADATA
     {
         public IntPtr pKey;

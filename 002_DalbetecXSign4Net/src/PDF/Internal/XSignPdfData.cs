@@ -7,11 +7,11 @@ using Dalbetec.XSign4Net.Internal;
 
 namespace Dalbetec.XSign4Net.PDF.Internal
 {
-    // Structs of the PDF entry points. Pack = 1 like the other PDF structs of this folder;
-    // strings are UTF-8 char*, flags one byte.
+    // Structs of the PDF entry points added for the build: natural alignment (unlike the Pack = 1
+    // structs in XSignPdf.cs); strings are UTF-8 char*, flags one byte.
 
     /// <summary>XS_OpenPDFDocument input: {structSize; char* pFilePath; XS_BUFFER* pBuffer; uint8 validate; char* pPassword}.</summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    [StructLayout(LayoutKind.Sequential)]
     internal struct XS_OPEN_PDF_DOCUMENT_DATA
     {
         public uint structSize;
@@ -47,7 +47,7 @@ namespace Dalbetec.XSign4Net.PDF.Internal
     }
 
     /// <summary>XS_SavePDFDocument input: {structSize; char* pFilePath; XS_BUFFER* pBuffer}; the engine writes the file or fills the buffer.</summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    [StructLayout(LayoutKind.Sequential)]
     internal struct XS_SAVE_PDF_DOCUMENT_DATA
     {
         public uint structSize;
@@ -70,7 +70,7 @@ namespace Dalbetec.XSign4Net.PDF.Internal
     }
 
     /// <summary>XS_VerifyPDFDocument input: {structSize; uint8 ignoreUnknownSubfilterFlags; uint8 allowEmptyPDF; uint32 ignoreModificationCheckError}.</summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    [StructLayout(LayoutKind.Sequential)]
     internal struct XS_VERIFY_PDF_DOCUMENT_DATA
     {
         public uint structSize;
@@ -88,7 +88,7 @@ namespace Dalbetec.XSign4Net.PDF.Internal
     }
 
     /// <summary>XS_PDFAddTimeStamp input: {structSize; uint8 preserveSize; uint32 ignoreModificationCheckError}.</summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    [StructLayout(LayoutKind.Sequential)]
     internal struct XS_PDF_ADD_TIMESTAMP_DATA
     {
         public uint structSize;
@@ -104,7 +104,7 @@ namespace Dalbetec.XSign4Net.PDF.Internal
     }
 
     /// <summary>XS_PDFAddAttachment input, passed by pointer: {structSize; char* pDescription; XS_IO_DATA attachment}.</summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    [StructLayout(LayoutKind.Sequential)]
     internal class XS_ADD_PDF_ATTACHMENT_DATA
     {
         public uint structSize;
@@ -123,7 +123,7 @@ namespace Dalbetec.XSign4Net.PDF.Internal
     /// XS_PDFAddMetadata input, passed by pointer: {structSize; uint32 count; XS_KEY_AND_VALUE* pEntries}.
     /// The entries and their UTF-8 strings are allocated here and freed by Dispose.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    [StructLayout(LayoutKind.Sequential)]
     internal class XS_ADD_PDF_METADATA_DATA : IDisposable
     {
         public uint structSize;
@@ -194,7 +194,7 @@ namespace Dalbetec.XSign4Net.PDF.Internal
     }
 
     /// <summary>Kinds of data added after a signature, one byte each: {uint32 m_Count; uint8* m_UnsignedDataType}.</summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    [StructLayout(LayoutKind.Sequential)]
     internal struct XS_PDF_UNSIGNED_DATA_LIST
     {
         public uint m_Count;
@@ -206,7 +206,7 @@ namespace Dalbetec.XSign4Net.PDF.Internal
     /// {structSize; char* pSignerDN; char* pName; char* pSigningTime (ISO-8601); uint8 coversWholeDocument;
     /// char* pRevision; uint8 hasSignatureTimeStamp; char* pSubfilter; XS_PDF_UNSIGNED_DATA_LIST unsignedData}.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    [StructLayout(LayoutKind.Sequential)]
     internal struct XS_PDF_ATTRIBUTES
     {
         public uint structSize;

@@ -224,7 +224,7 @@ namespace Dalbetec.eSzigno.Client.Shared
 
             // Metadata is checked only at the top level of a complete dossier. For example, a
             // 300-character dc:title exceeds 256 and adds one warning keyed by "dc:title".
-            if (rootType == ArchiveNodeType.ARCHIVE_NODE_COMPLETE_DOSSIER)
+            if (rootType == ArchiveNodeType.ARCHIVE_NODE_TOP_DOSSIER)
             {
                 if (dossierXML.HasMetaData())
                 {

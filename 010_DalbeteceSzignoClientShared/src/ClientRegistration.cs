@@ -117,7 +117,7 @@ namespace Dalbetec.eSzigno.Client.Shared
             {
                 // A missing registry value counts as true; only a stored false turns the
                 // old-registration lookup off.
-                TryOldClientRegistration = !local.Exists(REG_KEY_OLD_TRY) || local.GetBoolValue(REG_KEY_OLD_TRY);
+                TryOldClientRegistration = !local.Exists(REG_KEY_OLD_TRY) || local.GetBoolValue(REG_KEY_OLD_TRY, true);
             }
         }
 

@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using Dalbetec.eSzigno.Client.Shared.EncCertSearch;
 using Dalbetec.eSzigno.Client.Shared.Properties;
 using Dalbetec.OperatingSystem.Security.Cryptography.X509;
+using X509Store = Dalbetec.OperatingSystem.Security.Cryptography.X509.X509Store;
 using Dalbetec.Windows.Forms;
 using Dalbetec.Common;
 using System.ComponentModel;
@@ -60,6 +61,8 @@ namespace Dalbetec.eSzigno.Client.Shared
         /// <summary>
         /// A search dialog constructor.
         /// </summary>
+        private bool mEscapePressed;
+
         public EncryptionCertSelectDialog()
         {
             InitializeComponent();
@@ -70,6 +73,9 @@ namespace Dalbetec.eSzigno.Client.Shared
             mAsyncSearch =  new AsyncWorker<String, ProgressChangedArgsEx, EncCertSearchResponse>(DoSearch);
             mAsyncSearch.CompletedEvent += new AsyncWorker<string, ProgressChangedArgsEx, EncCertSearchResponse>.CompletedHandler(AsynchSearch_CompletedEvent);
 
+            // Escape closing the drop-down cancels the pick.
+            cbCertSearchInput.KeyDown += (s, e) => mEscapePressed = e.KeyCode == Keys.Escape;
+            cbCertSearchInput.DropDown += (s, e) => mEscapePressed = false;
             dataGridView1.RowTemplate.Height = 45;
 
             certDNCollection = new Dictionary<string, List<string>>();
@@ -225,7 +231,7 @@ namespace Dalbetec.eSzigno.Client.Shared
         private void cbCertSearchInput_DropDownClosed(object sender, EventArgs e)
         {
             // Index 0 is the user's own text and -1 is no choice; Escape cancels the pick.
-            if (cbCertSearchInput.SelectedIndex == 0 || cbCertSearchInput.SelectedIndex == -1 || System.Windows.Input.Keyboard.IsKeyDown(System.Windows.Input.Key.Escape))
+            if (cbCertSearchInput.SelectedIndex == 0 || cbCertSearchInput.SelectedIndex == -1 || mEscapePressed)
                 return;
             
             using (IX509Store store = X509Store.Open(StoreName.AddressBook, StoreLocation.CurrentUser, OpenFlags.ReadWrite | OpenFlags.OpenExistingOnly, PasswordProvider.Instance))
@@ -331,7 +337,7 @@ namespace Dalbetec.eSzigno.Client.Shared
             }
             else if (e.ColumnIndex == dataGridView1.Columns["view"].Index)
             {
-                X509Certificate2UI.DisplayCertificate((X509Certificate2)dataGridView1.Rows[e.RowIndex].Tag, this.Handle);
+                Dalbetec.Windows.Forms.X509.X509UI.DisplayCertificate(this, (X509Certificate2)dataGridView1.Rows[e.RowIndex].Tag);
             }
         }
 
@@ -352,7 +358,7 @@ namespace Dalbetec.eSzigno.Client.Shared
             }
 
             RightClick();
-            X509Certificate2UI.DisplayCertificate((X509Certificate2)dataGridView1.Rows[e.RowIndex].Tag, this.Handle);
+            Dalbetec.Windows.Forms.X509.X509UI.DisplayCertificate(this, (X509Certificate2)dataGridView1.Rows[e.RowIndex].Tag);
         }
 
         protected override void Dispose(bool disposing)

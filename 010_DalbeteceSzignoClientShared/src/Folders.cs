@@ -95,9 +95,16 @@ namespace Dalbetec.eSzigno.Client.Shared
                 {
                     // The parent of the shared Documents folder is used. For example,
                     // C:\Users\Public\Documents gives C:\Users\Public\Dalbetec\eSzigno.
-                    DirectoryInfo commondata = new DirectoryInfo(
-                    Environment.GetFolderPath(
-                             Environment.SpecialFolder.CommonDocuments));
+                    string commonDocuments = Environment.GetFolderPath(
+                             Environment.SpecialFolder.CommonDocuments);
+                    // Mono on Linux has no shared Documents folder (the path is empty): the
+                    // user's application data folder takes the parent's place there.
+                    if (commonDocuments.Length == 0)
+                    {
+                        commonDocuments = Path.Combine(Environment.GetFolderPath(
+                            Environment.SpecialFolder.ApplicationData), "Documents");
+                    }
+                    DirectoryInfo commondata = new DirectoryInfo(commonDocuments);
 
                     sPublicWorkDirectory = new DirectoryInfo(
                         Path.Combine(

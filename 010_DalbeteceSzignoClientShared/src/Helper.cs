@@ -70,11 +70,11 @@ namespace Dalbetec.eSzigno.Client.Shared
             // Any value other than the three listed, including undefined ones, maps to 5.
             switch (xadesVersion)
             {
-                case XAdESVersion.XAdESEN:
+                case XAdESVersion.XS_XADES_VERSION_EN_1_0_0:
                     return 2;
-                case XAdESVersion.XAdESBES:
+                case XAdESVersion.XS_XADES_VERSION_1_3_2:
                     return 3;
-                case XAdESVersion.XAdESEPES:
+                case XAdESVersion.XS_XADES_VERSION_1_4_1:
                     return 4;
                 default:
                     return 5;

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Net;
+using System.Web;
 using System.Text;
 using System.Collections.Specialized;
 using System.Reflection;

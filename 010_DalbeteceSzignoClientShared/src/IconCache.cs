@@ -13,19 +13,18 @@ namespace Dalbetec.eSzigno.Client.Shared
         {
             switch (adesType)
             {
-                case XSignAdesType.BES:
-                case XSignAdesType.EPES:
-                case XSignAdesType.SZIGNUM:
+                case XSignAdesType.XS_ADES_BES:
+                case XSignAdesType.XS_ADES_EPES:
                     return "x-bes";
-                case XSignAdesType.T:
+                case XSignAdesType.XS_ADES_T:
                     return "x-t";
-                case XSignAdesType.C:
+                case XSignAdesType.XS_ADES_C:
                     return "x-c";
-                case XSignAdesType.X:
+                case XSignAdesType.XS_ADES_X:
                     return "x-x";
-                case XSignAdesType.XL:
+                case XSignAdesType.XS_ADES_X_L:
                     return "x-xl";
-                case XSignAdesType.A:
+                case XSignAdesType.XS_ADES_A:
                     return "x-a";
             }
 

@@ -6,6 +6,7 @@ using Dalbetec.XSign4Net.PDF;
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;
+using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 
@@ -31,7 +32,8 @@ namespace Dalbetec.eSzigno.Client.Shared
         {
             // When preparation reports false, nothing has been set up yet, so the method returns
             // without reaching the finally block.
-            if (!MassSigning.PrepareForMassSigning(owner, Session))
+            X509Certificate2 signerCert = MassSigning.GetSignerCertificate(owner);
+            if (signerCert == null || !MassSigning.PrepareForMassSigning(owner, Session, signerCert))
             {
                 return;
             }
@@ -40,8 +42,8 @@ namespace Dalbetec.eSzigno.Client.Shared
             {
                 // Role certificate callbacks are set only for the length of this run; the finally
                 // block removes them again.
-                RoleCertDefaultCallbacks roleCerts = new RoleCertDefaultCallbacks(owner as Control);
-                Session.SetRoleCertCallbacks(roleCerts.SelectRoleCallback, roleCerts.StoreUpdatedData);
+                RoleCertDefaultCallbacks roleCerts = new RoleCertDefaultCallbacks(owner as Control, Session);
+                Session.SetRoleCertCallbacksEx(roleCerts.SelectRoleCallback, roleCerts.StoreUpdatedDataEx, roleCerts.HandleRoleCertError, roleCerts.ClearCache);
                 using (MassPDFSignerStatus form = new MassPDFSignerStatus(Application.OpenForms["MainForm"] as Form, Session, pdfFiles, dstPath, false))
                 {
                     form.ShowDialog(owner);
@@ -55,7 +57,7 @@ namespace Dalbetec.eSzigno.Client.Shared
             }
             catch (Exception exc)
             {
-                ExceptionHandler.HandleException(caller, ExceptionHandler.OperationType.Other, exc, "", "", "");
+                ExceptionHandler.HandleException(caller as IWin32Window, ExceptionHandler.OperationType.Other, exc, "", "", "");
             }
             finally
             {
@@ -96,7 +98,7 @@ namespace Dalbetec.eSzigno.Client.Shared
             }
             catch (Exception exc)
             {
-                ExceptionHandler.HandleException(caller, ExceptionHandler.OperationType.Sign, exc, "", "", "");
+                ExceptionHandler.HandleException(caller as IWin32Window, ExceptionHandler.OperationType.Signature, exc, "", "", "");
             }
         }
 

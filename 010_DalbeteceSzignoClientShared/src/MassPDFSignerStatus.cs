@@ -12,6 +12,7 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using Dalbetec.Localization;
+using Dalbetec.Shared;
 
 namespace Dalbetec.eSzigno.Client.Shared
 {
@@ -271,7 +272,7 @@ namespace Dalbetec.eSzigno.Client.Shared
         bool BasicSignMobileMethod(List<PdfDocument> pdfDocumentList)
         {
             List<string> pdfHashList = new List<string>();
-            List<ISignature> sigList = new List<ISignature>();
+            List<PdfSignature> sigList = new List<PdfSignature>();
             List<string> unsignedHashBase64List = new List<string>();
 
             foreach (var pdfDocument in pdfDocumentList)
@@ -296,7 +297,7 @@ namespace Dalbetec.eSzigno.Client.Shared
                                 // restores the configured settings, even if signing fails.
                                 mXSignSession.SetSignatureType(new SignatureType(1, default(TypeOfAdES)));
                                 pdfDocument.SetPdfSigningData(PdfSigningDataBuilder.Build());
-                                ISignature sig = pdfDocument.Sign();
+                                PdfSignature sig = pdfDocument.Sign();
                                 sigList.Add(sig);
                                 unsignedHashBase64List.Add(sig.GetUnsignedHashBase64());
                                 lvPdfs.Invoke(new SetItem(InvokedSetItem), i, "waiting");

@@ -73,7 +73,7 @@ namespace Dalbetec.eSzigno.Client.Shared
       {
         log.Debug("Default signer certificate is null, the user should choose one.");
 
-        X509Store store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
+        System.Security.Cryptography.X509Certificates.X509Store store = new System.Security.Cryptography.X509Certificates.X509Store(StoreName.My, StoreLocation.CurrentUser);
 
         store.Open(OpenFlags.OpenExistingOnly);
 
@@ -151,12 +151,12 @@ namespace Dalbetec.eSzigno.Client.Shared
         try
         {
           log.Debug("Setting the private signer key on xsign session.");
-          xsignSession.SetPrivateSignerKeyPKCS11v2(pkcs11LibPath, KeyRefType.ImplicitOrExplicit, signerCert.Thumbprint, pin, pin2);
+          xsignSession.SetPrivateSignerKeyPKCS11v2(pkcs11LibPath, KeyRefType.CertificateSHA1Fingerprint, signerCert.Thumbprint, pin, pin2);
         }
         catch (Exception ex)
         {
           log.Error("ERROR! Error occured while setting the private signer key. Error is: ", ex);
-          ExceptionHandler.HandleException(owner, ExceptionHandler.OperationType.Sign, ex, LocalizedString.Instance.ResourceManager.GetString("cert_select_err"), "", "");
+          ExceptionHandler.HandleException(owner, ExceptionHandler.OperationType.Signature, ex, LocalizedString.Instance.ResourceManager.GetString("cert_select_err"), "", "");
           return false;
         }
       }

@@ -225,11 +225,11 @@ namespace Dalbetec.eSzigno.Client.Shared {
             // The access token is tried first, and the refresh token is read only when the access
             // token is missing or near expiry. expired ends true only when neither is usable, and
             // then tokenData.tokenData holds the refresh-token value, possibly empty.
-            expired = CheckToken(ref tokenData, attrCertGlobal, XSSelectTokenType.ACCESS_TOKEN);
+            expired = CheckToken(ref tokenData, attrCertGlobal, XSSelectTokenType.XSO_TOKEN_TYPE_ACCESSTOKEN);
 
             if (expired)
             {
-                expired = CheckToken(ref tokenData, attrCertGlobal, XSSelectTokenType.REFRESH_TOKEN);
+                expired = CheckToken(ref tokenData, attrCertGlobal, XSSelectTokenType.XSO_TOKEN_TYPE_REFRESHTOKEN);
             }
         }
 
@@ -239,8 +239,8 @@ namespace Dalbetec.eSzigno.Client.Shared {
         /// </summary>
         private bool CheckToken(ref XSSelectTokenData tokenData, Microsoft.Win32.RegistryKey attrCertGlobal, XSSelectTokenType tokenType)
         {
-            string tokenPostFix = tokenType == XSSelectTokenType.REFRESH_TOKEN ? REFRESH_TOKEN : ACCESS_TOKEN;
-            string tokenExpiry = tokenType == XSSelectTokenType.REFRESH_TOKEN ? REFRESH_TOKEN_EXP : ACCESS_TOKEN_EXP;
+            string tokenPostFix = tokenType == XSSelectTokenType.XSO_TOKEN_TYPE_REFRESHTOKEN ? REFRESH_TOKEN : ACCESS_TOKEN;
+            string tokenExpiry = tokenType == XSSelectTokenType.XSO_TOKEN_TYPE_REFRESHTOKEN ? REFRESH_TOKEN_EXP : ACCESS_TOKEN_EXP;
 
             tokenData.tokenData = HandleAndGetProtectedData(attrCertGlobal, tokenPostFix);
             if (tokenData.tokenData != null && tokenData.tokenData.Length > 0)
@@ -248,7 +248,7 @@ namespace Dalbetec.eSzigno.Client.Shared {
                 // A missing expiry reads as 0 and counts as expired, even when the token itself is
                 // present.
                 long tokenExp = Convert.ToInt64(attrCertGlobal.GetValue(tokenExpiry, 0));
-                long expGap = tokenType == XSSelectTokenType.REFRESH_TOKEN ? REFRESH_EXPIRY_GAP_IN_SEC : ACCESS_EXPIRY_GAP_IN_SEC;
+                long expGap = tokenType == XSSelectTokenType.XSO_TOKEN_TYPE_REFRESHTOKEN ? REFRESH_EXPIRY_GAP_IN_SEC : ACCESS_EXPIRY_GAP_IN_SEC;
                 if (tokenExp > 0 && IsTokenValid(tokenExp, expGap))
                 {
                     tokenData.tokenType = tokenType;
@@ -272,7 +272,7 @@ namespace Dalbetec.eSzigno.Client.Shared {
                 // and is not expired. Otherwise false sends the caller on to the JWT path.
                 if (tokenData.tokenData.Length > 0)
                 {
-                    if (tokenData.tokenType == XSSelectTokenType.REFRESH_TOKEN || tokenData.tokenType == XSSelectTokenType.ACCESS_TOKEN)
+                    if (tokenData.tokenType == XSSelectTokenType.XSO_TOKEN_TYPE_REFRESHTOKEN || tokenData.tokenType == XSSelectTokenType.XSO_TOKEN_TYPE_ACCESSTOKEN)
                     {
                         if (!expired)
                         {
@@ -303,7 +303,7 @@ namespace Dalbetec.eSzigno.Client.Shared {
                 }
 
                 tokenData.tokenData = jwt;
-                tokenData.tokenType = XSSelectTokenType.JSON_WEB_TOKEN;
+                tokenData.tokenType = XSSelectTokenType.XSO_TOKEN_TYPE_UNSIGNEDJWT;
                 return true;
             }
             catch (Exception e)
@@ -361,7 +361,7 @@ namespace Dalbetec.eSzigno.Client.Shared {
                         bool expired;
                         if (ObtainDataFromRegistry(tokenData.atpUrl, ref tokenData, out expired))
                         {
-                            tokenData.tokenType = XSSelectTokenType.UPDATE_JWKS_URL;
+                            tokenData.tokenType = XSSelectTokenType.XSO_TOKEN_TYPE_REGISTRATION_CHECK;
                             result = new ListDictionary()
                             {
                                 { "URL",        attributeCertConfig.aci_base_url },
@@ -416,7 +416,7 @@ namespace Dalbetec.eSzigno.Client.Shared {
 
             if (tokenData.tokenData.Length > 0)  // token exists
             {
-                if (tokenData.tokenType == XSSelectTokenType.REFRESH_TOKEN || tokenData.tokenType == XSSelectTokenType.ACCESS_TOKEN)
+                if (tokenData.tokenType == XSSelectTokenType.XSO_TOKEN_TYPE_REFRESHTOKEN || tokenData.tokenType == XSSelectTokenType.XSO_TOKEN_TYPE_ACCESSTOKEN)
                 {
                     if (!expired) // and it's value is good
                     {
@@ -503,7 +503,7 @@ namespace Dalbetec.eSzigno.Client.Shared {
                 {
                     // Role certificates are handled only for remote XAdES signing. Other modes get
                     // a warning and false.
-                    if (generalSettings.XAdESVersion != XAdESVersion.XAdES_REMOTE_SIGN)
+                    if (generalSettings.XAdESVersion != XAdESVersion.XS_XADES_VERSION_EN_1_0_0)
                     {
                         mOwner.Invoke((ShowErrorDelegate)(() =>
                         {
@@ -538,7 +538,7 @@ namespace Dalbetec.eSzigno.Client.Shared {
 
                         Statement statement;
                         // A Hungarian UI shows the hu-HU text; every other language uses en-US.
-                        if (appLang == Dalbetec.Localization.Language.sl_hu_HU)
+                        if (appLang == Dalbetec.Localization.Language.HUN)
                         {
                             statement = statements.languages.Find(lang => lang.code == "hu-HU");
                         }

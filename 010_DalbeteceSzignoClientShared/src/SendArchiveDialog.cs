@@ -6,8 +6,6 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 
 using Dalbetec.Common;
-using Dalbetec.Common.Internals;
-using Dalbetec.Common.FileSystem;
 using Dalbetec.Windows.Forms.Icons;
 
 using Dalbetec.XSign4Net;

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Microsoft.Win32;
-using Dalbetec.Common.FileSystem;
 
 namespace Dalbetec.eSzigno.Client.Shared
 {

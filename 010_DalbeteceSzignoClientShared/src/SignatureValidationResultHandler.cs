@@ -27,7 +27,7 @@ namespace Dalbetec.eSzigno.Client.Shared
             string message = mLoc.check_sig_unknown;
             MessageBoxIcon icon = MessageBoxIcon.Error;
 
-            if (result == XSignSignatureValidationResult.Valid)
+            if (result == XSignSignatureValidationResult.OK)
             {
                 icon = System.Windows.Forms.MessageBoxIcon.Information;
 
@@ -42,7 +42,7 @@ namespace Dalbetec.eSzigno.Client.Shared
                     message = mLoc.check_all_sigs_ok;
                 }
             }
-            else if (result == XSignSignatureValidationResult.NotComplete)
+            else if (result == XSignSignatureValidationResult.Incomplete)
             {
                 icon = System.Windows.Forms.MessageBoxIcon.Warning;
 

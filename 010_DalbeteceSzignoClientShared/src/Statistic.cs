@@ -582,13 +582,13 @@ namespace Dalbetec.eSzigno.Client.Shared
 			{
 				switch (revocationSettings.RevocationStatusCheckSign)
 				{
-					case XSign4Net.RevocationCheckingMode.CRL:
+					case XSign4Net.RevocationCheckingMode.XS_REV_CHECK_CRL:
 						IncrementCounter(CounterName.Sign_CRL);
 						break;
-					case XSign4Net.RevocationCheckingMode.OCSP:
+					case XSign4Net.RevocationCheckingMode.XS_REV_CHECK_OCSP:
 						IncrementCounter(CounterName.Sign_OCSP);
 						break;
-					case XSign4Net.RevocationCheckingMode.OCSP_CRL:
+					case XSign4Net.RevocationCheckingMode.XS_REV_CHECK_OCSP_CRL:
 						IncrementCounter(CounterName.Sign_OCSP_CRL);
 						break;
 					default:
@@ -603,13 +603,13 @@ namespace Dalbetec.eSzigno.Client.Shared
 				{
 					switch (signatureSettings.XSignSignatureLevel)
 					{
-						case XSign4Net.XSignSignatureLevel.BES:
+						case XSign4Net.XSignSignatureLevel.B_B:
 							IncrementCounter(CounterName.Sign_B);
 							break;
-						case XSign4Net.XSignSignatureLevel.T:
+						case XSign4Net.XSignSignatureLevel.B_T:
 							IncrementCounter(CounterName.Sign_T);
 							break;
-						case XSign4Net.XSignSignatureLevel.A:
+						case XSign4Net.XSignSignatureLevel.B_LTA:
 							IncrementCounter(CounterName.Sign_A);
 							break;
 					}
@@ -618,13 +618,13 @@ namespace Dalbetec.eSzigno.Client.Shared
 				{
 					switch (signatureSettings.XSignAdesType)
 					{
-						case XSign4Net.XSignAdesType.BES:
+						case XSign4Net.XSignAdesType.XS_ADES_BES:
 							IncrementCounter(CounterName.Sign_B);
 							break;
-						case XSign4Net.XSignAdesType.T:
+						case XSign4Net.XSignAdesType.XS_ADES_T:
 							IncrementCounter(CounterName.Sign_T);
 							break;
-						case XSign4Net.XSignAdesType.A:
+						case XSign4Net.XSignAdesType.XS_ADES_A:
 							IncrementCounter(CounterName.Sign_A);
 							break;
 					}
@@ -639,13 +639,13 @@ namespace Dalbetec.eSzigno.Client.Shared
 		{
 			switch (revocationSettings.RevocationStatusCheck)
 			{
-				case XSign4Net.RevocationCheckingMode.CRL:
+				case XSign4Net.RevocationCheckingMode.XS_REV_CHECK_CRL:
 					IncrementCounter(CounterName.ValidateSignature_CRL);
 					break;
-				case XSign4Net.RevocationCheckingMode.OCSP:
+				case XSign4Net.RevocationCheckingMode.XS_REV_CHECK_OCSP:
 					IncrementCounter(CounterName.ValidateSignature_OCSP);
 					break;
-				case XSign4Net.RevocationCheckingMode.OCSP_CRL:
+				case XSign4Net.RevocationCheckingMode.XS_REV_CHECK_OCSP_CRL:
 					IncrementCounter(CounterName.ValidateSignature_OCSP_CRL);
 					break;
 				default:

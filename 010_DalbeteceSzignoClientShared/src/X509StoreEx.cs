@@ -410,7 +410,7 @@ namespace Dalbetec.eSzigno.Client.Shared
         /// <param name="store">X509 store to select the certificate from</param>
         /// <param name="owner">The owner window the dialog will center in or null if dialog must be using default positioning</param>
         /// <returns>The selected X509 certificate or null</returns>
-        public static X509Certificate2 SelectSigningCertificateFromStore(this X509Store store, IWin32Window owner)
+        public static X509Certificate2 SelectSigningCertificateFromStore(this System.Security.Cryptography.X509Certificates.X509Store store, IWin32Window owner)
         {
             LocalizedString localized = LocalizedString.Instance;
             System.Resources.ResourceManager strings = localized.ResourceManager;

@@ -21,7 +21,7 @@ namespace Dalbetec.eSzigno.Client.Shared
         {
             using (GeneralSettings settings = new GeneralSettings(false))
             {
-                return (XAdESVersion)settings.XAdESVersion == XAdESVersion.XAdES_EN_319_132;
+                return (XAdESVersion)settings.XAdESVersion == XAdESVersion.XS_XADES_VERSION_EN_1_0_0;
             }
         }
 
@@ -63,7 +63,7 @@ namespace Dalbetec.eSzigno.Client.Shared
         {
             if (logFilePath != null)
             {
-                session.SetLogFilePathAndLevel(logFilePath, XS_DEBUG_LEVEL.ESZ_DBG_LEVEL_DEBUG, 0);
+                session.SetLogFilePathAndLevel(logFilePath, XS_DEBUG_LEVEL.MY_DEBUG_LEVEL_DEBUG, 0);
             }
             // Algorithm checking starts off; ApplySettings turns it back on only when fullApply is
             // true.
@@ -165,7 +165,7 @@ namespace Dalbetec.eSzigno.Client.Shared
                     session.SetAttributeCertAuthority(
                         attributeCertSettings.AttributeAuthorityURL,
                         attributeCertSettings.UseAttributeCertificate,
-                        AttributeCertVersion.v2013
+                        AttributeCertVersion.v2
                     );
                 }
             }

@@ -1,6 +1,5 @@
 using System.IO;
 using Dalbetec.XSign4Net.ES3;
-using Dalbetec.XSign4Net.ES3.Common;
 
 namespace Dalbetec.eSzigno.Client.Shared.EFile
 {

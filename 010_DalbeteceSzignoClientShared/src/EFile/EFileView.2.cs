@@ -157,7 +157,7 @@ namespace Dalbetec.eSzigno.Client.Shared.EFile
                 // session password has to be cleared.
                 var emptySecureString = new SecureString();
                 if (this.mSelectedDocument != null &&
-                    (this.mSelectedDocument.Transformations & Transformations.EncryptedContent) == Transformations.EncryptedContent)
+                    (this.mSelectedDocument.Transformations & Transformations.Encrypt) == Transformations.Encrypt)
                 {
                     var recList = this.mSelectedDocument.GetRecipientCertificates();
                     if (recList.Count > 0)
@@ -181,7 +181,7 @@ namespace Dalbetec.eSzigno.Client.Shared.EFile
                                 // disposed at the end of this using block.
                                 this.mSelectedDocument.DecryptionPassword = passForm.Password.Copy();
 
-                                this.Session.SetEncryptingPassword(this.mSelectedDocument.DecryptionPassword, emptySecureString);
+                                this.Session.SetEncryptingPassword(this.mSelectedDocument.DecryptionPassword, emptySecureString, null);
                             }
                         }
                     }
@@ -217,11 +217,11 @@ namespace Dalbetec.eSzigno.Client.Shared.EFile
                             // above.
                             if (encMode == DocumentEncryptionMode.None)
                             {
-                                using (var defaultCertSettings = new DefaultCertSettings())
+                                using (var defaultCertSettings = new DefaultCertSettings(false))
                                 {
                                     this.Session.SetPublicEncryptorCertificate(defaultCertSettings.GetDefaultPublicEncryptorCertificate());
                                 }
-                                this.Session.SetEncryptingPassword(emptySecureString, emptySecureString);
+                                this.Session.SetEncryptingPassword(emptySecureString, emptySecureString, null);
                             }
                         }
                     }
@@ -323,12 +323,12 @@ namespace Dalbetec.eSzigno.Client.Shared.EFile
                 }
 
                 var transformations = Transformations.Base64;
-                using (var generalSettings = new GeneralSettings())
+                using (var generalSettings = new GeneralSettings(false))
                 {
                     if (generalSettings.ZipTransform)
                     {
                         transformations = transformations |
-                            Transformations.Compress;
+                            Transformations.Zip;
                     }
                 }
 
@@ -341,7 +341,7 @@ namespace Dalbetec.eSzigno.Client.Shared.EFile
                                 mLoc.document_insert,
                                 Path.GetFileName(paths[currentDocInserted])),
                                 currentDocInserted * 100 / paths.Length,
-                                paths.Length == 1 ? ProgressLength.Long : ProgressLength.Unknown));
+                                paths.Length == 1 ? ProgressLength.Unknown : ProgressLength.Unknown));
 
                             var title = Path.GetFileName(paths[currentDocInserted]);
                             if ((titles.Length > 0) && (titles[currentDocInserted] != null))
@@ -508,7 +508,7 @@ namespace Dalbetec.eSzigno.Client.Shared.EFile
                                 asyncOperation.PostProgressChanged(new ProgressChangedArgsEx(string.Format("{0}: {1}",
                                                                                                             mLoc.document_export,
                                                                                                             Path.GetFileName(saveFileDialog.FileName)),
-                                                                                             0, ProgressLength.Long));
+                                                                                             0, ProgressLength.Unknown));
                                 doc.Save(saveFileDialog.FileName);
                             });
                 }
@@ -684,7 +684,7 @@ namespace Dalbetec.eSzigno.Client.Shared.EFile
                     // If the password dialog is cancelled, the document is still encrypted with
                     // whatever password the session already holds. The dossier variant returns
                     // instead.
-                    this.Session.SetEncryptingPassword(encryptingPassDialog.Password, emptySecureString);
+                    this.Session.SetEncryptingPassword(encryptingPassDialog.Password, emptySecureString, null);
                 }
             }
 
@@ -706,11 +706,11 @@ namespace Dalbetec.eSzigno.Client.Shared.EFile
             }
             finally
             {
-                using (var defaultCertSettings = new DefaultCertSettings())
+                using (var defaultCertSettings = new DefaultCertSettings(false))
                 {
                     this.Session.SetPublicEncryptorCertificate(defaultCertSettings.GetDefaultPublicEncryptorCertificate());
                 }
-                this.Session.SetEncryptingPassword(emptySecureString, emptySecureString);
+                this.Session.SetEncryptingPassword(emptySecureString, emptySecureString, null);
 
                 this.RefreshView();
             }
@@ -732,7 +732,7 @@ namespace Dalbetec.eSzigno.Client.Shared.EFile
                 if (encryptingPassDialog.ShowDialog(Application.OpenForms["MainForm"]) ==
                     DialogResult.OK)
                 {
-                    this.Session.SetEncryptingPassword(encryptingPassDialog.Password, emptySecureString);
+                    this.Session.SetEncryptingPassword(encryptingPassDialog.Password, emptySecureString, null);
                 }
                 else
                 {
@@ -755,11 +755,11 @@ namespace Dalbetec.eSzigno.Client.Shared.EFile
             }
             finally
             {
-                using (var defaultCertSettings = new DefaultCertSettings())
+                using (var defaultCertSettings = new DefaultCertSettings(false))
                 {
                     this.Session.SetPublicEncryptorCertificate(defaultCertSettings.GetDefaultPublicEncryptorCertificate());
                 }
-                this.Session.SetEncryptingPassword(emptySecureString, emptySecureString);
+                this.Session.SetEncryptingPassword(emptySecureString, emptySecureString, null);
 
                 this.RefreshView();
             }
@@ -904,7 +904,7 @@ namespace Dalbetec.eSzigno.Client.Shared.EFile
                 // is not V1. Every other case leaves them enabled.
                 if (this.IsAck())
                 {
-                    spDialog.CommentEnabled = (new AdvancedSettings().AcknowledgementVersion != AcknowledgementVersion.V1);
+                    spDialog.CommentEnabled = (new AdvancedSettings(false).AcknowledgementVersion != AcknowledgementVersion.XS_ACKNOWLEDGEMENT_VERSION_1);
                 }
 
                 spDialog.GetSignProperties(out signProperties, out signatureComment, out isCancelled);

@@ -7,11 +7,9 @@ using System.Net.Mail;
 using System.Security;
 using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
-using Dalbetec.eSzigno.Client.Shared.Scanner.View;
 using Dalbetec.eSzigno.Client.Shared.Schemas;
 using Dalbetec.eSzigno.Client.Shared.Settings;
 using Dalbetec.Common;
-using Dalbetec.Drawing;
 using Dalbetec.IO;
 using Dalbetec.Localization;
 using Dalbetec.Sdk.Commons;
@@ -161,7 +159,7 @@ namespace Dalbetec.eSzigno.Client.Shared.EFile
                 this.tsmiValidateWithXAdESTypeChangeToA.Text += " (AdES-A)";
             }
 
-            if (Dalbetec.Localization.LanguageManager.CurrentLanguage == Localization.Language.HUNGARIAN)
+            if (Dalbetec.Localization.LanguageManager.CurrentLanguage == Localization.Language.HUN)
             {
                 // The menu entry is shown only for the Hungarian interface language and is never
                 // hidden again here.
@@ -398,7 +396,7 @@ namespace Dalbetec.eSzigno.Client.Shared.EFile
                             {
                                 ProgressDialog.ShowProgressDialog(this, mLoc.document_edit, delegate(IAsyncOperation<ProgressChangedArgsEx> asyncOp)
                                 {
-                                    asyncOp.PostProgressChanged(new ProgressChangedArgsEx(mLoc.document_changes_insert, 0, ProgressLength.UNKNOWN));
+                                    asyncOp.PostProgressChanged(new ProgressChangedArgsEx(mLoc.document_changes_insert, 0, ProgressLength.Unknown));
 
                                     // This empty SecureString is passed as the new password on
                                     // both sides of the import, so the session is set back to an
@@ -411,7 +409,7 @@ namespace Dalbetec.eSzigno.Client.Shared.EFile
                                     if (document.DecryptionPassword.Length > 0)
                                     {
                                         encMode = DocumentEncryptionMode.EncryptedWithPassword;
-                                        this.Session.SetEncryptingPassword(document.DecryptionPassword, pwd);
+                                        this.Session.SetEncryptingPassword(document.DecryptionPassword, pwd, null);
                                     }
                                     else if (document.RecipientCertList.Count > 0)
                                     {
@@ -437,7 +435,7 @@ namespace Dalbetec.eSzigno.Client.Shared.EFile
                                         }
 
                                         /* Return with the document. It has a session object.. */
-                                        ES3Document insertedDocument = ES3Dossier.InsertDocument((string)editedDocument.mTempFile.FullName, (string[])document.Transformations);
+                                        ES3Document insertedDocument = ES3Dossier.InsertDocument((string)editedDocument.mTempFile.FullName, document.Transformations);
 
                                         /* Record the identity of the document */
                                         insertedDocument.Title = document.Title;
@@ -469,7 +467,7 @@ namespace Dalbetec.eSzigno.Client.Shared.EFile
 
                                             if (encMode == DocumentEncryptionMode.EncryptedWithPassword)
                                             {
-                                                this.Session.SetEncryptingPassword(pwd, pwd);
+                                                this.Session.SetEncryptingPassword(pwd, pwd, null);
                                             }
                                             else if (encMode == DocumentEncryptionMode.EncryptedWithCertificate)
                                             {

@@ -1,11 +1,6 @@
-using Dalbetec.Common.Security;
 using Dalbetec.eSzigno.Client.Shared.Schemas;
 using Dalbetec.XSign4Net;
 using Dalbetec.XSign4Net.ES3;
-using Dalbetec.XSign4Net.Soap;
-using Dalbetec.XSign4Net.SoapRenewed;
-using Dalbetec.XSign4Net.Web;
-using Dalbetec.XSign4Net.XadesTest;
 using System;
 using System.Diagnostics;
 using System.Drawing;
@@ -16,7 +11,6 @@ using System.Windows.Forms;
 using Dalbetec.Shared;
 using Dalbetec.eSzigno.Client.Shared.EFile;
 using Dalbetec.eSzigno.Client.Shared.Settings;
-using Dalbetec.eSzigno.Client.Shared.Util;
 
 namespace Dalbetec.eSzigno.Client.Shared.EFile
 {
@@ -233,8 +227,8 @@ namespace Dalbetec.eSzigno.Client.Shared.EFile
 
         private void tsmiBesSign_Click(object sender, EventArgs e)
         {
-            setIcons(XSignSignatureLevel.BES);
-            setAndSaveXadesType(XSignAdesType.XAdES_BES, XSignSignatureLevel.BES);
+            setIcons(XSignSignatureLevel.B_B);
+            setAndSaveXadesType(XSignAdesType.XS_ADES_BES, XSignSignatureLevel.B_B);
             // The level items sit under the sign buttons' drop-downs, so OwnerItem is the button
             // whose action should run. Icons and settings are updated before signing, so the
             // signing runs at the chosen level.
@@ -243,15 +237,15 @@ namespace Dalbetec.eSzigno.Client.Shared.EFile
 
         private void tsmiTSign_Click(object sender, EventArgs e)
         {
-            setIcons(XSignSignatureLevel.T);
-            setAndSaveXadesType(XSignAdesType.XAdES_T, XSignSignatureLevel.T);
+            setIcons(XSignSignatureLevel.B_T);
+            setAndSaveXadesType(XSignAdesType.XS_ADES_T, XSignSignatureLevel.B_T);
             CallSignMethodBySender(sender, e, (sender as ToolStripMenuItem).OwnerItem.Name);
         }
 
         private void tsmiASign_Click(object sender, EventArgs e)
         {
-            setIcons(XSignSignatureLevel.A);
-            setAndSaveXadesType(XSignAdesType.XAdES_A, XSignSignatureLevel.A);
+            setIcons(XSignSignatureLevel.B_LTA);
+            setAndSaveXadesType(XSignAdesType.XS_ADES_A, XSignSignatureLevel.B_LTA);
             CallSignMethodBySender(sender, e, (sender as ToolStripMenuItem).OwnerItem.Name);
         }
 
@@ -265,7 +259,7 @@ namespace Dalbetec.eSzigno.Client.Shared.EFile
             // ones. An unlisted level leaves the current icons unchanged.
             switch (sigLevel)
             {
-                case XSignSignatureLevel.BES:
+                case XSignSignatureLevel.B_B:
                     //gombok ábráinak beállítása
                     tsbtnSign.Image = Properties.Resources.pecset_F;
                     tsbtnMobileSign.Image = Properties.Resources.Phone_F;
@@ -273,7 +267,7 @@ namespace Dalbetec.eSzigno.Client.Shared.EFile
                     tsbtnCounterSign.Image = Properties.Resources.Ellenjegyzes_F;
                     tsbtnCreateAck.Image = Properties.Resources.Folder_F;
                     break;
-                case XSignSignatureLevel.T:
+                case XSignSignatureLevel.B_T:
                     //gombok ábráinak beállítása
                     tsbtnSign.Image = Properties.Resources.pecset_K;
                     tsbtnMobileSign.Image = Properties.Resources.Phone_K;
@@ -281,7 +275,7 @@ namespace Dalbetec.eSzigno.Client.Shared.EFile
                     tsbtnCounterSign.Image = Properties.Resources.Ellenjegyzes_k;
                     tsbtnCreateAck.Image = Properties.Resources.Folder_k;
                     break;
-                case XSignSignatureLevel.A:
+                case XSignSignatureLevel.B_LTA:
                     //gombok ábráinak beállítása
                     tsbtnSign.Image = Properties.Resources.pecset;
                     tsbtnMobileSign.Image = Properties.Resources.Phone;

@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using Dalbetec.eSzigno.Client.Shared.Gui.Main;
 
 namespace Dalbetec.eSzigno.Client.Shared.Schemas
 {

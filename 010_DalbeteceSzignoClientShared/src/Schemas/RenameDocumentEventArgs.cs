@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using System.Windows.Forms;
-using Dalbetec.eSzigno.Client.Shared.Gui.Main;
 
 namespace Dalbetec.eSzigno.Client.Shared.Schemas
 {

@@ -48,7 +48,7 @@ namespace Dalbetec.eSzigno.Client.Shared.Settings
             get
             {
                 // The stored integer is 0 for V1 and 2 for V2. The default is V2.
-                return Int2AcknowledgementVersion(Convert.ToInt32(mHKCURegistryKey.GetValue(REG_KEY_ACKNOWLEDGEMENT_VERSION, AcknowledgementVersion2Int(Dalbetec.XSign4Net.AcknowledgementVersion.ACKNOWLEDGEMENT_V2_XSD))));
+                return Int2AcknowledgementVersion(Convert.ToInt32(mHKCURegistryKey.GetValue(REG_KEY_ACKNOWLEDGEMENT_VERSION, AcknowledgementVersion2Int(Dalbetec.XSign4Net.AcknowledgementVersion.XS_ACKNOWLEDGEMENT_VERSION_2))));
             }
             set
             {
@@ -78,9 +78,9 @@ namespace Dalbetec.eSzigno.Client.Shared.Settings
           // Only V1 maps to 0. V2 and any other enum value are stored as 2.
           switch (acknowledgementVersion)
           {
-            case Dalbetec.XSign4Net.AcknowledgementVersion.ACKNOWLEDGEMENT_V1_XSD:
+            case Dalbetec.XSign4Net.AcknowledgementVersion.XS_ACKNOWLEDGEMENT_VERSION_1:
                 return 0;
-            case Dalbetec.XSign4Net.AcknowledgementVersion.ACKNOWLEDGEMENT_V2_XSD:
+            case Dalbetec.XSign4Net.AcknowledgementVersion.XS_ACKNOWLEDGEMENT_VERSION_2:
             default:
               return 2;
           }
@@ -92,10 +92,10 @@ namespace Dalbetec.eSzigno.Client.Shared.Settings
           switch (i)
           {
             case 0:
-                return Dalbetec.XSign4Net.AcknowledgementVersion.ACKNOWLEDGEMENT_V1_XSD;
+                return Dalbetec.XSign4Net.AcknowledgementVersion.XS_ACKNOWLEDGEMENT_VERSION_1;
             default:
             case 1:
-                return Dalbetec.XSign4Net.AcknowledgementVersion.ACKNOWLEDGEMENT_V2_XSD;
+                return Dalbetec.XSign4Net.AcknowledgementVersion.XS_ACKNOWLEDGEMENT_VERSION_2;
           }
         }
 

@@ -1,8 +1,6 @@
 using System;
 using Microsoft.Win32;
-using Dalbetec.eSzigno.Client.Shared.Gui.Main;
 using Dalbetec.Common;
-using Dalbetec.Common.Rep;
 using System.Windows.Forms;
 using System.Security.Cryptography.X509Certificates;
 using System.Management;

@@ -1,9 +1,7 @@
 using System;
 using Microsoft.Win32;
-using Dalbetec.eSzigno.Client.Shared.Gui.Main;
 using Dalbetec.Common;
 using System.Windows.Forms;
-using Dalbetec.Common.Rep;
 
 namespace Dalbetec.eSzigno.Client.Shared.Settings
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Security.Cryptography;
 using System.Text;
-using Dalbetec.Common.Internet;
 using Microsoft.Win32;
 
 namespace Dalbetec.eSzigno.Client.Shared.Settings

@@ -1,5 +1,3 @@
-using Dalbetec.Common.Security;
-using Dalbetec.eSzigno.Client.Shared.Services.Interface;
 using Dalbetec.Localization;
 using System.Security.Cryptography.X509Certificates;
 

@@ -3,8 +3,6 @@ using System.Windows.Forms;
 
 using Microsoft.Win32;
 
-using Dalbetec.eSzigno.Client.Shared.Gui;
-using Dalbetec.eSzigno.Client.Shared.Gui.Main;
 
 namespace Dalbetec.eSzigno.Client.Shared.Settings
 {

@@ -1,7 +1,5 @@
 using Microsoft.Win32;
-using Dalbetec.eSzigno.Client.Shared.Gui.Main;
 using Dalbetec.Common;
-using Dalbetec.Common.Rep;
 using System.Windows.Forms;
 
 namespace Dalbetec.eSzigno.Client.Shared.Settings

@@ -1,9 +1,6 @@
 using System;
-using Dalbetec.Common.Security;
-using Dalbetec.eSzigno.Client.Shared.Services.Interface;
 using Dalbetec.Localization;
 using Dalbetec.XSign4Net;
-using Dalbetec.XSign4Net.Utils.XHelper;
 using Microsoft.Win32;
 
 namespace Dalbetec.eSzigno.Client.Shared.Settings
@@ -105,7 +102,7 @@ namespace Dalbetec.eSzigno.Client.Shared.Settings
             {
                 // The default is whatever Helper.XAdESVersion2Int gives for T, read back through
                 // Int2AdESVersion.
-                return Int2AdESVersion(Convert.ToInt32(mHKCURegistryKey.GetValue(REG_KEY_XADES_VERSION, Helper.XAdESVersion2Int(XAdESVersion.T))));
+                return Int2AdESVersion(Convert.ToInt32(mHKCURegistryKey.GetValue(REG_KEY_XADES_VERSION, Helper.XAdESVersion2Int(XAdESVersion.XS_XADES_VERSION_1_4_2))));
             }
             set
             {
@@ -116,7 +113,7 @@ namespace Dalbetec.eSzigno.Client.Shared.Settings
         public MELASZReady MELASZReady
         {
             // The default is Untested, which is stored as 0.
-            get { return Int2MELASZReady(Convert.ToInt32(mHKCURegistryKey.GetValue(REG_KEY_MELASZ_READY, MELASZReady2Int(MELASZReady.Untested)))); }
+            get { return Int2MELASZReady(Convert.ToInt32(mHKCURegistryKey.GetValue(REG_KEY_MELASZ_READY, MELASZReady2Int(MELASZReady.XS_MELASZ_READY_NONE)))); }
             set { mHKCURegistryKey.SetValue(REG_KEY_MELASZ_READY, MELASZReady2Int(value), RegistryValueKind.DWord); }
         }
 
@@ -187,13 +184,13 @@ namespace Dalbetec.eSzigno.Client.Shared.Settings
                 case 2:
                     break;
                 case 3:
-                    return XAdESVersion.Basic;
+                    return XAdESVersion.XS_XADES_VERSION_1_3_2;
                 case 4:
-                    return XAdESVersion.EPES;
+                    return XAdESVersion.XS_XADES_VERSION_1_4_1;
                 case 5:
-                    return XAdESVersion.T;
+                    return XAdESVersion.XS_XADES_VERSION_1_4_2;
             }
-            return XAdESVersion.BES;
+            return XAdESVersion.XS_XADES_VERSION_EN_1_0_0;
         }
 
         /// <summary>
@@ -207,11 +204,11 @@ namespace Dalbetec.eSzigno.Client.Shared.Settings
                 case 0:
                     break;
                 case 1:
-                    return MELASZReady.Ready;
+                    return MELASZReady.XS_MELASZ_READY_1_0;
                 case 2:
-                    return MELASZReady.NotReady;
+                    return MELASZReady.XS_MELASZ_READY_2_0;
             }
-            return MELASZReady.Untested;
+            return MELASZReady.XS_MELASZ_READY_NONE;
         }
 
         /// <summary>
@@ -221,9 +218,9 @@ namespace Dalbetec.eSzigno.Client.Shared.Settings
         {
             switch (melaszReady)
             {
-                case MELASZReady.Ready:
+                case MELASZReady.XS_MELASZ_READY_1_0:
                     return 1;
-                case MELASZReady.NotReady:
+                case MELASZReady.XS_MELASZ_READY_2_0:
                     return 2;
             }
             return 0;

@@ -1,4 +1,3 @@
-using Dalbetec.eSzigno.Client.Shared.Gui.Main;
 using Microsoft.Win32;
 
 namespace Dalbetec.eSzigno.Client.Shared.Settings

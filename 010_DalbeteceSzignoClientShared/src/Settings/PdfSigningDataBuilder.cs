@@ -63,25 +63,25 @@ namespace Dalbetec.eSzigno.Client.Shared.Settings
                 case PDFSigSettings.SignImgAlign.LeftUnder:
 
                     pdfSigningData.SignImgAlign =
-                        Dalbetec.XSign4Net.PDF.SignImgAlign.LeftUnder;
+                        Dalbetec.XSign4Net.PDF.SignImgAlign.XS_PDF_SIGPOS_LEFT_BOTTOM;
                     return;
 
                 case PDFSigSettings.SignImgAlign.RightOver:
 
                     pdfSigningData.SignImgAlign =
-                        Dalbetec.XSign4Net.PDF.SignImgAlign.RightOver;
+                        Dalbetec.XSign4Net.PDF.SignImgAlign.XS_PDF_SIGPOS_RIGHT_TOP;
                     return;
                     
                 case PDFSigSettings.SignImgAlign.LeftOver:
 
                    pdfSigningData.SignImgAlign =
-                       Dalbetec.XSign4Net.PDF.SignImgAlign.LeftOver;
+                       Dalbetec.XSign4Net.PDF.SignImgAlign.XS_PDF_SIGPOS_LEFT_TOP;
                    return;
 
                 case PDFSigSettings.SignImgAlign.RightUnder:
 
                    pdfSigningData.SignImgAlign =
-                       Dalbetec.XSign4Net.PDF.SignImgAlign.RightUnder;
+                       Dalbetec.XSign4Net.PDF.SignImgAlign.XS_PDF_SIGPOS_RIGHT_BOTTOM;
                     return;
 
                 default:
@@ -99,15 +99,9 @@ namespace Dalbetec.eSzigno.Client.Shared.Settings
         private static void SetCustomPosition(PdfSigningDataSettings settings,
             PdfSigningData pdfSigningData)
         {
-            if (!settings.SignImgAutoposDefault)
-            {
-                // Custom replaces the corner chosen just before; with the default position the
-                // corner alignment stays.
-                pdfSigningData.SignImgAlign = SignImgAlign.Custom;
-            }
-
-            pdfSigningData.SignImgPaddingXMode = SignImgPaddingMode.Percent;
-            pdfSigningData.SignImgPaddingYMode = SignImgPaddingMode.Percent;
+            // The distances count from the corner chosen before.
+            pdfSigningData.SignImgPaddingXMode = SignImgPaddingMode.XS_PDF_PADDINGMODE_PC;
+            pdfSigningData.SignImgPaddingYMode = SignImgPaddingMode.XS_PDF_PADDINGMODE_PC;
             // Distances are sent as percentages; Convert.ToUInt32 rounds, so 12.5 becomes 12, and
             // a negative value throws OverflowException.
             pdfSigningData.SignImgPaddingX = Convert.ToUInt32(settings.SignImgDistanceX);
@@ -121,7 +115,7 @@ namespace Dalbetec.eSzigno.Client.Shared.Settings
             {
                 case PDFSigSettings.SignImgSizeMode.width:
 
-                    pdfSigningData.SignImgSizeMode = SignImgSizeMode.Width;
+                    pdfSigningData.SignImgSizeMode = SignImgSizeMode.XS_PDF_SIGSIZEMODE_WIDTH_PC;
                     // Only the chosen dimension is sent; the library keeps the aspect ratio from
                     // the other. For example, width mode with 120.4 sends 120.
                     pdfSigningData.SignImgSize = Convert.ToUInt32(settings.SignImgWidth);
@@ -129,7 +123,7 @@ namespace Dalbetec.eSzigno.Client.Shared.Settings
 
                 case PDFSigSettings.SignImgSizeMode.height:
 
-                    pdfSigningData.SignImgSizeMode = SignImgSizeMode.Height;
+                    pdfSigningData.SignImgSizeMode = SignImgSizeMode.XS_PDF_SIGSIZEMODE_HEIGHT_PC;
                     pdfSigningData.SignImgSize = Convert.ToUInt32(settings.SignImgHeight);
                     return;
 

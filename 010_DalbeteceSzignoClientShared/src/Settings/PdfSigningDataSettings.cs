@@ -1,11 +1,8 @@
 using System.Globalization;
 using System;
 using Microsoft.Win32;
-using Dalbetec.eSzigno.Client.Shared.Gui.Main;
 using Dalbetec.Common;
-using Dalbetec.Common.Rep;
 using Dalbetec.XSign4Net.PDF;
-using Dalbetec.eSzigno.Client.Shared.forms;
 using System.Windows.Forms;
 
 namespace Dalbetec.eSzigno.Client.Shared.Settings

@@ -50,7 +50,7 @@ namespace Dalbetec.eSzigno.Client.Shared.Settings
             {
                 // A missing value defaults to 3, which maps to DoNotChecked.
                 return Int2RevocationCheckingMode(Convert.ToInt32(this.mHKCURegistryKey.GetValue(
-                    REG_KEY_REVSTATUS, RevocationCheckingMode2Int(RevocationCheckingMode.DoNotChecked))));
+                    REG_KEY_REVSTATUS, RevocationCheckingMode2Int(RevocationCheckingMode.XS_REV_CHECK_OFF))));
             }
             set
             {
@@ -64,7 +64,7 @@ namespace Dalbetec.eSzigno.Client.Shared.Settings
             get
             {
                 return Int2RevocationCheckingMode(Convert.ToInt32(this.mHKCURegistryKey.GetValue(
-                    REG_KEY_REVSTATUS_SIGN, RevocationCheckingMode2Int(RevocationCheckingMode.DoNotChecked))));
+                    REG_KEY_REVSTATUS_SIGN, RevocationCheckingMode2Int(RevocationCheckingMode.XS_REV_CHECK_OFF))));
             }
             set
             {
@@ -78,30 +78,30 @@ namespace Dalbetec.eSzigno.Client.Shared.Settings
             switch (i)
             {
                 case 0:
-                    return RevocationCheckingMode.OCSPOnly;
+                    return RevocationCheckingMode.XS_REV_CHECK_OCSP;
                 case 1:
-                    return RevocationCheckingMode.CRLOnly;
+                    return RevocationCheckingMode.XS_REV_CHECK_CRL;
                 case 2:
-                    return RevocationCheckingMode.OCSPAndCRLThenWSSecurityCRL;
+                    return RevocationCheckingMode.XS_REV_CHECK_OCSP_CRL;
                 case 3:
-                    return RevocationCheckingMode.DoNotChecked;
+                    return RevocationCheckingMode.XS_REV_CHECK_OFF;
             }
             // Any stored number outside 0 to 3 reads as OCSPAndCRLThenWSSecurityCRL, the same mode
             // that code 2 gives.
-            return RevocationCheckingMode.OCSPAndCRLThenWSSecurityCRL;
+            return RevocationCheckingMode.XS_REV_CHECK_OCSP_CRL;
         }
 
         private int RevocationCheckingMode2Int(RevocationCheckingMode adesType)
         {
             switch (adesType)
             {
-                case RevocationCheckingMode.OCSPOnly:
+                case RevocationCheckingMode.XS_REV_CHECK_OCSP:
                     return 0;
-                case RevocationCheckingMode.CRLOnly:
+                case RevocationCheckingMode.XS_REV_CHECK_CRL:
                     return 1;
-                case RevocationCheckingMode.OCSPAndCRLThenWSSecurityCRL:
+                case RevocationCheckingMode.XS_REV_CHECK_OCSP_CRL:
                     return 2;
-                case RevocationCheckingMode.DoNotChecked:
+                case RevocationCheckingMode.XS_REV_CHECK_OFF:
                     return 3;
                 default:
                     // An unlisted mode is stored as 2, so it reads back as

@@ -1,4 +1,4 @@
-namespace Dalbetec.eSzigno.Client.Shared.Settings
+namespace PDFSigSettings
 {
     /// <summary>
     /// All five enums use uint with explicit zero first members, so numeric values are positional;
@@ -6,40 +6,40 @@ namespace Dalbetec.eSzigno.Client.Shared.Settings
     /// </summary>
     public enum SigCapMode : uint
     {
-        SCM_NONE = 0,
-        SCM_SUBJECT_CN,
-        SCM_CUSTOM,
+        novisible = 0,
+        defaultvisible,
+        otherdefaultvisible,
     }
 
     public enum SigImgPageNum : uint
     {
-        SIPN_FIRST = 0,
-        SIPN_SECOND,
-        SIPN_LAST_BUT_ONE,
-        SIPN_LAST
+        firstpage = 0,
+        otherpages,
+        lastpage,
+        allpages
     }
 
-    public enum SigImgSizeMode : uint
+    public enum SignImgSizeMode : uint
     {
         /// <summary>
         /// Size is a percentage of either width or height, never both.
         /// </summary>
-        SIGSIZEMODE_WIDTH_PC = 0,
-        SIGSIZEMODE_HEIGHT_PC
+        width = 0,
+        height
     }
 
     public enum SigImgSource : uint
     {
-        SIM_DEFAULT = 0,
-        SIM_CUSTOM
+        DEFAULT = 0,
+        imagefile
     }
 
     public enum SignImgAlign : uint
     {
-        SIG_RIGHT_TOP = 0,
-        SIG_RIGHT_BOTTOM,
-        SIG_LEFT_TOP,
-        SIG_LEFT_BOTTOM
+        RightOver = 0,
+        RightUnder,
+        LeftOver,
+        LeftUnder
     }
 
 }

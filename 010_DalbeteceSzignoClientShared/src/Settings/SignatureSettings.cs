@@ -41,7 +41,7 @@ namespace Dalbetec.eSzigno.Client.Shared.Settings
         {
             get
             {
-                return (XSignAdesType)Convert.ToInt32(this.mHKCURegistryKey.GetValue(REG_KEY_ADES_SIGNATURE_TYPE, XSignAdesType.ADES_BES));
+                return (XSignAdesType)Convert.ToInt32(this.mHKCURegistryKey.GetValue(REG_KEY_ADES_SIGNATURE_TYPE, XSignAdesType.XS_ADES_BES));
             }
             set
             {
@@ -53,7 +53,7 @@ namespace Dalbetec.eSzigno.Client.Shared.Settings
         {
             get
             {
-                return (XSignSignatureLevel)Convert.ToInt32(this.mHKCURegistryKey.GetValue(REG_KEY_ADES_SIGNATURE_LEVEL, XSignSignatureLevel.DETACHED_XADES_BES));
+                return (XSignSignatureLevel)Convert.ToInt32(this.mHKCURegistryKey.GetValue(REG_KEY_ADES_SIGNATURE_LEVEL, XSignSignatureLevel.B_B));
             }
             set
             {
@@ -65,7 +65,7 @@ namespace Dalbetec.eSzigno.Client.Shared.Settings
         {
             get
             {
-                return (IgnoreKeyUsageOptions)Convert.ToInt32(this.mHKCURegistryKey.GetValue(REG_KEY_IGNORE_KEYUSAGE, IgnoreKeyUsageOptions.None));
+                return (IgnoreKeyUsageOptions)Convert.ToInt32(this.mHKCURegistryKey.GetValue(REG_KEY_IGNORE_KEYUSAGE, IgnoreKeyUsageOptions.IGNORE_KEYUSAGE_NO));
             }
             set
             {
@@ -96,36 +96,27 @@ namespace Dalbetec.eSzigno.Client.Shared.Settings
                 return;
             }
 
-            // For any version other than Supports_4, the level is derived from the stored type.
-            // For Supports_4, the type is derived from the stored level.
-            if (!XAdESVersion.Supports_4.Equals(ver))
+            // For any version other than EN 1.0.0, the level is derived from the stored type.
+            // For EN 1.0.0, the type is derived from the stored level.
+            if (!XAdESVersion.XS_XADES_VERSION_EN_1_0_0.Equals(ver))
             {
                 // Each assignment below writes to the registry at once, so the instance must be
                 // writable.
                 switch (XSignAdesType)
                 {
-                    case XSignAdesType.CAdES_BES:                    
-                        XSignSignatureLevel =  XSignSignatureLevel.DETACHED_CADES_BES;
+                    case XSignAdesType.XS_ADES_BES:
+                        XSignSignatureLevel = XSignSignatureLevel.B_B;
                         break;
-                    case XSignAdesType.CAdES_EPES:                   
-                        XSignSignatureLevel = XSignSignatureLevel.DETACHED_CADES_EPES;
-                        break;
-                    case XSignAdesType.CAdES_T:                   
-                        XSignSignatureLevel = XSignSignatureLevel.DETACHED_CADES_EPES;
-                        break;
-                    case XSignAdesType.ADES_BES:
-                        XSignSignatureLevel = XSignSignatureLevel.DETACHED_XADES_BES;
-                        break;
-                    // The mapping is lossy: these four types all become DETACHED_XADES_T. A later
-                    // reverse mapping turns that level into ADES_X_L.
-                    case XSignAdesType.ADES_T:                    
-                    case XSignAdesType.ADES_C:                   
-                    case XSignAdesType.ADES_X:                   
-                    case XSignAdesType.ADES_X_L:
-                        XSignSignatureLevel = XSignSignatureLevel.DETACHED_XADES_T;
+                    // The mapping is lossy: these four types all become B_T. A later
+                    // reverse mapping turns that level into XS_ADES_X_L.
+                    case XSignAdesType.XS_ADES_T:                    
+                    case XSignAdesType.XS_ADES_C:                   
+                    case XSignAdesType.XS_ADES_X:                   
+                    case XSignAdesType.XS_ADES_X_L:
+                        XSignSignatureLevel = XSignSignatureLevel.B_T;
                         break;
                     default:
-                        XSignSignatureLevel = XSignSignatureLevel.DETACHED_CADES_BES;
+                        XSignSignatureLevel = XSignSignatureLevel.E_BES;
                         break;
                 }
 
@@ -133,25 +124,25 @@ namespace Dalbetec.eSzigno.Client.Shared.Settings
             else {
                 switch (XSignSignatureLevel)
                 {
-                    case XSignSignatureLevel.DETACHED_CADES_BES:
-                        XSignAdesType = XSignAdesType.CAdES_BES;
+                    case XSignSignatureLevel.E_BES:
+                        XSignAdesType = XSignAdesType.XS_ADES_BES;
                         break;
-                    case XSignSignatureLevel.DETACHED_CADES_EPES:
-                        XSignAdesType = XSignAdesType.CAdES_EPES;
+                    case XSignSignatureLevel.E_EPES:
+                        XSignAdesType = XSignAdesType.XS_ADES_EPES;
                         break;
-                    case XSignSignatureLevel.DETACHED_CADES_T:
-                        XSignAdesType = XSignAdesType.CAdES_BES;
+                    case XSignSignatureLevel.E_T:
+                        XSignAdesType = XSignAdesType.XS_ADES_BES;
                         break;
-                    case XSignSignatureLevel.DETACHED_XADES_BES:
-                        XSignAdesType = XSignAdesType.ADES_BES;
+                    case XSignSignatureLevel.B_B:
+                        XSignAdesType = XSignAdesType.XS_ADES_BES;
                         break;
-                    case XSignSignatureLevel.DETACHED_XADES_T:
-                        XSignAdesType = XSignAdesType.ADES_X_L;
+                    case XSignSignatureLevel.B_T:
+                        XSignAdesType = XSignAdesType.XS_ADES_X_L;
                         break;
                     // Levels not listed, including an undefined stored number, fall back to
-                    // CAdES_BES.
+                    // XS_ADES_BES.
                     default:
-                        XSignAdesType = XSignAdesType.CAdES_BES;
+                        XSignAdesType = XSignAdesType.XS_ADES_BES;
                         break;
                 }
             }

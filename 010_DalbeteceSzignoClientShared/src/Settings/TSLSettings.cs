@@ -1,6 +1,5 @@
 using System;
 using Microsoft.Win32;
-using Dalbetec.eSzigno.Client.Shared.Gui.Main;
 
 namespace Dalbetec.eSzigno.Client.Shared.Settings
 {

@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using Dalbetec.XSign4Net;
-using Dalbetec.XSign4Net.ES3.Common.ES3Specific;
 using Dalbetec.Common.Collections;
 using Dalbetec.Sdk.Commons;
 using System.Text;
@@ -11,6 +10,15 @@ using System.Linq;
 
 namespace Dalbetec.eSzigno.Client.Shared.Signatures
 {
+	/// <summary>
+	/// What the object digest of an attribute certificate holds (RFC 5755 ObjectDigestInfo).
+	/// </summary>
+	public enum DigestObjectType : uint
+	{
+		publicKey = 0,
+		publicKeyCertificate = 1
+	}
+
 	/// <summary>
 	/// Attribute Certificate dialog
 	/// </summary>
@@ -45,7 +53,7 @@ namespace Dalbetec.eSzigno.Client.Shared.Signatures
 			AddPKIItemProperty(mLoc.not_before, attrCert.NotBefore, 0);
 			AddPKIItemProperty(mLoc.not_after, attrCert.NotAfter, 0);
 			// Digest object types other than the two known ones are shown as unknown.
-			switch(attrCert.DigestedObjectType)
+			switch((DigestObjectType)attrCert.DigestedObjectType)
 			{
 				case DigestObjectType.publicKey:
 					AddPKIItemProperty(mLoc.object_type, mLoc.public_key, 0);

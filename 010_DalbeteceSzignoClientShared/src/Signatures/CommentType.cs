@@ -9,8 +9,8 @@ namespace Dalbetec.eSzigno.Client.Shared.Signatures
 		/// </summary>
 		public const string ATTACHED_COMMENT = "ATTACHED_COMMENT:";
 
-		// this class cannot be used directly, mCommentType == SignatureCommentType.Custom 
-		private SignatureCommentType mCommentType = SignatureCommentType.Custom;
+		// this class cannot be used directly, mCommentType == SignatureCommentType.CT_COMMENT 
+		private SignatureCommentType mCommentType = SignatureCommentType.CT_COMMENT;
 		// displayed text and persisted value
 		private string mText;
 		// is it custom text, not a well defined XAdES value

@@ -12,6 +12,21 @@ namespace Dalbetec.eSzigno.Client.Shared.Signatures
 	/// </summary>
 	public class PKIElementDialog : Form
 	{
+		/// <summary>
+		/// Indexes of the item images of the lists and trees: group, name, value, named value,
+		/// response and the two verdicts.
+		/// </summary>
+		public enum TreeViewImageKeys
+		{
+			ItemGroup = 0,
+			ItemName = 1,
+			ItemValue = 2,
+			ItemValueName = 3,
+			Response = 4,
+			NotOK = 5,
+			OK = 6
+		}
+
 		private System.ComponentModel.IContainer components;
 		private System.Windows.Forms.Panel panel1;
 		private System.Windows.Forms.Button btnOk;

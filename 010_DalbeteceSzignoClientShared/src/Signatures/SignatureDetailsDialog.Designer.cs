@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using Dalbetec.Windows.Forms.X509;
 using Dalbetec.XSign4Net;
-using Dalbetec.Common.Util;
 using System.Drawing.Drawing2D;
 using System.Collections.Generic;
 using System.Linq;
@@ -355,8 +354,8 @@ namespace Dalbetec.eSzigno.Client.Shared.Signatures {
                 dlg.AddPKIItemProperty(loc.timestamp_uppercase + " " + loc.sign_algorithm, timestamp.SignAlgorithm, 1);
                 dlg.AddPKIItemProperty(loc.timestamp_uppercase + " " + loc.sign_key, timestamp.SignKeyDescription, 1);
                 dlg.AddPKIItemProperty(loc.ca_algorithm, timestamp.CertSignAlgorithm, 1);
-                if (timestamp.QCResult.Qualification == Qualification.QUALIFIED) {
-                    string strQualification = Dalbetec.XSign4Net.QCResult.GetQualification(timestamp.QCResult.Qualification, TypeOfHolder.SERVER, timestamp.QCResult.QualificationSource, true);
+                if (timestamp.QCResult.Qualification == Qualification.QUALIFICATION_QUALIFIED) {
+                    string strQualification = Dalbetec.XSign4Net.QCResult.GetQualification(timestamp.QCResult.Qualification, TypeOfHolder.TYPE_TS_TOKEN, timestamp.QCResult.QualificationSource, true);
                     dlg.AddPKIItemProperty(loc.ResourceManager.GetString("qc_result"), strQualification, 1);
                 }
 

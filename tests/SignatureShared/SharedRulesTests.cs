@@ -1,0 +1,56 @@
+using System.IO;
+using Dalbetec.eSzigno.Client.Shared;
+using Xunit;
+
+namespace Security.Tests.SignatureShared
+{
+    /// <summary>
+    /// Fixed rules of the shared client library: where the registration files are, which files
+    /// each document type opens, and how many PDF files one mass signing run takes.
+    /// </summary>
+    public class SharedRulesTests
+    {
+        [Fact]
+        public void RegistrationFilesLieInTheirFolders()
+        {
+            Assert.Equal(Path.Combine(Folders.ExecutableDirectory.FullName, "server_reg.xml"), RegFilePaths.GetDefaultRegfilePath());
+            Assert.Equal(Path.Combine(Folders.WorkDirectory.FullName, "test_server_reg.xml"), RegFilePaths.GetSavedRegisteredRegfilePath());
+            Assert.Equal(Path.Combine(Folders.PublicWorkDirectory.FullName, "server_reg.xml"), RegFilePaths.GetPublicRegisteredRegfilePath());
+            Assert.True(Folders.WorkDirectory.Exists);
+            Assert.Equal(Folders.WorkDirectory.FullName, Folders.TempDirectory.Parent.FullName);
+            Assert.Equal(Path.Combine(Folders.ExecutableDirectory.FullName, "schema"), Folders.SchemaDirectory.FullName);
+        }
+
+        [Fact]
+        public void DocumentTypesRecogniseTheirFiles()
+        {
+            Assert.True(DocumentType.IsTypeOf(FileTypes.EFile, new FileInfo("a.ES3")));
+            Assert.True(DocumentType.IsTypeOf(FileTypes.EFile, new FileInfo("a.dosszie")));
+            Assert.False(DocumentType.IsTypeOf(FileTypes.EFile, new FileInfo("a.pdf")));
+            Assert.True(DocumentType.IsTypeOf(FileTypes.ASiCContainer, new FileInfo("a.asice")));
+            Assert.True(DocumentType.IsTypeOf(FileTypes.PDF, new FileInfo("a.pdf")));
+            Assert.True(DocumentType.IsTypeOf(FileTypes.Any, new FileInfo("a.bin")));
+            Assert.Contains("*.es3", DocumentType.EFILE.FileFilter);
+            Assert.Same(DocumentType.PDF_DOCUMENT, DocumentType.DocumentTypes[FileTypes.PDF]);
+            Assert.False(DocumentType.CEGINFORMACIO.Independent);
+        }
+
+        [Fact]
+        public void MassSigningTakesAtMostTheLimit()
+        {
+            string dir = Path.GetTempPath();
+            // A client whose registration never set it signs at most the default number.
+            Assert.Equal(MassPDFSignerDialog.DEFAULT_SIGNING_LIMIT, MassPDFSignerDialog.SigningLimit);
+            var files = new System.Collections.Generic.List<string>();
+            Assert.NotNull(MassPDFSignerDialog.Check(files, dir));
+            for (int i = 0; i < MassPDFSignerDialog.SigningLimit; i++)
+            {
+                files.Add("f" + i + ".pdf");
+            }
+            Assert.Null(MassPDFSignerDialog.Check(files, dir));
+            files.Add("one-more.pdf");
+            Assert.NotNull(MassPDFSignerDialog.Check(files, dir));
+            Assert.NotNull(MassPDFSignerDialog.Check(files.GetRange(0, 1), Path.Combine(dir, "no-such-folder-here")));
+        }
+    }
+}

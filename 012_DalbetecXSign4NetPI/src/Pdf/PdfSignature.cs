@@ -272,6 +272,52 @@ namespace Dalbetec.XSign4Net.PDF
         #endregion
 
         /// <summary>
+        /// The signer certificate (the same as Certificate).
+        /// </summary>
+        public X509Certificate2 GetCertificate()
+        {
+            return Certificate;
+        }
+
+        /// <summary>
+        /// Whether this is a document timestamp rather than a signature.
+        /// </summary>
+        public bool IsTimeStamp
+        {
+            get { return Attributes.IsTimeStamp; }
+        }
+
+        /// <summary>
+        /// The qualification of the signer certificate, from the signature attributes.
+        /// </summary>
+        public QCResult QCResult
+        {
+            get
+            {
+                CanDo();
+                return XSInformationUtils.XS_GetAttributes2(mHandle).QCResult;
+            }
+        }
+
+        /// <summary>
+        /// When the certificate of the signature's timestamp expires; null without a timestamp.
+        /// </summary>
+        public DateTime? SignatureTimeStampCertExpiry
+        {
+            get
+            {
+                CanDo();
+                return XSInformationUtils.XS_GetAttributes2(mHandle).SignatureTSCertExpiry;
+            }
+        }
+
+        public IList<AttachedAttributeCert> GetAttachedAttributeCertificates()
+        {
+            CanDo();
+            return XSInformationUtils.GetAttachedAttributeCertificates(mHandle);
+        }
+
+        /// <summary>
         /// The kinds of data added to the document after this signature (empty when the signature
         /// is the last change).
         /// </summary>

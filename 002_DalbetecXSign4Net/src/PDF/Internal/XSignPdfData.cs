@@ -204,7 +204,8 @@ namespace Dalbetec.XSign4Net.PDF.Internal
     /// <summary>
     /// The attributes of a PDF signature, XS_GetInformation(sig, XSI_PDF_ATTRIBUTES):
     /// {structSize; char* pSignerDN; char* pName; char* pSigningTime (ISO-8601); uint8 coversWholeDocument;
-    /// char* pRevision; uint8 hasSignatureTimeStamp; char* pSubfilter; XS_PDF_UNSIGNED_DATA_LIST unsignedData}.
+    /// char* pRevision; uint8 hasSignatureTimeStamp (1: the signature is a document timestamp);
+    /// char* pSubfilter; XS_PDF_UNSIGNED_DATA_LIST unsignedData}.
     /// </summary>
     [StructLayout(LayoutKind.Sequential)]
     internal struct XS_PDF_ATTRIBUTES

@@ -133,7 +133,7 @@ namespace Dalbetec.eArchivum {
                             log.DebugFormat("Dokumentum beillesztése: {0}", item.FullName);
                         }
 
-                        es3Dossier.InsertDocument(item.FullName, Transformations.None);
+                        es3Dossier.InsertDocument(item.FullName, Transformations.Base64);
                     }
 
                     //mentes

@@ -116,4 +116,39 @@ void *attached_items(obj_t *o, int s)
     return l;
 }
 
-void *pdf_attributes(obj_t *o, int slot) { (void)o; (void)slot; return NULL; }
+size_t pdf_unsigned_bytes(obj_t *s);
+
+/* XS_PDF_ATTRIBUTES, natural alignment {structSize; char* pSignerDN, pName, pSigningTime;
+ * uint8 coversWholeDocument; char* pRevision; uint8 hasSignatureTimeStamp; char* pSubfilter;
+ * XS_PDF_UNSIGNED_DATA_LIST {uint32 count; uint8* types}}. Bytes after the signature that no
+ * later signature covers are one unsigned-data entry (type 1, a change). */
+typedef struct {
+    uint32_t structSize;
+    const char *pSignerDN, *pName, *pSigningTime;
+    uint8_t coversWhole;
+    const char *pRevision;
+    uint8_t hasTimeStamp;
+    const char *pSubfilter;
+    uint32_t unsignedCount;
+    uint8_t *unsignedTypes;
+} XS_PDF_ATTRIBUTES;
+
+void *pdf_attributes(obj_t *o, int s)
+{
+    obj_t *pdf = o->owner;
+    int rev = 1;
+    for (int i = 0; i < pdf->sigs.n && pdf->sigs.v[i] != o; i++) rev++;
+    char r[16];
+    snprintf(r, sizeof r, "%d", rev);
+    XS_PDF_ATTRIBUTES *a = out_alloc(o, s, sizeof *a);
+    a->structSize = sizeof *a;
+    a->pSignerDN = out_str(o, s, o->signer_dn);
+    a->pName = out_str(o, s, o->signer_cn);
+    a->pSigningTime = out_str(o, s, o->sigtime);
+    a->coversWhole = o->pdf_end == pdf->len;
+    a->pRevision = out_str(o, s, r);
+    a->pSubfilter = out_str(o, s, "ETSI.CAdES.detached");
+    a->unsignedTypes = out_alloc(o, s, 1);
+    if (pdf_unsigned_bytes(o)) { a->unsignedCount = 1; a->unsignedTypes[0] = 1; }
+    return a;
+}

@@ -22,6 +22,7 @@ namespace Dalbetec.eSzigno.Client.Shared
 
         public readonly string accuracy;
         public readonly string aci_or_atp_connection_error;
+        public readonly string ack_no_receipt;
         public readonly string ack_overwrite;
         public readonly string acknowledgement;
         public readonly string ades_a;
@@ -283,6 +284,7 @@ namespace Dalbetec.eSzigno.Client.Shared
             this.ResourceManager = new ResourceManager("Dalbetec.eSzigno.Client.Shared.LocalizedString", typeof(LocalizedString).Assembly);
             this.accuracy = ResourceManager.GetString("accuracy");
             this.aci_or_atp_connection_error = ResourceManager.GetString("aci_or_atp_connection_error");
+            this.ack_no_receipt = ResourceManager.GetString("ack_no_receipt");
             this.ack_overwrite = ResourceManager.GetString("ack_overwrite");
             this.acknowledgement = ResourceManager.GetString("acknowledgement");
             this.ades_a = ResourceManager.GetString("ades_a");

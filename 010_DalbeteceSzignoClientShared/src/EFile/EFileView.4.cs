@@ -1161,7 +1161,13 @@ namespace Dalbetec.eSzigno.Client.Shared.EFile
             string ackPath = mFileChangedEventArgs.FilePath;
             try
             {
-                string dossierPath = Path.ChangeExtension(ackPath, DocumentType.E_FILE_EXTENSION);
+                // The acknowledged file is looked for beside the acknowledgement: under the name
+                // its receipt records, else under the acknowledgement's own name.
+                string dossierPath = Path.Combine(Path.GetDirectoryName(ackPath), Path.GetFileName(ReadReceipt().GetAttribute("file")));
+                if (!File.Exists(dossierPath))
+                {
+                    dossierPath = Path.ChangeExtension(ackPath, DocumentType.E_FILE_EXTENSION);
+                }
                 if (!File.Exists(dossierPath))
                 {
                     using (var ofd = new OpenFileDialog { Filter = DocumentType.EFILE.FileFilter + "|" + mLoc.all_files })
@@ -1191,8 +1197,24 @@ namespace Dalbetec.eSzigno.Client.Shared.EFile
         }
 
         /// <summary>
+        /// The receipt of the acknowledgement: the acknowledgement element of its XML document,
+        /// naming the acknowledged file, its digest and the time.
+        /// </summary>
+        private System.Xml.XmlElement ReadReceipt()
+        {
+            ES3Document receipt = ES3Dossier.GetDocuments().FirstOrDefault(d => d.MIMEType == "text/xml");
+            if (receipt == null)
+            {
+                throw new XSignException(mLoc.ack_no_receipt);
+            }
+            var xml = new System.Xml.XmlDocument { XmlResolver = null };
+            xml.LoadXml(System.Text.Encoding.UTF8.GetString(receipt.Content));
+            return xml.DocumentElement;
+        }
+
+        /// <summary>
         /// Shows what the acknowledgement says: the acknowledged file, when, and its digest, as
-        /// its signature references them.
+        /// its receipt document (the acknowledgement element) records them.
         /// </summary>
         private void tsmiAcknowledgementView_Click(object sender, EventArgs e)
         {
@@ -1201,15 +1223,24 @@ namespace Dalbetec.eSzigno.Client.Shared.EFile
                 return;
             }
             Statistic.IncrementCounter(Statistic.CounterName.ES3_ViewAcknowlegementFromMenu);
-            XAdESSignature sig = ES3Dossier.GetSignatures().OfType<XAdESSignature>().FirstOrDefault();
-            SignatureReference reference = sig != null ? sig.GetReferences().FirstOrDefault() : null;
-            string source = reference != null ? reference.URI : "";
-            string time = sig != null && sig.SigningTime.HasValue ? sig.SigningTime.Value.ToLocalTime().ToString() : "";
-            string digest = reference != null && reference.DigestValue != null
-                ? BitConverter.ToString(reference.DigestValue).Replace("-", "") : "";
-            using (var dlg = new ViewAcknowledgementData(source, time, digest))
+            try
             {
-                dlg.ShowDialog(Application.OpenForms["MainForm"]);
+                System.Xml.XmlElement root = ReadReceipt();
+                string time = root.GetAttribute("time");
+                DateTime parsed;
+                if (DateTime.TryParse(time, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AdjustToUniversal, out parsed))
+                {
+                    time = parsed.ToLocalTime().ToString();
+                }
+                string digest = root.HasAttribute("sha256") ? "SHA-256: " + root.GetAttribute("sha256") : "SHA-1: " + root.GetAttribute("sha1");
+                using (var dlg = new ViewAcknowledgementData(root.GetAttribute("file"), time, digest))
+                {
+                    dlg.ShowDialog(Application.OpenForms["MainForm"]);
+                }
+            }
+            catch (Exception ex)
+            {
+                ExceptionHandler.HandleException(this, ExceptionHandler.OperationType.AcknowledgementVerification, ex, ES3Dossier.Title);
             }
         }
 

@@ -256,7 +256,7 @@ namespace Dalbetec.eSzigno.Client.Shared.Signatures
 			// 
 			// imageList1
 			//
-			this.imageList1.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imageList1.ImageStream")));
+			this.imageList1.Images.AddStrip((System.Drawing.Image)(resources.GetObject("imageList1.Strip")));
 			this.imageList1.TransparentColor = System.Drawing.Color.Transparent;
 			this.imageList1.Images.SetKeyName(0, "Property0_16x16.png");
 			this.imageList1.Images.SetKeyName(1, "Property1_16x16.png");

@@ -390,7 +390,7 @@ namespace Dalbetec.XSign4Net.ASiC
 
                     // The returned signature keeps a reference to this container together with the
                     // native handle.
-                    return new ASiCSignature(signHandle, this);
+                    return NewSignature(signHandle);
                 }
             }
             finally
@@ -421,12 +421,20 @@ namespace Dalbetec.XSign4Net.ASiC
         /// This works like ToASiCDocumentList but wraps each handle as an ASiCSignature tied to
         /// this container.
         /// </summary>
+        /// <summary>
+        /// The wrapper of a signature handle: an ASiCXAdESSignature in a XAdES container.
+        /// </summary>
+        private ASiCSignature NewSignature(uint handle)
+        {
+            return SubType == XS_SIG_TYPE.XS_SIG_TYPE_XADES ? new ASiCXAdESSignature(handle, this) : new ASiCSignature(handle, this);
+        }
+
         internal IList<Dalbetec.XSign4Net.ASiC.IASiCSignature> ToASiCSignatureList(int[] handles)
         {
             List<Dalbetec.XSign4Net.ASiC.IASiCSignature> signatures = new List<Dalbetec.XSign4Net.ASiC.IASiCSignature>(handles.Length);
             foreach (int handle in handles)
             {
-                signatures.Add(new ASiC.ASiCSignature((uint)handle, this));
+                signatures.Add(NewSignature((uint)handle));
             }
             return signatures;
         }

@@ -224,6 +224,68 @@ namespace Dalbetec.XSign4Net.ASiC
 
 
         /// <summary>
+        /// Validates the signature like a dossier signature: 0 is OK, 11 incomplete, 10 invalid;
+        /// other codes throw.
+        /// </summary>
+        public XSignSignatureValidationResult Validate()
+        {
+            CanDo();
+            FunctionResults result = (FunctionResults)XS_ASiC_Verify(mHandle, IntPtr.Zero);
+            switch (result)
+            {
+                case FunctionResults.XSR_OK:
+                    return XSignSignatureValidationResult.OK;
+                case FunctionResults.XSR_INCOMPLETE_VALIDATION:
+                    return XSignSignatureValidationResult.Incomplete;
+                case FunctionResults.XSR_CERTIFICATE_INVALID:
+                    return XSignSignatureValidationResult.Invalid;
+                default:
+                    ErrorCodeParser.ParseResult(result);
+                    return XSignSignatureValidationResult.Invalid;
+            }
+        }
+
+        /// <summary>
+        /// The signing certificate (the same as Certificate).
+        /// </summary>
+        public X509Certificate2 GetCertificate()
+        {
+            return Certificate;
+        }
+
+        // The attributes below are read from the engine on every access (XSI_ATTRIBUTES_2).
+
+        public String Title { get { CanDo(); return XS_GetInformation().Title; } }
+        public XSignAdesType AdesType { get { CanDo(); return XS_GetInformation().AdesType; } }
+        public bool Qualified { get { CanDo(); return XS_GetInformation().Qualified; } }
+        public String SignerAlternativeName { get { CanDo(); return XS_GetInformation().SignerAlternativeName; } }
+        public DateTime? BeforeSigningTime { get { CanDo(); return XS_GetInformation().BeforeSigningTime; } }
+        public DateTime? AfterSigningTime { get { CanDo(); return XS_GetInformation().AfterSigningTime; } }
+
+        /// <summary>
+        /// The signing time the engine reports (XSI_CREATION_DATE); null when it gives none.
+        /// </summary>
+        public DateTime? CreationDate
+        {
+            get
+            {
+                CanDo();
+                string date = XSInformationUtils.XS_GetStringInformation(mHandle, XS_INFORMATION.XSI_CREATION_DATE);
+                return String.IsNullOrEmpty(date) ? (DateTime?)null : DateTime.Parse(date);
+            }
+        }
+
+        public String SignatureAlgorithm { get { CanDo(); return XS_GetInformation().SignatureAlgorithm; } }
+        public String SignatureKeyDescription { get { CanDo(); return XS_GetInformation().SignatureKeyDescription; } }
+        public String CertSignAlgorithm { get { CanDo(); return XS_GetInformation().CertSignAlgorithm; } }
+        public String SignaturePolicy { get { CanDo(); return XS_GetInformation().SignaturePolicy; } }
+        public String SourceOfTrust { get { CanDo(); return XS_GetInformation().SourceOfTrust; } }
+        public DateTime? LastArchiveTSTime { get { CanDo(); return XS_GetInformation().LastArchiveTSTime; } }
+        public DateTime? LastArchiveTSValidityEnd { get { CanDo(); return XS_GetInformation().LastArchiveTSValidityEnd; } }
+        public DateTime? SignatureTSCertExpiry { get { CanDo(); return XS_GetInformation().SignatureTSCertExpiry; } }
+        public QCResult QCResult { get { CanDo(); return XS_GetInformation().QCResult; } }
+
+        /// <summary>
         /// Removes this instance from its container.
         /// </summary>
         public void Remove()

@@ -55,11 +55,11 @@ namespace Dalbetec.eSzigno.Client.Shared
         /// <summary>
         /// Runs action with a status window titled text. OK when it ended, else Cancel.
         /// </summary>
-        public static DialogResult Show(IWin32Window owner, string text, XSignSession session, Action action)
+        public static DialogResult Show(IWin32Window owner, string text, XSignSession session, Action action, RoleCertDefaultCallbacks roleCertCallbacks = null)
         {
             using (var form = new LongProcessWithStatus(session, action))
             {
-                return form.ShowLongProcess(owner, text);
+                return form.ShowLongProcess(owner, text, roleCertCallbacks);
             }
         }
 

@@ -241,6 +241,24 @@ namespace Dalbetec.eSzigno.Client.Shared
             PDF_MobileSignFromWindowsContextMenu,
 
             PDF_AttributeCertView,
+
+            // Actions of the ASiC, PDF and foreign dossier views that had no counter of their own.
+            ASiC_CreateAcknowledgementFromButton,
+            ASiC_CreateAcknowledgementFromContextMenu,
+            ASiC_CreateAcknowledgementFromMenu,
+            Pdf_CreateAcknowledgementFromButton,
+            Pdf_CreateAcknowledgementFromContextMenu,
+            Pdf_CreateAcknowledgementFromMenu,
+            XML_CreateAcknowledgementFromButton,
+            XML_CreateAcknowledgementFromContextMenu,
+            XML_CreateAcknowledgementFromMenu,
+            XML_CheckAcknowledgementFromButton,
+            XML_CheckAcknowledgementFromMenu,
+            XML_SendMailFromButton,
+            XML_SendMailFromContextMenu,
+            XML_SendMailFromMenu,
+            XML_SignatureDetailsFromContextMenu,
+            XML_SignatureDetailsFromMenu,
 		}
 
 		static readonly string VERSION = "1.0";

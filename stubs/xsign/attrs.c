@@ -8,6 +8,8 @@
 
 #define ACK_MAIN_TYPE 6
 
+static void *qc_result(obj_t *o, int s);
+
 /* XSI_ATTRIBUTES_2, natural alignment (002 Internal/XSI_ATTRIBUTES_2.cs) */
 typedef struct {
     uint32_t structSize, mainType;
@@ -86,6 +88,7 @@ void *attributes2(obj_t *o, int s)
     a->pSourceOfTrust = out_str(o, s, "");
     a->pSignerApplication = out_str(o, s, "xsign stand-in");
     a->pOrganizationIdentifier = out_str(o, s, "");
+    a->pQCResult = qc_result(o, s);
     if (!ts) {
         XS_SIGN_PROPERTIES_OUT *p = out_alloc(o, s, sizeof *p);
         p->structSize = sizeof *p;
@@ -108,12 +111,29 @@ void *cert_chain(obj_t *o, int s)
     return c;
 }
 
-/* XS_ATTACHED_PKI_ITEM_LIST, Pack=1 {uint32 count; items}: this engine attaches none. */
+/* XS_ATTACHED_PKI_ITEM_LIST, Pack=1 {uint32 count; XS_ATTACHED_PKI_ITEM* items} with items
+ * {uint32 type; void* item}: a time stamp carries its own details (type 1), nothing else is
+ * attached. */
 void *attached_items(obj_t *o, int s)
 {
-    char *l = out_alloc(o, s, 12);
-    wr_ptr(l, 4, out_alloc(o, s, 16));
+    char *l = out_alloc(o, s, 12), *items = out_alloc(o, s, 24);
+    wr_ptr(l, 4, items);
+    if (o->kind == K_SIG && o->sigtype == ST_TIMESTAMP) {
+        wr_u32(l, 0, 1);
+        wr_u32(items, 0, 1);
+        wr_ptr(items, 4, attached_ts(o, s));
+    }
     return l;
+}
+
+/* XS_QC_RESULT, Pack=1: not a qualified certificate; an empty PDS map (XS_MAP {count; array}). */
+static void *qc_result(obj_t *o, int s)
+{
+    uint8_t *qc = out_alloc(o, s, 60);
+    wr_u32(qc, 0, 60);
+    wr_ptr(qc, 24, out_str(o, s, ""));
+    wr_ptr(qc, 40, out_alloc(o, s, 12));
+    return qc;
 }
 
 size_t pdf_unsigned_bytes(obj_t *s);

@@ -99,5 +99,7 @@ int sig_check(obj_t *s);
 void sig_unsigned_hash(obj_t *s);
 void validation_xml(obj_t *c, int recursive, buf_t *b);
 obj_t *pdf_parse(uint8_t *data, size_t len);
+const char *tsa_cert_b64(void);
+void *attached_ts(obj_t *o, int slot);
 
 #endif

@@ -58,7 +58,7 @@ int sign_new(obj_t *c, int kind, int sigtype, const void *props, obj_t **out)
     s->ades = sigtype == ST_TIMESTAMP ? 0 : S.ades ? (int)S.ades : S.level <= 10 ? level_ades[S.level] : 1;
     next_ident(c, &s->ident, "Signature");
     if (sigtype != ST_TIMESTAMP) sig_set_cert_b64(s, S.cert_b64);
-    else { sig_set_cert_b64(s, ""); obj_set(&s->signer_cn, "TSA"); }
+    else sig_set_cert_b64(s, tsa_cert_b64());
     read_props(s, props);
     if (kind == K_SIG) {
         for (int i = 0; i < c->docs.n; i++)

@@ -304,6 +304,30 @@ static const char *oid_name(const uint8_t *o, size_t n)
     return NULL;
 }
 
+static void put_utf8(buf_t *b, uint32_t c)
+{
+    uint8_t u[4];
+    size_t n;
+    if (c < 0x80) { u[0] = (uint8_t)c; n = 1; }
+    else if (c < 0x800) { u[0] = (uint8_t)(0xc0 | c >> 6); u[1] = (uint8_t)(0x80 | (c & 63)); n = 2; }
+    else if (c < 0x10000) { u[0] = (uint8_t)(0xe0 | c >> 12); u[1] = (uint8_t)(0x80 | (c >> 6 & 63)); u[2] = (uint8_t)(0x80 | (c & 63)); n = 3; }
+    else { u[0] = (uint8_t)(0xf0 | c >> 18); u[1] = (uint8_t)(0x80 | (c >> 12 & 63)); u[2] = (uint8_t)(0x80 | (c >> 6 & 63)); u[3] = (uint8_t)(0x80 | (c & 63)); n = 4; }
+    buf_add(b, u, n);
+}
+
+/* A directory string as UTF-8: BMPString (UTF-16BE), UniversalString (UCS-4), T61String
+ * (taken as Latin-1); UTF8String, PrintableString and IA5String as they are. */
+static char *dir_string(int tag, const uint8_t *v, size_t n)
+{
+    buf_t b = {0};
+    if (tag == 0x1e) for (size_t i = 0; i + 1 < n; i += 2) put_utf8(&b, (uint32_t)v[i] << 8 | v[i + 1]);
+    else if (tag == 0x1c) for (size_t i = 0; i + 3 < n; i += 4) put_utf8(&b, (uint32_t)v[i] << 24 | (uint32_t)v[i + 1] << 16 | (uint32_t)v[i + 2] << 8 | v[i + 3]);
+    else if (tag == 0x14) for (size_t i = 0; i < n; i++) put_utf8(&b, v[i]);
+    else buf_add(&b, v, n);
+    buf_add(&b, "", 0);
+    return (char *)b.data;
+}
+
 /* Subject DN as "CN=x, O=y" (most specific first, as Windows shows it) and the CN alone. */
 int cert_subject(const uint8_t *der, size_t n, char **dn, char **cn)
 {
@@ -324,16 +348,12 @@ int cert_subject(const uint8_t *der, size_t n, char **dn, char **cn)
             const char *name = oid_name(oid, ol);
             char tmp[64];
             if (!name) { snprintf(tmp, sizeof tmp, "OID.%d", oid[ol - 1]); name = tmp; }
-            char *part = malloc(strlen(name) + vl2 + 2);
-            sprintf(part, "%s=", name);
-            memcpy(part + strlen(name) + 1, val, vl2);
-            part[strlen(name) + 1 + vl2] = 0;
+            char *text = dir_string(t2, val, vl2);
+            char *part = malloc(strlen(name) + strlen(text) + 2);
+            sprintf(part, "%s=%s", name, text);
             parts[np++] = part;
-            if (!strcmp(name, "CN") && !*cn) {
-                *cn = malloc(vl2 + 1);
-                memcpy(*cn, val, vl2);
-                (*cn)[vl2] = 0;
-            }
+            if (!strcmp(name, "CN") && !*cn) *cn = text;
+            else free(text);
         }
         p = set + len;
     }

@@ -127,6 +127,7 @@ namespace Security.Tests.XSignEngine
                     Assert.Equal(XSignSignatureValidationResult.OK, signature.Validate());
                     Assert.Equal(cert.Thumbprint, new X509Certificate2(signature.CertificateRawData).Thumbprint);
                     Assert.Equal(2, signature.GetReferences().Count);
+                    Assert.Contains(signature.GetInfo(session), item => item.Value == "Teszt Aláíró");
 
                     DossierValidationResult report = new DossierValidationResult(dossier.Validate(true, true, true, false));
                     Assert.Equal(2, report.GetDocumentValidationResults().Count(d => d.Signed));
@@ -157,6 +158,20 @@ namespace Security.Tests.XSignEngine
                     DossierValidationResult report = new DossierValidationResult(changed.Validate(true, true, true, false));
                     Assert.False(report.GetSignatureValidationResults().Single().Valid);
                 }
+            }
+        }
+
+        [Fact]
+        public void TimeStampOfADossierCarriesItsAuthority()
+        {
+            using (XSignSession session = Open())
+            using (ES3Dossier dossier = session.NewDossier())
+            {
+                dossier.InsertDocument(Encoding.UTF8.GetBytes("időbélyegzendő"), "a.txt", Transformations.Base64);
+                ES3TimeStamp timeStamp = dossier.AddTimeStamp();
+                Assert.IsType<ES3TimeStamp>(dossier.GetSignatures().Single());
+                Assert.Equal(XSignSignatureValidationResult.OK, timeStamp.Validate());
+                Assert.Equal(timeStamp.GetCertificate().Thumbprint, timeStamp.GetAttachedTSInformation().TSACertificate.Thumbprint);
             }
         }
 

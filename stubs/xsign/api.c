@@ -94,6 +94,12 @@ EXPORT uint32_t XS_SetOption(uint32_t id, uintptr_t v)
     case 5: S.status_cb = (uint32_t (*)(const char *))v; break;         /* status callback */
     case 13: return (uint32_t)cert_from_data((const void *)v, &S.cert_b64);      /* signing certificate */
     case 28: return (uint32_t)cert_from_data((const void *)v, &S.enc_cert_b64);  /* encrypting certificate */
+    case 34: {                                                          /* custom namespace */
+        const char *ns = v ? rd_ptr((const void *)v, 8) : NULL;
+        free(S.ns);
+        S.ns = ns && *ns ? strdup(ns) : NULL;
+        break;
+    }
     case 39: S.ack_version = (uint32_t)v; break;
     case 44: S.out_encoding = (uint8_t)v; break;
     case 87: free(S.mass_id); S.mass_id = xstrdup((const char *)v); break; /* mass signing session */
@@ -115,6 +121,7 @@ static void dossier_init(obj_t *d, const char *title)
     obj_set(&d->ident, id);
     obj_set(&d->type, d->dkind == DK_ACK ? "elismervény" : "e-akta");
     obj_set(&d->title, title ? title : "");
+    obj_set(&d->ns, S.ns);
 }
 
 EXPORT uint32_t XS_NewDossier(const void *data, uint32_t *h)

@@ -91,7 +91,7 @@ void obj_free(obj_t *o)
     free(o->docs.v); free(o->sigs.v);
     for (int i = 0; i < OUT_SLOTS; i++) out_reset(o, i);
     char **strs[] = {&o->title, &o->mime, &o->ext, &o->created, &o->ident, &o->type, &o->ack_name,
-                     &o->ack_hash, &o->base_uri, &o->asic_mime, &o->asic_comment, &o->cert_b64,
+                     &o->ack_hash, &o->base_uri, &o->ns, &o->asic_mime, &o->asic_comment, &o->cert_b64,
                      &o->signer_dn, &o->signer_cn, &o->sigtime, &o->uhash, &o->shash, &o->name};
     for (size_t i = 0; i < sizeof strs / sizeof *strs; i++) free(*strs[i]);
     for (int i = 0; i < 7; i++) free(o->props[i]);
@@ -230,6 +230,7 @@ void container_serialize(obj_t *c, buf_t *b)
     puts_(b, "ident", c->ident);
     puts_(b, "created", c->created);
     puti(b, "seq", c->seq);
+    puts_(b, "ns", c->ns);
     puts_(b, "ackname", c->ack_name);
     puts_(b, "ackhash", c->ack_hash);
     puti(b, "amain", c->asic_main);
@@ -301,6 +302,7 @@ obj_t *container_parse(const uint8_t *data, size_t len, int kind)
         else if (!strcmp(key, "ident")) obj_set(&c->ident, v);
         else if (!strcmp(key, "created")) obj_set(&c->created, v);
         else if (!strcmp(key, "seq")) c->seq = iv;
+        else if (!strcmp(key, "ns")) obj_set(&c->ns, v);
         else if (!strcmp(key, "ackname")) obj_set(&c->ack_name, v);
         else if (!strcmp(key, "ackhash")) obj_set(&c->ack_hash, v);
         else if (!strcmp(key, "amain")) c->asic_main = iv;

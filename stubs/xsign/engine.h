@@ -42,7 +42,7 @@ struct obj {
     /* container: dossier, acknowledgement, foreign dossier, ASiC */
     int dkind, seq, it_doc, it_sig;
     olist_t docs, sigs;
-    char *ack_name, *ack_hash, *base_uri;
+    char *ack_name, *ack_hash, *base_uri, *ns;
     int asic_main, asic_sub, asic_limit;
     char *asic_mime, *asic_comment;
     /* signature */
@@ -62,6 +62,7 @@ typedef struct {
     char *cert_b64;               /* signer certificate (Base64 DER) */
     char *enc_cert_b64;           /* encrypting certificate */
     char *mass_id;                /* remote/mass signing session: signatures wait for a signed hash */
+    char *ns;                     /* custom namespace new dossiers take (schema dossiers) */
     uint32_t ades, level, ack_version, out_encoding;
     obj_t *root;                  /* keeps session-wide outputs (handle 0) */
 } session_t;

@@ -75,6 +75,17 @@ EXPORT uint32_t XS_GetInformation(uint32_t h, uint32_t id, void **pp)
     if (!o) return XSR_INVALID_HANDLE_ERROR;
     uint32_t rc = XSR_OK;
     if (id < SLOT_IO) out_reset(o, (int)id);
+    if (id == 47 || id == 48 || id == 51) {                 /* transformations: count, by index */
+        static const char *names[] = {"base64", "zip", "encrypt"};
+        const char *list[3];
+        int n = 0;
+        for (int i = 0; i < 3; i++) if (o->trf & (1 << i)) list[n++] = names[i];
+        uintptr_t index = (uintptr_t)*pp;
+        if (id == 47) { *pp = num_str(o, 47, n); return XSR_OK; }
+        if (index >= (uintptr_t)n) return XSR_ARGUMENTS_BAD;
+        *pp = out_str(o, (int)id, id == 48 ? list[index] : "");
+        return XSR_OK;
+    }
     void *v = object_info(o, id, &rc);
     if (rc) return rc;
     *pp = v;                                /* NULL: the object has no such item */
@@ -116,7 +127,7 @@ void *object_info(obj_t *o, uint32_t id, uint32_t *rc)
     case 27:
         return out_str(o, s, o->signer_dn);
     case 43:
-        return out_str(o, s, ES_NAMESPACE);
+        return out_str(o, s, o->ns ? o->ns : ES_NAMESPACE);
     }
     return info_struct(o, id, rc);
 }

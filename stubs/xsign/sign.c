@@ -200,7 +200,9 @@ void validation_xml(obj_t *c, int recursive, buf_t *b)
     buf_xml(b, c->type);
     buf_str(b, "\" creationTime=\"");
     buf_xml(b, c->created);
-    buf_str(b, "\" esNamespace=\"" ES_NAMESPACE "\" dossierExpiryDate=\"");
+    buf_str(b, "\" esNamespace=\"");
+    buf_xml(b, c->ns ? c->ns : ES_NAMESPACE);
+    buf_str(b, "\" dossierExpiryDate=\"");
     buf_xml(b, *expiry ? expiry : c->created);
     buf_str(b, "\"");
     if (c->nmeta) {

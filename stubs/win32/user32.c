@@ -74,3 +74,16 @@ long SendMessageTimeout(HWND window, unsigned message, intptr_t wParam, intptr_t
     (void)window;
     return 0;
 }
+
+/*
+ * Synthesized mouse input goes into the Win32 input queue; Windows Forms on Mono reads X11 events,
+ * so there is no queue here that a synthesized button event could reach.
+ */
+void mouse_event(unsigned flags, unsigned dx, unsigned dy, unsigned data, uintptr_t extraInfo)
+{
+    (void)flags;
+    (void)dx;
+    (void)dy;
+    (void)data;
+    (void)extraInfo;
+}

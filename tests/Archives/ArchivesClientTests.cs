@@ -53,7 +53,7 @@ namespace Security.Tests.Archives
             return path;
         }
 
-        static int FreePort()
+        internal static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();

@@ -1,6 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
 using System.Runtime.InteropServices;
 using System.Security;
 using System.Security.Cryptography;
@@ -172,6 +175,50 @@ namespace Security.Tests.XSignEngine
                 Assert.IsType<ES3TimeStamp>(dossier.GetSignatures().Single());
                 Assert.Equal(XSignSignatureValidationResult.OK, timeStamp.Validate());
                 Assert.Equal(timeStamp.GetCertificate().Thumbprint, timeStamp.GetAttachedTSInformation().TSACertificate.Thumbprint);
+            }
+        }
+
+        [Fact]
+        public void SignFilesSignsEachFileItNames()
+        {
+            string first = WriteFile("egy.txt", "egy"), second = WriteFile("ket to.txt", "kettő");
+            using (XSignSession session = Open())
+            {
+                session.SetSigningCertificateFromBuffer(SignerCertificate("CN=Fájlaláíró").RawData);
+                using (var signed = session.SignFiles(new[] { new Uri(first), new Uri(second) }, new[] { "text/plain", "text/plain" }))
+                {
+                    var signature = signed.GetSignatures().Single();
+                    Assert.Equal(XSignSignatureValidationResult.OK, signature.Validate());
+                    Assert.Equal(new[] { "egy.txt", "ket to.txt" }, signature.GetReferences().Select(r => r.getTitle()));
+                }
+            }
+        }
+
+        [Fact]
+        public void SendDataOnlinePostsTheFileAndReturnsTheAnswer()
+        {
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            string url = "http://127.0.0.1:" + port + "/online/";
+            using (HttpListener server = new HttpListener())
+            using (XSignSession session = Open())
+            {
+                server.Prefixes.Add(url);
+                server.Start();
+                Task<string> received = Task.Run(() =>
+                {
+                    HttpListenerContext context = server.GetContext();
+                    string body = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
+                    byte[] answer = Encoding.UTF8.GetBytes("átvéve");
+                    context.Response.OutputStream.Write(answer, 0, answer.Length);
+                    context.Response.Close();
+                    return body;
+                });
+                Assert.Equal("átvéve", session.SendDataOnline(url, WriteFile("kuldendo.es3", "küldött tartalom"), null));
+                Assert.Contains("filename=\"kuldendo.es3\"", received.Result);
+                Assert.Contains("küldött tartalom", received.Result);
             }
         }
 

@@ -60,7 +60,7 @@ namespace Dalbetec.eSzigno.Client
 			mLoc = LocalizedString.Instance;
 
 			//initialize first tab page 
-			mCurrentTab = new CurrentTab(this.tabPagePersonalSign, StoreName.My, X509StoreEx.X509KeyUsageType.DIGITAL_SIGNATURE);
+			mCurrentTab = new CurrentTab(this.tabPagePersonalSign, StoreName.My, X509StoreEx.X509KeyUsageType.X509KeyUsageSigner);
 
 			// mCurrentTab must be set first: setTabPage removes the grid from mCurrentTab.TabPage.
 			// The store and usage given here are replaced by the switch there.
@@ -157,32 +157,32 @@ namespace Dalbetec.eSzigno.Client
 			{	
 				case "tabPagePersonalSign":
 					mCurrentTab.StoreName = StoreName.My;
-                    mCurrentTab.X509KeyUsageFlags = X509StoreEx.X509KeyUsageType.DIGITAL_SIGNATURE;
+                    mCurrentTab.X509KeyUsageFlags = X509StoreEx.X509KeyUsageType.X509KeyUsageSigner;
 					break;
 
 				case "tabPagePersonalAuth":
 					mCurrentTab.StoreName = StoreName.My;
-                    mCurrentTab.X509KeyUsageFlags = X509StoreEx.X509KeyUsageType.AUTH;
+                    mCurrentTab.X509KeyUsageFlags = X509StoreEx.X509KeyUsageType.X509KeyUsageAuth;
 					break;
 
 				case "tabPagePersonalEnc":
 					mCurrentTab.StoreName = StoreName.My;
-                    mCurrentTab.X509KeyUsageFlags = X509StoreEx.X509KeyUsageType.KEY_ENCIPHERMENT;
+                    mCurrentTab.X509KeyUsageFlags = X509StoreEx.X509KeyUsageType.X509KeyUsageDecryptor;
 					break;
 
 				case "tabPageAddressBookEnc":
 					mCurrentTab.StoreName = StoreName.AddressBook;
-                    mCurrentTab.X509KeyUsageFlags = X509StoreEx.X509KeyUsageType.KEY_ENCIPHERMENT;
+                    mCurrentTab.X509KeyUsageFlags = X509StoreEx.X509KeyUsageType.X509KeyUsageDecryptor;
 					break;
 
 				case "tabPageIntermediate":
 					mCurrentTab.StoreName = StoreName.CertificateAuthority;
-                    mCurrentTab.X509KeyUsageFlags = X509StoreEx.X509KeyUsageType.CERTSIGN;
+                    mCurrentTab.X509KeyUsageFlags = X509StoreEx.X509KeyUsageType.X509KeyUsageNone;
 					break;
 
 				case "tabPageCa":
 					mCurrentTab.StoreName = StoreName.Root;
-                    mCurrentTab.X509KeyUsageFlags = X509StoreEx.X509KeyUsageType.CERTSIGN;
+                    mCurrentTab.X509KeyUsageFlags = X509StoreEx.X509KeyUsageType.X509KeyUsageNone;
 					break;
 
 				default:
@@ -580,7 +580,7 @@ namespace Dalbetec.eSzigno.Client
 				mLoc = LocalizedString.Instance;
                 mTabPage = tabPage;
                 mStoreName = storeName;
-				mX509KeyUsageFlags = X509StoreEx.X509KeyUsageType.CERTSIGN;
+				mX509KeyUsageFlags = X509StoreEx.X509KeyUsageType.X509KeyUsageNone;
 			}
 
 			public TabPage TabPage

@@ -353,7 +353,7 @@ namespace Dalbetec.eSzigno.Client {
 
             // handle the global start if this is a global schema
             Dictionary<string, MetaDataValue> isdocMetaDatas = new Dictionary<string, MetaDataValue>();
-            MetaDataEventArgs metadataArgs = new MetaDataEventArgs(false, false, string.Empty, isdocMetaDatas, MetaDataEventArgs.OType.PasswordNotNeeded, "");
+            MetaDataEventArgs metadataArgs = new MetaDataEventArgs(false, false, string.Empty, isdocMetaDatas, MetaDataEventArgs.OType.dossier, "");
             if (iDS != null) {
                 // The schema can gather metadata first and cancel the creation. The same
                 // metadataArgs are then passed to the view.
@@ -412,7 +412,7 @@ namespace Dalbetec.eSzigno.Client {
                     {
                         return;
                     }
-                    MassSigner.Sign(Application.OpenForms["MainForm"], XSignSession, this, MassSignType.PDF);
+                    MassPDFSigner.Sign(Application.OpenForms["MainForm"], XSignSession, this);
                     return;
                 default: // DocumentTypes.XAdES
                     IEFileSchema eFileView = null;

@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Dalbetec.Windows.Forms.Tools;
 using System.Collections;
 using System.Xml.XPath;
 using Dalbetec.eSzigno.Client.Shared;
 using Dalbetec.eSzigno.Client.SchemaManagement;
-using Dalbetec.Common.Package;
-using Dalbetec.eSzigno.Client.Shared.Importer;
 using Dalbetec.XSign4Net;
 using Dalbetec.eSzigno.Client.Shared.Settings;
 using Dalbetec.Windows.Forms;
@@ -15,11 +12,8 @@ using Dalbetec.Windows.Forms.Icons;
 using System.ComponentModel.Design.Serialization;
 using System.Resources;
 using Dalbetec.eSzigno.Client.Settings;
-using Dalbetec.eSzigno.Client.Calculator;
 using Dalbetec.eSzigno.Client.Properties;
-using Dalbetec.Sdk.Document;
 using Dalbetec.eSzigno.Client.Shared.Schemas;
-using Dalbetec.eSzigno.Client.Shared.Facilities;
 using System.Net.Security;
 
 namespace Dalbetec.eSzigno.Client

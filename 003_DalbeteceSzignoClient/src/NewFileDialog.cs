@@ -9,8 +9,6 @@ using Dalbetec.Windows.Forms.Icons;
 using Dalbetec.Shared;
 using Dalbetec.Windows.Forms;
 using Dalbetec.eSzigno.Client.Shared.Settings;
-using Dalbetec.Respond.Shared;
-using Dalbetec.eSzigno.Client.Shared.Respond;
 using Dalbetec.eSzigno.Client.Shared.Schemas;
 using Dalbetec.Common.Collections;
 
@@ -175,7 +173,7 @@ namespace Dalbetec.eSzigno.Client
             colImage.AutoResize(ColumnHeaderAutoResizeStyle.ColumnContent);
             colTitle.AutoResize(ColumnHeaderAutoResizeStyle.ColumnContent);
 
-            using (GeneralSettings generalSettings = new GeneralSettings())
+            using (GeneralSettings generalSettings = new GeneralSettings(false))
             {
                 dialogLanguage = generalSettings.Language.ToString();
 

@@ -9,15 +9,12 @@ using Dalbetec.Common;
 using Dalbetec.eSzigno.Client.Shared.Settings;
 using Dalbetec.Windows.Forms;
 using System.Reflection;
-using Dalbetec.eSzigno.Client.Shared.Importer;
 using System.IO;
 using Dalbetec.Shared;
 using log4net;
 using System.Text.RegularExpressions;
 using Dalbetec.Localization;
 using System.Security.Cryptography.X509Certificates;
-using Dalbetec.XAdES;
-using Dalbetec.XAdES.XmlDsig;
 using System.Xml.Schema;
 using System.Text;
 using Dalbetec.eSzigno.Client.SchemaManagement;
@@ -465,7 +462,7 @@ namespace Dalbetec.eSzigno.Client
 
         public static void SetGlobalCultureInfo()
         {
-            using (GeneralSettings generalSettings = new GeneralSettings())
+            using (GeneralSettings generalSettings = new GeneralSettings(false))
             {
                 LanguageManager.Init(generalSettings.Language);
             }
@@ -476,7 +473,7 @@ namespace Dalbetec.eSzigno.Client
         /// </summary>
         private static void SyncXAdESSettingsIfNeeded()
         {
-            using (GeneralSettings generalSettings = new GeneralSettings())
+            using (GeneralSettings generalSettings = new GeneralSettings(false))
             {
                 using (SignatureSettings signatureSettings = new SignatureSettings(true))
                 {

@@ -5,8 +5,6 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 
-using Dalbetec.Common.Encode;
-using Dalbetec.eSzigno.Asic;
 using Dalbetec.eSzigno.Client.Shared;
 using Dalbetec.Shared;
 using Dalbetec.Windows.Forms.Icons;
@@ -236,7 +234,7 @@ namespace Dalbetec.eSzigno.Client
             }
             catch (Exception ex)
             {
-                ExceptionHandler.HandleException( this, ExceptionHandler.OperationType.SIGN, ex, "", "", "" );
+                ExceptionHandler.HandleException( this, ExceptionHandler.OperationType.Signature, ex, "", "", "" );
                 // On an error the dialog closes; a cancelled action keeps it open.
                 this.Close();
             }

@@ -93,12 +93,12 @@ namespace Dalbetec.eSzigno.Client
 				pdf.SetPdfSigningData(PdfSigningDataBuilder.Build());
 
 				if(mIsMobileSign) {
-					ISignature sig = null;
+					PdfSignature sig = null;
 					bool isSigOK = false;
 					try {
 						TwoStepSigningStepOne fnStepOne = () =>
 						{
-							mSession.SetSignatureType(new SignatureType(eSignatureType.PDF));
+							mSession.SetSignatureType(new SignatureType(1, default(TypeOfAdES)));
 							// The modification check is skipped here because the user has already
 							// confirmed it above.
 							sig = pdf.Sign(PDFIgnoreModificationCheckError.IGNORE_ALL);
@@ -230,7 +230,7 @@ namespace Dalbetec.eSzigno.Client
 						try {
 							TwoStepSigningStepOne fnStepOne = () =>
 							{
-								mSession.SetSignatureType(new SignatureType(eSignatureType.PDF));
+								mSession.SetSignatureType(new SignatureType(1, default(TypeOfAdES)));
 								sig = dossier.Sign(signProperties, signatureComment);
 								XSignSessionEx.ApplySigningSettings(mSession);
 								return new List<String> { sig.GetUnsignedHashBase64() };

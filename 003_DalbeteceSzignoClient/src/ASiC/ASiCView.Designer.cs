@@ -19,7 +19,6 @@ using Dalbetec.Windows.Forms;
 using Dalbetec.IO;
 using Dalbetec.eSzigno.Client.Shared;
 using Dalbetec.eSzigno.Client.Shared.Signatures;
-using Dalbetec.eSzigno.Client.Shared.ArchiveResults;
 using Dalbetec.eSzigno.Client.Shared.Settings;
 using Dalbetec.eSzigno.Client.Shared.Validation;
 
@@ -28,9 +27,7 @@ using Dalbetec.Windows.Forms.Icons;
 using Dalbetec.Sdk.Commons;
 using Dalbetec.eSzigno.Client.Shared.Schemas;
 using Dalbetec.eSzigno.Client.Properties;
-using Dalbetec.eSzigno.Client.Shared.Enums;
 using Dalbetec.OperatingSystem.Security.Cryptography.X509;
-using Dalbetec.eSzigno.Client.Shared.Roles;
 namespace Dalbetec.eSzigno.Client.ASiC
 {
     partial class ASiCView

@@ -25,7 +25,6 @@ using Dalbetec.IO;
 using Dalbetec.eSzigno.Client.Shared;
 using Dalbetec.eSzigno.Client.Shared.EFile;
 using Dalbetec.eSzigno.Client.Shared.Signatures;
-using Dalbetec.eSzigno.Client.Shared.ArchiveResults;
 using Dalbetec.eSzigno.Client.Shared.Settings;
 using Dalbetec.eSzigno.Client.Shared.Validation;
 
@@ -34,9 +33,7 @@ using Dalbetec.Windows.Forms.Icons;
 using Dalbetec.Sdk.Commons;
 using Dalbetec.eSzigno.Client.Shared.Schemas;
 using Dalbetec.eSzigno.Client.Properties;
-using Dalbetec.eSzigno.Client.Shared.Enums;
 using Dalbetec.OperatingSystem.Security.Cryptography.X509;
-using Dalbetec.eSzigno.Client.Shared.Roles;
 namespace Dalbetec.eSzigno.Client.ASiC
 {
     public partial class ASiCView : UserControl, IView
@@ -186,7 +183,7 @@ namespace Dalbetec.eSzigno.Client.ASiC
         {
             get
             {
-                IList<ASiCDocument> listOfDocs = mASiCContainer.GetAllDocuments();
+                IList<IASiCDocument> listOfDocs = mASiCContainer.GetAllDocuments();
                 if (listOfDocs.Count <= 0)
                 {
                     return null;
@@ -238,7 +235,7 @@ namespace Dalbetec.eSzigno.Client.ASiC
                                         string title = document.PathInContainer;
                                         document.Remove();
                                         ASiCDocument newDocument
-                                            = mASiCContainer.AddDocument(editedDocument.mTempFile.FullName, title);
+                                            = (ASiCDocument)mASiCContainer.AddDocument(editedDocument.mTempFile.FullName, title);
                                         editedDocument.Document = newDocument;
                                         mEditorSynchronizer.SetChangesImported(editedDocument);
                                     }
@@ -439,7 +436,7 @@ namespace Dalbetec.eSzigno.Client.ASiC
 
             highlightableTree.ExpandAll();
             highlightableTree.SelectedNode = mRoot;
-            SetMenuItemStates(SelectionType.Dossier);
+            SetMenuItemStates(SelectionType.ROOT);
             OnRootSelected();
             if (previouslySelectedNode != null)
             {
@@ -452,14 +449,14 @@ namespace Dalbetec.eSzigno.Client.ASiC
                     if (docInfo != null)
                     {
                         OnDocSelected(docInfo);
-                        SetMenuItemStates(SelectionType.Document);
+                        SetMenuItemStates(SelectionType.DOCUMENT);
                         return;
                     }
                     ASiCSignature sigInfo = previouslySelectedNodeCopy.Tag as ASiCSignature;
                     if (sigInfo != null)
                     {
                         OnSigSelected(sigInfo);
-                        SetMenuItemStates(SelectionType.Signature);
+                        SetMenuItemStates(SelectionType.SIGNATURE);
                         return;
                     }
                     AttachedAttributeCert attrCert = previouslySelectedNodeCopy.Tag as AttachedAttributeCert;
@@ -467,11 +464,11 @@ namespace Dalbetec.eSzigno.Client.ASiC
                     {
                         mSelectedAttrCert = attrCert;
                         OnAttributeCertSelected(attrCert);
-                        SetMenuItemStates(SelectionType.AttributeCert);
+                        SetMenuItemStates(SelectionType.ATTRIBUTE_CERT);
                         return;
                     }
                     highlightableTree.ContextMenuStrip = null;
-                    SetMenuItemStates(SelectionType.Separator);
+                    SetMenuItemStates(SelectionType.FOLDER);
                 }
             }
         }
@@ -538,7 +535,7 @@ namespace Dalbetec.eSzigno.Client.ASiC
                 mPreviewTempDocs.Add(mXmlWrapperFile.XmlPath);
                 mPreviewTempDocs.Add(mXmlWrapperFile.HtmlPath);
 
-                var xsltSettings = new XsltSettings();
+                var xsltSettings = new Shared.Settings.XsltSettings();
                 try
                 {
                     new XmlToHtmlTransform(mXmlWrapperFile.XmlPath, xsltSettings.WorkDir)
@@ -646,17 +643,17 @@ namespace Dalbetec.eSzigno.Client.ASiC
                 mDetailsView.AddListViewitem(mLoc.cert_sign_algorithm, sig.CertSignAlgorithm, false, true, "");
                 mDetailsView.AddListViewitem(mLoc.path_in_container, sig.PathInContainer, false, true, "");
 
-                if (sig.Container.SubType == XS_SIG_TYPE.XST_XAdES)
+                if (sig.Container.SubType == XS_SIG_TYPE.XS_SIG_TYPE_XADES)
                 {
                     var xadesSig = sig as ASiCXAdESSignature;
                     if (xadesSig != null)
                     {
                         mDetailsView.AddListViewitem(mLoc.signature_version, xadesSig.XAdESVersion.ToFriendlyString(), false, true, "");
-                        var basicProfile = (xadesSig.XAdESVersion == XAdESVersion.XAdES_1_2_2) ? TypeOfAdES.esInAccordancewithETSI : TypeOfAdES.esInAccordancewithIETF;
+                        var basicProfile = TypeOfAdES.ADES_TYPE;
                         mDetailsView.AddListViewitem(mLoc.signature_type, mXSignSession.AdesType2Str(new SignatureType((uint)sig.AdesType, basicProfile)), false, true, "");
                     }
                 }
-                else if (sig.Container.SubType == XS_SIG_TYPE.XST_CAdES)
+                else if (sig.Container.SubType == XS_SIG_TYPE.XS_SIG_TYPE_CADES)
                 {
                     mDetailsView.AddListViewitem(mLoc.signature_type, mXSignSession.AdesType2Str(SignatureType.GetSignatureType(sig.AdesType)), false, true, "");
                 }
@@ -720,25 +717,25 @@ namespace Dalbetec.eSzigno.Client.ASiC
 
         private void SetMenuItemStates(SelectionType selType)
         {
-            bool selectionIsDoc = selType == SelectionType.Document && SelectedDocument.GetSignatures().Count > 0;
-            bool selectionIsSignature = selType == SelectionType.Signature;
-            bool dossierHasSignature = selType == SelectionType.Dossier && mASiCContainer.GetAllSignatures().Count > 0;
+            bool selectionIsDoc = selType == SelectionType.DOCUMENT && SelectedDocument.GetSignatures().Count > 0;
+            bool selectionIsSignature = selType == SelectionType.SIGNATURE;
+            bool dossierHasSignature = selType == SelectionType.ROOT && mASiCContainer.GetAllSignatures().Count > 0;
             bool dossierHasDocument = mASiCContainer.GetAllDocuments().Count > 0;
-            bool dossierHasDocumentAndSelected = selType == SelectionType.Dossier && dossierHasDocument;
+            bool dossierHasDocumentAndSelected = selType == SelectionType.ROOT && dossierHasDocument;
             
-            tsmiSign.Enabled = tsbtnSign.Enabled = ctsmiSign.Enabled = selType == SelectionType.Document || dossierHasDocumentAndSelected;
-            tsmiInsertDoc.Enabled = tsbtnInsertDoc.Enabled =  selType != SelectionType.AttributeCert
-                                                         && selType != SelectionType.Separator;
+            tsmiSign.Enabled = tsbtnSign.Enabled = ctsmiSign.Enabled = selType == SelectionType.DOCUMENT || dossierHasDocumentAndSelected;
+            tsmiInsertDoc.Enabled = tsbtnInsertDoc.Enabled =  selType != SelectionType.ATTRIBUTE_CERT
+                                                         && selType != SelectionType.FOLDER;
 
-            tsmiExportDoc.Enabled = tsbtnExportDoc.Enabled = ctsmiExportDocument.Enabled = (selType == SelectionType.Document);
-            tsmiDeleteDoc.Enabled = tsbtnDeleteDoc.Enabled = ctsmiDeleteDocument.Enabled = !selectionIsDoc && selType == SelectionType.Document;
+            tsmiExportDoc.Enabled = tsbtnExportDoc.Enabled = ctsmiExportDocument.Enabled = (selType == SelectionType.DOCUMENT);
+            tsmiDeleteDoc.Enabled = tsbtnDeleteDoc.Enabled = ctsmiDeleteDocument.Enabled = !selectionIsDoc && selType == SelectionType.DOCUMENT;
             tsmiSignAll.Enabled = tsbtnSignAll.Enabled = ctsmiSignAll.Enabled = dossierHasDocument;
             tsmiCreateAck.Enabled = tsbtnCreateAck.Enabled = ctsmiCreateAck.Enabled = true;
-            tsmiValidateSignature.Enabled = tsbtnValidateSignature.Enabled = ctsmiValidateSignature.Enabled = (selectionIsSignature || dossierHasSignature) && (selType != SelectionType.AttributeCert && selType != SelectionType.Separator);
+            tsmiValidateSignature.Enabled = tsbtnValidateSignature.Enabled = ctsmiValidateSignature.Enabled = (selectionIsSignature || dossierHasSignature) && (selType != SelectionType.ATTRIBUTE_CERT && selType != SelectionType.FOLDER);
             tsmiDeleteSignature.Enabled = ctsmiDeleteSignature.Enabled = selectionIsSignature;
             tsmiSignatureDetails.Enabled = ctsmiSignatureDetails.Enabled = selectionIsSignature;
             tsmiCertificateDetails.Enabled = ctsmiCertificateDetails.Enabled = selectionIsSignature;
-            tsmiEditDocument.Enabled = !selectionIsDoc && selType == SelectionType.Document;
+            tsmiEditDocument.Enabled = !selectionIsDoc && selType == SelectionType.DOCUMENT;
 
             tsmiScanner.Enabled = ctsmiScanner.Enabled = tsbtnScanner.Enabled = tsmiInsertDoc.Enabled;
 
@@ -788,7 +785,7 @@ namespace Dalbetec.eSzigno.Client.ASiC
                 }
                 mLastSelected = highlightableTree.SelectedNode;
                 highlightableTree.SelectedNode = node;
-                SetMenuItemStates(SelectionType.Document);
+                SetMenuItemStates(SelectionType.DOCUMENT);
                 return;
             }
             ASiCSignature sigInfo = node.Tag as ASiCSignature;
@@ -804,7 +801,7 @@ namespace Dalbetec.eSzigno.Client.ASiC
                 }
                 mLastSelected = highlightableTree.SelectedNode;
                 highlightableTree.SelectedNode = node;
-                SetMenuItemStates(SelectionType.Signature);
+                SetMenuItemStates(SelectionType.SIGNATURE);
                 return;
             }
             if (node == mRoot)
@@ -819,7 +816,7 @@ namespace Dalbetec.eSzigno.Client.ASiC
                 }
                 mLastSelected = highlightableTree.SelectedNode;
                 highlightableTree.SelectedNode = node;
-                SetMenuItemStates(SelectionType.Dossier);
+                SetMenuItemStates(SelectionType.ROOT);
                 return;
             }
 
@@ -837,14 +834,14 @@ namespace Dalbetec.eSzigno.Client.ASiC
                 }
                 mLastSelected = highlightableTree.SelectedNode;
                 highlightableTree.SelectedNode = node;
-                SetMenuItemStates(SelectionType.AttributeCert);
+                SetMenuItemStates(SelectionType.ATTRIBUTE_CERT);
                 return;
             }
 
             highlightableTree.ContextMenuStrip = null;
             mLastSelected = highlightableTree.SelectedNode;
             highlightableTree.SelectedNode = node;
-            SetMenuItemStates(SelectionType.Separator);
+            SetMenuItemStates(SelectionType.FOLDER);
         }
 
         private ASiCDocument SelectedDocument
@@ -890,7 +887,7 @@ namespace Dalbetec.eSzigno.Client.ASiC
                     }
                 }
             }
-            sigInfo.Delete();
+            sigInfo.Remove();
             mInfo.HasChanges = true;
             mInfo.HasBackupChanges = true;
             RefreshView();
@@ -982,7 +979,7 @@ namespace Dalbetec.eSzigno.Client.ASiC
             {
                 if (e.InnerException is IOException)
                 {
-                    ExceptionHandler.HandleException(this, XSignClientOperationTypes.Insert, e, paths[currentDocInserted], mLoc.paste, "");
+                    ExceptionHandler.HandleException(this, ExceptionHandler.OperationType.Insert, e, paths[currentDocInserted], mLoc.paste, "");
                 }
                 else
                 {
@@ -1144,7 +1141,7 @@ namespace Dalbetec.eSzigno.Client.ASiC
                 mXSignSession.SetRoleCertCallbacksEx(e.SelectRoleCallback, e.StoreUpdatedDataEx, e.HandleRoleCertError, e.ClearCache);
 
                 if (LongProcessWithStatus.Show(Application.OpenForms["MainForm"], mLoc.signature, mXSignSession,
-                () => mASiCContainer.Sign(docsToSign, null, XS_SIG_TYPE.XST_XAdES, signProperties)) == DialogResult.Cancel)
+                () => mASiCContainer.Sign(docsToSign, null, XS_SIG_TYPE.XS_SIG_TYPE_XADES, signProperties)) == DialogResult.Cancel)
                 {
                     return;
                 }
@@ -1169,11 +1166,11 @@ namespace Dalbetec.eSzigno.Client.ASiC
             {
                 if (docsToSign.Count() > 1)
                 {
-                    ExceptionHandler.HandleException(this, XSignClientOperationTypes.Sign, e, mInfo.Title, "", "");
+                    ExceptionHandler.HandleException(this, ExceptionHandler.OperationType.Signature, e, mInfo.Title, "", "");
                 }
                 else
                 {
-                    ExceptionHandler.HandleException(this, XSignClientOperationTypes.Sign, e, docsToSign.ElementAt(0).PathInContainer, "", "");
+                    ExceptionHandler.HandleException(this, ExceptionHandler.OperationType.Signature, e, docsToSign.ElementAt(0).PathInContainer, "", "");
                 }
                 return;
             }
@@ -1238,7 +1235,7 @@ namespace Dalbetec.eSzigno.Client.ASiC
                 return;
             }
             var form = Application.OpenForms["MainForm"];
-            EFileView.RightClick();
+            EncryptionCertSelectDialog.RightClick();
             X509Certificate2 signerCert = MassSigning.GetSignerCertificate(form);
             if (signerCert == null)
             {
@@ -1276,7 +1273,7 @@ namespace Dalbetec.eSzigno.Client.ASiC
                         if (!document.PathInContainer.StartsWith("META-INF" + "/"))
                         {
                             docs[0] = document;
-                            mASiCContainer.Sign(docs, null, XS_SIG_TYPE.XST_XAdES, signProperties);
+                            mASiCContainer.Sign(docs, null, XS_SIG_TYPE.XS_SIG_TYPE_XADES, signProperties);
                         }
                     }
                     if (isRemoteSign)
@@ -1289,8 +1286,8 @@ namespace Dalbetec.eSzigno.Client.ASiC
 
                         var unsignedSignatures = mASiCContainer.GetUnsignedSignatures();
 
-                        var hashListEnum = unsignedSignatures.Select(new Func<ISignature, int, string>(
-                                            delegate(ISignature signature, int i)
+                        var hashListEnum = unsignedSignatures.Select(new Func<IASiCSignature, int, string>(
+                                            delegate(IASiCSignature signature, int i)
                                             {
                                                 return signature.GetUnsignedHashBase64().Replace("\n", "");
                                             }
@@ -1344,9 +1341,9 @@ namespace Dalbetec.eSzigno.Client.ASiC
         }
         public void ValidateSignature()
         {
-            ISignature sig = SelectedSignature;
+            ASiCSignature sig = SelectedSignature;
 
-            var res = XSignSignatureValidationResult.SW_OK;
+            var res = XSignSignatureValidationResult.OK;
             using (var revSettings = new RevocationSettings(false))
             {
                 Statistic.ValidateSignature(revSettings);
@@ -1360,13 +1357,13 @@ namespace Dalbetec.eSzigno.Client.ASiC
                                            {
                                                if (!oneSig)
                                                {
-                                                   XSignSignatureValidationResult subres =XSignSignatureValidationResult.SW_OK;
+                                                   XSignSignatureValidationResult subres =XSignSignatureValidationResult.OK;
                                                    foreach(var s in mASiCContainer.GetAllSignatures())
                                                    {
-                                                       sig = s;
+                                                       sig = (ASiCSignature)s;
                                                        mXSignSession.SetAdESType(sig.AdesType);
                                                        subres = sig.Validate();
-                                                       if(subres != XSignSignatureValidationResult.SW_OK)
+                                                       if(subres != XSignSignatureValidationResult.OK)
                                                        {
                                                            res = subres;
                                                        }
@@ -1387,7 +1384,7 @@ namespace Dalbetec.eSzigno.Client.ASiC
                 }
                 catch (Exception e)
                 {
-                    ExceptionHandler.HandleException(this, XSignClientOperationTypes.ValidateSignature, e, sig.Title, "", "");
+                    ExceptionHandler.HandleException(this, ExceptionHandler.OperationType.SignatureValidating, e, sig.Title, "", "");
                 }
                 finally
                 {
@@ -1399,7 +1396,7 @@ namespace Dalbetec.eSzigno.Client.ASiC
         }
         private void DeleteSignature_Click(object sender, EventArgs e)
         {
-            ISignature sig = SelectedSignature;
+            ASiCSignature sig = SelectedSignature;
             if (sig == null)
             {
                 return;
@@ -1425,7 +1422,7 @@ namespace Dalbetec.eSzigno.Client.ASiC
                     return;
                 }
             }
-            sig.Delete();
+            sig.Remove();
             mInfo.HasChanges = true;
             mInfo.HasBackupChanges = true;
             RefreshView();
@@ -1507,7 +1504,7 @@ namespace Dalbetec.eSzigno.Client.ASiC
 
         private void CertificateDetails_Click(object sender, EventArgs e)
         {
-            ISignature sig = SelectedSignature;
+            ASiCSignature sig = SelectedSignature;
             if (sig == null)
             {
                 return;
@@ -1641,7 +1638,7 @@ namespace Dalbetec.eSzigno.Client.ASiC
             }
             catch (Exception ex)
             {
-                ExceptionHandler.HandleException(this, XSignClientOperationTypes.CreateAck, ex, mInfo.File.Name, "", "");
+                ExceptionHandler.HandleException(this, ExceptionHandler.OperationType.AcknowledgementCreating, ex, mInfo.File.Name, "", "");
             }
             finally
             {
@@ -1796,7 +1793,7 @@ namespace Dalbetec.eSzigno.Client.ASiC
                     }
                     catch (Exception ex)
                     {
-                        ExceptionHandler.HandleException(this, XSignClientOperationTypes.SendOnline, ex, mInfo.Title, "", "");
+                        ExceptionHandler.HandleException(this, ExceptionHandler.OperationType.Send, ex, mInfo.Title, "", "");
                     }
                 }
             }
@@ -1911,7 +1908,7 @@ namespace Dalbetec.eSzigno.Client.ASiC
         private void SignMobile_Click(object sender, EventArgs e)
         {
             var docsToSign = new List<ASiCDocument>();
-            ISignature sig = null;
+            IASiCSignature sig = null;
             bool isSigOK = false;
 
             if (!ClientRegistration.Instance.CheckIfAdESTypeIsAllowed())
@@ -1967,8 +1964,8 @@ namespace Dalbetec.eSzigno.Client.ASiC
                     List<string> infoToBeSigned = new List<string>() { title };
                     ESignProtocol.CreateMobileSignature(ParentForm, mXSignSession, infoToBeSigned, delegate
                     {
-                        mXSignSession.SetSignatureType(new SignatureType(1, TypeOfAdES.esInAccordancewithIETF));
-                        sig = mASiCContainer.Sign(docsToSign, null, XS_SIG_TYPE.XST_XAdES, signProperties);
+                        mXSignSession.SetSignatureType(new SignatureType(1, TypeOfAdES.ADES_TYPE));
+                        sig = mASiCContainer.Sign(docsToSign, null, XS_SIG_TYPE.XS_SIG_TYPE_XADES, signProperties);
                         XSignSessionEx.ApplySigningSettings(mXSignSession);
                         return new List<string> { sig.GetUnsignedHashBase64() };
                     },
@@ -1976,7 +1973,7 @@ namespace Dalbetec.eSzigno.Client.ASiC
                     {
                         if (hashList.Count() > 0)
                         {
-                            sig.SetSignedHashBase64(hashList[0]);
+                            sig.SetSignedHashBase64(hashList[0], AddTimeStamp.ADDTS_NONE);
                             isSigOK = true;
                         }
                     });
@@ -1991,13 +1988,13 @@ namespace Dalbetec.eSzigno.Client.ASiC
             }
             catch (Exception ex)
             {
-                ExceptionHandler.HandleException(this, XSignClientOperationTypes.Sign, ex, SelectedDocument != null ? SelectedDocument.PathInContainer : mInfo.Title, "", "");
+                ExceptionHandler.HandleException(this, ExceptionHandler.OperationType.Signature, ex, SelectedDocument != null ? SelectedDocument.PathInContainer : mInfo.Title, "", "");
             }
             finally
             {
                 if (!isSigOK && sig != null)
                 {
-                    sig.Delete();
+                    sig.Remove();
                 }
             }
             RefreshView();
@@ -2023,7 +2020,7 @@ namespace Dalbetec.eSzigno.Client.ASiC
                 ArchiveData.BuildValidationTree(viewOfValidated.mViewOfArchive.Nodes,
                     viewOfValidated.mValidationResult,
                     cValid,
-                    ArchiveNodeType.NODE_CONTENT,
+                    ArchiveNodeType.ARCHIVE_NODE_TOP_OTHER,
                     mFileIconCache16x16, false);
             }
             return viewOfValidated;
@@ -2034,10 +2031,10 @@ namespace Dalbetec.eSzigno.Client.ASiC
             try
             {
                 mXSignSession.SetWorkSilent(WorkMode.XS_SILENT);
-                mXSignSession.SetSignatureType(new SignatureType(1, TypeOfAdES.esInAccordancewithIETF));
+                mXSignSession.SetSignatureType(new SignatureType(1, TypeOfAdES.ADES_TYPE));
                 mXSignSession.SetRevocationCheckingMode(RevocationCheckingMode.XS_REV_CHECK_OFF);
                 ES3Dossier doss = mXSignSession.NewDossier();
-                doss.InsertDocument(mInfo.File.FullName, Transformations.TR_NonXML);
+                doss.InsertDocument(mInfo.File.FullName, Transformations.Base64);
                 string inner = doss.Validate(true, false, true, false);
 
                 var doc = new XmlDocument();
@@ -2075,7 +2072,7 @@ namespace Dalbetec.eSzigno.Client.ASiC
                 return;
             }
             Dictionary<string, string> additionalData = null;
-            using (var dlgMetaData = new DossierMetaDataDialog(MetaDataEventArgs.OType.ASiC))
+            using (var dlgMetaData = new DossierMetaDataDialog(MetaDataEventArgs.OType.archive))
             {
                 dlgMetaData.ShowDialog(Application.OpenForms["MainForm"]);
                 additionalData = dlgMetaData.AdditionalData;
@@ -2115,7 +2112,7 @@ namespace Dalbetec.eSzigno.Client.ASiC
                     }
                     catch (Exception ex)
                     {
-                        ExceptionHandler.HandleException(this, XSignClientOperationTypes.SendOnline, ex, mInfo.Title, "", "");
+                        ExceptionHandler.HandleException(this, ExceptionHandler.OperationType.Send, ex, mInfo.Title, "", "");
                     }
                 }
             }
@@ -2209,41 +2206,41 @@ namespace Dalbetec.eSzigno.Client.ASiC
 
         private void tsmiBesSign_Click(object sender, EventArgs e)
         {
-            setIcons(XSignSignatureLevel.BASIC);
-            setAndSaveXadesType(XSignAdesType.BES, XSignSignatureLevel.BASIC);
+            setIcons(XSignSignatureLevel.B_B);
+            setAndSaveXadesType(XSignAdesType.XS_ADES_BES, XSignSignatureLevel.B_B);
             CallSignMethodBySender(sender, e, (sender as ToolStripMenuItem).OwnerItem.Name);
         }
 
         private void tsmiTSign_Click(object sender, EventArgs e)
         {
-            setIcons(XSignSignatureLevel.TS);
-            setAndSaveXadesType(XSignAdesType.T, XSignSignatureLevel.TS);
+            setIcons(XSignSignatureLevel.B_T);
+            setAndSaveXadesType(XSignAdesType.XS_ADES_T, XSignSignatureLevel.B_T);
             CallSignMethodBySender(sender, e, (sender as ToolStripMenuItem).OwnerItem.Name);
         }
 
         private void tsmiASign_Click(object sender, EventArgs e)
         {
-            setIcons(XSignSignatureLevel.Archive);
-            setAndSaveXadesType(XSignAdesType.A, XSignSignatureLevel.Archive);
+            setIcons(XSignSignatureLevel.B_LTA);
+            setAndSaveXadesType(XSignAdesType.XS_ADES_A, XSignSignatureLevel.B_LTA);
             CallSignMethodBySender(sender, e, (sender as ToolStripMenuItem).OwnerItem.Name);
         }
         private void setIcons(XSignSignatureLevel sigLevel)
         {
             switch (sigLevel)
             {
-                case XSignSignatureLevel.BASIC:
+                case XSignSignatureLevel.B_B:
                     tsbtnSign.Image = global::Dalbetec.eSzigno.Client.Shared.Properties.Resources.pecset_F;
                     tsbtnMobileSign.Image = global::Dalbetec.eSzigno.Client.Shared.Properties.Resources.Phone_F;
                     tsbtnSignAll.Image = global::Dalbetec.eSzigno.Client.Shared.Properties.Resources.Multi_f;
                     tsbtnCreateAck.Image = global::Dalbetec.eSzigno.Client.Shared.Properties.Resources.Folder_F;
                     break;
-                case XSignSignatureLevel.TS:
+                case XSignSignatureLevel.B_T:
                     tsbtnSign.Image = global::Dalbetec.eSzigno.Client.Shared.Properties.Resources.pecset_K;
                     tsbtnMobileSign.Image = global::Dalbetec.eSzigno.Client.Shared.Properties.Resources.Phone_K;
                     tsbtnSignAll.Image = global::Dalbetec.eSzigno.Client.Shared.Properties.Resources.Multi_k;
                     tsbtnCreateAck.Image = global::Dalbetec.eSzigno.Client.Shared.Properties.Resources.Folder_k;
                     break;
-                case XSignSignatureLevel.Archive:
+                case XSignSignatureLevel.B_LTA:
                     tsbtnSign.Image = global::Dalbetec.eSzigno.Client.Shared.Properties.Resources.pecset;
                     tsbtnMobileSign.Image = global::Dalbetec.eSzigno.Client.Shared.Properties.Resources.Phone;
                     tsbtnSignAll.Image = global::Dalbetec.eSzigno.Client.Shared.Properties.Resources.Multi;

@@ -4,11 +4,9 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using Dalbetec.eSzigno.Client.Shared;
-using Dalbetec.eSzigno.Client.Shared.MimeTypes;
 using Dalbetec.eSzigno.Client.Shared.Schemas;
 using Dalbetec.eSzigno.Client.Shared.Settings;
 using Dalbetec.eSzigno.Client.Shared.Signatures;
-using Dalbetec.eSzigno.Client.Swire;
 using Dalbetec.Sdk.Commons;
 using Dalbetec.Shared;
 using Dalbetec.Windows.Forms;
@@ -233,7 +231,7 @@ namespace Dalbetec.eSzigno.Client.FDoss
                     if (doc != null)
                     {
                         OnDocSelected(doc);
-                        SetMenuItemStates(SelectionType.FDOC);
+                        SetMenuItemStates(SelectionType.DOCUMENT);
                         return;
                     }
 
@@ -241,7 +239,7 @@ namespace Dalbetec.eSzigno.Client.FDoss
                     if (sig != null)
                     {
                         OnSigSelected(sig);
-                        SetMenuItemStates(SelectionType.FSIG);
+                        SetMenuItemStates(SelectionType.SIGNATURE);
                         return;
                     }
 
@@ -250,7 +248,7 @@ namespace Dalbetec.eSzigno.Client.FDoss
                     {
                         mSelectedAttrCert = attrCert;
                         OnAttributeCertSelected(attrCert);
-                        SetMenuItemStates(SelectionType.ATTR_CERT);
+                        SetMenuItemStates(SelectionType.ATTRIBUTE_CERT);
                         return;
                     }
                 }
@@ -434,7 +432,7 @@ namespace Dalbetec.eSzigno.Client.FDoss
             // The revocation settings are disposed when the whole validation ends.
             using (RevocationSettings revSettings = new RevocationSettings(false))
             {
-                XSignSignatureValidationResult res = XSignSignatureValidationResult.PASSED;
+                XSignSignatureValidationResult res = XSignSignatureValidationResult.OK;
                 ISignature sig = SelectedSignature;
                 // oneSig is true only when the selected node's tag is a signature. It decides both
                 // what is validated and how the result is reported.
@@ -461,7 +459,7 @@ namespace Dalbetec.eSzigno.Client.FDoss
                                                    if (!oneSig)
                                                    {
                                                        XSignSignatureValidationResult result =
-                                                           XSignSignatureValidationResult.PASSED;
+                                                           XSignSignatureValidationResult.OK;
                                                        foreach (ForeignSignature docSig in mForeignDossier.GetSignatures
                                                                    ())
                                                        {
@@ -470,7 +468,7 @@ namespace Dalbetec.eSzigno.Client.FDoss
                                                            // before its own Validate call.
                                                            mXSignSession.SetAdESType(sig.AdesType);
                                                            result = sig.Validate();
-                                                           if (result != XSignSignatureValidationResult.PASSED)
+                                                           if (result != XSignSignatureValidationResult.OK)
                                                            {
                                                                res = result;
                                                            }
@@ -499,7 +497,7 @@ namespace Dalbetec.eSzigno.Client.FDoss
                 {
                     // sig is the signature that was being validated when the error occurred, or
                     // the selected one.
-                    ExceptionHandler.HandleException(this, ExceptionHandler.OperationType.VERIFY, ex, sig.Title);
+                    ExceptionHandler.HandleException(this, ExceptionHandler.OperationType.SignatureValidating, ex, sig.Title);
                 }
                 finally
                 {
@@ -600,7 +598,7 @@ namespace Dalbetec.eSzigno.Client.FDoss
             }
             catch (Exception ex)
             {
-                ExceptionHandler.HandleException(this, ExceptionHandler.OperationType.DOCUMENT_OPEN, ex, sigref.getTitle());
+                ExceptionHandler.HandleException(this, ExceptionHandler.OperationType.Open, ex, sigref.getTitle());
             }
         }
 
@@ -638,8 +636,8 @@ namespace Dalbetec.eSzigno.Client.FDoss
 
         private void SetMenuItemStates(SelectionType selType)
         {
-            bool doc = (selType == SelectionType.FDOC);
-            bool sig = (selType == SelectionType.FSIG);
+            bool doc = (selType == SelectionType.DOCUMENT);
+            bool sig = (selType == SelectionType.SIGNATURE);
             // On the root, validation is enabled only when the package has at least one signature.
             bool foreignDoss = ((selType == SelectionType.ROOT) && (mForeignDossier.GetSignatures().Count > 0));
             tsmiValidateSignature.Enabled = tsbtnValidateSignature.Enabled = ctsmiValidateSignature.Enabled = (sig || foreignDoss);
@@ -693,7 +691,7 @@ namespace Dalbetec.eSzigno.Client.FDoss
                 // next left click on it is skipped.
                 mLastSelected = treeView1.SelectedNode;
                 treeView1.SelectedNode = selectedNode;
-                SetMenuItemStates(SelectionType.FDOC);
+                SetMenuItemStates(SelectionType.DOCUMENT);
                 return;
             }
 
@@ -712,7 +710,7 @@ namespace Dalbetec.eSzigno.Client.FDoss
                 }
                 mLastSelected = treeView1.SelectedNode;
                 treeView1.SelectedNode = selectedNode;
-                SetMenuItemStates(SelectionType.FSIG);
+                SetMenuItemStates(SelectionType.SIGNATURE);
                 return;
             }
 
@@ -752,7 +750,7 @@ namespace Dalbetec.eSzigno.Client.FDoss
                 }
                 mLastSelected = treeView1.SelectedNode;
                 treeView1.SelectedNode = selectedNode;
-                SetMenuItemStates(SelectionType.ATTR_CERT);
+                SetMenuItemStates(SelectionType.ATTRIBUTE_CERT);
                 return;
             }
         }
@@ -770,7 +768,7 @@ namespace Dalbetec.eSzigno.Client.FDoss
             if (doc != null)
             {
                 OnDocSelected(doc);
-                SetMenuItemStates(SelectionType.FDOC);
+                SetMenuItemStates(SelectionType.DOCUMENT);
                 return;
             }
 
@@ -779,7 +777,7 @@ namespace Dalbetec.eSzigno.Client.FDoss
             if (sig != null)
             {
                 OnSigSelected(sig);
-                SetMenuItemStates(SelectionType.FSIG);
+                SetMenuItemStates(SelectionType.SIGNATURE);
                 return;
             }
 
@@ -797,7 +795,7 @@ namespace Dalbetec.eSzigno.Client.FDoss
             {
                 mSelectedAttrCert = attrCert;
                 OnAttributeCertSelected(attrCert);
-                SetMenuItemStates(SelectionType.ATTR_CERT);
+                SetMenuItemStates(SelectionType.ATTRIBUTE_CERT);
                 return;
             }
         }
@@ -979,7 +977,7 @@ namespace Dalbetec.eSzigno.Client.FDoss
             }
             catch (Exception ex)
             {
-                ExceptionHandler.HandleException(this, ExceptionHandler.OperationType.CREATE_ACK, ex, mInfo.File.Name);
+                ExceptionHandler.HandleException(this, ExceptionHandler.OperationType.AcknowledgementCreating, ex, mInfo.File.Name);
             } 
             finally
             {
@@ -1033,11 +1031,11 @@ namespace Dalbetec.eSzigno.Client.FDoss
             }
             catch (CorruptSignatureException ex)
             {
-                ExceptionHandler.HandleException(this, ExceptionHandler.OperationType.CHECK_ACK, ex, mInfo.File.Name, "", mLoc.check_ack_invalid);
+                ExceptionHandler.HandleException(this, ExceptionHandler.OperationType.AcknowledgementVerification, ex, mInfo.File.Name, "", mLoc.check_ack_invalid);
             }
             catch (Exception ex)
             {
-                ExceptionHandler.HandleException(this, ExceptionHandler.OperationType.CHECK_ACK, ex, mInfo.File.Name);
+                ExceptionHandler.HandleException(this, ExceptionHandler.OperationType.AcknowledgementVerification, ex, mInfo.File.Name);
             }
         }
 

@@ -317,7 +317,7 @@ namespace Dalbetec.eSzigno.Client.Pdf
             }
             treeView1.ExpandAll();
             treeView1.SelectedNode = mRoot;
-            SetMenuItemStates(SelectionType.DocumentSelected);
+            SetMenuItemStates(SelectionType.DOCUMENT);
             OnRootSelected();
             // The root is always selected and shown first, so the menus and content panel are
             // valid even when no earlier node can be found. A matched signature or attribute
@@ -346,7 +346,7 @@ namespace Dalbetec.eSzigno.Client.Pdf
                         {
                             mSelectedAttrCert = attrCert;
                             OnAttributeCertSelected(attrCert);
-                            SetMenuItemStates(SelectionType.AttrCertSelected);
+                            SetMenuItemStates(SelectionType.ATTRIBUTE_CERT);
                         }
                     }
                 }
@@ -533,7 +533,7 @@ namespace Dalbetec.eSzigno.Client.Pdf
                 }
                 // On the root the delete-signature menu item is always disabled.
                 tsmiDeleteSig.Enabled = false;
-                SetMenuItemStates(SelectionType.DocumentSelected);
+                SetMenuItemStates(SelectionType.DOCUMENT);
                 return;
             }
             else
@@ -563,7 +563,7 @@ namespace Dalbetec.eSzigno.Client.Pdf
                         {
                             treeView1.ContextMenuStrip = ctmsAttributeCert;
                         }
-                        SetMenuItemStates(SelectionType.AttrCertSelected);
+                        SetMenuItemStates(SelectionType.ATTRIBUTE_CERT);
                         return;
                     }
                 }
@@ -594,7 +594,7 @@ namespace Dalbetec.eSzigno.Client.Pdf
             {
                 QCResult qc = sig.QCResult;
                 string qcString = QCResult.GetQualification(qc.Qualification, 
-                    TypeOfHolder.PhysicalPerson, 
+                    TypeOfHolder.TYPE_SIG, 
                     qc.QualificationSource,
                     true);
                 if (qc.Qualification == Qualification.QUALIFICATION_NON_QUALIFIED)
@@ -732,8 +732,8 @@ namespace Dalbetec.eSzigno.Client.Pdf
         private void SetMenuItemStates(SelectionType selType)
         {
             // Tree items
-            bool isDoc = (selType == SelectionType.DocumentSelected);
-            bool isSig = (selType == SelectionType.SignatureSelected);
+            bool isDoc = (selType == SelectionType.DOCUMENT);
+            bool isSig = (selType == SelectionType.SIGNATURE);
             bool isSigExists = isDoc && (mPdfDocument.GetSignatures().Count>0);
 
             //File menu items
@@ -771,7 +771,7 @@ namespace Dalbetec.eSzigno.Client.Pdf
         /// </summary>
         private void ValidateSignature()
         {
-            ISignature sig = SelectedSignature;
+            PdfSignature sig = SelectedSignature;
             PdfDocument doc = SelectedDocument;
             if (sig == null && doc == null)
                 return;
@@ -789,10 +789,10 @@ namespace Dalbetec.eSzigno.Client.Pdf
                             bool oneSig = (sig != null);
                             // With all signatures checked, the result is Valid only if every one
                             // is Valid. Otherwise it is the last non-Valid result met.
-                            XSignSignatureValidationResult res = XSignSignatureValidationResult.Valid;
+                            XSignSignatureValidationResult res = XSignSignatureValidationResult.OK;
                             try
                             {
-                                mXSignSession.SetAdESType(XSignAdesType.None);
+                                mXSignSession.SetAdESType(XSignAdesType.XS_NON_ADES);
 
                                 string waitMsg = oneSig ? mLoc.check_signature : mLoc.check_all_signature;
                                 if (LongProcessWithStatus.Show(Application.OpenForms["MainForm"], waitMsg, mXSignSession,
@@ -810,7 +810,7 @@ namespace Dalbetec.eSzigno.Client.Pdf
                                             // below.
                                             sig = sigCycle;
                                             XSignSignatureValidationResult resCycle = sig.Validate();
-                                            if (resCycle != XSignSignatureValidationResult.Valid)
+                                            if (resCycle != XSignSignatureValidationResult.OK)
                                                 res = resCycle;
                                         }
                                     }
@@ -825,7 +825,7 @@ namespace Dalbetec.eSzigno.Client.Pdf
                             }
                             catch (Exception ex)
                             {
-                                ExceptionHandler.HandleException(this, ExceptionHandler.OperationType.Validation, ex, tryGetPDFSigValue((PdfSignature)sig, "Title", mLoc.unknown_signature_format));
+                                ExceptionHandler.HandleException(this, ExceptionHandler.OperationType.SignatureValidating, ex, tryGetPDFSigValue((PdfSignature)sig, "Title", mLoc.unknown_signature_format));
                             }
                             finally
                             {
@@ -857,7 +857,7 @@ namespace Dalbetec.eSzigno.Client.Pdf
         /// <summary>
         /// Null when nothing is selected, or when the selected node is not a signature.
         /// </summary>
-        private ISignature SelectedSignature
+        private PdfSignature SelectedSignature
         {
             get
             {
@@ -865,7 +865,7 @@ namespace Dalbetec.eSzigno.Client.Pdf
                 if (selectedNode == null)
                     return null;
                 else
-                    return selectedNode.Tag as ISignature;
+                    return selectedNode.Tag as PdfSignature;
             }
         }
 
@@ -886,7 +886,7 @@ namespace Dalbetec.eSzigno.Client.Pdf
 
         private void tsmiCertificateDetails_Click(object sender, EventArgs e)
         {
-            ISignature sig = SelectedSignature;
+            PdfSignature sig = SelectedSignature;
             if (sig == null)
                 return;
             if (sender == tsmiCertificateDetails)
@@ -916,7 +916,7 @@ namespace Dalbetec.eSzigno.Client.Pdf
             if (e.Location.X < (e.Node.Bounds.X - iconWidth))
                 return;
 
-            if (!(e.Node.Tag is PdfDocument) && e.Node.Tag is ISignature)
+            if (!(e.Node.Tag is PdfDocument) && e.Node.Tag is PdfSignature)
             {
                 tsmiCertificateDetails_Click(sender,e);
             }
@@ -1190,7 +1190,7 @@ namespace Dalbetec.eSzigno.Client.Pdf
             }
             catch (Exception ex)
             {
-                ExceptionHandler.HandleException(this, ExceptionHandler.OperationType.Acknowledgement, ex, mInfo.File.Name);
+                ExceptionHandler.HandleException(this, ExceptionHandler.OperationType.AcknowledgementCreating, ex, mInfo.File.Name);
             }
             finally
             {
@@ -1232,7 +1232,7 @@ namespace Dalbetec.eSzigno.Client.Pdf
         /// </summary>
         private void SignMobile_Click(object sender, EventArgs e)
         {
-            ISignature sig = null;
+            PdfSignature sig = null;
             bool isSigOK = false;
 
             if (!ClientRegistration.Instance.CheckIfAdESTypeIsAllowed())
@@ -1350,14 +1350,14 @@ namespace Dalbetec.eSzigno.Client.Pdf
             {
                 TreeNode clonedNode = (TreeNode)(pair.Key).Clone();
                 rootInNewView.Nodes.Add(clonedNode);
-                if (pair.Value != XSignSignatureValidationResult.Valid)
+                if (pair.Value != XSignSignatureValidationResult.OK)
                 {
-                    ret.mValidationResult.Add(new ArchiveErrorElement(ArchiveErrorType.SigValidationError, clonedNode));
+                    ret.mValidationResult.Add(new ArchiveErrorElement(ArchiveErrorType.ARCHIVE_DOC_SIGN_INVALID, clonedNode));
                 }
             }
             if (mValidatedSigs.Count == 0)
             {
-                ret.mValidationResult.Add(new ArchiveErrorElement(ArchiveErrorType.RootValidationError, rootInNewView));
+                ret.mValidationResult.Add(new ArchiveErrorElement(ArchiveErrorType.ARCHIVE_DOC_NOT_SIGNED, rootInNewView));
             }
             return ret;
         }
@@ -1378,14 +1378,14 @@ namespace Dalbetec.eSzigno.Client.Pdf
                 {
                     try
                     {   
-                        ISignature sig = treeNode.Tag as ISignature;
-                        mXSignSession.SetSignatureType(SignatureType.GetSignatureType(sig.AdesType));
+                        PdfSignature sig = treeNode.Tag as PdfSignature;
+                        mXSignSession.SetSignatureType(SignatureType.GetSignatureType((XSignAdesType)sig.AdesType));
                         XSignSignatureValidationResult XSigResult = sig.Validate();
                         mValidatedSigs.Add(treeNode, XSigResult);
                     }
                     catch (Exception)
                     {
-                        mValidatedSigs.Add(treeNode, XSignSignatureValidationResult.Error);
+                        mValidatedSigs.Add(treeNode, XSignSignatureValidationResult.Invalid);
                     }
                     finally
                     {
@@ -1423,7 +1423,7 @@ namespace Dalbetec.eSzigno.Client.Pdf
                     MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
-            using (DossierMetaDataDialog ddlg = new DossierMetaDataDialog(Dalbetec.eSzigno.Client.Shared.Schemas.MetaDataEventArgs.OType.PDF))
+            using (DossierMetaDataDialog ddlg = new DossierMetaDataDialog(Dalbetec.eSzigno.Client.Shared.Schemas.MetaDataEventArgs.OType.archive))
             {
                 ddlg.ShowDialog(Application.OpenForms["MainForm"]);
                 additionalData = ddlg.AdditionalData;
@@ -1509,7 +1509,7 @@ namespace Dalbetec.eSzigno.Client.Pdf
                 }
                 try
                 {
-                    sigNode.Delete();
+                    mPdfDocument.DeleteLastVersion();
                     this.RefreshView();
                     this.treeView1.SelectedNode = this.mRoot;
                     OnRootSelected();
@@ -1622,22 +1622,22 @@ namespace Dalbetec.eSzigno.Client.Pdf
         /// </summary>
         private void tsmiBesSign_Click(object sender, EventArgs e)
         {
-            setIcons(XSignSignatureLevel.BES);
-            setAndSaveXadesType(XSignAdesType.BES, XSignSignatureLevel.BES);
+            setIcons(XSignSignatureLevel.B_B);
+            setAndSaveXadesType(XSignAdesType.XS_ADES_BES, XSignSignatureLevel.B_B);
             CallSignMethodBySender(sender, e, (sender as ToolStripMenuItem).OwnerItem.Name);
         }
 
         private void tsmiTSign_Click(object sender, EventArgs e)
         {
-            setIcons(XSignSignatureLevel.T);
-            setAndSaveXadesType(XSignAdesType.T, XSignSignatureLevel.T);
+            setIcons(XSignSignatureLevel.B_T);
+            setAndSaveXadesType(XSignAdesType.XS_ADES_T, XSignSignatureLevel.B_T);
             CallSignMethodBySender(sender, e, (sender as ToolStripMenuItem).OwnerItem.Name);
         }
 
         private void tsmiASign_Click(object sender, EventArgs e)
         {
-            setIcons(XSignSignatureLevel.A);
-            setAndSaveXadesType(XSignAdesType.A, XSignSignatureLevel.A);
+            setIcons(XSignSignatureLevel.B_LTA);
+            setAndSaveXadesType(XSignAdesType.XS_ADES_A, XSignSignatureLevel.B_LTA);
             CallSignMethodBySender(sender, e, (sender as ToolStripMenuItem).OwnerItem.Name);
         }
 
@@ -1649,7 +1649,7 @@ namespace Dalbetec.eSzigno.Client.Pdf
         {
             switch (sigLevel)
             {
-                case XSignSignatureLevel.BES:
+                case XSignSignatureLevel.B_B:
                     {
                         tsbtnSign.Image = global::Dalbetec.eSzigno.Client.Shared.Properties.Resources.pecset_F;
                         tsbtnMobileSign.Image = Dalbetec.eSzigno.Client.Shared.Properties.Resources.Phone_F;
@@ -1657,7 +1657,7 @@ namespace Dalbetec.eSzigno.Client.Pdf
 
                         break;
                     }
-                case XSignSignatureLevel.T:
+                case XSignSignatureLevel.B_T:
                     {
                         tsbtnSign.Image = global::Dalbetec.eSzigno.Client.Shared.Properties.Resources.pecset_K;
                         tsbtnMobileSign.Image = Dalbetec.eSzigno.Client.Shared.Properties.Resources.Phone_K;
@@ -1665,7 +1665,7 @@ namespace Dalbetec.eSzigno.Client.Pdf
 
                         break;
                     }
-                case XSignSignatureLevel.A:
+                case XSignSignatureLevel.B_LTA:
                     {
                         tsbtnSign.Image = global::Dalbetec.eSzigno.Client.Shared.Properties.Resources.pecset;
                         tsbtnMobileSign.Image = Dalbetec.eSzigno.Client.Shared.Properties.Resources.Phone;

@@ -7,7 +7,6 @@ using Microsoft.Win32;
 using Dalbetec.eSzigno.Client.Settings;
 using Dalbetec.eSzigno.Client.Shared.Settings;
 
-using Dalbetec.Windows.Forms.CtlV2;
 using Dalbetec.Windows.Forms.Settings;
 
 namespace Dalbetec.eSzigno.Client.Settings

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using Microsoft.Win32;
 
 using Dalbetec.eSzigno.Client.Shared.Settings;
-using Dalbetec.Windows.Forms.CtlV2;
 using Dalbetec.Windows.Forms.Settings;
 
 namespace Dalbetec.eSzigno.Client.Settings
@@ -18,7 +17,7 @@ namespace Dalbetec.eSzigno.Client.Settings
             mLoc = LocalizedString.Instance;
             tsCertSelect.Text = mLoc.default_archive_auth_certificate;
             // Limits the picker to certificates whose key usage allows client authentication.
-            tsCertSelect.Mask = Shared.X509StoreEx.X509KeyUsageType.ClientAuthentication;
+            tsCertSelect.Mask = Shared.X509StoreEx.X509KeyUsageType.X509KeyUsageAuth;
         }
 
         #region ISettingsPanel members

@@ -9,7 +9,6 @@ using Microsoft.Win32;
 using Dalbetec.OperatingSystem.Security.Cryptography.X509;
 
 using Dalbetec.Windows.Forms;
-using Dalbetec.Windows.Forms.CtlV2;
 using Dalbetec.Windows.Forms.X509;
 
 using Dalbetec.eSzigno.Client.Shared;

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 using Dalbetec.eSzigno.Client.Shared.Settings;
-using Dalbetec.eSzigno.Client.Shared.X509StoreEx;
+using static Dalbetec.eSzigno.Client.Shared.X509StoreEx;
 using Dalbetec.Windows.Forms.Settings;
 
 namespace Dalbetec.eSzigno.Client.Settings
@@ -18,11 +18,11 @@ namespace Dalbetec.eSzigno.Client.Settings
             // Captions and key-usage masks are set at run time from the localized strings; the
             // selector captioned as the authentication certificate uses the ClientAuth mask.
             signingCertSelect.Text = mLoc.default_signer_certificate;
-            signingCertSelect.Mask = X509KeyUsageType.DigitalSignature;
+            signingCertSelect.Mask = X509KeyUsageType.X509KeyUsageSigner;
             tsCertSelect.Text = mLoc.default_auth_certificate;
-            tsCertSelect.Mask = X509KeyUsageType.ClientAuth;
+            tsCertSelect.Mask = X509KeyUsageType.X509KeyUsageAuth;
             decryptorCertSelect.Text = mLoc.default_encryptor_certificate;
-            decryptorCertSelect.Mask = X509KeyUsageType.PublicEncryptorCertificate;
+            decryptorCertSelect.Mask = X509KeyUsageType.X509KeyUsageDecryptor;
         }
 
         #region ISettingsForm Members

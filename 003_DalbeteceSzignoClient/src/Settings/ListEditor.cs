@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using Dalbetec.XSign4Net;
 using Dalbetec.Shared;
+using Dalbetec.eSzigno.Client.Shared;
 using Dalbetec.eSzigno.Client.Shared.Signatures;
 using Dalbetec.Windows.Forms;
 using Dalbetec.eSzigno.Client.Shared.Settings;
@@ -191,7 +192,7 @@ namespace Dalbetec.eSzigno.Client.Settings {
                     SignatureDetailsDialog.ShowTimestamp( timeStamp.GetAttachedTSInformation(), this );
                 }
             } catch ( Exception x ) {
-                ExceptionHandler.HandleException( this, ExceptionHandler.OperationType.SIGNATURE, x, mLoc.ResourceManager.GetString("ts_error"), mLoc.ResourceManager.GetString("ts_title") );
+                ExceptionHandler.HandleException( this, ExceptionHandler.OperationType.Signature, x, mLoc.ResourceManager.GetString("ts_error"), mLoc.ResourceManager.GetString("ts_title") );
             } finally {
                 // reset sdk with saved ts urls
                 using ( TimestampSettings ts = new TimestampSettings( false ) ) {

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using Dalbetec.Common.FileSystem;
-using Dalbetec.Common.Security;
-using Dalbetec.Common.WindowsForms;
 using log4net;
 using System.Drawing;
 using Dalbetec.eSzigno.Client.Shared.Settings;

@@ -69,7 +69,7 @@ namespace Dalbetec.eSzigno.Client.Settings
 
                 using (var generalSettings = new GeneralSettings(false))
 				{
-					defaultSettings.Language = generalSettings.Language;
+					defaultSettings.Language = (Dalbetec.Localization.Language)Enum.Parse(typeof(Dalbetec.Localization.Language), generalSettings.Language);
 					// XAdES_BES_4 forces PAdES on and locks the box. This is the same rule as in
 					// PadesChanged.
 					if (generalSettings.XAdESVersion == XAdESVersion.XS_XADES_VERSION_EN_1_0_0)
@@ -95,7 +95,7 @@ namespace Dalbetec.eSzigno.Client.Settings
 				defaultSettings.SignImgHeight = (uint)Convert.ToUInt16(settings.SignImgHeight);
 				defaultSettings.SignImgTitle = settings.SignImgTitle;
 				defaultSettings.ImgFilePath = settings.SignImgPath;
-				mSignImgSettingsPanel = new SignImgSettingsPanel(defaultSettings, ClientRegistration.Instance.IsRegistered);
+				mSignImgSettingsPanel = new SignImgSettingsPanel(defaultSettings, ClientRegistration.Instance.IsRegistered());
 
 				mSignImgSettingsPanel.Dock = DockStyle.Left;
 				this.Controls.Add(mSignImgSettingsPanel);
@@ -142,7 +142,7 @@ namespace Dalbetec.eSzigno.Client.Settings
 						// and a presumed 300×150 image gets height 60.
 						Single presumedImgWidth = (Single)(mSignImgSettingsPanel.SigImg.Width / SignImgSettingsPanel.MAGIC_RATIO);
 						Single presumedImgHeight = (Single)(mSignImgSettingsPanel.SigImg.Height / SignImgSettingsPanel.MAGIC_RATIO);
-						if (mSignImgSettingsPanel.ImgSizeMode == SignImgSizeMode.KEEP_HEIGHT_SCALE_WIDTH)
+						if (mSignImgSettingsPanel.ImgSizeMode == SignImgSizeMode.width)
 						{
 							width = SignImgSettingsPanel.PAPER_WIDTH * (settings.SignImgWidth / 100);
 							height = presumedImgHeight * (width / presumedImgWidth);
@@ -176,7 +176,7 @@ namespace Dalbetec.eSzigno.Client.Settings
 					settings.SignImgPath = "";
 				}
 				// PDFIMAGE requires the panel's path to be non-empty.
-				if ((settings.SigImgSource == SigImgSource.PDFIMAGE) && String.IsNullOrEmpty(mSignImgSettingsPanel.ImgFilePath))
+				if ((settings.SigImgSource == SigImgSource.imagefile) && String.IsNullOrEmpty(mSignImgSettingsPanel.ImgFilePath))
 				{
 					MessageBox.Show(this, mLoc.empty_pdf_custom_imgpath, mLoc.settings, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 					cancel = true;

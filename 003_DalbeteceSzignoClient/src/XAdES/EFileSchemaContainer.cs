@@ -68,7 +68,7 @@ namespace Dalbetec.eSzigno.Client.XAdES
 			// the progress dialog returns.
 			ProgressDialog.ShowProgressDialog(mainForm, mLoc.e_dossier, (ao) =>
 				{
-					ao.PostProgressChanged(new ProgressChangedArgsEx(string.Format(mLoc.e_dossier_open, file.FullName), 0, 1));
+					ao.PostProgressChanged(new ProgressChangedArgsEx(string.Format(mLoc.e_dossier_open, file.FullName), 0, ProgressLength.Unknown));
 					mDossier = mXSignSession.OpenDossier(file.FullName);
 				});
 
@@ -106,7 +106,7 @@ namespace Dalbetec.eSzigno.Client.XAdES
 
 			ProgressDialog.ShowProgressDialog(mainForm, mLoc.e_dossier, (ao) =>
 				{
-					ao.PostProgressChanged(new ProgressChangedArgsEx(mLoc.e_dossier_create, 0, 1));
+					ao.PostProgressChanged(new ProgressChangedArgsEx(mLoc.e_dossier_create, 0, ProgressLength.Unknown));
 					// The session namespace is set before NewDossier is called. A null schema sets
 					// it to empty strings rather than leaving an earlier value in place.
 					if (schema != null)
@@ -240,7 +240,7 @@ namespace Dalbetec.eSzigno.Client.XAdES
 
 		public void SaveData(FileInfo file, IAsyncOperation<ProgressChangedArgsEx> asyncOperation)
 		{
-			asyncOperation.PostProgressChanged(new ProgressChangedArgsEx(string.Format(mLoc.e_dossier_save, file.FullName), 0, 1));
+			asyncOperation.PostProgressChanged(new ProgressChangedArgsEx(string.Format(mLoc.e_dossier_save, file.FullName), 0, ProgressLength.Unknown));
 			mDossier.Save(file.FullName);
 		}
 

@@ -1610,6 +1610,11 @@ namespace Dalbetec.XSign4Net
 
         private void SetCertificateOnUnix(XS_OPTION_ID option, X509Certificate2 certificate, SecureString password, string pkcs11LibPath)
         {
+            // No certificate (no default chosen) leaves the option unset: there is no key to refer to.
+            if (certificate == null)
+            {
+                return;
+            }
             // Determine key ref type.
             KeyType keyTypeToSet = KeyType.XS_KEYFORM_PKCS11;
             // The key form is chosen as on Windows: PKCS#11 when a library path is given,

@@ -6,18 +6,14 @@ using System.IO;
 using System.Windows.Forms;
 using System.Xml;
 using Dalbetec.eSzigno.Client.Shared;
-using Dalbetec.eSzigno.Client.Shared.DocumentBrowser;
 using Dalbetec.eSzigno.Client.Shared.EFile;
 using Dalbetec.eSzigno.Client.Shared.Schemas;
-using Dalbetec.eSzigno.Client.Shared.XMLGuard;
 using Dalbetec.eSzigno.Client.Cegeljaras;
 using Dalbetec.eSzigno.Client.Cegeljaras.Properties;
-using Dalbetec.Common.Security;
 using Dalbetec.Sdk.Commons;
 using Dalbetec.Windows.Forms.Icons;
 using Dalbetec.XSign4Net;
 using Dalbetec.XSign4Net.ES3;
-using Dalbetec.XSign4Net.Signer;
 using log4net;
 using Dalbetec.eSzigno.Client.Cegeljaras;
 

@@ -1,11 +1,7 @@
-using Dalbetec.Common.Security;
 using System.Windows.Forms;
 using Dalbetec.eSzigno.Client.Shared;
 using System.Security.Cryptography.X509Certificates;
-using Dalbetec.eSzigno.Client.Shared.DocumentBrowser;
-using Dalbetec.eSzigno.Client.Shared.XMLGuard;
 using Dalbetec.eSzigno.Client.Shared.EFile;
-using Dalbetec.XSign4Net.Signer;
 using Dalbetec.eSzigno.Client.Shared.Schemas;
 using Dalbetec.XSign4Net;
 using Dalbetec.XSign4Net.ES3;
@@ -15,6 +11,7 @@ using Dalbetec.eSzigno.Client.Cegeljaras.Properties;
 using Dalbetec.eSzigno.Client.Cegeljaras;
 using Dalbetec.eSzigno.Client.Cegeljaras;
 using log4net;
+using LocalizedString = Dalbetec.eSzigno.Client.Cegeljaras.LocalizedString;
 
 namespace Dalbetec.eSzigno.Client.CegeljarasNs
 {

@@ -279,7 +279,7 @@ namespace Dalbetec.eSzigno.Client.CegeljarasNs
         /// </summary>
         private void eFileView1_RenamingDocument(object sender, RenameDocumentEventArgs e)
         {
-            using (var dlg = new CegeljarasDocumentTitleDialog(eFileView1.SchemaName))
+            using (var dlg = new CegeljarasDocumentTitleDialog(eFileView1.ES3Dossier.Title))
             {
                 e.Cancel = !(dlg.ShowDialog(Application.OpenForms["MainForm"]) == DialogResult.OK);
 
@@ -353,7 +353,7 @@ namespace Dalbetec.eSzigno.Client.CegeljarasNs
 
             // Repeats until an acceptable title is chosen or the dialog is cancelled. Only .x132
             // files may take the two payment-proof titles by hand.
-            using (CegeljarasDocumentTitleDialog dlg = new CegeljarasDocumentTitleDialog(eFileView1.SchemaName))
+            using (CegeljarasDocumentTitleDialog dlg = new CegeljarasDocumentTitleDialog(eFileView1.ES3Dossier.Title))
             {
                 bool attrCorrect = false;
                 bool isX132 = Path.GetExtension(e.DocumentPath) == ".x132";

@@ -130,6 +130,9 @@ namespace Dalbetec.eSzigno.Client.Cegeljaras
         {
             if (DialogResult == DialogResult.OK)
             {
+                // Mono closes the dialog as the OK button sets DialogResult, before its Click
+                // handler has taken the fields.
+                btnOK_Click(sender, EventArgs.Empty);
                 // The first character may not be a space, but later ones may, so a leading space
                 // is refused and a trailing one is accepted.
                 string regex = "^[0-9A-Za-zÁÉÍÓÖŐÚÜŰáéíóöőúüű!\"'&<>\\(\\)\\*\\+\\./,:;@\\?#$%=\\[\\]_\\{\\|\\}\\^~§äÄß-][ 0-9A-Za-zÁÉÍÓÖŐÚÜŰáéíóöőúüű!\"'&<>\\(\\)\\*\\+\\./,:;@\\?#$%=\\[\\]_\\{\\|\\}\\^~§äÄß-]*$";

@@ -122,21 +122,18 @@ namespace Dalbetec.eSzigno.Client.Cegeljaras
             }
         }
 
-        private void btnOK_Click(object sender, EventArgs e)
-        {
-            mCegjegyzekszamDashed = EnteredCegjegyzekszamDashed;
-            mCegElnevezese = tbCegElnevezese.Text;
-            mCegSzekhelye = tbCegSzekhelye.Text;
-        }
-
         /// <summary>
-        /// Only an OK close is validated: every field is needed, and the name and seat may hold
-        /// only the characters the court accepts.
+        /// Only an OK close takes and validates the fields: every field is needed, and the name
+        /// and seat may hold only the characters the court accepts.
         /// </summary>
         private void CegeljarasCegadatokCgtDialog_FormClosing(object sender, FormClosingEventArgs e)
         {
             if (DialogResult != DialogResult.OK)
                 return;
+
+            mCegjegyzekszamDashed = EnteredCegjegyzekszamDashed;
+            mCegElnevezese = tbCegElnevezese.Text;
+            mCegSzekhelye = tbCegSzekhelye.Text;
 
             if (!IsCegjegyzekszamComplete || mCegElnevezese.Length == 0 || mCegSzekhelye.Length == 0)
             {
@@ -271,7 +268,6 @@ namespace Dalbetec.eSzigno.Client.Cegeljaras
             this.btnOK.TabIndex = 7;
             this.btnOK.Text = "OK";
             this.btnOK.UseVisualStyleBackColor = true;
-            this.btnOK.Click += new System.EventHandler(this.btnOK_Click);
             // 
             // btnCancel
             // 

@@ -218,8 +218,8 @@ namespace Dalbetec.eArchivum.Winforms
 
             mFileSizeConverter = new FileSizeConverter();
             mFileSizeConverter.NumberDecimalDigits = 0;
-            mFileSizeConverter.LowestPrefix = SizePrefix.No;
-            mFileSizeConverter.HighestPrefix = SizePrefix.No;
+            mFileSizeConverter.LowestPrefix = SizePrefix.None;
+            mFileSizeConverter.HighestPrefix = SizePrefix.None;
             mFileSizeConverter.PrefixNameStrings[0] = "bájt";
 
             mStausFileSizeConverter = new FileSizeConverter();
@@ -360,6 +360,11 @@ namespace Dalbetec.eArchivum.Winforms
                 mDriveScanner.ProgressChangedEvent -= mDriveScanner_ProgressChangedEvent;
 
                 mTimer.Dispose();
+
+                // FormClosing takes the strips off the form, so the form's own disposal no longer
+                // reaches them; left to the finalizer, Mono disposes their hosted text box there.
+                menuStripMain.Dispose();
+                toolStripMain.Dispose();
 
                 if (components != null)
                 {                    

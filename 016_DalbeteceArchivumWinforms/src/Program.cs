@@ -318,8 +318,8 @@ namespace Dalbetec.eArchivum.Winforms
                     log.Debug("Initialize xSign.");
                     xSign.Initialize(WorkDirectory.FullName, Path.Combine(ExecutableDirectory, XSIGN_REG_FILENAME), "");
                     xSign.SetUseWindowsCertStore(false);
-                    xSign.SetWorkSilent(WorkMode.NonSilent);
-                    xSign.SetOutputEncoding(OutputEncoding.Base64);
+                    xSign.SetWorkSilent(WorkMode.XS_NON_SILENT);
+                    xSign.SetOutputEncoding(OutputEncoding.XS_ENCODING_UTF8);
 
 
                     // The trusted certificate store in the work directory is tied to the assembly

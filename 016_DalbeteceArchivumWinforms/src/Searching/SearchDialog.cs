@@ -76,7 +76,7 @@ namespace Dalbetec.eArchivum.Winforms.Searching
 			intSelPreservationFromDate.ToDate = null;
 			intSelPreservationToDate.FromDate = null;
 			intSelPreservationToDate.ToDate = null;
-			// Index 0 maps to SearchOption.ANY and index 1 to ALL in RefreshView and SaveData. The
+			// Index 0 maps to SearchOption.OneOf and index 1 to AllOf in RefreshView and SaveData. The
 			// item order of cbOperator must keep to that.
 			cbOperator.SelectedIndex = 0;
 		}
@@ -147,10 +147,10 @@ namespace Dalbetec.eArchivum.Winforms.Searching
 			switch (mSearchParameters.SearchOption)
 			{
 				// An unrecognised option falls through to default and is shown as ANY.
-				case Dalbetec.eArchivum.Searching.SearchOption.ALL:
+				case Dalbetec.eArchivum.Searching.SearchOption.AllOf:
 					cbOperator.SelectedIndex = 1;
 					break;
-				case Dalbetec.eArchivum.Searching.SearchOption.ANY:
+				case Dalbetec.eArchivum.Searching.SearchOption.OneOf:
 				default:
 					cbOperator.SelectedIndex = 0;
 					break;
@@ -186,11 +186,11 @@ namespace Dalbetec.eArchivum.Winforms.Searching
 			{
 				// Any index other than 1, including -1 for no selection, is saved as ANY.
 				case 1:
-					mSearchParameters.SearchOption = Dalbetec.eArchivum.Searching.SearchOption.ALL;
+					mSearchParameters.SearchOption = Dalbetec.eArchivum.Searching.SearchOption.AllOf;
 					break;
 				case 0:
 				default:
-					mSearchParameters.SearchOption = Dalbetec.eArchivum.Searching.SearchOption.ANY;
+					mSearchParameters.SearchOption = Dalbetec.eArchivum.Searching.SearchOption.OneOf;
 					break;
 			}
 

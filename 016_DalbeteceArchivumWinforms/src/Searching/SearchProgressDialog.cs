@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using Dalbetec.Common.Collections;
 using log4net;
 using Dalbetec.Common;
-using DSFileMeta;
+using static Dalbetec.eArchivum.DSFileMeta;
 using Dalbetec.Windows.Forms;
 using Dalbetec.eArchivum.Searching;
 
@@ -67,7 +67,7 @@ namespace Dalbetec.eArchivum.Winforms.Searching
 		{
 			List<FileMetaRow> filteredListFiles = new List<FileMetaRow>(fileManager.GetFiles());
 
-			mWorker.WorkAsynch(new FindParemeters<FileMetaRow>(FindOperation.All, filteredListFiles, searchParameters.Match));
+			mWorker.WorkAsynch(new FindParemeters<FileMetaRow>(FindOperation.FindAll, filteredListFiles, searchParameters.Match));
 
 			return base.ShowDialog(owner);
 		}		

@@ -96,9 +96,9 @@ namespace Dalbetec.eArchivum.Winforms.Settings
 				case 0:
 					return ScheduleFrequency.Never;
 				case 1:
-					return ScheduleFrequency.Day;
+					return ScheduleFrequency.Daily;
 				case 2:
-					return ScheduleFrequency.Week;
+					return ScheduleFrequency.Weekly;
 			}
 
 			return ScheduleFrequency.Never;
@@ -110,9 +110,9 @@ namespace Dalbetec.eArchivum.Winforms.Settings
 			{
 				case ScheduleFrequency.Never:
 					return 0;
-				case ScheduleFrequency.Day:
+				case ScheduleFrequency.Daily:
 					return 1;
-				case ScheduleFrequency.Week:
+				case ScheduleFrequency.Weekly:
 					return 2;
 			}
 			return 0;

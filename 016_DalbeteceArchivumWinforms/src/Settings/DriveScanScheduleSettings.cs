@@ -76,11 +76,11 @@ namespace Dalbetec.eArchivum.Winforms.Settings
 			// An index of -1 or an unknown one is handled like Never.
 			switch ((ScheduleFrequency)cbFrequency.SelectedIndex)
 			{
-				case ScheduleFrequency.Day:
+				case ScheduleFrequency.Daily:
 					cbDay.Visible = false;
 					dtpTime.Enabled = true;
 					break;
-				case ScheduleFrequency.Week:
+				case ScheduleFrequency.Weekly:
 					cbDay.Visible = true;
 					dtpTime.Enabled = true;
 					break;

@@ -1,0 +1,204 @@
+using System;
+using System.CodeDom.Compiler;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using Dalbetec.ArchivesClient.Mass;
+using Dalbetec.ArchivesClient.Mass.Misc;
+using Dalbetec.eArchivum;
+using Dalbetec.eArchivum.Winforms;
+using Microsoft.CSharp;
+using Xunit;
+
+namespace Security.Tests.EArchiveClient
+{
+    /// <summary>
+    /// The e-archive client's start, each run in a process of its own with its own HOME (Mono's
+    /// Windows Forms posts every background completion to one UI thread per process). Behind the
+    /// licence check it runs through a small launcher compiled here into the program's folder,
+    /// whose own P/Invoke of the engine stand-in's XSSTUB_AcceptRegistration precedes Program.Main.
+    /// </summary>
+    public class StartTests : IClassFixture<StartTests.Launcher>
+    {
+        public class Launcher : IDisposable
+        {
+            public readonly string Folder = Path.Combine(Path.GetTempPath(), "eArchivumTests-" + Guid.NewGuid().ToString("N"));
+            public readonly string ProgramDir = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "016_DalbeteceArchivumWinforms", "bin", "Debug"));
+            public readonly string Exe;
+
+            // Reports the main window's title and folders, closes it; reports and closes any other
+            // form (the add dialog closes itself, so it gets 60 s).
+            private const string SOURCE = @"
+using System; using System.Linq; using System.Reflection; using System.Runtime.InteropServices; using System.Windows.Forms;
+static class Launcher {
+    [DllImport(@""XSIGN"")] static extern void XSSTUB_AcceptRegistration();
+    static void Report(Control c) { foreach (Control child in c.Controls) { if (child is TreeView) foreach (TreeNode n in ((TreeView)child).Nodes[0].Nodes) Console.WriteLine(""FOLDER "" + n.Text); Report(child); } }
+    [STAThread] static void Main(string[] args) {
+        DateTime start = DateTime.Now;
+        var timer = new Timer { Interval = 300 };
+        timer.Tick += (s, e) => {
+            foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToList()) {
+                if (f.GetType().Name == ""MainForm"") { Console.WriteLine(""MAINFORM "" + f.Text); Report(f); f.Close(); }
+                else if (f.GetType().Name != ""AddFile2SendableDialog"" || DateTime.Now - start > TimeSpan.FromSeconds(60)) {
+                    Console.WriteLine(""LEFT OPEN "" + f.GetType().Name + "": "" + string.Join("" | "", f.Controls.Cast<Control>().Select(c => c.Text)));
+                    f.Close();
+                }
+            }
+        };
+        timer.Start();
+        XSSTUB_AcceptRegistration();
+        Assembly.LoadFrom(""eArchivum.exe"").GetType(""Dalbetec.eArchivum.Winforms.Program"").GetMethod(""Main"", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { args });
+    }
+}";
+
+            public Launcher()
+            {
+                Directory.CreateDirectory(Folder);
+                // In the program's folder, so that the program's libraries and configuration are its own.
+                Exe = Path.Combine(ProgramDir, "eArchivum-test-launcher.exe");
+                File.Copy(Path.Combine(ProgramDir, "eArchivum.exe.config"), Exe + ".config", true);
+                var parameters = new CompilerParameters(new[] { "System.dll", "System.Core.dll", "System.Drawing.dll", "System.Windows.Forms.dll" }, Exe);
+                parameters.GenerateExecutable = true;
+                CompilerResults results = new CSharpCodeProvider().CompileAssemblyFromSource(parameters, SOURCE.Replace("XSIGN", "xsign.dll"));
+                Assert.False(results.Errors.HasErrors, string.Join(Environment.NewLine, results.Output.Cast<string>()));
+            }
+
+            public void Dispose()
+            {
+                File.Delete(Exe);
+                File.Delete(Exe + ".config");
+                try { Directory.Delete(Folder, true); } catch (IOException) { }
+            }
+        }
+
+        private readonly Launcher mLauncher;
+
+        public StartTests(Launcher launcher)
+        {
+            mLauncher = launcher;
+        }
+
+        /// <summary>A HOME of its own for one run: Program's work folder is under it.</summary>
+        private string NewHome()
+        {
+            string home = Path.Combine(mLauncher.Folder, Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(home);
+            return home;
+        }
+
+        private static string WorkDirectory(string home)
+        {
+            return Path.Combine(home, "Dalbetec", "eArhivum");
+        }
+
+        [Fact]
+        public void StartOpensTheMainWindowWithItsFoldersAndRenewsTheCertificateStore()
+        {
+            string home = NewHome();
+            string output = Run(home, true, "mono", Quote(mLauncher.Exe), null, out bool exited);
+
+            Assert.True(exited, output);
+            Assert.DoesNotContain("LEFT OPEN", output);
+            Assert.Contains(string.Format("MAINFORM {0} ({1})", AboutDialog.AssemblyTitle, AboutDialog.AssemblyVersion), output);
+            // Each folder shows its count.
+            foreach (string folder in new[] { "Küldésre vár (0)", "Elküldött (0)", "Archivált (0)", "Hibás (0)", "Törölt (0)" })
+                Assert.Contains("FOLDER " + folder, output);
+            string storeVersion = File.ReadAllLines(Path.Combine(WorkDirectory(home), "trusted_certs", "cert_store_version"))[0];
+            Assert.Equal(AboutDialog.AssemblyVersion.ToString(), storeVersion);
+        }
+
+        [Fact]
+        public void HelpAndFilesWithoutWindowWorkFromTheCommandLine()
+        {
+            string home = NewHome();
+            string help = Run(home, true, "mono", Quote(mLauncher.Exe) + " --help", null, out bool exited);
+            Assert.True(exited, help);
+            Assert.Contains(CommandLineParser.GetHelp().Replace("\r", ""), help.Replace("\r", ""));
+
+            string[] files = { Path.Combine(home, "a.es3"), Path.Combine(home, "b.es3") };
+            foreach (string file in files)
+                File.WriteAllText(file, Guid.NewGuid().ToString());
+            string added = Run(home, true, "mono", Quote(mLauncher.Exe) + " --noui " + Quote(files[0]) + " " + Quote(files[1]), null, out exited);
+            Assert.True(exited, added);
+            Assert.DoesNotContain("LEFT OPEN", added);
+            Assert.DoesNotContain("MAINFORM", added);
+
+            var register = new FileManager(new FileInfo(Path.Combine(WorkDirectory(home), "filemeta.xml")),
+                new FileInfo(Path.Combine(WorkDirectory(home), "filemeta.bak")), null, new FileNameGenerator());
+            foreach (string file in files)
+                Assert.Equal(FileStatus.Sendable, register.GetFile(file).Status);
+        }
+
+        /// <summary>
+        /// The program as it is started: it stops at the licence check with its own registration
+        /// message, and a second start while an instance runs hands over and ends.
+        /// </summary>
+        [Fact]
+        public void ProgramStopsAtTheLicenceCheckAndASecondStartHandsOver()
+        {
+            string licence = Run(NewHome(), true, "mono", "eArchivum.exe --debug", "XSign not registered", out bool exited);
+            Assert.False(exited, licence);
+            Assert.Contains("XSign not registered", licence);
+
+            // This process now runs as the first instance; the child shares its lock folder.
+            Assert.False(ApplicationEx.IsAlreadyRunning());
+            string second = Run(NewHome(), false, "mono", "eArchivum.exe --debug", "Switching to already running instance", out exited);
+            Assert.True(exited, second);
+            Assert.Contains("Switching to already running instance", second);
+        }
+
+        private static string Quote(string path)
+        {
+            return "\"" + path + "\"";
+        }
+
+        /// <summary>
+        /// Runs a command in the program's folder with HOME and the config folder (and, with
+        /// ownLock, the single-instance lock folder) under home; returns its output once it shows
+        /// the expected line (then ends it) or it exits, within 3 minutes.
+        /// </summary>
+        private string Run(string home, bool ownLock, string command, string arguments, string expected, out bool exited)
+        {
+            var info = new ProcessStartInfo(command, arguments)
+            {
+                WorkingDirectory = mLauncher.ProgramDir,
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+            };
+            info.EnvironmentVariables["HOME"] = home;
+            info.EnvironmentVariables["XDG_CONFIG_HOME"] = home;
+            if (ownLock)
+                info.EnvironmentVariables["TMPDIR"] = home;
+            info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            var output = new System.Text.StringBuilder();
+            using (var process = new Process { StartInfo = info })
+            {
+                DataReceivedEventHandler collect = (s, e) => { lock (output) output.AppendLine(e.Data); };
+                process.OutputDataReceived += collect;
+                process.ErrorDataReceived += collect;
+                process.Start();
+                process.BeginOutputReadLine();
+                process.BeginErrorReadLine();
+                DateTime end = DateTime.Now.AddMinutes(3);
+                exited = false;
+                while (DateTime.Now < end)
+                {
+                    if (process.WaitForExit(500))
+                    {
+                        process.WaitForExit();
+                        exited = true;
+                        break;
+                    }
+                    lock (output)
+                        if (expected != null && output.ToString().Contains(expected))
+                            break;
+                }
+                if (!exited)
+                    process.Kill();
+            }
+            lock (output)
+                return output.ToString();
+        }
+    }
+}

@@ -1,6 +1,9 @@
+using System.Collections.Generic;
 using System.IO;
+using Dalbetec.XSign4Net;
 using Dalbetec.eSzigno.Client.Shared;
 using Xunit;
+using LocalizedString = Dalbetec.eSzigno.Client.Shared.LocalizedString;
 
 namespace Security.Tests.SignatureShared
 {
@@ -51,6 +54,19 @@ namespace Security.Tests.SignatureShared
             files.Add("one-more.pdf");
             Assert.NotNull(MassPDFSignerDialog.Check(files, dir));
             Assert.NotNull(MassPDFSignerDialog.Check(files.GetRange(0, 1), Path.Combine(dir, "no-such-folder-here")));
+        }
+
+        [Fact]
+        public void AttributeCertificateTitleNamesRoleAndIssuer()
+        {
+            var attrCert = new AttachedAttributeCert(2, 0, new List<KeyValuePair<string, List<string>>>(),
+                mIssuerName: "CN=Role Authority, O=Example", mTitle: "naturalPersonRepresentation");
+            Assert.Equal("Role Authority", AttributeCertHelper.getIssuerString(attrCert));
+            LocalizedString loc = LocalizedString.Instance;
+            Assert.Equal(loc.natural_person_representation + " - " + loc.verification_issued + ": Role Authority",
+                AttributeCertHelper.createTitle(attrCert));
+            attrCert.Title = "notary";
+            Assert.StartsWith("notary - ", AttributeCertHelper.createTitle(attrCert));
         }
     }
 }

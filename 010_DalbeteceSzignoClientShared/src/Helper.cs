@@ -25,11 +25,11 @@ namespace Dalbetec.eSzigno.Client.Shared
         /// </summary>
         static Helper()
         {
-            using (RegistryKey regKeyOfflineWorking = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Dalbetec\e-Szigno\3.0", true))
+            using (RegistryKey regKeyOfflineWorking = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Dalbetec\e-Szigno\3.0", false))
             {
                 OfflineWorking = Convert.ToBoolean(regKeyOfflineWorking.GetValue(REG_KEY_OFFLINE_WORKING, false)); // OfflineWorking is not saveable from UI
             }
-            using (RegistryKey regKeyXadesEn100AlreadySet = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Dalbetec\e-Szigno\3.0", true))
+            using (RegistryKey regKeyXadesEn100AlreadySet = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Dalbetec\e-Szigno\3.0", false))
             {
                 XAdESEN100AlreadySet = Convert.ToBoolean(regKeyXadesEn100AlreadySet.GetValue(REG_KEY_XADES_EN_1_0_0_ALREADY_SET, false)); // XAdESEN100AlreadySet is not saveable from UI
             }
@@ -44,9 +44,10 @@ namespace Dalbetec.eSzigno.Client.Shared
             set 
             {
                 _xAdESEN100AlreadySet = value;
-                using (RegistryKey regKeyXadesEn100AlreadySet = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Dalbetec\e-Szigno\3.0", true))
+                // Through RegistryConfiguration, which leaves other open handles of the key usable on Mono.
+                using (RegistryConfiguration regKeyXadesEn100AlreadySet = new RegistryConfiguration(true))
                 {
-                    regKeyXadesEn100AlreadySet.SetValue(REG_KEY_XADES_EN_1_0_0_ALREADY_SET, value, RegistryValueKind.DWord); // XAdESEN100AlreadySet is not saveable from UI
+                    regKeyXadesEn100AlreadySet.SetBoolValue(REG_KEY_XADES_EN_1_0_0_ALREADY_SET, value); // XAdESEN100AlreadySet is not saveable from UI
                 }
             } 
         }

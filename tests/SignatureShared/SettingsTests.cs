@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using Dalbetec.eSzigno.Client.Shared;
 using Dalbetec.eSzigno.Client.Shared.Settings;
+using Dalbetec.XSign4Net;
 using Microsoft.Win32;
 using Xunit;
 
@@ -112,6 +113,38 @@ namespace Security.Tests.SignatureShared
                 list.RemoveMRU(a);
                 list.RemoveMRU(b);
             }
+        }
+
+        [Fact]
+        public void StandardVersionAndSignatureTypeSurviveTheRegistry()
+        {
+            WithSaved(new[] { GeneralSettings.REG_KEY_XADES_VERSION, SignatureSettings.REG_KEY_ADES_SIGNATURE_TYPE,
+                SignatureSettings.REG_KEY_ADES_SIGNATURE_LEVEL, SignatureSettings.REG_KEY_SIGTYPE_SYNC }, () =>
+            {
+                foreach (XAdESVersion version in new[] { XAdESVersion.XS_XADES_VERSION_1_3_2, XAdESVersion.XS_XADES_VERSION_1_4_1,
+                    XAdESVersion.XS_XADES_VERSION_1_4_2, XAdESVersion.XS_XADES_VERSION_EN_1_0_0 })
+                {
+                    using (var settings = new GeneralSettings(true)) { settings.XAdESVersion = version; }
+                    using (var settings = new GeneralSettings(false)) { Assert.Equal(version, settings.XAdESVersion); }
+                }
+
+                // Before EN 1.0.0 the level follows the stored AdES type, once.
+                using (var settings = new SignatureSettings(true))
+                {
+                    settings.XSignAdesType = XSignAdesType.XS_ADES_T;
+                    settings.SyncXAdESSettings(XAdESVersion.XS_XADES_VERSION_1_4_2);
+                    Assert.Equal(XSignSignatureLevel.B_T, settings.XSignSignatureLevel);
+                    settings.XSignAdesType = XSignAdesType.XS_ADES_BES;
+                    settings.SyncXAdESSettings(XAdESVersion.XS_XADES_VERSION_1_4_2);
+                    Assert.Equal(XSignSignatureLevel.B_T, settings.XSignSignatureLevel);
+
+                    // Under EN 1.0.0 the type follows the stored level.
+                    settings.SignatureTypeSynced = false;
+                    settings.XSignSignatureLevel = XSignSignatureLevel.B_T;
+                    settings.SyncXAdESSettings(XAdESVersion.XS_XADES_VERSION_EN_1_0_0);
+                    Assert.Equal(XSignAdesType.XS_ADES_X_L, settings.XSignAdesType);
+                }
+            });
         }
     }
 }

@@ -231,7 +231,16 @@ namespace Dalbetec.eSzigno.Client.Shared.Settings
 
         public void Dispose()
         {
-            this.mHKCURegistryKey.Close();
+            // Mono keeps one handler per key: closing a writable key there leaves every other
+            // open handle of the same key unwritable, so on Mono the key is only flushed.
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+            {
+                this.mHKCURegistryKey.Flush();
+            }
+            else
+            {
+                this.mHKCURegistryKey.Close();
+            }
         }
 
         #endregion

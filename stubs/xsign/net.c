@@ -9,6 +9,7 @@
 #include <sys/socket.h>
 #include <sys/time.h>
 #include <unistd.h>
+#include <errno.h>
 
 /* Sends one request; returns the HTTP status (0 when the server can't be reached) and the body
  * in resp (malloc'd). ctype_out receives the response's Content-Type when not NULL. */
@@ -50,6 +51,7 @@ int http_request(const char *method, const char *url, const char *ctype, const v
     size_t off = 0;
     while (off < req.len) {
         ssize_t w = send(fd, req.data + off, req.len - off, MSG_NOSIGNAL);
+        if (w < 0 && errno == EINTR) continue;   /* Mono's signals interrupt blocking calls */
         if (w <= 0) break;
         off += (size_t)w;
     }
@@ -57,7 +59,8 @@ int http_request(const char *method, const char *url, const char *ctype, const v
     buf_t r = {0};
     char tmp[16384];
     ssize_t n;
-    while ((n = recv(fd, tmp, sizeof tmp, 0)) > 0) buf_add(&r, tmp, (size_t)n);
+    while ((n = recv(fd, tmp, sizeof tmp, 0)) > 0 || (n < 0 && errno == EINTR))
+        if (n > 0) buf_add(&r, tmp, (size_t)n);
     close(fd);
     int status = 0;
     char *hdr_end = r.data ? strstr((char *)r.data, "\r\n\r\n") : NULL;

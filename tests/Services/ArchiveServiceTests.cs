@@ -164,5 +164,36 @@ namespace Security.Tests.Services
                 Assert.Throws<WebException>(() => client.GetAcknowledgement("nincs"));
             }
         }
+        [Fact]
+        public void RemoteSigningServiceSignsTheHashesOnceThePhoneApproves()
+        {
+            var options = new ServiceOptions { Port = FreePort(), Pop3Port = FreePort(), DataDirectory = Path.Combine(mDir, "server") };
+            using (ServiceHost host = ServiceHost.Start(options))
+            using (XSignSession session = new XSignSession())
+            {
+                XSSTUB_AcceptRegistration();
+                session.Initialize(mDir, Write("reg.xml", "<registration/>"), "");
+                string url = options.BaseUrl + "esign/";
+                var poll = new ESignPollSettings(true, 1, 3);
+                string json, uri;
+                byte[] qr;
+                ESign.XSignStartSession(url + "newSigningSession", new List<string> { "szerzodes.pdf" }, out json, out qr, out uri);
+                Assert.Equal(0x42, qr[0]);
+                // Until the phone opens the session, the certificate is not there.
+                Assert.ThrowsAny<Exception>(() => ESign.XSignGetCertificate(json, poll, url + "getCertificate"));
+
+                Assert.Contains("szerzodes.pdf", new WebClient().DownloadString(uri), StringComparison.Ordinal);
+                var certificate = new X509Certificate2(ESign.XSignGetCertificate(json, poll, url + "getCertificate"));
+                Assert.Equal(host.Keys.MobileCertificate.Thumbprint, certificate.Thumbprint);
+                byte[] hash = new byte[32];
+                new Random(1).NextBytes(hash);
+                List<string> signed = ESign.XSignGetSignedHashes(json, poll, url + "setUnsignedHashes", url + "getSignedHashes", new List<string> { Convert.ToBase64String(hash) }, false);
+                var rsa = (System.Security.Cryptography.RSA)certificate.PublicKey.Key;
+                Assert.True(rsa.VerifyHash(hash, Convert.FromBase64String(Assert.Single(signed)), System.Security.Cryptography.HashAlgorithmName.SHA256, System.Security.Cryptography.RSASignaturePadding.Pkcs1));
+
+                ESign.XSignCancelSession(json);
+                Assert.ThrowsAny<Exception>(() => ESign.XSignGetCertificate(json, poll, url + "getCertificate"));
+            }
+        }
     }
 }

@@ -40,6 +40,7 @@ namespace Services
     public class HttpServer : IDisposable
     {
         private const string CERT_LIST_DIR = "/expired_netlock_tsa_certs/";
+        private const int MAX_SEARCH_RESULTS = 50;
         private readonly HttpListener mListener = new HttpListener();
         private readonly ServiceOptions mOptions;
         private readonly Archive mArchive;
@@ -372,23 +373,18 @@ namespace Services
             if (function == "search")
             {
                 string q = (query ?? "").Trim();
+                List<X509Certificate2> found = certificates.Where(c => q.Length > 0
+                    && ((c.GetNameInfo(X509NameType.SimpleName, false) ?? "").IndexOf(q, StringComparison.OrdinalIgnoreCase) >= 0
+                        || (c.GetNameInfo(X509NameType.EmailName, false) ?? "").IndexOf(q, StringComparison.OrdinalIgnoreCase) >= 0)).ToList();
+                // As a directory server does, too many hits are refused rather than listed.
+                bool tooMany = found.Count > MAX_SEARCH_RESULTS;
                 json.Append(",\"results\":[");
-                bool first = true;
-                foreach (X509Certificate2 c in certificates)
-                {
-                    string cn = c.GetNameInfo(X509NameType.SimpleName, false) ?? "";
-                    string email = c.GetNameInfo(X509NameType.EmailName, false) ?? "";
-                    if (q.Length == 0 || cn.IndexOf(q, StringComparison.OrdinalIgnoreCase) < 0 && email.IndexOf(q, StringComparison.OrdinalIgnoreCase) < 0)
-                    {
-                        continue;
-                    }
-                    json.Append(first ? "" : ",").Append("{\"cn\":").Append(Json(cn)).Append(",\"email\":").Append(Json(email)).Append(",\"dn\":").Append(Json(c.Subject)).Append('}');
-                    first = false;
-                }
+                json.Append(string.Join(",", (tooMany ? new List<X509Certificate2>() : found).Select(c => "{\"cn\":" + Json(c.GetNameInfo(X509NameType.SimpleName, false) ?? "")
+                    + ",\"email\":" + Json(c.GetNameInfo(X509NameType.EmailName, false) ?? "") + ",\"dn\":" + Json(c.Subject) + "}")));
                 json.Append(']');
-                if (first)
+                if (tooMany)
                 {
-                    json.Append(",\"error\":\"Nincs találat.\"");
+                    json.Append(",\"error\":\"sizelimit_exceeded\"");
                 }
             }
             else if (function == "getcert")

@@ -144,8 +144,10 @@ namespace Dalbetec.eSzigno.Client.Shared
         public readonly string esign_timeout;
         public readonly string eszigno_files;
         public readonly string extension;
+        public readonly string filter;
         public readonly string hash_algorithm;
         public readonly string incorrect_file_extension;
+        public readonly string issuer;
         public readonly string issuer_key_hash;
         public readonly string issuer_name;
         public readonly string issuer_name_hash;
@@ -406,8 +408,10 @@ namespace Dalbetec.eSzigno.Client.Shared
             this.esign_timeout = ResourceManager.GetString("esign_timeout");
             this.eszigno_files = ResourceManager.GetString("eszigno_files");
             this.extension = ResourceManager.GetString("extension");
+            this.filter = ResourceManager.GetString("filter");
             this.hash_algorithm = ResourceManager.GetString("hash_algorithm");
             this.incorrect_file_extension = ResourceManager.GetString("incorrect_file_extension");
+            this.issuer = ResourceManager.GetString("issuer");
             this.issuer_key_hash = ResourceManager.GetString("issuer_key_hash");
             this.issuer_name = ResourceManager.GetString("issuer_name");
             this.issuer_name_hash = ResourceManager.GetString("issuer_name_hash");

@@ -116,12 +116,34 @@ void *cert_chain(obj_t *o, int s)
  * attached. */
 void *attached_items(obj_t *o, int s)
 {
-    char *l = out_alloc(o, s, 12), *items = out_alloc(o, s, 24);
+    char *l = out_alloc(o, s, 12), *items = out_alloc(o, s, 12 * (size_t)(o->nrecips + 1));
     wr_ptr(l, 4, items);
     if (o->kind == K_SIG && o->sigtype == ST_TIMESTAMP) {
         wr_u32(l, 0, 1);
         wr_u32(items, 0, 1);
         wr_ptr(items, 4, attached_ts(o, s));
+    }
+    /* an encrypted document: its recipients' certificates (XS_APIT_CERTIFICATE), each an
+     * XS_ATTACHED_CERTIFICATE, Pack=1 {structSize; char* pSubjectDN@4; char* pEmail@12;
+     * XS_BUFFER der@20} */
+    for (int i = 0; o->kind == K_DOC && i < o->nrecips; i++) {
+        size_t n;
+        uint8_t *der = b64_decode(o->recips[i], &n), *cert = out_alloc(o, s, 36);
+        char *dn = NULL, *cn = NULL;
+        if (!der) continue;
+        cert_subject(der, n, &dn, &cn);
+        uint8_t *kept = out_alloc(o, s, n);
+        memcpy(kept, der, n);
+        wr_u32(cert, 0, 36);
+        wr_ptr(cert, 4, out_str(o, s, dn ? dn : ""));
+        wr_ptr(cert, 12, out_str(o, s, ""));
+        wr_ptr(cert, 20, kept);
+        wr_u32(cert, 28, (uint32_t)n);
+        free(der); free(dn); free(cn);
+        uint32_t k = rd_u32(l, 0);
+        wr_u32(items, 12 * k, 4);
+        wr_ptr(items, 12 * k + 4, cert);
+        wr_u32(l, 0, k + 1);
     }
     return l;
 }

@@ -150,6 +150,7 @@ namespace Security.Tests.Services
                 {
                     ES3Document document = Assert.Single(dossier.GetDocuments());
                     Assert.Equal(Transformations.Encrypt, document.Transformations & Transformations.Encrypt);
+                    Assert.Equal(owner.RawData, Assert.Single(document.GetRecipientCertificates()).CertificateInDER);
                     string saved = Path.Combine(mDir, "kicsomagolt.es3");
                     document.Save(saved);
                     Assert.Equal(File.ReadAllBytes(efile), File.ReadAllBytes(saved));

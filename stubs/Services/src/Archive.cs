@@ -4,6 +4,7 @@
  * SHA-1, SHA-256, title, owner certificates and dates in catalog.xml; its acknowledgement (an
  * acknowledgement dossier, <id>.et3) is made at once and mailed into the POP3 box. A rejected
  * upload gets an HTML error sheet by mail instead, and a file already archived a retry notice.
+ * A download is encrypted for the file's signers and the account's certificate (if given).
  */
 using System;
 using System.Collections.Generic;
@@ -33,11 +34,13 @@ namespace Services
         private readonly Keys mKeys;
         private readonly Mailbox mMailbox;
         private readonly string mMailTo;
+        private readonly string mAccountCertificate;
         private readonly List<Entry> mEntries = new List<Entry>();
         private int mNextNumber = 1;
 
-        public Archive(string directory, Keys keys, Mailbox mailbox, string mailTo)
+        public Archive(string directory, Keys keys, Mailbox mailbox, string mailTo, System.Security.Cryptography.X509Certificates.X509Certificate2 accountCertificate)
         {
+            mAccountCertificate = accountCertificate == null ? null : Convert.ToBase64String(accountCertificate.RawData);
             mDir = directory;
             mKeys = keys;
             mMailbox = mailbox;
@@ -180,16 +183,20 @@ namespace Services
             return File.ReadAllBytes(AckPath(entry.Id));
         }
 
-        /// <summary>The archived file as an e-dossier holding it, encrypted for its owners (the signers).</summary>
+        /// <summary>The archived file as an e-dossier holding it, encrypted for its owners (the signers and the account).</summary>
         public byte[] FileDossier(Entry entry)
         {
             Dossier d = new Dossier { Title = entry.Title, Type = "e-akta", Ident = "urn:services:" + entry.Id + ":file", Created = Dossier.IsoNow() };
             string extension = Path.GetExtension(entry.FileName).TrimStart('.');
             Dossier.Document doc = d.AddDocument(entry.FileName, "application/octet-stream", extension, File.ReadAllBytes(FilePath(entry.Id)));
-            if (entry.Owners.Count > 0)
+            doc.Recipients.AddRange(entry.Owners);
+            if (mAccountCertificate != null && !doc.Recipients.Contains(mAccountCertificate))
+            {
+                doc.Recipients.Add(mAccountCertificate);
+            }
+            if (doc.Recipients.Count > 0)
             {
                 doc.Transformations |= Dossier.TRF_ENCRYPT;
-                doc.Recipients.AddRange(entry.Owners);
             }
             return d.Serialize();
         }

@@ -6,6 +6,8 @@
  * signing service and the registration server, which always refuses.
  *
  *   mono Services.exe [--port 8480] [--pop3-port 8110] [--user archiv] [--password titok] [--data DIR]
+ *                     [--account-cert FILE]   the archive account's certificate (DER or PEM), for
+ *                                             which downloads are encrypted besides the signers
  *   mono Services.exe --set-settings [same options]   writes the programs' HKCU settings and exits
  */
 using System;
@@ -25,6 +27,7 @@ namespace Services
         public string Password = "titok";
         public string DataDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Services");
         public bool SetSettings;
+        public string AccountCertificate;
 
         public string BaseUrl { get { return "http://127.0.0.1:" + Port + "/"; } }
 
@@ -42,6 +45,7 @@ namespace Services
                     case "--password": o.Password = value; i++; break;
                     case "--data": o.DataDirectory = Path.GetFullPath(value); i++; break;
                     case "--set-settings": o.SetSettings = true; break;
+                    case "--account-cert": o.AccountCertificate = Path.GetFullPath(value); i++; break;
                     default: throw new ArgumentException("Unknown option: " + args[i]);
                 }
             }
@@ -65,7 +69,8 @@ namespace Services
             Directory.CreateDirectory(options.DataDirectory);
             host.Keys = new Keys(options.DataDirectory);
             host.Mailbox = new Mailbox(Path.Combine(options.DataDirectory, "mailbox"));
-            host.Archive = new Archive(Path.Combine(options.DataDirectory, "archive"), host.Keys, host.Mailbox, options.User);
+            host.Archive = new Archive(Path.Combine(options.DataDirectory, "archive"), host.Keys, host.Mailbox, options.User,
+                options.AccountCertificate == null ? null : new System.Security.Cryptography.X509Certificates.X509Certificate2(options.AccountCertificate));
             host.mPop3 = new Pop3Server(options.Pop3Port, options.User, options.Password, host.Mailbox);
             host.mHttp = new HttpServer(options, host.Archive, host.Keys);
             return host;
@@ -90,7 +95,7 @@ namespace Services
             catch (Exception e)
             {
                 Console.Error.WriteLine(e.Message);
-                Console.Error.WriteLine("Usage: Services.exe [--port N] [--pop3-port N] [--user U] [--password P] [--data DIR] [--set-settings]");
+                Console.Error.WriteLine("Usage: Services.exe [--port N] [--pop3-port N] [--user U] [--password P] [--data DIR] [--account-cert FILE] [--set-settings]");
                 return 2;
             }
             if (options.SetSettings)

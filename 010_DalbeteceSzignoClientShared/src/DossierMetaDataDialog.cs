@@ -48,8 +48,20 @@ namespace Dalbetec.eSzigno.Client.Shared
                 mGrid.Columns[0].ReadOnly = true;
             }
             AddButton(loc.cancel, DialogResult.Cancel);
-            Button ok = AddButton("OK", DialogResult.OK);
-            ok.Click += (s, e) => Store();
+            AddButton("OK", DialogResult.OK);
+        }
+
+        /// <summary>
+        /// The edits are taken when the dialog closes with OK (Mono may close it before the
+        /// button's Click).
+        /// </summary>
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            if (DialogResult == DialogResult.OK)
+            {
+                Store();
+            }
+            base.OnFormClosing(e);
         }
 
         public string Title
@@ -130,6 +142,7 @@ namespace Dalbetec.eSzigno.Client.Shared
 
         private void Store()
         {
+            mGrid.EndEdit();
             if (mReadOnly || mMetadata == null)
             {
                 return;

@@ -73,5 +73,43 @@ namespace Security.Tests.SignatureShared
                 Assert.Equal(PDFSigSettings.SigImgSource.imagefile, panel.SigImgSource);
             }
         }
+
+        private static T Find<T>(Control parent) where T : Control
+        {
+            foreach (Control child in parent.Controls)
+            {
+                T found = child as T ?? Find<T>(child);
+                if (found != null) return found;
+            }
+            return null;
+        }
+
+        [Fact]
+        public void MetadataDialogWritesTheEditedRowsBackAndArchiveFieldsOut()
+        {
+            var metadata = new System.Collections.Generic.Dictionary<string, MetaDataValue> { { "dc:title", new MetaDataValue { Value = "Old" } } };
+            using (var dlg = new DossierMetaDataDialog(Dalbetec.eSzigno.Client.Shared.Schemas.MetaDataEventArgs.OType.dossier))
+            {
+                dlg.Metadata = metadata;
+                DialogTests.WhenShown<DossierMetaDataDialog>(d =>
+                {
+                    DataGridView grid = Find<DataGridView>(d);
+                    grid.Rows[0].Cells[1].Value = "New";
+                    grid.Rows.Add("dc:creator", "Alice");
+                    d.DialogResult = DialogResult.OK;
+                });
+                Assert.Equal(DialogResult.OK, dlg.ShowDialog());
+            }
+            Assert.Equal("New", metadata["dc:title"].Value);
+            Assert.Equal("Alice", metadata["dc:creator"].Value);
+
+            using (var dlg = new DossierMetaDataDialog(Dalbetec.eSzigno.Client.Shared.Schemas.MetaDataEventArgs.OType.archive))
+            {
+                DataGridView grid = Find<DataGridView>(dlg);
+                Assert.Equal(ArchiveData.MaxLengths.Count, grid.Rows.Count);
+                grid.Rows[1].Cells[1].Value = "Alice";
+                Assert.Equal(new[] { grid.Rows[1].Cells[0].Value }, dlg.AdditionalData.Keys);
+            }
+        }
     }
 }

@@ -95,7 +95,7 @@ namespace Dalbetec.eSzigno.Client.Settings
 				defaultSettings.SignImgHeight = (uint)Convert.ToUInt16(settings.SignImgHeight);
 				defaultSettings.SignImgTitle = settings.SignImgTitle;
 				defaultSettings.ImgFilePath = settings.SignImgPath;
-				mSignImgSettingsPanel = new SignImgSettingsPanel(defaultSettings, ClientRegistration.Instance.IsRegistered());
+				mSignImgSettingsPanel = new SignImgSettingsPanel(defaultSettings, ClientRegistration.Instance.ClientIsRegistered);
 
 				mSignImgSettingsPanel.Dock = DockStyle.Left;
 				this.Controls.Add(mSignImgSettingsPanel);

@@ -1,0 +1,236 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Runtime.InteropServices;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using Dalbetec.eSzigno.Client;
+using Dalbetec.eSzigno.Client.Settings;
+using Dalbetec.eSzigno.Client.Shared;
+using Xunit;
+
+namespace Security.Tests.ESignatureClient
+{
+    /// <summary>
+    /// The e-signature client's start: the licence check stops it, and behind the check (the
+    /// engine stand-in told to accept the registration) the start path reaches the main window.
+    /// </summary>
+    [Collection("WinForms")]
+    public class StartTests
+    {
+        [DllImport("xsign.dll")]
+        static extern void XSSTUB_AcceptRegistration();
+
+        static string ProgramPath
+        {
+            get { return Path.Combine(Path.GetDirectoryName(typeof(StartTests).Assembly.Location), "eszigno3.exe"); }
+        }
+
+        /// <param name="tempDir">The temp folder, where the single-instance mutex lives; null keeps this process's.</param>
+        static Process StartProgram(string tempDir = null)
+        {
+            var info = new ProcessStartInfo("mono", "\"" + ProgramPath + "\"") { UseShellExecute = false };
+            info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            if (tempDir != null)
+            {
+                info.EnvironmentVariables["TMPDIR"] = tempDir;
+            }
+            return Process.Start(info);
+        }
+
+        [Fact]
+        public void WithoutRegistrationTheProgramShowsItsRegistrationMessageAndEndsWithExitCode1()
+        {
+            // A temp folder of its own, so no instance this test process started counts as running.
+            string tempDir = Path.Combine(Path.GetTempPath(), "eszigno3-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(tempDir);
+            using (Process program = StartProgram(tempDir))
+            {
+                // The message is an error dialog titled with the program's initialization text.
+                string title = LocalizedStringTitle();
+                bool shown = X11.WaitAndClose(title, TimeSpan.FromSeconds(60));
+                Assert.True(program.WaitForExit(30000), "the program did not end");
+                Assert.True(shown, "no window titled " + title);
+                Assert.Equal(1, program.ExitCode);
+            }
+        }
+
+        static string LocalizedStringTitle()
+        {
+            return (string)typeof(MainForm).Assembly.GetType("Dalbetec.eSzigno.Client.LocalizedString")
+                .GetField("initialization").GetValue(
+                    typeof(MainForm).Assembly.GetType("Dalbetec.eSzigno.Client.LocalizedString").GetProperty("Instance").GetValue(null));
+        }
+
+        [Fact]
+        public void BehindTheLicenceCheckTheStartReachesTheMainWindowAndASecondStartFindsIt()
+        {
+            XSSTUB_AcceptRegistration();
+            Program.DeleteBackupFiles();
+
+            int step = 0;
+            bool newFileDialogShown = false, settingsShown = false, containerEmpty = false;
+            int secondStartExitCode = -1;
+            string title = null;
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                Form[] forms = Application.OpenForms.Cast<Form>().ToArray();
+                Form dialog = forms.FirstOrDefault(f => f is NewFileDialog || f is ESzignoSettingsDialog || f is Dalbetec.Windows.Forms.ExceptionDialog);
+                if (dialog != null)
+                {
+                    newFileDialogShown |= dialog is NewFileDialog;
+                    settingsShown |= dialog is ESzignoSettingsDialog;
+                    dialog.Close();
+                    return;
+                }
+                var main = Application.OpenForms["MainForm"] as MainForm;
+                if (main == null || !newFileDialogShown || step > 0 && !settingsShown)
+                {
+                    return;
+                }
+                step++;
+                if (step == 1)
+                {
+                    title = main.Text;
+                    containerEmpty = main.DocumentViewContainer.Tabs.Count == 0 && main.DocumentViewContainer.SelectedView == null;
+                    using (Process second = StartProgram())
+                    {
+                        second.WaitForExit(60000);
+                        secondStartExitCode = second.HasExited ? second.ExitCode : -2;
+                        if (!second.HasExited) second.Kill();
+                    }
+                    ToolStripMenuItem settings = main.MainMenuStrip.Items.OfType<ToolStripMenuItem>()
+                        .SelectMany(i => i.DropDownItems.OfType<ToolStripMenuItem>()).First(i => i.Name == "tsmiSettings");
+                    main.BeginInvoke((Action)settings.PerformClick);
+                }
+                else
+                {
+                    timer.Stop();
+                    main.Close();
+                }
+            };
+
+            // The program's own UI thread: no test framework synchronization context, so the
+            // splash screen's worker reports back to the thread that shows it.
+            Exception error = null;
+            var ui = new Thread(() =>
+            {
+                try
+                {
+                    timer.Start();
+                    typeof(MainForm).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] });
+                }
+                catch (Exception ex)
+                {
+                    error = ex;
+                }
+            });
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.Start();
+            Assert.True(ui.Join(TimeSpan.FromMinutes(4)), "the program did not end");
+            Assert.Null(error);
+
+            Assert.True(newFileDialogShown, "the new-document dialog did not open");
+            Assert.True(containerEmpty, "the container was not empty");
+            Assert.Contains("3.3.", title);
+            Assert.True(settingsShown, "the settings dialog did not open");
+            // The second start found this one through the mutex and ended without a licence check.
+            Assert.Equal(0, secondStartExitCode);
+        }
+
+        /// <summary>
+        /// Finds a top-level window of the X display by its title and closes it as the window
+        /// manager's close button does (WM_DELETE_WINDOW).
+        /// </summary>
+        static class X11
+        {
+            [DllImport("libX11.so.6")] static extern IntPtr XOpenDisplay(IntPtr name);
+            [DllImport("libX11.so.6")] static extern int XCloseDisplay(IntPtr display);
+            [DllImport("libX11.so.6")] static extern IntPtr XDefaultRootWindow(IntPtr display);
+            [DllImport("libX11.so.6")] static extern int XQueryTree(IntPtr display, IntPtr window, out IntPtr root, out IntPtr parent, out IntPtr children, out int count);
+            [DllImport("libX11.so.6")] static extern int XFetchName(IntPtr display, IntPtr window, out IntPtr name);
+            [DllImport("libX11.so.6")] static extern int XFree(IntPtr data);
+            [DllImport("libX11.so.6")] static extern IntPtr XInternAtom(IntPtr display, string name, bool onlyIfExists);
+            [DllImport("libX11.so.6")] static extern int XSendEvent(IntPtr display, IntPtr window, bool propagate, IntPtr mask, ref XClientMessageEvent ev);
+            [DllImport("libX11.so.6")] static extern int XFlush(IntPtr display);
+
+            [StructLayout(LayoutKind.Sequential)]
+            struct XClientMessageEvent
+            {
+                public int type;
+                public IntPtr serial;
+                public int send_event;
+                public IntPtr display;
+                public IntPtr window;
+                public IntPtr message_type;
+                public int format;
+                public IntPtr l0, l1, l2, l3, l4;
+            }
+
+            static IntPtr Find(IntPtr display, IntPtr window, string title)
+            {
+                IntPtr name;
+                if (XFetchName(display, window, out name) != 0 && name != IntPtr.Zero)
+                {
+                    string text = Marshal.PtrToStringAnsi(name);
+                    XFree(name);
+                    if (text == title) return window;
+                }
+                IntPtr root, parent, children;
+                int count;
+                if (XQueryTree(display, window, out root, out parent, out children, out count) == 0) return IntPtr.Zero;
+                try
+                {
+                    for (int i = 0; i < count; i++)
+                    {
+                        IntPtr found = Find(display, Marshal.ReadIntPtr(children, i * IntPtr.Size), title);
+                        if (found != IntPtr.Zero) return found;
+                    }
+                }
+                finally
+                {
+                    if (children != IntPtr.Zero) XFree(children);
+                }
+                return IntPtr.Zero;
+            }
+
+            public static bool WaitAndClose(string title, TimeSpan timeout)
+            {
+                IntPtr display = XOpenDisplay(IntPtr.Zero);
+                Assert.NotEqual(IntPtr.Zero, display);
+                try
+                {
+                    var watch = Stopwatch.StartNew();
+                    while (watch.Elapsed < timeout)
+                    {
+                        IntPtr window = Find(display, XDefaultRootWindow(display), title);
+                        if (window != IntPtr.Zero)
+                        {
+                            var ev = new XClientMessageEvent
+                            {
+                                type = 33, // ClientMessage
+                                display = display,
+                                window = window,
+                                message_type = XInternAtom(display, "WM_PROTOCOLS", false),
+                                format = 32,
+                                l0 = XInternAtom(display, "WM_DELETE_WINDOW", false),
+                            };
+                            XSendEvent(display, window, false, IntPtr.Zero, ref ev);
+                            XFlush(display);
+                            return true;
+                        }
+                        System.Threading.Thread.Sleep(250);
+                    }
+                    return false;
+                }
+                finally
+                {
+                    XCloseDisplay(display);
+                }
+            }
+        }
+    }
+}

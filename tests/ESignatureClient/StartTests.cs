@@ -73,7 +73,7 @@ namespace Security.Tests.ESignatureClient
             int step = 0;
             bool newFileDialogShown = false, settingsShown = false, containerEmpty = false;
             int secondStartExitCode = -1;
-            string title = null;
+            string title = null, fileMenu = null;
             var timer = new System.Windows.Forms.Timer { Interval = 100 };
             timer.Tick += (s, e) =>
             {
@@ -96,6 +96,8 @@ namespace Security.Tests.ESignatureClient
                 {
                     title = main.Text;
                     containerEmpty = main.DocumentViewContainer.Tabs.Count == 0 && main.DocumentViewContainer.SelectedView == null;
+                    // The container's File menu merged into the main window's File menu.
+                    fileMenu = string.Join(",", ((ToolStripMenuItem)main.MainMenuStrip.Items[0]).DropDownItems.Cast<ToolStripItem>().Select(i => i.Name));
                     using (Process second = StartProgram())
                     {
                         second.WaitForExit(60000);
@@ -136,6 +138,7 @@ namespace Security.Tests.ESignatureClient
             Assert.True(newFileDialogShown, "the new-document dialog did not open");
             Assert.True(containerEmpty, "the container was not empty");
             Assert.Contains("3.3.", title);
+            Assert.Equal("tsmiNew,tsmiOpen,tsmiSave,tsmiSaveAs,toolStripSeparator1,tsmiRecentFiles,tsmiExitSeparator,tsmiExit", fileMenu);
             Assert.True(settingsShown, "the settings dialog did not open");
             // The second start found this one through the mutex and ended without a licence check.
             Assert.Equal(0, secondStartExitCode);

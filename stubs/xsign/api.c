@@ -57,7 +57,12 @@ EXPORT uint32_t XS_Register(void *p) { (void)p; return XSR_NOT_REGISTERED; }
  * referenced by the SHA-1 thumbprint of its certificate. Stored Base64 in *out. */
 static int cert_from_data(const void *cd, char **out)
 {
-    if (!cd) { free(*out); *out = NULL; return XSR_OK; }
+    const char *p0 = cd ? rd_ptr(cd, CERT_PATH) : NULL;
+    if (!cd || (rd_u32(cd, CERT_KEYFORM) == KEYFORM_CERT && p0 && !*p0)) {   /* cleared */
+        free(*out);
+        *out = NULL;
+        return XSR_OK;
+    }
     uint32_t form = rd_u32(cd, CERT_KEYFORM);
     const char *path = rd_ptr(cd, CERT_PATH), *cpath = rd_ptr(cd, CERT_CERTPATH);
     const XS_BUFFER *b = rd_ptr(cd, CERT_BUFFER);
@@ -92,7 +97,9 @@ EXPORT uint32_t XS_SetOption(uint32_t id, uintptr_t v)
     case 0: S.ades = (uint32_t)v; break;                               /* AdES type */
     case 69: S.level = (uint32_t)v; break;                             /* signature level */
     case 5: S.status_cb = (uint32_t (*)(const char *))v; break;         /* status callback */
-    case 13: return (uint32_t)cert_from_data((const void *)v, &S.cert_b64);      /* signing certificate */
+    case 13:                                                           /* signing certificate */
+        S.cert_has_key = v && rd_u32((const void *)v, CERT_KEYFORM) != KEYFORM_CERT;
+        return (uint32_t)cert_from_data((const void *)v, &S.cert_b64);
     case 28: return (uint32_t)cert_from_data((const void *)v, &S.enc_cert_b64);  /* encrypting certificate */
     case 34: {                                                          /* custom namespace */
         const char *ns = v ? rd_ptr((const void *)v, 8) : NULL;

@@ -60,6 +60,8 @@ typedef struct {
     int initialized, accept_next;
     uint32_t (*status_cb)(const char *);
     char *cert_b64;               /* signer certificate (Base64 DER) */
+    int cert_has_key;             /* set with its key (PFX, PEM, token or store); without one,
+                                     signatures wait for a signed hash made elsewhere */
     char *enc_cert_b64;           /* encrypting certificate */
     char *mass_id;                /* remote/mass signing session: signatures wait for a signed hash */
     char *ns;                     /* custom namespace new dossiers take (schema dossiers) */

@@ -84,6 +84,26 @@ namespace Security.Tests.XSignEngine
             }
         }
 
+        /// <summary>
+        /// The programs' way to name the signer: a certificate of the user's store (with its key
+        /// there), handed to the engine by its thumbprint.
+        /// </summary>
+        private static void UseSigner(XSignSession session, X509Certificate2 cert)
+        {
+            X509Store store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
+            store.Open(OpenFlags.ReadWrite);
+            store.Add(cert);
+            try
+            {
+                session.SetSigningCertificate(cert, null, null);
+            }
+            finally
+            {
+                store.Remove(cert);
+                store.Close();
+            }
+        }
+
         private static SignProperties NoProperties()
         {
             return new SignProperties(null, null, null, null, null, null, null, SignatureCommentType.CT_COMMENT);
@@ -116,7 +136,7 @@ namespace Security.Tests.XSignEngine
             using (XSignSession session = Open())
             {
                 X509Certificate2 cert = SignerCertificate("CN=Teszt Aláíró, O=Teszt");
-                session.SetSigningCertificateFromBuffer(cert.RawData);
+                UseSigner(session, cert);
                 using (ES3Dossier dossier = session.NewDossier())
                 {
                     dossier.InsertDocument(Encoding.UTF8.GetBytes("első dokumentum"), "elso.txt", Transformations.Base64);
@@ -145,7 +165,7 @@ namespace Security.Tests.XSignEngine
         {
             using (XSignSession session = Open())
             {
-                session.SetSigningCertificateFromBuffer(SignerCertificate("CN=Teszt Aláíró").RawData);
+                UseSigner(session, SignerCertificate("CN=Teszt Aláíró"));
                 byte[] saved;
                 using (ES3Dossier dossier = session.NewDossier())
                 {
@@ -161,6 +181,23 @@ namespace Security.Tests.XSignEngine
                     DossierValidationResult report = new DossierValidationResult(changed.Validate(true, true, true, false));
                     Assert.False(report.GetSignatureValidationResults().Single().Valid);
                 }
+            }
+        }
+
+        [Fact]
+        public void SignatureWithAKeylessCertificateWaitsForItsSignedHash()
+        {
+            using (XSignSession session = Open())
+            using (ES3Dossier dossier = session.NewDossier())
+            {
+                session.SetSigningCertificateFromBuffer(SignerCertificate("CN=Telefonos Aláíró").RawData);
+                dossier.InsertDocument(Encoding.UTF8.GetBytes("mobilon aláírandó"), "m.txt", Transformations.Base64);
+                ES3Signature signature = dossier.Sign(NoProperties(), null);
+                Assert.Equal(XSignSignatureValidationResult.Invalid, signature.Validate());
+                byte[] unsignedHash = Convert.FromBase64String(signature.GetUnsignedHashBase64());
+                Assert.Equal(32, unsignedHash.Length);
+                signature.SetSignedHashBase64(Convert.ToBase64String(Enumerable.Reverse(unsignedHash).ToArray()));
+                Assert.Equal(XSignSignatureValidationResult.OK, signature.Validate());
             }
         }
 
@@ -184,7 +221,7 @@ namespace Security.Tests.XSignEngine
             string first = WriteFile("egy.txt", "egy"), second = WriteFile("ket to.txt", "kettő");
             using (XSignSession session = Open())
             {
-                session.SetSigningCertificateFromBuffer(SignerCertificate("CN=Fájlaláíró").RawData);
+                UseSigner(session, SignerCertificate("CN=Fájlaláíró"));
                 using (var signed = session.SignFiles(new[] { new Uri(first), new Uri(second) }, new[] { "text/plain", "text/plain" }))
                 {
                     var signature = signed.GetSignatures().Single();
@@ -239,7 +276,7 @@ namespace Security.Tests.XSignEngine
             using (XSignSession session = Open())
             {
                 X509Certificate2 cert = SignerCertificate("CN=PDF Aláíró");
-                session.SetSigningCertificateFromBuffer(cert.RawData);
+                UseSigner(session, cert);
                 using (PdfDocument pdf = session.OpenPdfDocument(path))
                 {
                     pdf.Sign();
@@ -264,7 +301,7 @@ namespace Security.Tests.XSignEngine
             string path = Path.Combine(mDir, "tarolo.asice");
             using (XSignSession session = Open())
             {
-                session.SetSigningCertificateFromBuffer(SignerCertificate("CN=ASiC Aláíró").RawData);
+                UseSigner(session, SignerCertificate("CN=ASiC Aláíró"));
                 using (ASiCContainer container = session.NewASiCContainer())
                 {
                     IASiCDocument document = container.AddDocument(Encoding.UTF8.GetBytes("tartalom"), "szerzodes.txt");
@@ -287,7 +324,7 @@ namespace Security.Tests.XSignEngine
             string file = WriteFile("level.txt", "átadott tartalom");
             using (XSignSession session = Open())
             {
-                session.SetSigningCertificateFromBuffer(SignerCertificate("CN=Átvevő").RawData);
+                UseSigner(session, SignerCertificate("CN=Átvevő"));
                 var ack = session.CreateAcknowledgement(file, AcknowledgementVersion.XS_ACKNOWLEDGEMENT_VERSION_1);
                 ack.CheckAcknowledgement(file);
                 Assert.Throws<CorruptSignatureException>(() => ack.CheckAcknowledgement(WriteFile("masik.txt", "más tartalom")));

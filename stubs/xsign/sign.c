@@ -211,9 +211,15 @@ void validation_xml(obj_t *c, int recursive, buf_t *b)
         buf_t m = {0};
         buf_str(&m, "<metadata>");
         for (int i = 0; i < c->nmeta; i++) {
-            buf_fmt(&m, "<%s>", c->meta[i].key);
+            /* the key as an element name: characters a name can't hold become '_' */
+            char *k = strdup(c->meta[i].key);
+            for (char *q = k; *q; q++)
+                if (!(isalnum((unsigned char)*q) || *q == '_' || *q == '-' || *q == '.' || (unsigned char)*q >= 0x80) ||
+                    (q == k && (isdigit((unsigned char)*q) || *q == '-' || *q == '.'))) *q = '_';
+            buf_fmt(&m, "<%s>", *k ? k : "_");
             buf_xml(&m, c->meta[i].val);
-            buf_fmt(&m, "</%s>", c->meta[i].key);
+            buf_fmt(&m, "</%s>", *k ? k : "_");
+            free(k);
         }
         buf_str(&m, "</metadata>");
         buf_str(b, " Metadata=\"");

@@ -13,7 +13,7 @@ static void asic_init(obj_t *c)
     char t[32];
     now_iso(t);
     obj_set(&c->created, t);
-    c->asic_main = 1;                                 /* ASiC-E */
+    c->asic_main = 2;                                 /* ASiC-E (ASiCMainType) */
     c->asic_sub = 1;                                  /* XAdES */
     c->asic_limit = 100 * 1024 * 1024;
     obj_set(&c->asic_mime, "application/vnd.etsi.asic-e+zip");

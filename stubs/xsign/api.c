@@ -367,6 +367,36 @@ EXPORT uint32_t XS_SignDocuments(const void *data)
     return XSR_OK;
 }
 
+/* A signature or time stamp over one document (XS_SIGN_DOCUMENT_DATA, Pack=1 {structSize;
+ * XS_SIGN_PROPERTIES*@4}). */
+static uint32_t sign_document(uint32_t h, const void *props, uint32_t *sig, int type)
+{
+    NEED_INIT();
+    obj_t *d = obj_get(h, K_DOC), *s;
+    if (!d) return XSR_INVALID_HANDLE_ERROR;
+    if (!sig) return XSR_ARGUMENTS_BAD;
+    int rc = sign_new(d->owner, K_SIG, type, props, &s);
+    if (rc) return (uint32_t)rc;
+    for (int i = 0; i < s->nrefs; i++) { free(s->ref_id[i]); free(s->ref_hash[i]); }
+    s->nrefs = 0;
+    sig_add_ref(s, d);
+    if (s->comment_doc) sig_add_ref(s, s->comment_doc);
+    sig_unsigned_hash(s);
+    *sig = s->h;
+    return XSR_OK;
+}
+
+EXPORT uint32_t XS_SignDocument(uint32_t h, const void *data, uint32_t *sig)
+{
+    return sign_document(h, data ? rd_ptr(data, 4) : NULL, sig, ST_SIGNATURE);
+}
+
+EXPORT uint32_t XS_TimeStampDocument(uint32_t h, const void *data, uint32_t *sig)
+{
+    (void)data;
+    return sign_document(h, NULL, sig, ST_TIMESTAMP);
+}
+
 EXPORT uint32_t XS_ValidateSignature(uint32_t h, void *p)
 {
     (void)p;

@@ -140,7 +140,7 @@ EXPORT uint32_t XS_SetInformation(uint32_t h, uint32_t id, void *v)
     obj_t *o = h ? obj_get(h, 0) : S.root;
     if (!o) return XSR_INVALID_HANDLE_ERROR;
     switch (id) {
-    case 0: obj_set(o->kind == K_ASICDOC ? &o->title : &o->title, v); return XSR_OK;
+    case 0: obj_set(&o->title, v); return XSR_OK;
     case 24: obj_set(&o->base_uri, v); return XSR_OK;
     case 26:                                                /* signed hash completes a signature */
         if (!o->pending && o->kind != K_SIG && o->kind != K_ASICSIG) return XSR_INVALID_OPERATION;

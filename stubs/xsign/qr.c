@@ -1,7 +1,7 @@
 /*
  * Stand-in for the native signing engine xsign.dll: the QR code of a remote signing session's
  * URI (XS_ESign_GetQRCode). Byte mode, error correction level L, versions 1-10, mask 0, drawn
- * as a 1-bit BMP (or PNG-less: the engine offers BMP only) with a four-module quiet zone.
+ * as a 1-bit BMP (whichever type is asked for) with a four-module quiet zone.
  */
 #include "engine.h"
 

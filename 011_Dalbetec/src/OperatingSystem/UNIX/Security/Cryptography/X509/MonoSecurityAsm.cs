@@ -10,7 +10,9 @@ namespace Dalbetec.OperatingSystem.UNIX.Security.Cryptography.X509
     /// <summary>
     /// Opens Mono's own file-based certificate store for the UNIX store. Mono keeps the private
     /// keys of that store unprotected, so the password provider is not asked, and it has no
-    /// PKCS#11 module loader, so the PKCS#11 library paths add no certificates.
+    /// PKCS#11 module loader, so the PKCS#11 library paths add no certificates. Windows always has
+    /// the standard stores; Mono makes a store's folder only when it is first opened for writing,
+    /// so OpenExistingOnly is not passed on.
     /// </summary>
     internal static class MonoSecurityAsm
     {
@@ -18,7 +20,7 @@ namespace Dalbetec.OperatingSystem.UNIX.Security.Cryptography.X509
             IEnumerable<string> pkcs11LibPaths, IPasswordProvider passwordProvider)
         {
             // The framework's X509Store is Mono's store on this platform.
-            return new Win32X509Store(storeName, storeLocation, openFlags);
+            return new Win32X509Store(storeName, storeLocation, openFlags & ~OpenFlags.OpenExistingOnly);
         }
     }
 }

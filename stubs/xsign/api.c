@@ -156,7 +156,7 @@ EXPORT uint32_t XS_OpenDossier(const void *data, uint32_t *h)
     uint8_t *bytes;
     size_t n;
     if (path) { if (read_file(path, &bytes, &n)) return XSR_FILE_READ_ERROR; }
-    else if (buf && buf->pBuffer) { n = buf->bufferLength; bytes = malloc(n + 1); memcpy(bytes, buf->pBuffer, n); }
+    else if (buf && buf->pBuffer) { n = buf->bufferLength; bytes = malloc(n + 1); memcpy(bytes, buf->pBuffer, n); bytes[n] = 0; }
     else return XSR_ARGUMENTS_BAD;
     obj_t *d = container_parse(bytes, n, K_DOSSIER);
     if (!d && pass_all) {
@@ -217,8 +217,8 @@ obj_t *doc_from_insert(obj_t *c, const void *ins, int *rc)
     size_t n;
     *rc = XSR_OK;
     if (path) { if (read_file(path, &data, &n)) { *rc = XSR_FILE_READ_ERROR; return NULL; } }
-    else if (buf && buf->pBuffer) { n = buf->bufferLength; data = malloc(n + 1); memcpy(data, buf->pBuffer, n); }
-    else if (buf) { n = 0; data = malloc(1); }
+    else if (buf && buf->pBuffer) { n = buf->bufferLength; data = malloc(n + 1); memcpy(data, buf->pBuffer, n); data[n] = 0; }
+    else if (buf) { n = 0; data = calloc(1, 1); }
     else { *rc = XSR_ARGUMENTS_BAD; return NULL; }
     obj_t *d = obj_new(K_DOC, c);
     char t[32];
@@ -494,7 +494,7 @@ EXPORT uint32_t XS_CreateAcknowledgement(const void *data, uint32_t *h)
     uint8_t *bytes;
     size_t n;
     if (path) { if (read_file(path, &bytes, &n)) return XSR_FILE_READ_ERROR; }
-    else if (buf && buf->pBuffer) { n = buf->bufferLength; bytes = malloc(n + 1); memcpy(bytes, buf->pBuffer, n); }
+    else if (buf && buf->pBuffer) { n = buf->bufferLength; bytes = malloc(n + 1); memcpy(bytes, buf->pBuffer, n); bytes[n] = 0; }
     else return XSR_ARGUMENTS_BAD;
     char hash[65], t[32];
     sha256_hex(bytes, n, hash);

@@ -134,6 +134,7 @@ int io_read(const XS_IO_DATA *io, uint8_t **data, size_t *len)
         *len = io->pBuffer->bufferLength;
         *data = malloc(*len + 1);
         memcpy(*data, io->pBuffer->pBuffer, *len);
+        (*data)[*len] = 0;
         return XSR_OK;
     }
     return XSR_ARGUMENTS_BAD;
@@ -286,7 +287,11 @@ obj_t *container_parse(const uint8_t *data, size_t len, int kind)
         char key[32];
         size_t n;
         const uint8_t *nl = memchr(p, '\n', (size_t)(e - p));
-        if (!nl || sscanf((const char *)p, "%31s %zu", key, &n) != 2) break;
+        char line[64];
+        if (!nl || nl - p >= (long)sizeof line) break;
+        memcpy(line, p, (size_t)(nl - p));
+        line[nl - p] = 0;
+        if (sscanf(line, "%31s %zu", key, &n) != 2) break;
         p = nl + 1;
         if ((size_t)(e - p) < n + 1) break;
         char *v = malloc(n + 1);

@@ -78,7 +78,7 @@ obj_t *pdf_parse(uint8_t *data, size_t len)
         free(v);
         free(rec);
         s->pdf_start = i;
-        const uint8_t *eof = (const uint8_t *)strstr((const char *)e, "%%EOF\n");
+        const uint8_t *eof = memmem(e, len - (size_t)(e - data), "%%EOF\n", 6);
         s->pdf_end = eof ? (size_t)(eof - data) + 6 : (size_t)(e - data) + 1;
         list_add(&pdf->sigs, s);
         i = s->pdf_end - 1;

@@ -10,6 +10,7 @@
 #include <sys/time.h>
 #include <unistd.h>
 #include <errno.h>
+#include <poll.h>
 
 /* Sends one request; returns the HTTP status (0 when the server can't be reached) and the body
  * in resp (malloc'd). ctype_out receives the response's Content-Type when not NULL. */
@@ -37,7 +38,18 @@ int http_request(const char *method, const char *url, const char *ctype, const v
     int fd = -1;
     for (struct addrinfo *a = ai; a && fd < 0; a = a->ai_next) {
         fd = socket(a->ai_family, a->ai_socktype, a->ai_protocol);
-        if (fd >= 0 && connect(fd, a->ai_addr, a->ai_addrlen)) { close(fd); fd = -1; }
+        if (fd >= 0 && connect(fd, a->ai_addr, a->ai_addrlen)) {
+            int err = errno;
+            if (err == EINTR) {                   /* interrupted: the connect goes on; wait for it */
+                struct pollfd pf = {fd, POLLOUT, 0};
+                socklen_t el = sizeof err;
+                int pr;
+                while ((pr = poll(&pf, 1, 30000)) < 0 && errno == EINTR) {}
+                if (pr == 1 && !getsockopt(fd, SOL_SOCKET, SO_ERROR, &err, &el) && !err) continue;
+            }
+            close(fd);
+            fd = -1;
+        }
     }
     freeaddrinfo(ai);
     if (fd < 0) return 0;

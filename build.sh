@@ -10,4 +10,4 @@ for d in stubs/*/; do
 done
 dotnet build Security.sln -nologo -v q
 [ "${1:-test}" = build ] && exit 0
-xvfb-run -a dotnet test Security.sln --no-build -nologo
+xvfb-run -a dotnet test Security.sln --no-build -nologo --blame-hang-timeout 10m

@@ -1625,7 +1625,7 @@ namespace Dalbetec.XSign4Net
                 keyTypeToSet = KeyType.XS_KEYFORM_PFX;
             }
 
-            SetKeyV2(XS_OPTION_ID.XSO_SIGNING_CERTIFICATE, pkcs11LibPath, keyTypeToSet,
+            SetKeyV2(option, pkcs11LibPath, keyTypeToSet,
                      KeyRefType.CertificateSHA1Fingerprint, certificate.Thumbprint,
                      null, password, null, null, AuthServiceType.NONE, false);
         }

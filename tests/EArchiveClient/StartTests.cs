@@ -3,6 +3,7 @@ using System.CodeDom.Compiler;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text;
 using Dalbetec.ArchivesClient.Mass;
 using Dalbetec.ArchivesClient.Mass.Misc;
 using Dalbetec.eArchivum;
@@ -95,7 +96,7 @@ static class Launcher {
         public void StartOpensTheMainWindowWithItsFoldersAndRenewsTheCertificateStore()
         {
             string home = NewHome();
-            string output = Run(home, true, "mono", Quote(mLauncher.Exe), null, out bool exited);
+            string output = Run(home, Quote(mLauncher.Exe), out bool exited);
 
             Assert.True(exited, output);
             Assert.DoesNotContain("LEFT OPEN", output);
@@ -111,14 +112,14 @@ static class Launcher {
         public void HelpAndFilesWithoutWindowWorkFromTheCommandLine()
         {
             string home = NewHome();
-            string help = Run(home, true, "mono", Quote(mLauncher.Exe) + " --help", null, out bool exited);
+            string help = Run(home, Quote(mLauncher.Exe) + " --help", out bool exited);
             Assert.True(exited, help);
             Assert.Contains(CommandLineParser.GetHelp().Replace("\r", ""), help.Replace("\r", ""));
 
             string[] files = { Path.Combine(home, "a.es3"), Path.Combine(home, "b.es3") };
             foreach (string file in files)
                 File.WriteAllText(file, Guid.NewGuid().ToString());
-            string added = Run(home, true, "mono", Quote(mLauncher.Exe) + " --noui " + Quote(files[0]) + " " + Quote(files[1]), null, out exited);
+            string added = Run(home, Quote(mLauncher.Exe) + " --noui " + Quote(files[0]) + " " + Quote(files[1]), out exited);
             Assert.True(exited, added);
             Assert.DoesNotContain("LEFT OPEN", added);
             Assert.DoesNotContain("MAINFORM", added);
@@ -131,20 +132,35 @@ static class Launcher {
 
         /// <summary>
         /// The program as it is started: it stops at the licence check with its own registration
-        /// message, and a second start while an instance runs hands over and ends.
+        /// message, and a second start while that instance runs hands over and ends.
         /// </summary>
         [Fact]
         public void ProgramStopsAtTheLicenceCheckAndASecondStartHandsOver()
         {
-            string licence = Run(NewHome(), true, "mono", "eArchivum.exe --debug", "XSign not registered", out bool exited);
-            Assert.False(exited, licence);
-            Assert.Contains("XSign not registered", licence);
+            string home = NewHome();
+            var first = new StringBuilder();
+            using (Process firstProcess = Start(home, "eArchivum.exe --debug", first))
+            {
+                try
+                {
+                    bool exited = WaitFor(firstProcess, first, "XSign not registered");
+                    Assert.Contains("XSign not registered", Text(first));
+                    Assert.False(exited, Text(first));
 
-            // This process now runs as the first instance; the child shares its lock folder.
-            Assert.False(ApplicationEx.IsAlreadyRunning());
-            string second = Run(NewHome(), false, "mono", "eArchivum.exe --debug", "Switching to already running instance", out exited);
-            Assert.True(exited, second);
-            Assert.Contains("Switching to already running instance", second);
+                    var second = new StringBuilder();
+                    using (Process secondProcess = Start(home, "eArchivum.exe --debug", second))
+                    {
+                        exited = WaitFor(secondProcess, second, null);
+                        Assert.Contains("Switching to already running instance", Text(second));
+                        Assert.True(exited, Text(second));
+                    }
+                }
+                finally
+                {
+                    if (!firstProcess.HasExited)
+                        firstProcess.Kill();
+                }
+            }
         }
 
         private static string Quote(string path)
@@ -152,14 +168,19 @@ static class Launcher {
             return "\"" + path + "\"";
         }
 
-        /// <summary>
-        /// Runs a command in the program's folder with HOME and the config folder (and, with
-        /// ownLock, the single-instance lock folder) under home; returns its output once it shows
-        /// the expected line (then ends it) or it exits, within 3 minutes.
-        /// </summary>
-        private string Run(string home, bool ownLock, string command, string arguments, string expected, out bool exited)
+        private static string Text(StringBuilder output)
         {
-            var info = new ProcessStartInfo(command, arguments)
+            lock (output)
+                return output.ToString();
+        }
+
+        /// <summary>
+        /// Starts mono with the arguments in the program's folder, with HOME, the config folder
+        /// and the single-instance lock folder under home, collecting its output.
+        /// </summary>
+        private Process Start(string home, string arguments, StringBuilder output)
+        {
+            var info = new ProcessStartInfo("mono", arguments)
             {
                 WorkingDirectory = mLauncher.ProgramDir,
                 UseShellExecute = false,
@@ -168,37 +189,49 @@ static class Launcher {
             };
             info.EnvironmentVariables["HOME"] = home;
             info.EnvironmentVariables["XDG_CONFIG_HOME"] = home;
-            if (ownLock)
-                info.EnvironmentVariables["TMPDIR"] = home;
+            info.EnvironmentVariables["TMPDIR"] = home;
             info.EnvironmentVariables["MONO_IOMAP"] = "all";
-            var output = new System.Text.StringBuilder();
-            using (var process = new Process { StartInfo = info })
+            var process = new Process { StartInfo = info };
+            DataReceivedEventHandler collect = (s, e) => { lock (output) output.AppendLine(e.Data); };
+            process.OutputDataReceived += collect;
+            process.ErrorDataReceived += collect;
+            process.Start();
+            process.BeginOutputReadLine();
+            process.BeginErrorReadLine();
+            return process;
+        }
+
+        /// <summary>
+        /// Waits up to 3 minutes until the process exits (true) or its output shows the expected
+        /// line (false).
+        /// </summary>
+        private static bool WaitFor(Process process, StringBuilder output, string expected)
+        {
+            DateTime end = DateTime.Now.AddMinutes(3);
+            while (DateTime.Now < end)
             {
-                DataReceivedEventHandler collect = (s, e) => { lock (output) output.AppendLine(e.Data); };
-                process.OutputDataReceived += collect;
-                process.ErrorDataReceived += collect;
-                process.Start();
-                process.BeginOutputReadLine();
-                process.BeginErrorReadLine();
-                DateTime end = DateTime.Now.AddMinutes(3);
-                exited = false;
-                while (DateTime.Now < end)
+                if (process.WaitForExit(500))
                 {
-                    if (process.WaitForExit(500))
-                    {
-                        process.WaitForExit();
-                        exited = true;
-                        break;
-                    }
-                    lock (output)
-                        if (expected != null && output.ToString().Contains(expected))
-                            break;
+                    process.WaitForExit();
+                    return true;
                 }
+                if (expected != null && Text(output).Contains(expected))
+                    return false;
+            }
+            return false;
+        }
+
+        /// <summary>Runs mono with the arguments to its end (killed after 3 minutes).</summary>
+        private string Run(string home, string arguments, out bool exited)
+        {
+            var output = new StringBuilder();
+            using (Process process = Start(home, arguments, output))
+            {
+                exited = WaitFor(process, output, null);
                 if (!exited)
                     process.Kill();
             }
-            lock (output)
-                return output.ToString();
+            return Text(output);
         }
     }
 }

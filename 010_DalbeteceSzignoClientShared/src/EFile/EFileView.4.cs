@@ -1170,7 +1170,7 @@ namespace Dalbetec.eSzigno.Client.Shared.EFile
                 }
                 if (!File.Exists(dossierPath))
                 {
-                    using (var ofd = new OpenFileDialog { Filter = DocumentType.EFILE.FileFilter + "|" + mLoc.all_files })
+                    using (var ofd = new OpenFileDialog { Filter = DocumentType.EFILE.FileFilter + "|" + mLoc.all_files + " (*.*)|*.*" })
                     {
                         if (ofd.ShowDialog(Application.OpenForms["MainForm"]) != DialogResult.OK)
                         {

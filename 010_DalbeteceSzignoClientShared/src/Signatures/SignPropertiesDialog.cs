@@ -208,7 +208,7 @@ namespace Dalbetec.eSzigno.Client.Shared.Signatures
                 mComment.ReadOnly = false;
                 return;
             }
-            using (var dialog = new OpenFileDialog { Filter = LocalizedString.Instance.all_files })
+            using (var dialog = new OpenFileDialog { Filter = LocalizedString.Instance.all_files + " (*.*)|*.*" })
             {
                 if (dialog.ShowDialog(this) == DialogResult.OK)
                 {

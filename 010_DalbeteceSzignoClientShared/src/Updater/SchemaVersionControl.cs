@@ -35,9 +35,9 @@ namespace Dalbetec.eSzigno.Client.Shared.Updater
                 mSchemaRelativePaths = new List<string>();
                 mCachedSchemas = new List<string>();
                 mSchemaZipUrl = "";
-                mSchemaDirPath = Folders.WorkDirectory.FullName + "\\schemas\\" + downloadedSchemaName;
-                mSchemaZipPath = Folders.TempDirectory.FullName + "\\" + downloadedSchemaName + ".zip";
-                mSchemaTxtPath = mSchemaDirPath + "\\" + downloadedSchemaName + ".txt";
+                mSchemaDirPath = Path.Combine(Folders.WorkDirectory.FullName, "schemas", downloadedSchemaName);
+                mSchemaZipPath = Path.Combine(Folders.TempDirectory.FullName, downloadedSchemaName + ".zip");
+                mSchemaTxtPath = Path.Combine(mSchemaDirPath, downloadedSchemaName + ".txt");
             }
         }
 

@@ -75,6 +75,10 @@ namespace Dalbetec.eArchivum.Winforms
                 mPop3Port = keys.Pop3Port;
                 mPop3UserName = keys.UserName;
                 mPop3Password = keys.Password;
+                if (string.IsNullOrEmpty(keys.AcknowledgementDestinationDirectory))
+                {
+                    throw new ArchivesConfigurationException("Nincs megadva az átvételi elismervények mentési helye.");
+                }
             }
             if (string.IsNullOrEmpty(mPop3Server) || string.IsNullOrEmpty(mPop3UserName))
             {

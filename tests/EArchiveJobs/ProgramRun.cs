@@ -1,0 +1,252 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Security.Cryptography.X509Certificates;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using Dalbetec.ArchivesClient.Mass;
+using Dalbetec.eArchivum;
+using Dalbetec.eArchivum.Winforms;
+using Dalbetec.XSign4Net;
+using Dalbetec.XSign4Net.ES3;
+using Services;
+using Dalbetec.ArchivesClient.Mass.Misc;
+using Dalbetec.eArchivum.Winforms.Views;
+using Xunit;
+
+namespace Security.Tests.EArchiveJobs
+{
+    /// <summary>
+    /// The started e-archive client: its own entry point on a UI thread of its own, behind the
+    /// licence check (the test's XSSTUB_AcceptRegistration), with its settings pointing at the
+    /// services stand-in started on free ports and an empty register. Each timer tick hands the
+    /// current step the main window and the topmost dialog; a step returns true when it is done.
+    /// </summary>
+    sealed class ProgramRun : IDisposable
+    {
+        [DllImport("xsign.dll")]
+        static extern void XSSTUB_AcceptRegistration();
+
+        public readonly string Dir = Path.Combine(Path.GetTempPath(), "earch-jobs-" + Guid.NewGuid().ToString("N"));
+        public readonly ServiceHost Host;
+        public FileManager Register;
+        public readonly string AckDirectory;
+        public static readonly string WorkDirectory;
+
+        static ProgramRun()
+        {
+            // The program's work folder (ApplicationData) is read once per process: one for all runs.
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Path.GetTempPath(), "earch-jobs-config"));
+            WorkDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Dalbetec", "eArhivum");
+        }
+
+        public ProgramRun()
+        {
+            Directory.CreateDirectory(Dir);
+            var options = new ServiceOptions { Port = FreePort(), Pop3Port = FreePort(), DataDirectory = Path.Combine(Dir, "server") };
+            Host = ServiceHost.Start(options);
+            global::Services.Program.WriteSettings(options);
+            // The acknowledgement folder, as the user sets it on the settings page.
+            AckDirectory = Path.Combine(Dir, "ack");
+            Directory.CreateDirectory(AckDirectory);
+            using (var key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"SOFTWARE\Dalbetec\e-Archivum\1.0"))
+                key.SetValue("AckDestDir", AckDirectory);
+            foreach (string file in new[] { "filemeta.xml", "filemeta.bak", "scanresult.txt" })
+                System.IO.File.Delete(Path.Combine(WorkDirectory, file));
+        }
+
+        static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        public string File(string name, string text)
+        {
+            string path = Path.Combine(Dir, name);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            System.IO.File.WriteAllText(path, text);
+            return path;
+        }
+
+        /// <summary>An e-file the archive takes: a dossier signed by the service's mobile user, whose certificate is in the user's store.</summary>
+        public string SignedEFile(string name, string text)
+        {
+            string path = Path.Combine(Dir, name);
+            X509Certificate2 owner = Host.Keys.MobileCertificate;
+            var store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
+            store.Open(OpenFlags.ReadWrite);
+            store.Add(owner);
+            store.Close();
+            XSSTUB_AcceptRegistration();
+            using (XSignSession session = new XSignSession())
+            {
+                session.Initialize(Dir, File("reg.xml", "<registration/>"), "");
+                session.SetSigningCertificate(owner, null, null);
+                using (ES3Dossier dossier = session.NewDossier())
+                {
+                    dossier.InsertDocument(Encoding.UTF8.GetBytes(text), name + ".txt", Transformations.Base64);
+                    dossier.Sign(new SignProperties(null, null, null, null, null, null, null, SignatureCommentType.CT_COMMENT), null);
+                    dossier.Save(path);
+                }
+            }
+            return path;
+        }
+
+        /// <summary>
+        /// Runs the program through the steps, then closes its window (message boxes left open
+        /// are answered with their first button) and reads its register back.
+        /// </summary>
+        public void Run(params Func<MainForm, Form, bool>[] steps)
+        {
+            XSSTUB_AcceptRegistration();
+            int step = 0;
+            Exception error = null;
+            var seen = new List<string>();
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            var timer = new System.Windows.Forms.Timer { Interval = 150 };
+            timer.Tick += (s, e) =>
+            {
+                Form[] forms;
+                try { forms = Application.OpenForms.Cast<Form>().Where(f => !f.InvokeRequired && f.Visible).ToArray(); }
+                catch (InvalidOperationException) { return; }
+                MainForm main = forms.OfType<MainForm>().FirstOrDefault();
+                Form dialog = forms.LastOrDefault(f => !(f is MainForm));
+                if (dialog != null && (seen.Count == 0 || !seen[seen.Count - 1].StartsWith(dialog.GetType().Name + ":" + dialog.Text + " ["))) seen.Add(dialog.GetType().Name + ":" + dialog.Text + " [" + MessageText(dialog) + "]");
+                if (step < steps.Length && watch.Elapsed > TimeSpan.FromSeconds(60))
+                {
+                    error = new TimeoutException("step " + step + " did not finish; windows seen: " + string.Join(", ", seen));
+                    step = steps.Length;
+                }
+                try
+                {
+                    if (step >= steps.Length)
+                    {
+                        if (dialog != null) { if (IsMessageBox(dialog)) Answer(dialog, null); else dialog.Close(); return; }
+                        if (main != null) { timer.Stop(); main.Close(); }
+                        return;
+                    }
+                    if (main == null) return;
+                    if (steps[step](main, dialog)) step++;
+                }
+                catch (Exception ex)
+                {
+                    error = error ?? new Exception("step " + step + "; windows seen: " + string.Join(", ", seen), ex);
+                    step = steps.Length;
+                }
+            };
+
+            Exception runError = null;
+            var ui = new Thread(() =>
+            {
+                try
+                {
+                    // Mono's WindowsFormsSynchronizationContext posts through one static control,
+                    // made on the first thread that used it; each run's worker results must reach
+                    // this run's thread instead.
+                    var invoker = new Control();
+                    invoker.CreateControl();
+                    typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, invoker);
+                    timer.Start();
+                    typeof(MainForm).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] });
+                }
+                catch (Exception ex)
+                {
+                    runError = ex;
+                }
+            });
+            ui.SetApartmentState(ApartmentState.STA);
+            // Started in its own folder, as the README starts it (.\trusted_certs, .\intermediate_certs).
+            string oldDirectory = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "016_DalbeteceArchivumWinforms", "bin", "Debug"));
+            ui.Start();
+            bool ended = ui.Join(TimeSpan.FromMinutes(3));
+            Environment.CurrentDirectory = oldDirectory;
+            Assert.True(ended, "the program did not end; seen: " + string.Join(", ", seen) + "; " + error);
+            if (error != null) throw new Exception("the script failed", error);
+            Assert.Null(runError);
+            Register = new FileManager(new FileInfo(Path.Combine(WorkDirectory, "filemeta.xml")), new FileInfo(Path.Combine(WorkDirectory, "filemeta.bak")), null, new FileNameGenerator());
+        }
+
+        // ---- what the steps do with the program's windows ----
+
+        /// <summary>Calls a handler or method of the main window, as its menu item, toolbar button or drop does.</summary>
+        public static object Call(MainForm main, string method, params object[] args)
+        {
+            MethodInfo m = typeof(MainForm).GetMethods(BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).First(x => x.Name == method && x.GetParameters().Length == args.Length);
+            return m.Invoke(main, args);
+        }
+
+        /// <summary>Clicks a handler after the tick, as a user does (modal dialogs it opens come to later steps).</summary>
+        public static void Later(MainForm main, string handler)
+        {
+            main.BeginInvoke((Action)(() => Call(main, handler, main, EventArgs.Empty)));
+        }
+
+        public static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
+        public static IEnumerable<Control> All(Control parent)
+        {
+            foreach (Control c in parent.Controls)
+            {
+                yield return c;
+                foreach (Control d in All(c)) yield return d;
+            }
+        }
+
+        /// <summary>Clicks the button of a form with the result (null: its first button).</summary>
+        public static void Answer(Form form, DialogResult? result)
+        {
+            Button button = All(form).OfType<Button>().First(b => result == null || b.DialogResult == result);
+            form.BeginInvoke((Action)button.PerformClick);
+        }
+
+        public static bool IsMessageBox(Form form)
+        {
+            return form != null && form.GetType().FullName.Contains("MessageBox");
+        }
+
+        public static string MessageText(Form box)
+        {
+            if (box is Dalbetec.Windows.Forms.ExceptionDialog exceptionDialog)
+                return exceptionDialog.Message + ": " + string.Join(" / ", exceptionDialog.Exceptions);
+            return string.Join("\n", All(box).Select(c => c.Text).Concat(new[] { (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(box) }).Where(t => !string.IsNullOrEmpty(t)));
+        }
+
+        /// <summary>Closes a progress dialog once its close button says it is done.</summary>
+        public static bool CloseWhenDone(Form dialog, string doneText)
+        {
+            if (dialog == null) return false;
+            Button close = All(dialog).OfType<Button>().FirstOrDefault(b => b.Enabled && b.Text == doneText);
+            if (close == null) return false;
+            dialog.BeginInvoke((Action)close.PerformClick);
+            return true;
+        }
+
+        /// <summary>Selects the register's rows in the files view (the folder "Összes" shown).</summary>
+        public static void Select(MainForm main, params string[] paths)
+        {
+            var view = Field<FilesView>(main, "mFileMetaView");
+            foreach (ListViewItem item in All(view).OfType<ListView>().SelectMany(l => l.Items.Cast<ListViewItem>()))
+                item.Selected = paths.Any(p => item.Tag is DSFileMeta.FileMetaRow row && row.Path == p);
+        }
+
+        public void Dispose()
+        {
+            Host.Dispose();
+            try { Directory.Delete(Dir, true); } catch (IOException) { }
+        }
+    }
+}

@@ -230,8 +230,12 @@ namespace Security.Tests.ESignatureJobs
             form.BeginInvoke((Action)((Button)form.AcceptButton).PerformClick);
         }
 
+        bool mDisposed;
+
         public void Dispose()
         {
+            if (mDisposed) return;
+            mDisposed = true;
             Host.Dispose();
             using (RegistryKey key = Registry.CurrentUser.CreateSubKey(KEY))
             {

@@ -75,12 +75,14 @@ namespace Dalbetec.eSzigno.Client
                     {
                         OperatingSystem.ProcessUtils.OpenFileInEszigno3(firstInstance, Path.GetFullPath(file), OPEN_COMMAND);
                     }
+                    log.Info(LocalizedString.Instance.singleton_exit);
+                    return;
                 }
                 catch (Exception ex)
                 {
-                    log.Error("The files could not be handed to the running instance.", ex);
+                    // The running instance did not take the files: this start opens them itself.
+                    log.Error(LocalizedString.Instance.singleton_fallback, ex);
                 }
-                return;
             }
 
             PreUpdate();
@@ -102,11 +104,12 @@ namespace Dalbetec.eSzigno.Client
             {
                 Application.Run(mainForm);
             }
-            // Hands the master role to the newest other instance, or clears it.
+            // Hands the master role to the newest other instance, or clears it, then gives the
+            // mutex up, so a start from now on is the first again.
             masterJanitor.Commit();
+            OperatingSystem.MutexJanitor.ReleaseMutex(masterJanitor.MutexObject);
             DeleteBackupFiles();
             xSignSession.Dispose();
-            GC.KeepAlive(masterJanitor);
         }
 
         /// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading;
@@ -17,7 +18,16 @@ namespace Security.Tests.ESignatureClient
     /// The e-signature client's start: the licence check stops it, and behind the check (the
     /// engine stand-in told to accept the registration) the start path reaches the main window.
     /// </summary>
-    [Collection("WinForms")]
+    /// <summary>
+    /// Runs alone, after the parallel tests: the program needs the process's only signing session,
+    /// and Mono's Windows Forms keeps one modal stack for all threads.
+    /// </summary>
+    [CollectionDefinition("ESignatureClientStart", DisableParallelization = true)]
+    public class ESignatureClientStartCollection
+    {
+    }
+
+    [Collection("ESignatureClientStart")]
     public class StartTests
     {
         [DllImport("xsign.dll")]
@@ -67,9 +77,29 @@ namespace Security.Tests.ESignatureClient
         [Fact]
         public void BehindTheLicenceCheckTheStartReachesTheMainWindowAndASecondStartFindsIt()
         {
+            // Waits until no other test holds the process's signing session.
+            for (int i = 0; ; i++)
+            {
+                try { new Dalbetec.XSign4Net.XSignSession().Dispose(); break; }
+                catch (InvalidOperationException) when (i < 600) { Thread.Sleep(100); }
+            }
             XSSTUB_AcceptRegistration();
             Program.DeleteBackupFiles();
+            // The single-instance mutex lives in the temp folder: one of this test's own, so no
+            // other test run on the machine counts as a running instance.
+            string tempDir = Path.Combine(Path.GetTempPath(), "eszigno3-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(tempDir);
+            string oldTempDir = Environment.GetEnvironmentVariable("TMPDIR");
+            Environment.SetEnvironmentVariable("TMPDIR", tempDir);
 
+            // A start with no "don't ask again" choice stored offers the new-document dialog.
+            Microsoft.Win32.Registry.CurrentUser.CreateSubKey(DocumentViewContainer.REG_KEY_DONTASKAGAIN)
+                .DeleteValue(DocumentViewContainer.REG_KEY_NEWFILEDIALOG, false);
+
+            // Each tick closes the dialog the program shows (the update checks may report that the
+            // update server is unreachable, or offer a newer version), then takes the next step on the main window: check it
+            // and start a second instance, open the new-document dialog from the File menu, open
+            // the settings dialog, close the window.
             int step = 0;
             bool newFileDialogShown = false, settingsShown = false, containerEmpty = false;
             int secondStartExitCode = -1;
@@ -77,41 +107,55 @@ namespace Security.Tests.ESignatureClient
             var timer = new System.Windows.Forms.Timer { Interval = 100 };
             timer.Tick += (s, e) =>
             {
-                Form[] forms = Application.OpenForms.Cast<Form>().ToArray();
-                Form dialog = forms.FirstOrDefault(f => f is NewFileDialog || f is ESzignoSettingsDialog || f is Dalbetec.Windows.Forms.ExceptionDialog);
+                Form[] forms;
+                try { forms = Application.OpenForms.Cast<Form>().ToArray(); }
+                catch (InvalidOperationException) { return; } // another thread changed the list meanwhile
+                // The schema update check reports its failure from its own thread: closed there.
+                foreach (Form other in forms.Where(f => f.InvokeRequired))
+                {
+                    other.BeginInvoke((Action)other.Close);
+                }
+                forms = forms.Where(f => !f.InvokeRequired).ToArray();
+                Form dialog = forms.FirstOrDefault(f => !(f is MainForm) && !(f is InitForm) && f.Visible);
                 if (dialog != null)
                 {
-                    newFileDialogShown |= dialog is NewFileDialog;
-                    settingsShown |= dialog is ESzignoSettingsDialog;
+                    newFileDialogShown |= dialog is NewFileDialog && step == 2;
+                    settingsShown |= dialog is ESzignoSettingsDialog && step == 3;
                     dialog.Close();
                     return;
                 }
-                var main = Application.OpenForms["MainForm"] as MainForm;
-                if (main == null || !newFileDialogShown || step > 0 && !settingsShown)
+                var main = forms.OfType<MainForm>().FirstOrDefault();
+                // The next step waits for the update checks: Mono's Windows Forms keeps one modal
+                // stack for all threads, so no dialog of this thread opens while theirs may.
+                if (main == null || !main.Visible || UpdateChecksRunning())
                 {
                     return;
                 }
-                step++;
-                if (step == 1)
+                ToolStripItem[] items = main.MainMenuStrip.Items.OfType<ToolStripMenuItem>().SelectMany(i => i.DropDownItems.Cast<ToolStripItem>()).ToArray();
+                switch (step++)
                 {
-                    title = main.Text;
-                    containerEmpty = main.DocumentViewContainer.Tabs.Count == 0 && main.DocumentViewContainer.SelectedView == null;
-                    // The container's File menu merged into the main window's File menu.
-                    fileMenu = string.Join(",", ((ToolStripMenuItem)main.MainMenuStrip.Items[0]).DropDownItems.Cast<ToolStripItem>().Select(i => i.Name));
-                    using (Process second = StartProgram())
-                    {
-                        second.WaitForExit(60000);
-                        secondStartExitCode = second.HasExited ? second.ExitCode : -2;
-                        if (!second.HasExited) second.Kill();
-                    }
-                    ToolStripMenuItem settings = main.MainMenuStrip.Items.OfType<ToolStripMenuItem>()
-                        .SelectMany(i => i.DropDownItems.OfType<ToolStripMenuItem>()).First(i => i.Name == "tsmiSettings");
-                    main.BeginInvoke((Action)settings.PerformClick);
-                }
-                else
-                {
-                    timer.Stop();
-                    main.Close();
+                    case 0:
+                        title = main.Text;
+                        containerEmpty = main.DocumentViewContainer.Tabs.Count == 0 && main.DocumentViewContainer.SelectedView == null;
+                        // The container's File menu merged into the main window's File menu.
+                        fileMenu = string.Join(",", ((ToolStripMenuItem)main.MainMenuStrip.Items[0]).DropDownItems.Cast<ToolStripItem>().Select(i => i.Name));
+                        using (Process second = StartProgram())
+                        {
+                            second.WaitForExit(60000);
+                            secondStartExitCode = second.HasExited ? second.ExitCode : -2;
+                            if (!second.HasExited) second.Kill();
+                        }
+                        break;
+                    case 1:
+                        main.BeginInvoke((Action)items.First(i => i.Name == "tsmiNew").PerformClick);
+                        break;
+                    case 2:
+                        main.BeginInvoke((Action)items.First(i => i.Name == "tsmiSettings").PerformClick);
+                        break;
+                    default:
+                        timer.Stop();
+                        main.Close();
+                        break;
                 }
             };
 
@@ -132,7 +176,9 @@ namespace Security.Tests.ESignatureClient
             });
             ui.SetApartmentState(ApartmentState.STA);
             ui.Start();
-            Assert.True(ui.Join(TimeSpan.FromMinutes(4)), "the program did not end");
+            bool ended = ui.Join(TimeSpan.FromMinutes(4));
+            Environment.SetEnvironmentVariable("TMPDIR", oldTempDir);
+            Assert.True(ended, "the program did not end");
             Assert.Null(error);
 
             Assert.True(newFileDialogShown, "the new-document dialog did not open");
@@ -142,6 +188,19 @@ namespace Security.Tests.ESignatureClient
             Assert.True(settingsShown, "the settings dialog did not open");
             // The second start found this one through the mutex and ended without a licence check.
             Assert.Equal(0, secondStartExitCode);
+        }
+
+        static bool UpdateChecksRunning()
+        {
+            foreach (string name in new[] { "mAsyncUpdate", "mAsyncSchemaUpdate" })
+            {
+                object worker = typeof(Program).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                if (worker == null || (bool)worker.GetType().GetProperty("Busy").GetValue(worker))
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         /// <summary>

@@ -30,6 +30,8 @@ namespace Dalbetec.eSzigno.Client.OperatingSystem
 			// throws.
 			mKey = Registry.CurrentUser.OpenSubKey(REGISTRY_KEY, true);
 			mKey.SetValue(REG_KEY_MASTER_PID, pid, RegistryValueKind.DWord);
+			// The key stays open until RestoreRegistry; a later start reads the value at once.
+			mKey.Flush();
 			ProcessID = pid;
         }
 

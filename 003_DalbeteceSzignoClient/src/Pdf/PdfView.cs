@@ -363,7 +363,9 @@ namespace Dalbetec.eSzigno.Client.Pdf
         {
             try
             {
-                return typeof(PdfSignature).GetProperty(valueName).GetValue(sig);
+                // Properties the signature does not hold are read from its attributes.
+                System.Reflection.PropertyInfo property = typeof(PdfSignature).GetProperty(valueName);
+                return property != null ? property.GetValue(sig) : sig.Attributes.GetType().GetProperty(valueName).GetValue(sig.Attributes);
             }
             catch (Exception)
             {
@@ -376,7 +378,7 @@ namespace Dalbetec.eSzigno.Client.Pdf
             // Unreadable titles show as "<unknown>" in the localized form. The same text is
             // compared below to decide whether attribute certificates are listed.
             TreeNode newNode = new TreeNode(tryGetPDFSigValue(sig, "Title", "<" + mLoc.unknown + ">"));
-            XSignAdesType? xAdesType = tryGetPDFSigValue(sig, "AdesType", (XSignAdesType?)null);
+            XSign4Net.Pdf.XSignAdesTypes? xAdesType = tryGetPDFSigValue(sig, "AdesType", (XSign4Net.Pdf.XSignAdesTypes?)null);
             // A signature whose AdES type cannot be read is drawn in red. It still gets an icon,
             // using the default AdES type.
             if (xAdesType == null)
@@ -585,7 +587,7 @@ namespace Dalbetec.eSzigno.Client.Pdf
             }
             else
             {
-                pbNodeIcon.Image = mFileIconCache32x32.Images.Images[IconCache.GetSigImgKey(tryGetPDFSigValue(sig, "AdesType", default(XSignAdesType)))];
+                pbNodeIcon.Image = mFileIconCache32x32.Images.Images[IconCache.GetSigImgKey((XSignAdesType)tryGetPDFSigValue(sig, "AdesType", default(XSign4Net.Pdf.XSignAdesTypes)))];
             }
 
             mDetailsView.AddListViewitem(mLoc.signer, tryGetPDFSigValue(sig, "Title", "<" + mLoc.unknown + ">"));

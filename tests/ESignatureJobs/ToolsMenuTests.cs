@@ -1,7 +1,10 @@
+using System.IO;
 using System.Linq;
+using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
 using Dalbetec.eSzigno.Client;
 using Dalbetec.eSzigno.Client.Settings;
+using Dalbetec.Windows.Forms;
 using Microsoft.Win32;
 using Xunit;
 
@@ -64,6 +67,99 @@ namespace Security.Tests.ESignatureJobs
             Assert.True(pages >= 12, "pages: " + pages);
             Assert.Equal("ENG", language);
             Assert.True(shown == null || shown.Contains("MessageBox"), shown);
+        }
+
+        static string Data(string name)
+        {
+            return Path.Combine(Path.GetDirectoryName(typeof(ToolsMenuTests).Assembly.Location), "..", "..", "ESignatureJobs", "data", name);
+        }
+
+        static bool InStore(StoreName name, string thumbprint)
+        {
+            var store = new X509Store(name, StoreLocation.CurrentUser);
+            store.Open(OpenFlags.ReadOnly);
+            try { return store.Certificates.Find(X509FindType.FindByThumbprint, thumbprint, false).Count > 0; }
+            finally { store.Close(); }
+        }
+
+        static void Remove(StoreName name, string thumbprint)
+        {
+            var store = new X509Store(name, StoreLocation.CurrentUser);
+            store.Open(OpenFlags.ReadWrite);
+            foreach (X509Certificate2 c in store.Certificates.Find(X509FindType.FindByThumbprint, thumbprint, false)) store.Remove(c);
+            store.Close();
+        }
+
+        [Fact]
+        public void CertificateManagementImportsAPfxAndACerListsAndDeletesThem()
+        {
+            string signer = new X509Certificate2(Data("signer.pfx"), "jelszo").Thumbprint;
+            string partner = new X509Certificate2(Data("partner.cer")).Thumbprint;
+            bool partnerListed = false, partnerGone = false, signerInStore = false, partnerInStore = false;
+            int step = 0;
+            try
+            {
+                using (var run = new ProgramRun())
+                {
+                    run.Run((main, dialog) =>
+                    {
+                        if (ProgramRun.IsMessageBox(dialog)) throw new System.Exception("message: " + ProgramRun.MessageText(dialog));
+                        if (ProgramRun.IsFileDialog(dialog))
+                        {
+                            ProgramRun.AnswerFileDialog(dialog, Path.GetFullPath(Data(step <= 2 ? "signer.pfx" : "partner.cer")));
+                            return false;
+                        }
+                        if (dialog is InputDialog)
+                        {
+                            ProgramRun.All(dialog).OfType<TextBox>().First().Text = "jelszo";
+                            ProgramRun.Answer(dialog, DialogResult.OK);
+                            return false;
+                        }
+                        var certs = dialog as CertificateManagementDialog;
+                        if (dialog == null && step == 0) { step++; ProgramRun.Menu(main, "tsmiCertificates"); return false; }
+                        if (certs == null) return false;
+                        DataGridView grid = ProgramRun.All(certs).OfType<DataGridView>().First();
+                        TabControl tabs = ProgramRun.All(certs).OfType<TabControl>().First();
+                        string[] listed = grid.Rows.Cast<DataGridViewRow>().Select(r => System.Convert.ToString(r.Cells["hash"].Value)).ToArray();
+                        switch (step)
+                        {
+                            case 1: step++; ProgramRun.Click(certs, "btnImport"); break;
+                            case 2:
+                                // Mono's store keeps no private key, so the personal tab (keyed
+                                // certificates only) does not list the imported PFX: the store holds it.
+                                if (!InStore(StoreName.My, signer)) break;
+                                signerInStore = true;
+                                step++;
+                                tabs.SelectedTab = tabs.TabPages["tabPageAddressBookEnc"];
+                                ProgramRun.Click(certs, "btnImport");
+                                break;
+                            case 3:
+                                if (!listed.Contains(partner)) break;
+                                partnerListed = true;
+                                partnerInStore = InStore(StoreName.AddressBook, partner);
+                                step++;
+                                grid.ClearSelection();
+                                grid.Rows.Cast<DataGridViewRow>().First(r => System.Convert.ToString(r.Cells["hash"].Value) == partner).Selected = true;
+                                ProgramRun.Click(certs, "btnDelete");
+                                break;
+                            case 4:
+                                if (listed.Contains(partner)) break;
+                                partnerGone = !InStore(StoreName.AddressBook, partner);
+                                certs.Close();
+                                return true;
+                        }
+                        return false;
+                    });
+                }
+            }
+            finally
+            {
+                Remove(StoreName.My, signer);
+                Remove(StoreName.AddressBook, partner);
+            }
+            Assert.True(signerInStore, "the PFX was not imported into the personal store");
+            Assert.True(partnerListed && partnerInStore, "the CER was not imported into the address book");
+            Assert.True(partnerGone, "the deleted certificate stayed in the store");
         }
     }
 }

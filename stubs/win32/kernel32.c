@@ -1,6 +1,7 @@
 /*
  * Stand-in for the Windows kernel32.dll functions the programs reach on Linux (Mono maps
- * kernel32.dll onto itself, so a program reaches this file through a dllmap in its .exe.config).
+ * kernel32.dll onto itself, so a program reaches this file through a dllmap in its .exe.config,
+ * or in the .dll.config of the library that declares the import).
  *
  * CreateMutex: a named mutex exists while any process holds a handle to it; CreateMutex reports
  * ERROR_ALREADY_EXISTS (read by the caller through Marshal.GetLastWin32Error, which Mono takes from
@@ -183,4 +184,20 @@ BOOL CloseHandle(HANDLE handle)
 void SetLastError(unsigned code)
 {
     errno = (int)code;
+}
+
+/* A short path is the path itself here: copies it when it fits (returning its length), else
+ * returns the size needed; a path that does not exist gives 0 (ERROR_FILE_NOT_FOUND). */
+unsigned GetShortPathName(const char *path, char *shortPath, unsigned size)
+{
+    size_t n = strlen(path);
+
+    if (access(path, F_OK) != 0) {
+        errno = 2;
+        return 0;
+    }
+    if (shortPath == NULL || n + 1 > size)
+        return (unsigned)(n + 1);
+    memcpy(shortPath, path, n + 1);
+    return (unsigned)n;
 }

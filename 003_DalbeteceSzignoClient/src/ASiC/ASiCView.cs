@@ -906,7 +906,7 @@ namespace Dalbetec.eSzigno.Client.ASiC
         }
         private List<ASiCDocument> GetAllSignableDocuments()
         {
-            var docs = (List<ASiCDocument>)mASiCContainer.GetAllDocuments();
+            var docs = mASiCContainer.GetAllDocuments().Cast<ASiCDocument>().ToList();
             docs.RemoveAll(delegate(ASiCDocument doc)
             {
                 return doc.PathInContainer == "mimetype"

@@ -1,0 +1,53 @@
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Dalbetec.eSzigno.Client;
+using Dalbetec.eSzigno.Client.Pdf;
+using Xunit;
+
+namespace Security.Tests.ESignatureViews
+{
+    /// <summary>
+    /// The PDF view in the main window, opened from a file through the DocumentViewContainer,
+    /// its actions called as its menus call them, on the signing engine's stand-in.
+    /// </summary>
+    [Collection("Test collection for Security.Tests.XSignEngine.XSignEngineTests")]
+    public class PdfViewTests
+    {
+        const string TREE = "treeView1", CLICK = "treeView1_NodeMouseClick";
+
+        [Fact]
+        public void APdfIsSignedValidatedShownSavedAndItsLastVersionDeleted()
+        {
+            using (var run = new ViewRun())
+            {
+                string pdf = run.File("szerzodes.pdf", "%PDF-1.4\n1 0 obj <<>> endobj\ntrailer <<>>\n%%EOF\n");
+                string saved = Path.Combine(run.Dir, "alairt.pdf");
+                string signed = null, details = null, afterDelete = null;
+                run.Run(new[] { pdf },
+                    m => Assert.IsType<PdfView>(ViewRun.View(m)),
+                    m => { ViewRun.Select(m, TREE, CLICK, 0); ViewRun.Click(m, "Sign_Click", "tsbtnSign"); },
+                    m => { signed = ViewRun.Tree(m, TREE); ViewRun.Select(m, TREE, CLICK, 0); ViewRun.Click(m, "tsmiValidateSignature_Click", "tsmiValidateSignature"); },
+                    m =>
+                    {
+                        ViewRun.Select(m, TREE, CLICK, 0, 0);
+                        ListView list = ViewRun.All((Control)ViewRun.View(m)).OfType<ListView>().First(l => l.Visible && l.Items.Count > 0);
+                        details = string.Join(";", list.Items.Cast<ListViewItem>().Select(i => i.Text + "=" + (i.SubItems.Count > 1 ? i.SubItems[1].Text : "")));
+                        ViewRun.Click(m, "tsmiCertificateDetails_Click", "tsmiCertificateDetails");
+                    },
+                    m => typeof(DocumentViewContainer).GetMethod("SaveFile", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, null, new[] { typeof(IView), typeof(FileInfo) }, null).Invoke(m.DocumentViewContainer, new object[] { ViewRun.View(m), new FileInfo(saved) }),
+                    m => { ViewRun.Select(m, TREE, CLICK, 0, 0); ViewRun.Click(m, "tsmiSignatureDelete_Click", "tsmiDeleteSig"); },
+                    m => afterDelete = ViewRun.Tree(m, TREE));
+
+                string signer = run.Signer.GetNameInfo(System.Security.Cryptography.X509Certificates.X509NameType.SimpleName, false);
+                Assert.Equal("szerzodes.pdf| " + signer, signed);
+                Assert.Contains("MessageBoxForm:Signature:All signatures are valid.", run.Dialogs);
+                Assert.Contains(signer, details);
+                Assert.Contains(run.Dialogs, d => d.StartsWith("CertificateDialog"));
+                Assert.Contains("XSIGNSTUB-PDFSIG", File.ReadAllText(saved));
+                Assert.Contains(run.Dialogs, d => d.StartsWith("YesNoDialog:Delete signature"));
+                Assert.Equal("szerzodes.pdf", afterDelete);
+            }
+        }
+    }
+}

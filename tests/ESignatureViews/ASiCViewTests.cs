@@ -1,0 +1,51 @@
+using System.IO;
+using System.Reflection;
+using Dalbetec.eSzigno.Client;
+using Dalbetec.eSzigno.Client.ASiC;
+using Dalbetec.eSzigno.Client.Shared;
+using Xunit;
+
+namespace Security.Tests.ESignatureViews
+{
+    /// <summary>
+    /// The ASiC view in the main window: a new container as the new-document dialog's choice
+    /// makes it, filled, signed and validated through the view's own handlers, saved and reopened.
+    /// </summary>
+    [Collection("Test collection for Security.Tests.XSignEngine.XSignEngineTests")]
+    public class ASiCViewTests
+    {
+        const string TREE = "highlightableTree", CLICK = "highlightableTree_NodeMouseClick";
+
+        [Fact]
+        public void ANewContainerIsFilledSignedValidatedSavedAndReopenedWithItsSignature()
+        {
+            using (var run = new ViewRun())
+            {
+                string first = run.File("level.txt", "első"), second = run.File("melleklet.txt", "második");
+                string saved = Path.Combine(run.Dir, "csomag.asice");
+                string signed = null, reopened = null;
+                run.Run(new string[0],
+                    m => m.DocumentViewContainer.NewFile(DocumentType.ASIC_CONTAINER, null),
+                    m =>
+                    {
+                        Assert.IsType<ASiCView>(ViewRun.View(m));
+                        // What the insert dialog and a drop on the tree hand over.
+                        ViewRun.View(m).GetType().GetMethod("InsertDoc", BindingFlags.Instance | BindingFlags.NonPublic)
+                            .Invoke(ViewRun.View(m), new object[] { new[] { first, second }, new string[0] });
+                    },
+                    m => { ViewRun.Select(m, TREE, CLICK, 0); ViewRun.Click(m, "Sign_Click", "tsbtnSign"); },
+                    m => { signed = ViewRun.Tree(m, TREE); ViewRun.Select(m, TREE, CLICK, 0); ViewRun.Click(m, "ValidateSignature_Click", "tsbtnValidateSignature"); },
+                    m => typeof(DocumentViewContainer).GetMethod("SaveFile", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(IView), typeof(FileInfo) }, null)
+                        .Invoke(m.DocumentViewContainer, new object[] { ViewRun.View(m), new FileInfo(saved) }),
+                    m => m.DocumentViewContainer.OpenFile(new FileInfo(saved)),
+                    m => reopened = ViewRun.Tree(m, TREE));
+
+                string signer = run.Signer.GetNameInfo(System.Security.Cryptography.X509Certificates.X509NameType.SimpleName, false);
+                Assert.Contains("SignPropertiesDialog", string.Join(",", run.Dialogs));
+                Assert.Equal("container| level.txt| melleklet.txt| " + signer, signed);
+                Assert.Contains("MessageBoxForm:Signature:All signatures are valid.", run.Dialogs);
+                Assert.Equal("csomag.asice| level.txt| melleklet.txt| " + signer, reopened);
+            }
+        }
+    }
+}

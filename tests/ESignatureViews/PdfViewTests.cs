@@ -49,5 +49,24 @@ namespace Security.Tests.ESignatureViews
                 Assert.Equal("szerzodes.pdf", afterDelete);
             }
         }
+    
+        [Fact]
+        public void AnAcknowledgementOfTheSavedPdfIsCreatedBesideItAndOpened()
+        {
+            using (var run = new ViewRun())
+            {
+                string pdf = run.File("szamla.pdf", "%PDF-1.4\n1 0 obj <<>> endobj\ntrailer <<>>\n%%EOF\n");
+                int tabs = 0;
+                run.Run(new[] { pdf },
+                    m => { ViewRun.Select(m, TREE, CLICK, 0); ViewRun.Click(m, "tsmiCreateAck_Click", "tsmiCreateAck"); },
+                    m => tabs = m.DocumentViewContainer.Tabs.Count);
+
+                Assert.Contains(run.Dialogs, d => d.StartsWith("SignPropertiesDialog"));
+                Assert.True(File.Exists(Path.Combine(run.Dir, "szamla.et3")), string.Join(", ", run.Dialogs));
+                // The container tells where it is and opens it beside the PDF.
+                Assert.Contains(run.Dialogs, d => d.StartsWith("MessageBoxForm") && d.Contains("szamla.et3"));
+                Assert.Equal(2, tabs);
+            }
+        }
     }
 }

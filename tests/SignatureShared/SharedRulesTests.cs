@@ -19,7 +19,7 @@ namespace Security.Tests.SignatureShared
             Assert.Equal(Path.Combine(Folders.ExecutableDirectory.FullName, "server_reg.xml"), RegFilePaths.GetDefaultRegfilePath());
             Assert.Equal(Path.Combine(Folders.WorkDirectory.FullName, "test_server_reg.xml"), RegFilePaths.GetSavedRegisteredRegfilePath());
             Assert.Equal(Path.Combine(Folders.PublicWorkDirectory.FullName, "server_reg.xml"), RegFilePaths.GetPublicRegisteredRegfilePath());
-            Assert.True(Folders.WorkDirectory.Exists);
+            Assert.True(Directory.Exists(Folders.WorkDirectory.FullName));
             Assert.Equal(Folders.WorkDirectory.FullName, Folders.TempDirectory.Parent.FullName);
             Assert.Equal(Path.Combine(Folders.ExecutableDirectory.FullName, "schema"), Folders.SchemaDirectory.FullName);
         }

@@ -52,9 +52,11 @@ enum { KEYFORM_PFX, KEYFORM_CERT, KEYFORM_PEM, KEYFORM_PKCS11, KEYFORM_REMOTE };
 #define PKCS11_KEYREF 24
 #define KEYREF_SHA1 2
 
-/* XS_OPEN_PDF_DOCUMENT_DATA {structSize; char* pFilePath; XS_BUFFER* pBuffer; ...} */
+/* XS_OPEN_PDF_DOCUMENT_DATA {structSize; char* pFilePath; XS_BUFFER* pBuffer; uint8 validatePDF;
+ * char* pPassword} */
 #define PDFOPEN_PATH 8
 #define PDFOPEN_BUF 16
+#define PDFOPEN_PASSWORD 32
 
 /* XS_METADATA_MAP {uint32 metadataCount; XS_METADATA* pMetadataArray} */
 #define MDMAP_ARRAY 8

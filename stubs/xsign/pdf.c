@@ -2,7 +2,8 @@
  * Stand-in for the native signing engine xsign.dll: PDF documents. A signature is appended to
  * the PDF as an incremental-update comment "%%XSIGNSTUB-PDFSIG <Base64 record>" followed by
  * "%%EOF"; the record holds the SHA-256 of every byte before it, the signer certificate, the
- * time and the AdES level. Deleting the last version cuts the file back before its record.
+ * time and the AdES level. Deleting the last version cuts the file back before its record. A PDF
+ * with a line "%%XSIGNSTUB-PASSWORD <SHA-256 hex>" opens only with that password.
  */
 #include "engine.h"
 #include "layout.h"
@@ -107,6 +108,20 @@ static void pdf_rewrite(obj_t *pdf, obj_t *s)
     free(rec);
 }
 
+/* A password-protected PDF, in the stand-in's own terms: a line "%%XSIGNSTUB-PASSWORD <SHA-256 hex
+ * of the UTF-8 password>"; it opens only with that password. */
+static int pdf_password_ok(const uint8_t *data, size_t len, const char *password)
+{
+    static const char mark[] = "%%XSIGNSTUB-PASSWORD ";
+    const uint8_t *p = memmem(data, len, mark, sizeof mark - 1);
+    if (!p) return 1;
+    p += sizeof mark - 1;
+    if ((size_t)(data + len - p) < 64) return 0;
+    char hash[65];
+    sha256_hex(password ? password : "", password ? strlen(password) : 0, hash);
+    return !strncasecmp((const char *)p, hash, 64);
+}
+
 EXPORT uint32_t XS_OpenPDFDocument(const void *data, uint32_t *h)
 {
     if (!S.initialized) return XSR_NOT_INITIALIZED;
@@ -117,6 +132,7 @@ EXPORT uint32_t XS_OpenPDFDocument(const void *data, uint32_t *h)
     int rc = io_read(&io, &bytes, &n);
     if (rc) return (uint32_t)rc;
     if (n < 5 || memcmp(bytes, "%PDF-", 5)) { free(bytes); return XSR_BAD_FILE_FORMAT; }
+    if (!pdf_password_ok(bytes, n, rd_ptr(data, PDFOPEN_PASSWORD))) { free(bytes); return XSR_BAD_USER_PASS; }
     *h = pdf_parse(bytes, n)->h;
     return XSR_OK;
 }

@@ -68,5 +68,29 @@ namespace Security.Tests.ESignatureViews
                 Assert.Equal(2, tabs);
             }
         }
+    
+        [Fact]
+        public void APasswordProtectedPdfOpensAfterAWrongPasswordWithTheRightOne()
+        {
+            using (var run = new ViewRun())
+            {
+                string hash = System.BitConverter.ToString(System.Security.Cryptography.SHA256.Create()
+                    .ComputeHash(System.Text.Encoding.UTF8.GetBytes("titok"))).Replace("-", "");
+                string pdf = run.File("vedett.pdf", "%PDF-1.4\n%%XSIGNSTUB-PASSWORD " + hash + "\ntrailer <<>>\n%%EOF\n");
+                var passwords = new System.Collections.Generic.Queue<string>(new[] { "rossz", "titok" });
+                run.Answer = f =>
+                {
+                    if (!(f is Dalbetec.eSzigno.Client.Shared.EncryptedFileDialog)) return false;
+                    ViewRun.All(f).OfType<TextBox>().First().Text = passwords.Dequeue();
+                    return false;
+                };
+                string tree = null;
+                run.Run(new[] { pdf }, m => tree = ViewRun.Tree(m, TREE));
+
+                Assert.Equal("vedett.pdf", tree);
+                Assert.Empty(passwords);
+                Assert.Equal(2, run.Dialogs.Count(d => d.StartsWith("EncryptedFileDialog")));
+            }
+        }
     }
 }

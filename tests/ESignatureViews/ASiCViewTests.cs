@@ -47,5 +47,43 @@ namespace Security.Tests.ESignatureViews
                 Assert.Equal("csomag.asice| level.txt| melleklet.txt| " + signer, reopened);
             }
         }
+    
+        [Fact]
+        public void DroppedFilesAreInsertedAndTheSignatureShownDeletedAndADocumentDeleted()
+        {
+            using (var run = new ViewRun())
+            {
+                string first = run.File("a.txt", "a"), second = run.File("b.xml", "<b/>");
+                string afterSigning = null, afterDeletes = null;
+                run.Run(new string[0],
+                    m => m.DocumentViewContainer.NewFile(DocumentType.ASIC_CONTAINER, null),
+                    m =>
+                    {
+                        // Files dropped on the tree.
+                        var tree = ViewRun.Member<System.Windows.Forms.TreeView>(ViewRun.View(m), TREE);
+                        var data = new System.Windows.Forms.DataObject(System.Windows.Forms.DataFormats.FileDrop, new[] { first, second });
+                        ViewRun.View(m).GetType().GetMethod("highlightableTree_DragDrop", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(ViewRun.View(m),
+                            new object[] { tree, new System.Windows.Forms.DragEventArgs(data, 0, 0, 0, System.Windows.Forms.DragDropEffects.Copy, System.Windows.Forms.DragDropEffects.Copy) });
+                    },
+                    m => { ViewRun.Select(m, TREE, CLICK, 0); ViewRun.Click(m, "Sign_Click", "tsmiSign"); },
+                    m =>
+                    {
+                        afterSigning = ViewRun.Tree(m, TREE);
+                        ViewRun.Select(m, TREE, CLICK, 0, 2);
+                        ViewRun.Click(m, "SignatureDetails_Click", "tsmiSignatureDetails");
+                    },
+                    m => ViewRun.Click(m, "CertificateDetails_Click", "tsmiCertificateDetails"),
+                    m => ViewRun.Click(m, "DeleteSignature_Click", "tsmiDeleteSignature"),
+                    m => { ViewRun.Select(m, TREE, CLICK, 0, 0); ViewRun.Click(m, "DeleteDoc_Click", "tsmiDeleteDoc"); },
+                    m => afterDeletes = ViewRun.Tree(m, TREE));
+
+                string signer = run.Signer.GetNameInfo(System.Security.Cryptography.X509Certificates.X509NameType.SimpleName, false);
+                Assert.Equal("container| a.txt| b.xml| " + signer, afterSigning);
+                Assert.Contains(run.Dialogs, d => d.StartsWith("SignatureDetailsDialog"));
+                Assert.Contains(run.Dialogs, d => d.StartsWith("CertificateDialog"));
+                Assert.Contains(run.Dialogs, d => d.StartsWith("YesNoDialog:Delete signature"));
+                Assert.Equal("container| b.xml", afterDeletes);
+            }
+        }
     }
 }

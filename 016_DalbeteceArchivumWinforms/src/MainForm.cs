@@ -1916,9 +1916,9 @@ namespace Dalbetec.eArchivum.Winforms
                 log.DebugFormat("Downloading file: {0}", sel.FileName);
                 using (var downloadDlg = new DownloadDialog(downloaderModel, mXSign))
                 {
-                    // The download is started before ShowDialog, because ShowDialog blocks until
-                    // the dialog closes.
-                    downloaderModel.DownloadAsync();
+                    // The download starts once the dialog has loaded: it asks the dialog for the
+                    // decryption certificate.
+                    downloadDlg.Load += delegate { downloaderModel.DownloadAsync(); };
                     downloadDlg.ShowCurrentFileName = true;
                     if (downloadDlg.ShowDialog(this) == DialogResult.Cancel)
                     {
@@ -2060,7 +2060,7 @@ namespace Dalbetec.eArchivum.Winforms
                 using (var downloadDlg = new DownloadDialog(model, mXSign))
                 {
                     downloadDlg.ShowCurrentFileName = true;
-                    model.DownloadAsync();
+                    downloadDlg.Load += delegate { model.DownloadAsync(); };
                     if (downloadDlg.ShowDialog(this) == DialogResult.Cancel)
                     {
                         log.DebugFormat("Download files: cancelled downloading by user.");

@@ -124,7 +124,8 @@ namespace Security.Tests.EArchiveJobs
                 if (dialog != null && (seen.Count == 0 || !seen[seen.Count - 1].StartsWith(dialog.GetType().Name + ":" + dialog.Text + " ["))) seen.Add(dialog.GetType().Name + ":" + dialog.Text + " [" + MessageText(dialog) + "]");
                 if (step < steps.Length && watch.Elapsed > TimeSpan.FromSeconds(60))
                 {
-                    error = new TimeoutException("step " + step + " did not finish; windows seen: " + string.Join(", ", seen));
+                    error = new TimeoutException("step " + step + " did not finish; windows seen: " + string.Join(", ", seen) + "; open: "
+                        + string.Join(", ", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name + (f.Visible ? "" : "(hidden)") + (f.Modal ? "(modal)" : ""))));
                     step = steps.Length;
                 }
                 try
@@ -167,10 +168,15 @@ namespace Security.Tests.EArchiveJobs
             ui.SetApartmentState(ApartmentState.STA);
             // Started in its own folder, as the README starts it (.\trusted_certs, .\intermediate_certs).
             string oldDirectory = Environment.CurrentDirectory;
+            // The single-instance lock lives in TMPDIR: one of this run's own, apart from programs started elsewhere.
+            string oldTempDir = Environment.GetEnvironmentVariable("TMPDIR");
+            Directory.CreateDirectory(Path.Combine(Dir, "tmp"));
+            Environment.SetEnvironmentVariable("TMPDIR", Path.Combine(Dir, "tmp"));
             Environment.CurrentDirectory = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "016_DalbeteceArchivumWinforms", "bin", "Debug"));
             ui.Start();
             bool ended = ui.Join(TimeSpan.FromMinutes(3));
             Environment.CurrentDirectory = oldDirectory;
+            Environment.SetEnvironmentVariable("TMPDIR", oldTempDir);
             Assert.True(ended, "the program did not end; seen: " + string.Join(", ", seen) + "; " + error);
             if (error != null) throw new Exception("the script failed", error);
             Assert.Null(runError);
@@ -225,6 +231,38 @@ namespace Security.Tests.EArchiveJobs
             return string.Join("\n", All(box).Select(c => c.Text).Concat(new[] { (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(box) }).Where(t => !string.IsNullOrEmpty(t)));
         }
 
+        /// <summary>
+        /// A step that answers each dialog of type T with the result (again on each tick until it
+        /// is gone: a click just after the dialog opens may be lost), then goes on with next.
+        /// </summary>
+        public static Func<MainForm, Form, bool> Answering<T>(DialogResult result, Func<MainForm, Form, bool> next) where T : Form
+        {
+            return (main, dialog) =>
+            {
+                if (dialog is T) { Answer(dialog, result); return false; }
+                return next(main, dialog);
+            };
+        }
+
+        /// <summary>Answers Mono's file dialog with a full path.</summary>
+        public static bool AnswerFileDialog(Form form, string path)
+        {
+            if (form == null || !All(form).Any(c => c.GetType().Name == "MWFFileView")) return false;
+            ComboBox name = All(form).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown);
+            name.Text = path;
+            form.BeginInvoke((Action)((Button)form.AcceptButton).PerformClick);
+            return true;
+        }
+
+        /// <summary>Clicks a button of a form by its name.</summary>
+        public static bool Click(Form form, string name)
+        {
+            Button button = form == null ? null : All(form).OfType<Button>().FirstOrDefault(b => b.Name == name && b.Enabled);
+            if (button == null) return false;
+            form.BeginInvoke((Action)button.PerformClick);
+            return true;
+        }
+
         /// <summary>Closes a progress dialog once its close button says it is done.</summary>
         public static bool CloseWhenDone(Form dialog, string doneText)
         {
@@ -236,11 +274,12 @@ namespace Security.Tests.EArchiveJobs
         }
 
         /// <summary>Selects the register's rows in the files view (the folder "Összes" shown).</summary>
-        public static void Select(MainForm main, params string[] paths)
+        public static bool Select(MainForm main, params string[] paths)
         {
             var view = Field<FilesView>(main, "mFileMetaView");
             foreach (ListViewItem item in All(view).OfType<ListView>().SelectMany(l => l.Items.Cast<ListViewItem>()))
-                item.Selected = paths.Any(p => item.Tag is DSFileMeta.FileMetaRow row && row.Path == p);
+                item.Selected = paths.Any(p => item.Tag is DSFileMeta.FileMetaRow row && (row.Path == p || row.FileName == p));
+            return view.SelectedItems != null && view.SelectedItems.Count == paths.Length;
         }
 
         public void Dispose()

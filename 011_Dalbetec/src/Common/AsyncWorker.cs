@@ -224,6 +224,8 @@ namespace Dalbetec.Common
         /// <param name="eventArgs">Esemény adat.</param>
         private void _PostProgressCompleted(object eventArgs)
         {
+            // The work is over once its completion is reported, even before the pool thread returns.
+            mResult = null;
             OnProgressCompleted((AsyncWorkResult<TResult>)eventArgs);
         }
 

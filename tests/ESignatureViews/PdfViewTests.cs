@@ -92,5 +92,39 @@ namespace Security.Tests.ESignatureViews
                 Assert.Equal(2, run.Dialogs.Count(d => d.StartsWith("EncryptedFileDialog")));
             }
         }
+    
+        [Fact]
+        public void TheSavedPdfIsSentOnlineToTheAddressGivenInTheDialog()
+        {
+            using (var run = new ViewRun())
+            {
+                System.Func<int> freePort = () =>
+                {
+                    var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+                    listener.Start();
+                    int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+                    listener.Stop();
+                    return port;
+                };
+                var options = new global::Services.ServiceOptions { Port = freePort(), Pop3Port = freePort(), DataDirectory = Path.Combine(run.Dir, "server") };
+                using (global::Services.ServiceHost.Start(options))
+                {
+                    string pdf = run.File("beadvany.pdf", "%PDF-1.4\n1 0 obj <<>> endobj\ntrailer <<>>\n%%EOF\n");
+                    run.Answer = f =>
+                    {
+                        if (!(f is Dalbetec.eSzigno.Client.Shared.SendOnlineDialog)) return false;
+                        ViewRun.All(f).OfType<TextBox>().First(t => t.Name == "tbURL").Text = options.BaseUrl + "send";
+                        Button send = ViewRun.All(f).OfType<Button>().First(b => b.Name == "btnSend");
+                        f.BeginInvoke((System.Action)send.PerformClick);
+                        return true;
+                    };
+                    run.Run(new[] { pdf }, m => { ViewRun.Select(m, TREE, CLICK, 0); ViewRun.Click(m, "sendOnline_Click", "tsmiSendOnline"); });
+
+                    string received = Directory.GetFiles(Path.Combine(options.DataDirectory, "received"), "*beadvany.pdf").Single();
+                    Assert.Equal(File.ReadAllText(pdf), File.ReadAllText(received));
+                    Assert.Contains(run.Dialogs, d => d.StartsWith("MessageBoxForm:Send:"));
+                }
+            }
+        }
     }
 }

@@ -85,5 +85,47 @@ namespace Security.Tests.ESignatureViews
                 Assert.Equal("container| b.xml", afterDeletes);
             }
         }
+    
+        [Fact]
+        public void ASavedContainerPreviewsItsXmlThroughItsStylesheetAndIsAcknowledged()
+        {
+            using (var run = new ViewRun())
+            {
+                string xsl = "nezet-" + System.Guid.NewGuid().ToString("N") + ".xsl";
+                string xslPath = Path.Combine(new Dalbetec.eSzigno.Client.Shared.Settings.XsltSettings().WorkDir, xsl);
+                Directory.CreateDirectory(Path.GetDirectoryName(xslPath));
+                File.WriteAllText(xslPath, "<xsl:stylesheet version=\"1.0\" xmlns:xsl=\"http://www.w3.org/1999/XSL/Transform\">"
+                    + "<xsl:template match=\"/\"><html><body>Urlap: <xsl:value-of select=\"/urlap/nev\"/></body></html></xsl:template></xsl:stylesheet>");
+                string xml = run.File("urlap.xml", "<?xml version=\"1.0\"?><?xml-stylesheet type=\"text/xsl\" href=\"" + xsl + "\"?><urlap><nev>Teszt Elek</nev></urlap>");
+                string saved = Path.Combine(run.Dir, "urlap.asice");
+                string html = null;
+                int tabs = 0;
+                try
+                {
+                    run.Run(new string[0],
+                        m => m.DocumentViewContainer.NewFile(DocumentType.ASIC_CONTAINER, null),
+                        m => ViewRun.View(m).GetType().GetMethod("InsertDoc", BindingFlags.Instance | BindingFlags.NonPublic)
+                            .Invoke(ViewRun.View(m), new object[] { new[] { xml }, new string[0] }),
+                        m => typeof(DocumentViewContainer).GetMethod("SaveFile", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(IView), typeof(FileInfo) }, null)
+                            .Invoke(m.DocumentViewContainer, new object[] { ViewRun.View(m), new FileInfo(saved) }),
+                        m =>
+                        {
+                            ViewRun.Select(m, TREE, CLICK, 0, 0);
+                            html = File.ReadAllText(ViewRun.Member<object>(ViewRun.View(m), "mXmlWrapperFile").GetType().GetProperty("HtmlPath")
+                                .GetValue(ViewRun.Member<object>(ViewRun.View(m), "mXmlWrapperFile")) as string);
+                        },
+                        m => { ViewRun.Select(m, TREE, CLICK, 0); ViewRun.Click(m, "tsmiCreateAck_Click", "tsmiCreateAck"); },
+                        m => tabs = m.DocumentViewContainer.Tabs.Count);
+                }
+                finally
+                {
+                    File.Delete(xslPath);
+                }
+
+                Assert.Contains("Urlap: Teszt Elek", html);
+                Assert.True(File.Exists(Path.Combine(run.Dir, "urlap.et3")), string.Join(", ", run.Dialogs));
+                Assert.Equal(2, tabs);
+            }
+        }
     }
 }

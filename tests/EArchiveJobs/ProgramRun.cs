@@ -102,6 +102,21 @@ namespace Security.Tests.EArchiveJobs
             return path;
         }
 
+        /// <summary>A shell dossier of the program's own class around one document, with its title.</summary>
+        public string ShellDossier(string name, string title)
+        {
+            string path = Path.Combine(Dir, name);
+            XSSTUB_AcceptRegistration();
+            using (XSignSession session = new XSignSession())
+            {
+                session.Initialize(Dir, File("reg.xml", "<registration/>"), "");
+                var dossier = new Dalbetec.eArchivum.ShellDossier(session);
+                dossier.Documents.Add(new FileInfo(File(name + ".txt", title)));
+                dossier.Save(path, title);
+            }
+            return path;
+        }
+
         /// <summary>
         /// Runs the program through the steps, then closes its window (message boxes left open
         /// are answered with their first button) and reads its register back.
@@ -271,6 +286,32 @@ namespace Security.Tests.EArchiveJobs
             if (close == null) return false;
             dialog.BeginInvoke((Action)close.PerformClick);
             return true;
+        }
+
+        /// <summary>Selects a folder of the tree by the start of its text ("Törölt", "Keresési eredmények", ...), or a child of it.</summary>
+        public static bool SelectFolder(MainForm main, string text, bool child = false)
+        {
+            var tree = Field<TreeView>(main, "treeViewFolders");
+            TreeNode node = All(tree.Nodes).FirstOrDefault(n => n.Text.StartsWith(text));
+            if (node == null || (child && node.Nodes.Count == 0)) return false;
+            tree.SelectedNode = child ? node.Nodes[0] : node;
+            return true;
+        }
+
+        static IEnumerable<TreeNode> All(TreeNodeCollection nodes)
+        {
+            foreach (TreeNode node in nodes)
+            {
+                yield return node;
+                foreach (TreeNode child in All(node.Nodes)) yield return child;
+            }
+        }
+
+        /// <summary>The register's rows the files view shows.</summary>
+        public static List<DSFileMeta.FileMetaRow> Shown(MainForm main)
+        {
+            var view = Field<FilesView>(main, "mFileMetaView");
+            return All(view).OfType<ListView>().SelectMany(l => l.Items.Cast<ListViewItem>()).Select(i => i.Tag).OfType<DSFileMeta.FileMetaRow>().ToList();
         }
 
         /// <summary>Selects the register's rows in the files view (the folder "Összes" shown).</summary>

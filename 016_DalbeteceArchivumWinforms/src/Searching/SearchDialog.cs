@@ -260,6 +260,15 @@ namespace Dalbetec.eArchivum.Winforms.Searching
             label22 = new System.Windows.Forms.Label();
             label17 = new System.Windows.Forms.Label();
             label16 = new System.Windows.Forms.Label();
+            // The date intervals: created, sent and confirmed beside their labels, the
+            // preservation start and end under theirs.
+            this.intSelCreationDate = new IntervalSelectorControl { Name = "intSelCreationDate", Location = new System.Drawing.Point(114, 45), Size = new System.Drawing.Size(440, 22) };
+            this.intSelSendDate = new IntervalSelectorControl { Name = "intSelSendDate", Location = new System.Drawing.Point(114, 74), Size = new System.Drawing.Size(440, 22) };
+            this.intSelConfirmDate = new IntervalSelectorControl { Name = "intSelConfirmDate", Location = new System.Drawing.Point(114, 100), Size = new System.Drawing.Size(440, 22) };
+            this.intSelPreservationFromDate = new IntervalSelectorControl { Name = "intSelPreservationFromDate", Location = new System.Drawing.Point(9, 40), Size = new System.Drawing.Size(440, 22) };
+            this.intSelPreservationToDate = new IntervalSelectorControl { Name = "intSelPreservationToDate", Location = new System.Drawing.Point(9, 92), Size = new System.Drawing.Size(440, 22) };
+            fileInfo.Controls.AddRange(new Control[] { this.intSelCreationDate, this.intSelSendDate, this.intSelConfirmDate });
+            preservation.Controls.AddRange(new Control[] { this.intSelPreservationFromDate, this.intSelPreservationToDate });
             meta.SuspendLayout();
             preservation.SuspendLayout();
             fileInfo.SuspendLayout();

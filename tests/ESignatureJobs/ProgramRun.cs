@@ -81,7 +81,7 @@ namespace Security.Tests.ESignatureJobs
             Directory.CreateDirectory(tempDir);
             Environment.SetEnvironmentVariable("TMPDIR", tempDir);
 
-            bool done = false, startDialogClosed = false;
+            bool done = false, startDialogClosed = false, closing = false;
             Exception error = null;
             var seen = new List<string>();
             string last = null;
@@ -113,6 +113,12 @@ namespace Security.Tests.ESignatureJobs
                 }
                 try
                 {
+                    // Mono's file dialog says so when its remembered start folder is gone.
+                    if (IsMessageBox(dialog) && MessageText(dialog).Contains("does not exist"))
+                    {
+                        dialog.Close();
+                        return;
+                    }
                     if (!startDialogClosed && dialog is NewFileDialog)
                     {
                         startDialogClosed = true;
@@ -123,7 +129,8 @@ namespace Security.Tests.ESignatureJobs
                     {
                         if (dialog is SaveDialog) { Click(dialog, "btnNo"); return; }
                         if (dialog != null) { dialog.Close(); return; }
-                        if (main != null) { timer.Stop(); main.Close(); }
+                        // Closing may ask about unsaved documents: the ticks go on answering.
+                        if (main != null && !closing) { closing = true; main.BeginInvoke((Action)main.Close); }
                         return;
                     }
                     if (main == null && dialog == null) return;
@@ -148,6 +155,10 @@ namespace Security.Tests.ESignatureJobs
                     invoker.CreateControl();
                     typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
                         .SetValue(null, invoker);
+                    // Mono's file dialog starts in the folder it remembers (a missing one makes it
+                    // complain): this run's own.
+                    typeof(Form).Assembly.GetType("System.Windows.Forms.MWFConfig").GetMethod("SetValue")
+                        .Invoke(null, new object[] { "FileDialog", "LastFolder", Dir });
                     timer.Start();
                     typeof(MainForm).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] });
                 }

@@ -161,5 +161,72 @@ namespace Security.Tests.ESignatureJobs
             Assert.True(partnerListed && partnerInStore, "the CER was not imported into the address book");
             Assert.True(partnerGone, "the deleted certificate stayed in the store");
         }
+
+        [Fact]
+        public void SignFilesSignsTheChosenFileAndOpensTheSignedDossier()
+        {
+            int step = 0, tabs = 0;
+            var messages = new System.Collections.Generic.List<string>();
+            var signer = new X509Certificate2(Data("partner.cer"));
+            var store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
+            store.Open(OpenFlags.ReadWrite);
+            store.Add(signer);
+            store.Close();
+            try
+            {
+            using (var run = new ProgramRun())
+            {
+                string file = run.File("egy.txt", "aláírandó");
+                using (RegistryKey key = Registry.CurrentUser.CreateSubKey(ProgramRun.KEY))
+                {
+                    key.SetValue(SignFilesDialog.SIGN_FILES_WORK_DIR, run.Dir);
+                }
+                run.Run((main, dialog) =>
+                {
+                    if (ProgramRun.IsMessageBox(dialog) || dialog is ExceptionDialog)
+                    {
+                        messages.Add(ProgramRun.MessageText(dialog));
+                        dialog.Close();
+                        return false;
+                    }
+                    if (ProgramRun.IsFileDialog(dialog)) { ProgramRun.AnswerFileDialog(dialog, file); return false; }
+                    var sign = dialog as SignFilesDialog;
+                    if (dialog == null && step == 0)
+                    {
+                        // The signer, as the tests of the engine name it: a certificate of the
+                        // user's store (Mono's store gives back no key, so no default signer setting can hold it).
+                        step++;
+                        main.DocumentViewContainer.XSignSession.SetSigningCertificate(signer, null, null);
+                        ProgramRun.Menu(main, "tsmiSignFiles");
+                    }
+                    else if (sign != null && step == 1)
+                    {
+                        // A click on the add row's icon opens the file picker.
+                        step++;
+                        DataGridView grid = ProgramRun.All(sign).OfType<DataGridView>().First();
+                        var click = new DataGridViewCellMouseEventArgs(grid.Columns["trash"].Index, grid.Rows.Count - 1, 1, 1, new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0));
+                        sign.BeginInvoke((System.Action)(() => typeof(DataGridView).GetMethod("OnCellMouseUp", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(grid, new object[] { click })));
+                    }
+                    else if (sign != null && step == 2 && ProgramRun.All(sign).OfType<Button>().First(b => b.Name == "btnOk").Enabled)
+                    {
+                        step++;
+                        ProgramRun.Click(sign, "btnOk");
+                    }
+                    else if (dialog == null && step == 3 && main.DocumentViewContainer.Tabs.Count > 0)
+                    {
+                        tabs = main.DocumentViewContainer.Tabs.Count;
+                        return true;
+                    }
+                    return messages.Count > 0 && dialog == null;
+                });
+            }
+            }
+            finally
+            {
+                Remove(StoreName.My, signer.Thumbprint);
+            }
+            Assert.Empty(messages);
+            Assert.Equal(1, tabs);
+        }
     }
 }

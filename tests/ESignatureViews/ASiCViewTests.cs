@@ -127,5 +127,25 @@ namespace Security.Tests.ESignatureViews
                 Assert.Equal(2, tabs);
             }
         }
+    
+        [Fact]
+        public void SigningEachDocumentSeparatelyStaysClosedToAnUnregisteredClient()
+        {
+            using (var run = new ViewRun())
+            {
+                string doc = run.File("egy.txt", "egy");
+                string tree = null;
+                run.Run(new string[0],
+                    m => m.DocumentViewContainer.NewFile(DocumentType.ASIC_CONTAINER, null),
+                    m => ViewRun.View(m).GetType().GetMethod("InsertDoc", BindingFlags.Instance | BindingFlags.NonPublic)
+                        .Invoke(ViewRun.View(m), new object[] { new[] { doc }, new string[0] }),
+                    m => { ViewRun.Select(m, TREE, CLICK, 0); ViewRun.Click(m, "SignAll_Click", "tsmiSignAll"); },
+                    m => tree = ViewRun.Tree(m, TREE));
+
+                Assert.Single(run.Dialogs, d => d.StartsWith("MessageBoxForm"));
+                Assert.DoesNotContain(run.Dialogs, d => d.StartsWith("SignPropertiesDialog"));
+                Assert.Equal("container| egy.txt", tree);
+            }
+        }
     }
 }

@@ -148,7 +148,7 @@ namespace Dalbetec.eSzigno.Client
                             break;
                         int at = target.IndexOf(match);
                         target.Remove(match);
-                        undo.Add(() => target.Insert(at, match));
+                        undo.Add(() => target.Insert(Math.Min(at, target.Count), match));
                         if (item.MergeAction == MergeAction.Replace)
                             Move(item, source, target, at, undo);
                         break;
@@ -164,7 +164,7 @@ namespace Dalbetec.eSzigno.Client
             int from = source.IndexOf(item);
             source.Remove(item);
             target.Insert(to, item);
-            undo.Add(() => { target.Remove(item); source.Insert(from, item); });
+            undo.Add(() => { target.Remove(item); source.Insert(Math.Min(from, source.Count), item); });
         }
     }
 }

@@ -253,10 +253,48 @@ namespace Dalbetec.eSzigno.Client.Shared.EFile
                 mDocumentView.Tag = doc;
                 mDocumentView.DocumentWrapperStream = null;
                 mDocumentView.DocumentStream = new XSignDocumentStream(doc);
+                if (CreateXmlPreview(doc))
+                {
+                    mDocumentView.DocumentWrapperStream = new FileDocumentStream(mXmlWrapperFile.HtmlPath);
+                }
             }
             mDocumentView.InitDefaultTab();
             treeView1.ContextMenuStrip = ctmsDocument;
             ShowDetails(mDocumentView);
+        }
+
+        /// <summary>
+        /// An XML document is previewed as the HTML its style sheet (named in the document, else
+        /// the default one of the settings) makes of it; without a style sheet it is shown as it is.
+        /// </summary>
+        private bool CreateXmlPreview(ES3Document doc)
+        {
+            if (!"xml".Equals((doc.Extension ?? "").TrimStart('.'), StringComparison.OrdinalIgnoreCase))
+            {
+                return false;
+            }
+            mXmlWrapperFile = new XmlWrapperFile();
+            doc.Save(mXmlWrapperFile.XmlPath);
+            mPreviewTempDocs.Add(mXmlWrapperFile.XmlPath);
+            mPreviewTempDocs.Add(mXmlWrapperFile.HtmlPath);
+            var xsltSettings = new XsltSettings();
+            try
+            {
+                new XmlToHtmlTransform(mXmlWrapperFile.XmlPath, xsltSettings.WorkDir).ToHtmlFile(mXmlWrapperFile.HtmlPath);
+                return true;
+            }
+            catch (Exception)
+            {
+                try
+                {
+                    new XmlToHtmlTransform(mXmlWrapperFile.XmlPath, xsltSettings.WorkDir, xsltSettings.DefaultXsltFileName).ToHtmlFile(mXmlWrapperFile.HtmlPath);
+                    return true;
+                }
+                catch (Exception)
+                {
+                    return false;
+                }
+            }
         }
 
         private void OnCommentDocSelected(SignatureComment comment)

@@ -1,0 +1,57 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using Dalbetec.ArchivesClient.Mass;
+using Dalbetec.eArchivum.Winforms;
+using Xunit;
+
+namespace Security.Tests.EArchiveJobs
+{
+    /// <summary>What the user does with the register's rows after a send/receive.</summary>
+    [Collection("Test collection for Security.Tests.XSignEngine.XSignEngineTests")]
+    public class RegisterJobsTests
+    {
+        [Fact]
+        public void RefusedFileShowsItsValidationResultAndIsMarkedForResend_DeletedFileIsRestored()
+        {
+            using (var run = new ProgramRun())
+            {
+                string efile = run.SignedEFile("szerzodes.es3", "szerződés");
+                string plain = run.File("jegyzet.txt", "nem e-akta");
+                string validationDialog = null, detailsDialog = null;
+                FileStatus refused = FileStatus.Undefined, deleted = FileStatus.Undefined;
+                // Mono's message box: its first button is Yes.
+                Func<MainForm, Form, bool> yes = (main, dialog) => { if (!ProgramRun.IsMessageBox(dialog)) return false; ProgramRun.Answer(dialog, null); return true; };
+                run.Run(
+                    (main, dialog) => { ProgramRun.Call(main, "AddFiles", new[] { efile, plain }, true); return true; },
+                    (main, dialog) => { ProgramRun.Later(main, "tsbSendReceive_Click"); return true; },
+                    (main, dialog) => dialog is SendReceiveDialog && ProgramRun.CloseWhenDone(dialog, "Bezárás"),
+                    (main, dialog) => dialog == null && ProgramRun.SelectFolder(main, "Összes") && ProgramRun.Select(main, plain),
+                    // View acknowledgement / error message
+                    (main, dialog) => { refused = ProgramRun.Shown(main).Single(r => r.Path == plain).Status; ProgramRun.Later(main, "tsmiOpenAck_Click"); return true; },
+                    (main, dialog) => { if (dialog == null) return false; validationDialog = dialog.GetType().Name; dialog.Close(); return true; },
+                    // Mark for resend
+                    (main, dialog) => dialog == null && ProgramRun.Select(main, plain),
+                    (main, dialog) => { ProgramRun.Later(main, "tsbtnMarkToSend_Click"); return true; },
+                    yes,
+                    // Properties
+                    (main, dialog) => dialog == null && ProgramRun.Select(main, efile),
+                    (main, dialog) => { ProgramRun.Later(main, "tsmiFileDetails_Click"); return true; },
+                    (main, dialog) => { if (dialog == null) return false; detailsDialog = dialog.GetType().Name + ":" + string.Join(" ", ProgramRun.All(dialog).OfType<ListView>().SelectMany(l => l.Items.Cast<ListViewItem>()).Select(i => i.SubItems[1].Text)); dialog.Close(); return true; },
+                    // Delete, then restore from the deleted folder
+                    (main, dialog) => dialog == null && ProgramRun.Select(main, efile),
+                    (main, dialog) => { ProgramRun.Later(main, "ctsmiDelete_Click"); return true; },
+                    yes,
+                    (main, dialog) => dialog == null && ProgramRun.SelectFolder(main, "Törölt") && ProgramRun.Select(main, efile),
+                    (main, dialog) => { deleted = ProgramRun.Shown(main).Single().Status; ProgramRun.Later(main, "tsmiRecover_Click"); return true; });
+                Assert.Equal(FileStatus.Error, refused);
+                Assert.Equal("ValidationResultDialog", validationDialog);
+                Assert.Equal(FileStatus.Sendable, run.Register.GetFile(plain).Status);
+                Assert.StartsWith("FileDetailsDialog:", detailsDialog);
+                Assert.Contains("szerzodes.es3", detailsDialog);
+                Assert.Equal(FileStatus.Confirmed, deleted);
+                Assert.False(run.Register.GetFile(efile).Deleted);
+            }
+        }
+    }
+}

@@ -180,8 +180,8 @@ void *pdf_attributes(obj_t *o, int s)
     obj_t *pdf = o->owner;
     int rev = 1;
     for (int i = 0; i < pdf->sigs.n && pdf->sigs.v[i] != o; i++) rev++;
-    char r[16];
-    snprintf(r, sizeof r, "%d", rev);
+    char r[32];
+    snprintf(r, sizeof r, "%d/%d", rev, pdf->sigs.n);   /* "revision/of all", as the PDF view reads it */
     XS_PDF_ATTRIBUTES *a = out_alloc(o, s, sizeof *a);
     a->structSize = sizeof *a;
     a->pSignerDN = out_str(o, s, o->signer_dn);

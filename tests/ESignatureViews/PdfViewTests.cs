@@ -126,5 +126,28 @@ namespace Security.Tests.ESignatureViews
                 }
             }
         }
+    
+        [Fact]
+        public void OnlyTheLastOfTwoSignaturesCanBeDeleted()
+        {
+            using (var run = new ViewRun())
+            {
+                string pdf = run.File("ketszer.pdf", "%PDF-1.4\n1 0 obj <<>> endobj\ntrailer <<>>\n%%EOF\n");
+                bool firstDeletable = true, lastDeletable = false;
+                run.Run(new[] { pdf },
+                    m => { ViewRun.Select(m, TREE, CLICK, 0); ViewRun.Click(m, "Sign_Click", "tsbtnSign"); },
+                    m => { ViewRun.Select(m, TREE, CLICK, 0); ViewRun.Click(m, "Sign_Click", "tsmiSign"); },
+                    m =>
+                    {
+                        ViewRun.Select(m, TREE, CLICK, 0, 0);
+                        firstDeletable = ViewRun.Member<ToolStripMenuItem>(ViewRun.View(m), "tsmiDeleteSig").Enabled;
+                        ViewRun.Select(m, TREE, CLICK, 0, 1);
+                        lastDeletable = ViewRun.Member<ToolStripMenuItem>(ViewRun.View(m), "tsmiDeleteSig").Enabled;
+                    });
+
+                Assert.False(firstDeletable);
+                Assert.True(lastDeletable);
+            }
+        }
     }
 }

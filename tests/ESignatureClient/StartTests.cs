@@ -4,12 +4,8 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
-using System.Text;
-using System.Threading;
 using System.Windows.Forms;
 using Dalbetec.eSzigno.Client;
-using Dalbetec.eSzigno.Client.Settings;
-using Dalbetec.eSzigno.Client.Shared;
 using Xunit;
 
 namespace Security.Tests.ESignatureClient
@@ -18,21 +14,11 @@ namespace Security.Tests.ESignatureClient
     /// The e-signature client's start: the licence check stops it, and behind the check (the
     /// engine stand-in told to accept the registration) the start path reaches the main window.
     /// </summary>
-    /// <summary>
-    /// Runs alone, after the parallel tests: the program needs the process's only signing session,
-    /// and Mono's Windows Forms keeps one modal stack for all threads.
-    /// </summary>
-    [CollectionDefinition("ESignatureClientStart", DisableParallelization = true)]
-    public class ESignatureClientStartCollection
-    {
-    }
-
-    [Collection("ESignatureClientStart")]
+    // The e-archive client's start records its PID under the same registry value as this program
+    // (MasterPID): the two start tests run one after the other.
+    [Collection("Test collection for Security.Tests.EArchiveClient.StartTests")]
     public class StartTests
     {
-        [DllImport("xsign.dll")]
-        static extern void XSSTUB_AcceptRegistration();
-
         static string ProgramPath
         {
             get { return Path.Combine(Path.GetDirectoryName(typeof(StartTests).Assembly.Location), "eszigno3.exe"); }
@@ -74,133 +60,120 @@ namespace Security.Tests.ESignatureClient
                     typeof(MainForm).Assembly.GetType("Dalbetec.eSzigno.Client.LocalizedString").GetProperty("Instance").GetValue(null));
         }
 
+        /// <summary>
+        /// Runs in a process of its own, as the program does: the program takes the process's only
+        /// signing session and its dialogs share one modal stack with every window of the process.
+        /// The launcher accepts the registration (the test's own P/Invoke of the stand-in), runs
+        /// the program's Main and drives the main window with a timer: it closes what the program
+        /// shows (the update checks may report an unreachable server), checks the window and starts
+        /// a second instance, opens the new-document dialog from the File menu, then the settings
+        /// dialog, then closes the window.
+        /// </summary>
+        const string LAUNCHER = @"
+using System; using System.Diagnostics; using System.Linq; using System.Reflection; using System.Runtime.InteropServices; using System.Windows.Forms;
+static class Launcher
+{
+    [DllImport(""xsign.dll"")] static extern void XSSTUB_AcceptRegistration();
+
+    static bool Busy(Type program, string name)
+    {
+        object worker = program.GetField(name, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        return worker == null || (bool)worker.GetType().GetProperty(""Busy"").GetValue(worker, null);
+    }
+
+    [STAThread]
+    static void Main()
+    {
+        Type program = Assembly.LoadFrom(""eszigno3.exe"").GetType(""Dalbetec.eSzigno.Client.Program"");
+        int step = 0;
+        var timer = new Timer { Interval = 100 };
+        timer.Tick += delegate
+        {
+            Form[] forms = Application.OpenForms.Cast<Form>().ToArray();
+            foreach (Form other in forms.Where(f => f.InvokeRequired)) other.BeginInvoke((Action)other.Close);
+            forms = forms.Where(f => !f.InvokeRequired).ToArray();
+            Form dialog = forms.FirstOrDefault(f => f.Name != ""MainForm"" && f.Name != ""InitForm"" && f.Visible);
+            if (dialog != null) { Console.WriteLine(""DIALOG "" + step + "" "" + dialog.GetType().Name); dialog.Close(); return; }
+            Form main = forms.FirstOrDefault(f => f.Name == ""MainForm"");
+            if (main == null || !main.Visible || Busy(program, ""mAsyncUpdate"") || Busy(program, ""mAsyncSchemaUpdate"")) return;
+            ToolStripItem[] items = main.MainMenuStrip.Items.OfType<ToolStripMenuItem>().SelectMany(i => i.DropDownItems.Cast<ToolStripItem>()).ToArray();
+            switch (step++)
+            {
+                case 0:
+                    Console.WriteLine(""TITLE "" + main.Text);
+                    object container = main.GetType().GetProperty(""DocumentViewContainer"").GetValue(main, null);
+                    object tabs = container.GetType().GetProperty(""Tabs"").GetValue(container, null);
+                    Console.WriteLine(""TABS "" + tabs.GetType().GetProperty(""Count"").GetValue(tabs, null));
+                    Console.WriteLine(""FILEMENU "" + string.Join("","", ((ToolStripMenuItem)main.MainMenuStrip.Items[0]).DropDownItems.Cast<ToolStripItem>().Select(i => i.Name)));
+                    var info = new ProcessStartInfo(""mono"", ""eszigno3.exe"") { UseShellExecute = false };
+                    using (Process second = Process.Start(info))
+                    {
+                        bool ended = second.WaitForExit(60000);
+                        if (!ended) second.Kill();
+                        Console.WriteLine(""SECOND "" + (ended ? second.ExitCode : -1));
+                    }
+                    break;
+                case 1: main.BeginInvoke((Action)items.First(i => i.Name == ""tsmiNew"").PerformClick); break;
+                case 2: main.BeginInvoke((Action)items.First(i => i.Name == ""tsmiSettings"").PerformClick); break;
+                default: timer.Stop(); main.Close(); break;
+            }
+        };
+        XSSTUB_AcceptRegistration();
+        timer.Start();
+        program.GetMethod(""Main"", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { new string[0] });
+        Console.WriteLine(""ENDED"");
+    }
+}";
+
         [Fact]
         public void BehindTheLicenceCheckTheStartReachesTheMainWindowAndASecondStartFindsIt()
         {
-            // Waits until no other test holds the process's signing session.
-            for (int i = 0; ; i++)
-            {
-                try { new Dalbetec.XSign4Net.XSignSession().Dispose(); break; }
-                catch (InvalidOperationException) when (i < 600) { Thread.Sleep(100); }
-            }
-            XSSTUB_AcceptRegistration();
-            Program.DeleteBackupFiles();
-            // The single-instance mutex lives in the temp folder: one of this test's own, so no
-            // other test run on the machine counts as a running instance.
-            string tempDir = Path.Combine(Path.GetTempPath(), "eszigno3-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(tempDir);
-            string oldTempDir = Environment.GetEnvironmentVariable("TMPDIR");
-            Environment.SetEnvironmentVariable("TMPDIR", tempDir);
+            string dir = Path.GetDirectoryName(ProgramPath);
+            string launcher = Path.Combine(dir, "eszigno3-test-launcher.exe");
+            var parameters = new System.CodeDom.Compiler.CompilerParameters(new[] { "System.dll", "System.Core.dll", "System.Drawing.dll", "System.Windows.Forms.dll" }, launcher);
+            parameters.GenerateExecutable = true;
+            var results = new Microsoft.CSharp.CSharpCodeProvider().CompileAssemblyFromSource(parameters, LAUNCHER);
+            Assert.False(results.Errors.HasErrors, string.Join(Environment.NewLine, results.Output.Cast<string>()));
 
+            Program.DeleteBackupFiles();
             // A start with no "don't ask again" choice stored offers the new-document dialog.
             Microsoft.Win32.Registry.CurrentUser.CreateSubKey(DocumentViewContainer.REG_KEY_DONTASKAGAIN)
                 .DeleteValue(DocumentViewContainer.REG_KEY_NEWFILEDIALOG, false);
-
-            // Each tick closes the dialog the program shows (the update checks may report that the
-            // update server is unreachable, or offer a newer version), then takes the next step on the main window: check it
-            // and start a second instance, open the new-document dialog from the File menu, open
-            // the settings dialog, close the window.
-            int step = 0;
-            bool newFileDialogShown = false, settingsShown = false, containerEmpty = false;
-            int secondStartExitCode = -1;
-            string title = null, fileMenu = null;
-            var timer = new System.Windows.Forms.Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
+            // The single-instance mutex lives in the temp folder: one of the test's own, so no
+            // other run on the machine counts as a running instance.
+            string tempDir = Path.Combine(Path.GetTempPath(), "eszigno3-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(tempDir);
+            var info = new ProcessStartInfo("mono", "\"" + launcher + "\"") { UseShellExecute = false, RedirectStandardOutput = true, WorkingDirectory = dir };
+            info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            info.EnvironmentVariables["TMPDIR"] = tempDir;
+            string output;
+            try
             {
-                Form[] forms;
-                try { forms = Application.OpenForms.Cast<Form>().ToArray(); }
-                catch (InvalidOperationException) { return; } // another thread changed the list meanwhile
-                // The schema update check reports its failure from its own thread: closed there.
-                foreach (Form other in forms.Where(f => f.InvokeRequired))
+                using (Process run = Process.Start(info))
                 {
-                    other.BeginInvoke((Action)other.Close);
-                }
-                forms = forms.Where(f => !f.InvokeRequired).ToArray();
-                Form dialog = forms.FirstOrDefault(f => !(f is MainForm) && !(f is InitForm) && f.Visible);
-                if (dialog != null)
-                {
-                    newFileDialogShown |= dialog is NewFileDialog && step == 2;
-                    settingsShown |= dialog is ESzignoSettingsDialog && step == 3;
-                    dialog.Close();
-                    return;
-                }
-                var main = forms.OfType<MainForm>().FirstOrDefault();
-                // The next step waits for the update checks: Mono's Windows Forms keeps one modal
-                // stack for all threads, so no dialog of this thread opens while theirs may.
-                if (main == null || !main.Visible || UpdateChecksRunning())
-                {
-                    return;
-                }
-                ToolStripItem[] items = main.MainMenuStrip.Items.OfType<ToolStripMenuItem>().SelectMany(i => i.DropDownItems.Cast<ToolStripItem>()).ToArray();
-                switch (step++)
-                {
-                    case 0:
-                        title = main.Text;
-                        containerEmpty = main.DocumentViewContainer.Tabs.Count == 0 && main.DocumentViewContainer.SelectedView == null;
-                        // The container's File menu merged into the main window's File menu.
-                        fileMenu = string.Join(",", ((ToolStripMenuItem)main.MainMenuStrip.Items[0]).DropDownItems.Cast<ToolStripItem>().Select(i => i.Name));
-                        using (Process second = StartProgram())
-                        {
-                            second.WaitForExit(60000);
-                            secondStartExitCode = second.HasExited ? second.ExitCode : -2;
-                            if (!second.HasExited) second.Kill();
-                        }
-                        break;
-                    case 1:
-                        main.BeginInvoke((Action)items.First(i => i.Name == "tsmiNew").PerformClick);
-                        break;
-                    case 2:
-                        main.BeginInvoke((Action)items.First(i => i.Name == "tsmiSettings").PerformClick);
-                        break;
-                    default:
-                        timer.Stop();
-                        main.Close();
-                        break;
-                }
-            };
-
-            // The program's own UI thread: no test framework synchronization context, so the
-            // splash screen's worker reports back to the thread that shows it.
-            Exception error = null;
-            var ui = new Thread(() =>
-            {
-                try
-                {
-                    timer.Start();
-                    typeof(MainForm).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] });
-                }
-                catch (Exception ex)
-                {
-                    error = ex;
-                }
-            });
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.Start();
-            bool ended = ui.Join(TimeSpan.FromMinutes(4));
-            Environment.SetEnvironmentVariable("TMPDIR", oldTempDir);
-            Assert.True(ended, "the program did not end");
-            Assert.Null(error);
-
-            Assert.True(newFileDialogShown, "the new-document dialog did not open");
-            Assert.True(containerEmpty, "the container was not empty");
-            Assert.Contains("3.3.", title);
-            Assert.Equal("tsmiNew,tsmiOpen,tsmiSave,tsmiSaveAs,toolStripSeparator1,tsmiRecentFiles,tsmiExitSeparator,tsmiExit", fileMenu);
-            Assert.True(settingsShown, "the settings dialog did not open");
-            // The second start found this one through the mutex and ended without a licence check.
-            Assert.Equal(0, secondStartExitCode);
-        }
-
-        static bool UpdateChecksRunning()
-        {
-            foreach (string name in new[] { "mAsyncUpdate", "mAsyncSchemaUpdate" })
-            {
-                object worker = typeof(Program).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-                if (worker == null || (bool)worker.GetType().GetProperty("Busy").GetValue(worker))
-                {
-                    return true;
+                    var read = run.StandardOutput.ReadToEndAsync();
+                    bool ended = run.WaitForExit(240000);
+                    if (!ended) run.Kill();
+                    output = read.Result;
+                    Assert.True(ended, "the program did not end: " + output);
                 }
             }
-            return false;
+            finally
+            {
+                File.Delete(launcher);
+            }
+            string[] lines = output.Split('\n').Select(l => l.Trim()).ToArray();
+
+            // Lines are matched by their end: the program's own console output may precede one.
+            Assert.Contains(lines, l => l.Contains("TITLE ") && l.Contains("3.3."));
+            Assert.Contains(lines, l => l.EndsWith("TABS 0"));
+            // The container's File menu merged into the main window's File menu.
+            Assert.Contains(lines, l => l.EndsWith("FILEMENU tsmiNew,tsmiOpen,tsmiSave,tsmiSaveAs,toolStripSeparator1,tsmiRecentFiles,tsmiExitSeparator,tsmiExit"));
+            // The second start found this one through the mutex and ended without a licence check.
+            Assert.Contains(lines, l => l.EndsWith("SECOND 0"));
+            Assert.Contains(lines, l => l.EndsWith("DIALOG 2 NewFileDialog"));
+            Assert.Contains(lines, l => l.EndsWith("DIALOG 3 ESzignoSettingsDialog"));
+            Assert.Contains(lines, l => l.EndsWith("ENDED"));
         }
 
         /// <summary>

@@ -148,13 +148,7 @@ namespace Security.Tests.ESignatureJobs
             {
                 try
                 {
-                    // Mono's WindowsFormsSynchronizationContext posts through one static control,
-                    // made on the first thread that used it; each run's worker results must reach
-                    // this run's thread instead.
-                    var invoker = new Control();
-                    invoker.CreateControl();
-                    typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
-                        .SetValue(null, invoker);
+                    PostsToThisThread();
                     // Mono's file dialog starts in the folder it remembers (a missing one makes it
                     // complain): this run's own.
                     typeof(Form).Assembly.GetType("System.Windows.Forms.MWFConfig").GetMethod("SetValue")
@@ -174,6 +168,18 @@ namespace Security.Tests.ESignatureJobs
             Assert.True(ended, "the program did not end; windows: " + last + "; seen: " + string.Join(", ", seen) + "; " + error);
             if (error != null) throw new Exception("the script failed", error);
             Assert.Null(runError);
+        }
+
+        /// <summary>
+        /// Mono's WindowsFormsSynchronizationContext posts through one static control, made on the
+        /// first thread that used it; a worker's results must reach the calling UI thread instead.
+        /// </summary>
+        public static void PostsToThisThread()
+        {
+            var invoker = new Control();
+            invoker.CreateControl();
+            typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+                .SetValue(null, invoker);
         }
 
         // ---- what the scripts do with the program's windows ----

@@ -54,6 +54,28 @@ namespace Security.Tests.EArchiveJobs
         }
 
         [Fact]
+        public void FolderDroppedOnTheTreeAndFilesPastedAreAdded()
+        {
+            using (var run = new ProgramRun())
+            {
+                string dropped = run.File(Path.Combine("mappa", "a.es3"), "a");
+                string pasted = run.File("b.es3", "b");
+                run.Run(
+                    (main, dialog) =>
+                    {
+                        var data = new DataObject(DataFormats.FileDrop, new[] { Path.GetDirectoryName(dropped) });
+                        ProgramRun.Call(main, "treeViewFolders_DragDrop", main, new DragEventArgs(data, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
+                        Clipboard.SetFileDropList(new System.Collections.Specialized.StringCollection { pasted });
+                        ProgramRun.Later(main, "tsmiPaste_Click");
+                        return true;
+                    },
+                    (main, dialog) => dialog == null && ProgramRun.Shown(main).Count == 2);
+                Assert.Equal(FileStatus.Sendable, run.Register.GetFile(dropped).Status);
+                Assert.Equal(FileStatus.Sendable, run.Register.GetFile(pasted).Status);
+            }
+        }
+
+        [Fact]
         public void DriveScanFindsTheArchivableFilesOfItsFolderAndAddsThemFromTheResult()
         {
             using (var run = new ProgramRun())

@@ -66,7 +66,7 @@ namespace Security.Tests.ESignatureJobs
                     {
                         try
                         {
-                            ProgramRun.PostsToThisThread();
+                            Control oldInvoker = ProgramRun.PostsToThisThread();
                             var timer = new System.Windows.Forms.Timer { Interval = 200 };
                             using (var status = new MassPDFSignerStatus(null, session, files, target, false))
                             {
@@ -82,6 +82,7 @@ namespace Security.Tests.ESignatureJobs
                                 timer.Start();
                                 status.ShowDialog();
                             }
+                            ProgramRun.PostsTo(oldInvoker);
                         }
                         catch (Exception ex) { error = ex; }
                     });

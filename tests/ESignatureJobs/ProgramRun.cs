@@ -144,11 +144,12 @@ namespace Security.Tests.ESignatureJobs
             };
 
             Exception runError = null;
+            Control oldInvoker = null;
             var ui = new Thread(() =>
             {
                 try
                 {
-                    PostsToThisThread();
+                    oldInvoker = PostsToThisThread();
                     // Mono's file dialog starts in the folder it remembers (a missing one makes it
                     // complain): this run's own.
                     typeof(Form).Assembly.GetType("System.Windows.Forms.MWFConfig").GetMethod("SetValue")
@@ -164,6 +165,8 @@ namespace Security.Tests.ESignatureJobs
             ui.SetApartmentState(ApartmentState.STA);
             ui.Start();
             bool ended = ui.Join(TimeSpan.FromMinutes(3));
+            // Other tests' windows post as they did before this run.
+            PostsTo(oldInvoker);
             Environment.SetEnvironmentVariable("TMPDIR", oldTempDir);
             Assert.True(ended, "the program did not end; windows: " + last + "; seen: " + string.Join(", ", seen) + "; " + error);
             if (error != null) throw new Exception("the script failed", error);
@@ -174,12 +177,20 @@ namespace Security.Tests.ESignatureJobs
         /// Mono's WindowsFormsSynchronizationContext posts through one static control, made on the
         /// first thread that used it; a worker's results must reach the calling UI thread instead.
         /// </summary>
-        public static void PostsToThisThread()
+        /// <returns>The control posts went through before, for <see cref="PostsTo"/> afterwards.</returns>
+        public static Control PostsToThisThread()
         {
             var invoker = new Control();
             invoker.CreateControl();
-            typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
-                .SetValue(null, invoker);
+            return PostsTo(invoker);
+        }
+
+        public static Control PostsTo(Control invoker)
+        {
+            var field = typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            var old = (Control)field.GetValue(null);
+            field.SetValue(null, invoker);
+            return old;
         }
 
         // ---- what the scripts do with the program's windows ----

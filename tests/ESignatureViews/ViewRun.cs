@@ -31,6 +31,7 @@ namespace Security.Tests.ESignatureViews
 
         public readonly string Dir = Path.Combine(Path.GetTempPath(), "esz-views-" + Guid.NewGuid().ToString("N"));
         public readonly X509Certificate2 Signer;
+        readonly string mKeyContainer;
         /// <summary>The dialogs seen: type name, title and (message boxes) text.</summary>
         public readonly List<string> Dialogs = new List<string>();
         /// <summary>Answers a dialog itself (true) or leaves it to the default answer.</summary>
@@ -39,7 +40,7 @@ namespace Security.Tests.ESignatureViews
         public ViewRun()
         {
             Directory.CreateDirectory(Dir);
-            Signer = StoreCertificate("CN=Teszt Aláíró " + Guid.NewGuid().ToString("N").Substring(0, 8));
+            Signer = StoreCertificate("CN=Teszt Aláíró " + Guid.NewGuid().ToString("N").Substring(0, 8), out mKeyContainer);
             using (var settings = new DefaultCertSettings(true))
             {
                 settings.SetDefaultSigningCert(Signer);
@@ -56,6 +57,11 @@ namespace Security.Tests.ESignatureViews
             store.Open(OpenFlags.ReadWrite);
             store.Remove(Signer);
             store.Close();
+            // The key kept for the certificate goes with it.
+            using (var key = new RSACryptoServiceProvider(new CspParameters { KeyContainerName = mKeyContainer }))
+            {
+                key.PersistKeyInCsp = false;
+            }
         }
 
         public string File(string name, string text)
@@ -84,7 +90,7 @@ namespace Security.Tests.ESignatureViews
         /// personal store with its key: Mono's store finds a certificate's key in the key pair
         /// kept under the hex of the certificate's signed-part digest (SHA-256 here).
         /// </summary>
-        static X509Certificate2 StoreCertificate(string subject)
+        static X509Certificate2 StoreCertificate(string subject, out string container)
         {
             using (var key = new RSACryptoServiceProvider(2048))
             {
@@ -95,7 +101,7 @@ namespace Security.Tests.ESignatureViews
                     Der(0x30, RsaOid(1), Der(3, new byte[] { 0 }, Der(0x30, Int(p.Modulus), Int(p.Exponent)))));
                 byte[] signature = key.SignData(tbs, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
                 var cert = new X509Certificate2(Der(0x30, tbs, RsaOid(11), Der(3, new byte[] { 0 }, signature)));
-                string container = BitConverter.ToString(SHA256.Create().ComputeHash(tbs)).Replace("-", "");
+                container = BitConverter.ToString(SHA256.Create().ComputeHash(tbs)).Replace("-", "");
                 using (var stored = new RSACryptoServiceProvider(new CspParameters { KeyContainerName = container }))
                 {
                     stored.ImportParameters(key.ExportParameters(true));

@@ -109,5 +109,85 @@ namespace Security.Tests.ESignatureJobs
             }
             Assert.Equal(2, signed.Length);
         }
+
+        /// <summary>
+        /// Mobile signing of the PDFs through the remote signing stand-in: the QR code shows, the
+        /// phone (the test, opening each session's page) approves, the signed hashes come back.
+        /// </summary>
+        [Fact]
+        public void MobileSigningSignsEachPdfOnceThePhoneApproves()
+        {
+            var files = new[] { Pdf("egy.pdf"), Pdf("ketto.pdf") }.ToList();
+            string target = Path.Combine(mDir, "signed");
+            Exception error = null;
+            bool qrShown = false;
+            using (var services = new ProgramRun())
+            {
+                File.WriteAllText(Path.Combine(mDir, "reg.xml"), "<registration/>");
+                using (XSignSession session = new XSignSession())
+                {
+                    XSSTUB_AcceptRegistration();
+                    session.Initialize(mDir, Path.Combine(mDir, "reg.xml"), "");
+                    var ui = new Thread(() =>
+                    {
+                        try
+                        {
+                            Control oldInvoker = ProgramRun.PostsToThisThread();
+                            using (var main = new Form { Name = "MainForm", Text = "e-Szignó 3.3" })
+                            {
+                                main.Show();
+                                var timer = new System.Windows.Forms.Timer { Interval = 200 };
+                                using (var status = new MassPDFSignerStatus(main, session, files, target, true))
+                                {
+                                    timer.Tick += (s, e) =>
+                                    {
+                                        if (Application.OpenForms.OfType<ImageShowDialog>().Any())
+                                        {
+                                            qrShown = true;
+                                            foreach (string id in Sessions(services.Host)) new System.Net.WebClient().DownloadString(services.Host.Options.BaseUrl + "esign/session/" + id);
+                                        }
+                                        if (Directory.GetFiles(target).Length == 2 && !Application.OpenForms.OfType<ImageShowDialog>().Any()
+                                            && ProgramRun.All(status).OfType<ProgressBar>().First().Value == ProgramRun.All(status).OfType<ProgressBar>().First().Maximum)
+                                        {
+                                            timer.Stop();
+                                            status.Close();
+                                        }
+                                    };
+                                    timer.Start();
+                                    status.ShowDialog(main);
+                                }
+                            }
+                            ProgramRun.PostsTo(oldInvoker);
+                        }
+                        catch (Exception ex) { error = ex; }
+                    });
+                    ui.SetApartmentState(ApartmentState.STA);
+                    ui.Start();
+                    Assert.True(ui.Join(TimeSpan.FromMinutes(2)), "the status window did not close");
+                    Assert.Null(error);
+                    Assert.True(qrShown, "no QR code shown");
+                    Assert.Equal(2, Directory.GetFiles(target).Length);
+                    foreach (string file in Directory.GetFiles(target))
+                    {
+                        using (PdfDocument pdf = session.OpenPdfDocument(file))
+                        {
+                            PdfSignature signature = pdf.GetSignatures().Single();
+                            Assert.Equal(XSignSignatureValidationResult.OK, signature.Validate());
+                            Assert.Equal(services.Host.Keys.MobileCertificate.Thumbprint, signature.Certificate.Thumbprint);
+                        }
+                    }
+                }
+            }
+        }
+
+        /// <summary>The stand-in's open remote signing sessions (the ids its QR codes carry).</summary>
+        static string[] Sessions(global::Services.ServiceHost host)
+        {
+            const System.Reflection.BindingFlags F = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            object http = host.GetType().GetField("mHttp", F).GetValue(host);
+            object mobile = http.GetType().GetField("mMobile", F).GetValue(http);
+            var sessions = (System.Collections.IDictionary)mobile.GetType().GetField("mSessions", F).GetValue(mobile);
+            lock (sessions) return sessions.Keys.Cast<string>().ToArray();
+        }
     }
 }

@@ -1,0 +1,322 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using Dalbetec.eSzigno.Client;
+using Xunit;
+
+namespace Security.Tests.ESignatureDossier
+{
+    /// <summary>
+    /// Starts the e-signature client from its entry point behind the licence check (the test's own
+    /// XSSTUB_AcceptRegistration call) and plays a script on its UI thread, as a user would: each
+    /// step waits for the window it needs (the main window with no dialog, or the named dialog)
+    /// and acts on it; the dialogs are answered by the steps.
+    /// </summary>
+    internal class ProgramScript
+    {
+        [DllImport("xsign.dll")]
+        private static extern void XSSTUB_AcceptRegistration();
+
+        /// <summary>Acts on the main window (dialog == null) or the dialog; true when done.</summary>
+        internal delegate bool Step(MainForm main, Form dialog);
+
+        private readonly List<Step> mSteps = new List<Step>();
+
+        public ProgramScript Add(Step step) { mSteps.Add(step); return this; }
+
+        /// <summary>Acts on the main window once no dialog is open.</summary>
+        public ProgramScript Do(Action<MainForm> action)
+        {
+            return Add((main, dialog) => { if (dialog != null) return false; action(main); return true; });
+        }
+
+        /// <summary>Clicks a menu or tool strip item of the main window (menus of the view merged in).</summary>
+        public ProgramScript Click(string itemName)
+        {
+            return Add((main, dialog) =>
+            {
+                ToolStripItem item = Find(main.MainMenuStrip.Items, itemName) ?? Find(((ToolStrip)Field(main, "mainToolStrip")).Items, itemName);
+                // Items are disabled while a dialog is up; one that stays disabled stops the script.
+                if (dialog != null || item == null || !item.Enabled) return false;
+                // Later, so that a modal dialog the click opens lets the script go on.
+                main.BeginInvoke((Action)(() =>
+                {
+                    if (item is ToolStripSplitButton) ((ToolStripSplitButton)item).PerformButtonClick();
+                    else item.PerformClick();
+                }));
+                return true;
+            });
+        }
+
+        /// <summary>Acts on the dialog of the type (by name) once it is the topmost window.</summary>
+        public ProgramScript Dialog(string typeName, Action<Form> action)
+        {
+            return Add((main, dialog) =>
+            {
+                if (dialog == null || dialog.GetType().Name != typeName) return false;
+                dialog.BeginInvoke((Action)(() => action(dialog)));
+                return true;
+            });
+        }
+
+        /// <summary>Answers the open or save file dialog with the path.</summary>
+        public ProgramScript File(string path)
+        {
+            return Dialog("DialogForm", form =>
+            {
+                object fileDialog = Field(form, "owner");
+                ((ComboBox)Field(fileDialog, "fileNameComboBox")).Text = path;
+                ((Button)Field(fileDialog, "openSaveButton")).PerformClick();
+            });
+        }
+
+        /// <summary>Reads a message box's text and presses its button.</summary>
+        public ProgramScript Message(Action<string> read, string button = "OK")
+        {
+            return Add((main, dialog) =>
+            {
+                if (dialog == null || dialog.GetType().Name != "MessageBoxForm") return false;
+                read((string)Field(dialog, "msgbox_text"));
+                dialog.BeginInvoke((Action)(() => Press(dialog, button)));
+                return true;
+            });
+        }
+
+        /// <summary>Presses the button of the dialog that gives the result.</summary>
+        public ProgramScript Answer(string typeName, DialogResult result)
+        {
+            return Dialog(typeName, form => Buttons(form).First(b => b.DialogResult == result).PerformClick());
+        }
+
+        /// <summary>Chooses the signing certificate through the settings dialog's certificate selection.</summary>
+        public ProgramScript ChooseSigningCertificate(string subjectName)
+        {
+            return Click("tsmiSettings")
+                .Dialog("ESzignoSettingsDialog", form =>
+                {
+                    object panel = ((System.Collections.IEnumerable)Field(form, "mSettingPanels")).Cast<object>().First(p => p.GetType().Name == "DefaultCertSettingsPanel");
+                    ((Button)Field(Field(panel, "signingCertSelect"), "btnSelect")).PerformClick();
+                })
+                .Dialog("CertificateSelectionDialog", form =>
+                {
+                    ListView list = form.Controls.OfType<ListView>().Single();
+                    list.Items.Cast<ListViewItem>().First(i => i.Text == subjectName).Selected = true;
+                    Press(form, "OK");
+                })
+                .Dialog("ESzignoSettingsDialog", form => ((Button)Field(form, "btnOK")).PerformClick());
+        }
+
+        /// <summary>Signs through the signing properties dialog, whatever item started it.</summary>
+        public ProgramScript Sign(string itemName)
+        {
+            return Click(itemName).Answer("SignPropertiesDialog", DialogResult.OK);
+        }
+
+        public static void Press(Form form, string text)
+        {
+            Buttons(form).First(b => b.Text.Replace("&", "") == text).PerformClick();
+        }
+
+        public static IEnumerable<Button> Buttons(Control control)
+        {
+            foreach (Control child in control.Controls)
+            {
+                if (child is Button) yield return (Button)child;
+                foreach (Button b in Buttons(child)) yield return b;
+            }
+        }
+
+        public static ToolStripItem Find(ToolStripItemCollection items, string name)
+        {
+            foreach (ToolStripItem item in items)
+            {
+                if (item.Name == name) return item;
+                var dropDown = item as ToolStripDropDownItem;
+                ToolStripItem found = dropDown != null ? Find(dropDown.DropDownItems, name) : null;
+                if (found != null) return found;
+            }
+            return null;
+        }
+
+        public static object Field(object o, string name)
+        {
+            for (Type t = o.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
+                if (f != null) return f.GetValue(o);
+            }
+            throw new MissingFieldException(o.GetType().Name, name);
+        }
+
+        /// <summary>
+        /// Runs the program with the files on the command line, plays the steps, then closes the
+        /// main window (answering "don't save" for unsaved views). Fails with the step that did
+        /// not come.
+        /// </summary>
+        public void Run(params string[] files)
+        {
+            // Later: a tick does not come while one is running, and closing may ask about saving.
+            mSteps.Add((main, dialog) => { if (dialog != null) return false; main.BeginInvoke((Action)main.Close); return true; });
+            mSteps.Add((main, dialog) =>
+            {
+                // Unsaved documents: not saved.
+                Form save = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "SaveDialog" && f.Visible);
+                if (save != null)
+                {
+                    Buttons(save).First(b => b.DialogResult == DialogResult.No).PerformClick();
+                }
+                return false;
+            });
+            string tempDir = Path.Combine(Path.GetTempPath(), "eszigno3-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(tempDir);
+            string oldTempDir = Environment.GetEnvironmentVariable("TMPDIR");
+            // The single-instance mutex lives in the temp folder: one of the test's own.
+            Environment.SetEnvironmentVariable("TMPDIR", tempDir);
+            int step = 0;
+            string unexpected = null;
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                Form[] forms;
+                try { forms = Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToArray(); }
+                catch (InvalidOperationException) { return; }
+                // The update checks report from their own threads (no update server here).
+                foreach (Form f in forms.Where(f => f.InvokeRequired && f is Dalbetec.Windows.Forms.ExceptionDialog))
+                {
+                    f.BeginInvoke((Action)f.Close);
+                }
+                forms = forms.Where(f => !f.InvokeRequired).ToArray();
+                MainForm main = forms.OfType<MainForm>().FirstOrDefault();
+                if (main == null) return;
+                Form dialog = forms.LastOrDefault(f => f != main && f.Modal);
+                if (dialog is Dalbetec.Windows.Forms.ExceptionDialog)
+                {
+                    unexpected = unexpected ?? string.Join(" ", dialog.Controls.OfType<Label>().Select(l => l.Text));
+                }
+                if (step < mSteps.Count && mSteps[step](main, dialog))
+                {
+                    step++;
+                }
+            };
+            Exception error = null;
+            var ui = new Thread(() =>
+            {
+                try
+                {
+                    // Mono's WindowsFormsSynchronizationContext posts through one static control,
+                    // made on the first thread that used it: this run's thread takes it over.
+                    var invoker = new Control();
+                    invoker.CreateControl();
+                    typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, invoker);
+                    timer.Start();
+                    typeof(MainForm).Assembly.EntryPoint.Invoke(null, new object[] { files });
+                }
+                catch (Exception ex)
+                {
+                    error = ex;
+                }
+                finally
+                {
+                    timer.Dispose();
+                }
+            });
+            ui.SetApartmentState(ApartmentState.STA);
+            XSSTUB_AcceptRegistration();
+            ui.Start();
+            bool ended = ui.Join(TimeSpan.FromMinutes(3));
+            Environment.SetEnvironmentVariable("TMPDIR", oldTempDir);
+            Assert.True(ended, "the program stopped before step " + step + (unexpected != null ? ": " + unexpected : ""));
+            Assert.Null(error);
+            Assert.Null(unexpected);
+        }
+
+        /// <summary>
+        /// Before a start: no autosaved documents and the new-document dialog offered.
+        /// </summary>
+        public static void CleanStart()
+        {
+            Program.DeleteBackupFiles();
+            Microsoft.Win32.Registry.CurrentUser.CreateSubKey(DocumentViewContainer.REG_KEY_DONTASKAGAIN)
+                .DeleteValue(DocumentViewContainer.REG_KEY_NEWFILEDIALOG, false);
+        }
+    }
+
+    /// <summary>
+    /// A signing certificate with its private key in the user's store, as a user has one: Mono
+    /// keeps the key beside the store under the certificate's hash (SHA-256 of its signed part).
+    /// Mono has no CertificateRequest, so the certificate is encoded by hand.
+    /// </summary>
+    internal sealed class StoreCertificate : IDisposable
+    {
+        public readonly X509Certificate2 Certificate;
+        private readonly string mContainer;
+
+        private static byte[] Der(int tag, params byte[][] parts)
+        {
+            byte[] body = parts.SelectMany(p => p).ToArray();
+            int n = body.Length;
+            byte[] length = n < 128 ? new[] { (byte)n } : new byte[] { 0x82, (byte)(n >> 8), (byte)n };
+            return new[] { (byte)tag }.Concat(length).Concat(body).ToArray();
+        }
+
+        private static byte[] Int(byte[] n) => Der(2, n[0] < 0x80 ? new byte[0] : new byte[] { 0 }, n);
+
+        private static byte[] RsaOid(byte last) => Der(0x30, Der(6, new byte[] { 42, 134, 72, 134, 247, 13, 1, 1, last }), new byte[] { 5, 0 });
+
+        private static byte[] Time(int days) => Der(0x17, Encoding.ASCII.GetBytes(DateTime.UtcNow.AddDays(days).ToString("yyMMddHHmmss") + "Z"));
+
+        /// <param name="keyUsage">The key usage bits as a DER bit string's content (unused bits first).</param>
+        public StoreCertificate(string subject, params byte[] keyUsage)
+        {
+            using (var key = new RSACryptoServiceProvider(2048))
+            {
+                RSAParameters p = key.ExportParameters(false);
+                byte[] name = new X500DistinguishedName(subject).RawData;
+                byte[] usage = Der(0x30, Der(6, new byte[] { 0x55, 0x1d, 0x0f }), Der(1, new byte[] { 0xff }), Der(4, Der(3, keyUsage)));
+                byte[] tbs = Der(0x30, Der(0xA0, Der(2, new byte[] { 2 })), Int(Guid.NewGuid().ToByteArray()), RsaOid(11), name,
+                    Der(0x30, Time(-1), Time(30)), name,
+                    Der(0x30, RsaOid(1), Der(3, new byte[] { 0 }, Der(0x30, Int(p.Modulus), Int(p.Exponent)))),
+                    Der(0xA3, Der(0x30, usage)));
+                byte[] signature = key.SignData(tbs, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+                Certificate = new X509Certificate2(Der(0x30, tbs, RsaOid(11), Der(3, new byte[] { 0 }, signature)));
+                using (var sha = SHA256.Create())
+                {
+                    mContainer = BitConverter.ToString(sha.ComputeHash(tbs)).Replace("-", "");
+                }
+                using (var stored = new RSACryptoServiceProvider(new CspParameters { KeyContainerName = mContainer }))
+                {
+                    stored.ImportParameters(key.ExportParameters(true));
+                    stored.PersistKeyInCsp = true;
+                }
+            }
+            var store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
+            store.Open(OpenFlags.ReadWrite);
+            store.Add(Certificate);
+            store.Close();
+        }
+
+        /// <summary>Non-repudiation and digital signature: a signing certificate.</summary>
+        public static StoreCertificate Signer(string subject) => new StoreCertificate(subject, 6, 0xC0);
+
+        public void Dispose()
+        {
+            var store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
+            store.Open(OpenFlags.ReadWrite);
+            store.Remove(Certificate);
+            store.Close();
+            using (var stored = new RSACryptoServiceProvider(new CspParameters { KeyContainerName = mContainer }))
+            {
+                stored.PersistKeyInCsp = false;
+                stored.Clear();
+            }
+        }
+    }
+}

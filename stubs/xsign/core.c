@@ -439,8 +439,12 @@ int session_cert_by_thumbprint(const char *thumb)
 {
     const char *home = getenv("HOME"), *xdg = getenv("XDG_CONFIG_HOME");
     char dir[4096];
-    if (xdg && *xdg) snprintf(dir, sizeof dir, "%s/.mono", xdg);
-    else snprintf(dir, sizeof dir, "%s/.config/.mono", home ? home : ".");
+    /* XDG_CONFIG_HOME may have been set after Mono opened its stores: the default place too. */
+    if (xdg && *xdg) {
+        snprintf(dir, sizeof dir, "%s/.mono", xdg);
+        if (search_dir(dir, thumb, 3)) return XSR_OK;
+    }
+    snprintf(dir, sizeof dir, "%s/.config/.mono", home ? home : ".");
     if (search_dir(dir, thumb, 3)) return XSR_OK;
     snprintf(dir, sizeof dir, "%s/.mono", home ? home : ".");
     return search_dir(dir, thumb, 3) ? XSR_OK : XSR_CERTIFICATE_INVALID;

@@ -42,12 +42,19 @@ namespace Security.Tests.EArchiveJobs
         static ProgramRun()
         {
             // The program's work folder (ApplicationData) is read once per process: one for all runs.
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Path.GetTempPath(), "earch-jobs-config"));
+            // The variable is set only while a run lasts, so that the other tests keep the stores
+            // and key containers of the process's own configuration folder.
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", ConfigHome);
             WorkDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Dalbetec", "eArhivum");
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", OldConfigHome);
         }
+
+        static readonly string ConfigHome = Path.Combine(Path.GetTempPath(), "earch-jobs-config");
+        static readonly string OldConfigHome = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
 
         public ProgramRun()
         {
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", ConfigHome);
             Directory.CreateDirectory(Dir);
             var options = new ServiceOptions { Port = FreePort(), Pop3Port = FreePort(), DataDirectory = Path.Combine(Dir, "server") };
             Host = ServiceHost.Start(options);
@@ -325,6 +332,7 @@ namespace Security.Tests.EArchiveJobs
 
         public void Dispose()
         {
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", OldConfigHome);
             Host.Dispose();
             try { Directory.Delete(Dir, true); } catch (IOException) { }
         }

@@ -132,17 +132,19 @@ namespace Dalbetec.Common
         /// <returns>True, ha a művelet a várakozási időn belül befejeződött, egyébként false.</returns>
         public bool CancelAndWait(int millisecondsTimeout)
         {
-            if (this.Busy)
+            // The completion report may clear mResult on another thread while this waits.
+            IAsyncResult result = mResult;
+            if (result != null && !result.IsCompleted)
             {
                 try
                 {
                     mCancelRequested = true;
-                    return mResult.AsyncWaitHandle.WaitOne(millisecondsTimeout);
+                    return result.AsyncWaitHandle.WaitOne(millisecondsTimeout);
                 }
                 finally
                 {
                     // The wait handle is closed after the wait, even if the wait times out.
-                    mResult.AsyncWaitHandle.Close();
+                    result.AsyncWaitHandle.Close();
                 }
             }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using Dalbetec.Security.Cryptography;
+using Dalbetec.eArchivum.Winforms.Settings;
 
 using log4net;
 
@@ -38,7 +39,10 @@ namespace Dalbetec.eArchivum.Winforms
             // Starts the download into the trusted certificate directory. Progress and completion
             // come back through the events wired in Load, so call this only after the form has
             // loaded.
-            mCertificateStoreUpdater.Update(Program.CERT_UPDATE_URI,"expired_netlock_tsa_certs/expired_tsa_list.html", Program.TrustedCertDir.FullName);
+            using (var keys = new ArchivesServerRegistryKeys(false))
+            {
+                mCertificateStoreUpdater.Update(keys.CertUpdateUri,"expired_netlock_tsa_certs/expired_tsa_list.html", Program.TrustedCertDir.FullName);
+            }
         }
 
 

@@ -6,6 +6,7 @@ using Dalbetec.ArchivesClient;
 using Dalbetec.ArchivesClient.Http;
 using Dalbetec.ArchivesClient.Mass;
 using Dalbetec.ArchivesClient.Protocol;
+using Dalbetec.eArchivum;
 using Dalbetec.eArchivum.Winforms;
 using Dalbetec.eArchivum.Winforms.Settings;
 using Xunit;
@@ -100,6 +101,40 @@ namespace Security.Tests.EArchiveJobs
                     });
                 Assert.Equal(new[] { efile }, found);
                 Assert.Equal(FileStatus.Sendable, run.Register.GetFile(efile).Status);
+            }
+        }
+
+        [Fact]
+        public void DueDriveScanScheduleStartsAScan()
+        {
+            using (var run = new ProgramRun())
+            {
+                Directory.CreateDirectory(Path.Combine(run.Dir, "utemezett"));
+                string efile = run.SignedEFile(Path.Combine("utemezett", "szerzodes.es3"), "szerződés");
+                string result = Path.Combine(ProgramRun.WorkDirectory, "scanresult.txt");
+                try
+                {
+                    run.Run(
+                        (main, dialog) =>
+                        {
+                            // As the schedule page saves it, then applies it.
+                            using (var keys = new DriveScanRegistryKeys(true))
+                            {
+                                keys.SetDirectories(new[] { Path.GetDirectoryName(efile) });
+                                keys.ScheduleFrequency = ScheduleFrequency.Daily;
+                                keys.ScheduleTime = DateTime.Now.TimeOfDay.Add(TimeSpan.FromSeconds(2));
+                            }
+                            ProgramRun.Call(main, "SetDriveScanSchedule");
+                            return true;
+                        },
+                        (main, dialog) => File.Exists(result));
+                }
+                finally
+                {
+                    using (var keys = new DriveScanRegistryKeys(true))
+                        keys.ScheduleFrequency = ScheduleFrequency.Never;
+                }
+                Assert.Contains(efile, File.ReadAllText(result));
             }
         }
     }

@@ -20,6 +20,7 @@ namespace Dalbetec.eArchivum.Winforms.Settings
 
 		public const string REG_KEY_UPLOAD_URL = "FenlevelArchivesUploadUrl";
 		public const string REG_KEY_SERVER_URL = "FenlevelArchivesServerUrl";
+		public const string REG_KEY_CERT_UPDATE_URL = "CertUpdateUrl";
 		
 		public const string REG_KEY_CERT_ISSUER = "UploadCertIssuer";
 		public const string REG_KEY_CERT_SERIAL = "UploadCertSerial";
@@ -48,6 +49,12 @@ namespace Dalbetec.eArchivum.Winforms.Settings
 			get { return Convert.ToString(mRegistryKey.GetValue(REG_KEY_SERVER_URL, "https://archive.archive-service.example")); }
             set { mRegistryKey.SetValue(REG_KEY_SERVER_URL, value, RegistryValueKind.String); }
         }
+
+		public Uri CertUpdateUri
+		{
+			// No settings page edits it; the certificate list is read from under this address.
+			get { return new Uri(Convert.ToString(mRegistryKey.GetValue(REG_KEY_CERT_UPDATE_URL, Program.CERT_UPDATE_URI.ToString()))); }
+		}
 
 		public bool DisableTimeout
 		{

@@ -124,6 +124,7 @@ namespace Services
             {
                 key.SetValue("FenlevelArchivesUploadUrl", url + "submit", RegistryValueKind.String);
                 key.SetValue("FenlevelArchivesServerUrl", url.TrimEnd('/'), RegistryValueKind.String);
+                key.SetValue("CertUpdateUrl", url, RegistryValueKind.String);
                 key.SetValue("FenlevelArchivesPop3Server", "127.0.0.1", RegistryValueKind.String);
                 key.SetValue("Pop3Port", o.Pop3Port, RegistryValueKind.DWord);
                 key.SetValue("Pop3UserName", o.User, RegistryValueKind.String);

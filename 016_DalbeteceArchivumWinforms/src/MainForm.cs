@@ -1668,7 +1668,7 @@ namespace Dalbetec.eArchivum.Winforms
             try
             {
                 log.DebugFormat("Opening Archives prices page: {0}", ARCHIVES_PRICES_PAGE);
-                Process.Start(ARCHIVES_PRICES_PAGE);
+                Program.OpenFile(ARCHIVES_PRICES_PAGE);
             }
             catch (Exception ex)
             {

@@ -223,6 +223,13 @@ namespace Dalbetec.eArchivum.Winforms
             Process f = new Process();
             f.StartInfo.Verb = "Open";
             f.StartInfo.FileName = path;
+            // Mono does not hand a document or address on to the desktop's opener: it is started itself.
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+            {
+                f.StartInfo.UseShellExecute = false;
+                f.StartInfo.FileName = "xdg-open";
+                f.StartInfo.Arguments = "\"" + path + "\"";
+            }
             f.Start();
             log.DebugFormat("Opening file process started. File: {0}", path);
         }

@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Reflection;
 using System.Linq;
 using System.Windows.Forms;
 using Dalbetec.eArchivum.Winforms;
@@ -62,6 +64,46 @@ namespace Security.Tests.EArchiveJobs
                 }
                 Assert.Equal(View.Details, view);
                 Assert.Equal(50, perPage);
+            }
+        }
+
+        [Fact]
+        public void HelpMenuSavesTheLogsWhereTheUserPicksAndOpensTheManualAndThePricesPage()
+        {
+            using (var run = new ProgramRun())
+            {
+                string opened = run.FakeOpener();
+                string target = Path.Combine(run.Dir, "naplok");
+                Directory.CreateDirectory(target);
+                Directory.CreateDirectory(Path.Combine(ProgramRun.WorkDirectory, "Log"));
+                string log = Path.Combine(ProgramRun.WorkDirectory, "Log", "eArchivum_debug.log.1");
+                File.WriteAllText(log, "korábbi napló");
+                string notice = null;
+                run.Run(
+                    Click("tsmiSaveLogs"),
+                    (main, dialog) =>
+                    {
+                        // Mono's folder dialog: the folder is chosen on the dialog, then OK.
+                        if (dialog != null && dialog.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(dialog) is FolderBrowserDialog picker)
+                        {
+                            picker.SelectedPath = target;
+                            dialog.BeginInvoke((Action)((Button)dialog.AcceptButton).PerformClick);
+                            return false;
+                        }
+                        if (!ProgramRun.IsMessageBox(dialog)) return false;
+                        notice = ProgramRun.MessageText(dialog);
+                        ProgramRun.Answer(dialog, null);
+                        return true;
+                    },
+                    (main, dialog) => dialog == null,
+                    Click("tsmiManual"),
+                    (main, dialog) => File.Exists(opened),
+                    Click("tsmiPrices"),
+                    (main, dialog) => File.ReadAllLines(opened).Length == 2);
+                File.Delete(log);
+                Assert.Contains("kész", notice);
+                Assert.Equal("korábbi napló", File.ReadAllText(Path.Combine(target, "eArchivum_debug.log.1")));
+                Assert.Equal(new[] { "eArchivum_help.pdf", MainForm.ARCHIVES_PRICES_PAGE }, File.ReadAllLines(opened));
             }
         }
     }

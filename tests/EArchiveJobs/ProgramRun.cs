@@ -85,6 +85,20 @@ namespace Security.Tests.EArchiveJobs
             return path;
         }
 
+        /// <summary>
+        /// An xdg-open first on PATH for this run, which writes each argument it is handed as a line
+        /// of the returned file.
+        /// </summary>
+        public string FakeOpener()
+        {
+            string opener = File(Path.Combine("bin", "xdg-open"), "#!/bin/sh\necho \"$1\" >> \"$0.txt\"\n");
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("chmod", "+x \"" + opener + "\"") { UseShellExecute = false }).WaitForExit();
+            Environment.SetEnvironmentVariable("PATH", Path.GetDirectoryName(opener) + ":" + OldPath);
+            return opener + ".txt";
+        }
+
+        static readonly string OldPath = Environment.GetEnvironmentVariable("PATH");
+
         /// <summary>An e-file the archive takes: a dossier signed by the service's mobile user, whose certificate is in the user's store.</summary>
         public string SignedEFile(string name, string text)
         {
@@ -333,6 +347,7 @@ namespace Security.Tests.EArchiveJobs
         public void Dispose()
         {
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", OldConfigHome);
+            Environment.SetEnvironmentVariable("PATH", OldPath);
             Host.Dispose();
             try { Directory.Delete(Dir, true); } catch (IOException) { }
         }

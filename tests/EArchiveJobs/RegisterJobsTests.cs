@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Dalbetec.ArchivesClient.Mass;
@@ -51,6 +52,22 @@ namespace Security.Tests.EArchiveJobs
                 Assert.Contains("szerzodes.es3", detailsDialog);
                 Assert.Equal(FileStatus.Confirmed, deleted);
                 Assert.False(run.Register.GetFile(efile).Deleted);
+            }
+        }
+
+        [Fact]
+        public void FileOfTheRegisterOpensInTheDesktopsOpener()
+        {
+            using (var run = new ProgramRun())
+            {
+                string opened = run.FakeOpener();
+                string plain = run.File("jegyzet.txt", "jegyzet");
+                run.Run(
+                    (main, dialog) => { ProgramRun.Call(main, "AddFiles", new[] { plain }, true); ProgramRun.Call(main, "RefreshView"); return true; },
+                    (main, dialog) => ProgramRun.SelectFolder(main, "Összes") && ProgramRun.Select(main, plain),
+                    (main, dialog) => { ProgramRun.Later(main, "mFileMetaView_ItemDoubleClick"); return true; },
+                    (main, dialog) => File.Exists(opened));
+                Assert.Equal(new[] { plain }, File.ReadAllLines(opened));
             }
         }
     }

@@ -64,9 +64,9 @@ int sign_new(obj_t *c, int kind, int sigtype, const void *props, obj_t **out)
         for (int i = 0; i < c->docs.n; i++)
             if (!c->docs.v[i]->hidden || c->docs.v[i] == s->comment_doc) sig_add_ref(s, c->docs.v[i]);
     }
-    /* a key-less certificate or a mass (remote) signing session: the signature waits for the
-     * signed hash of its unsigned hash */
-    s->pending = sigtype != ST_TIMESTAMP && ((S.mass_id && *S.mass_id) || !S.cert_has_key);
+    /* a key-less certificate (remote signing): the signature waits for the signed hash of its
+     * unsigned hash; a certificate set with its key signs here, in a mass-signing session too */
+    s->pending = sigtype != ST_TIMESTAMP && !S.cert_has_key;
     sig_unsigned_hash(s);
     list_add(&c->sigs, s);
     *out = s;

@@ -15,8 +15,8 @@ namespace Security.Tests.ESignatureJobs
     /// <summary>
     /// Mass PDF signing, which the program offers only to a registered client: its classes run
     /// behind the licence check on two PDFs, with a signer from the user's store (the card path
-    /// without a PKCS#11 library). The engine stand-in treats a mass-signing session as remote, so
-    /// each signature waits for its signed hash: the test checks that each PDF carries the signer's.
+    /// without a PKCS#11 library): each PDF comes out signed by the signer, and its signature is
+    /// valid as the PDF view validates it.
     /// </summary>
     [Collection("Test collection for Security.Tests.XSignEngine.XSignEngineTests")]
     public class MassPdfSigningTests : IDisposable
@@ -97,6 +97,7 @@ namespace Security.Tests.ESignatureJobs
                         using (PdfDocument pdf = session.OpenPdfDocument(file))
                         {
                             PdfSignature signature = pdf.GetSignatures().Single();
+                            Assert.Equal(XSignSignatureValidationResult.OK, signature.Validate());
                             Assert.Equal(signer.Thumbprint, signature.Certificate.Thumbprint);
                         }
                     }
@@ -107,7 +108,7 @@ namespace Security.Tests.ESignatureJobs
                 store.Remove(signer);
                 store.Close();
             }
-            Assert.Equal(2, signed.Length);
+            Assert.Equal(new[] { "egy.pdf", "ketto.pdf" }, signed);
         }
 
         /// <summary>

@@ -86,7 +86,17 @@ namespace Security.Tests.ESignatureJobs
         {
             var store = new X509Store(name, StoreLocation.CurrentUser);
             store.Open(OpenFlags.ReadWrite);
-            foreach (X509Certificate2 c in store.Certificates.Find(X509FindType.FindByThumbprint, thumbprint, false)) store.Remove(c);
+            foreach (X509Certificate2 c in store.Certificates.Find(X509FindType.FindByThumbprint, thumbprint, false))
+            {
+                // The key kept for the certificate (under the hex of its Mono.Security hash) goes with it.
+                if (c.HasPrivateKey)
+                {
+                    System.Type mono = System.Type.GetType("Mono.Security.X509.X509Certificate, Mono.Security, Version=4.0.0.0, Culture=neutral, PublicKeyToken=0738eb9f132ed756", true);
+                    string container = System.BitConverter.ToString((byte[])mono.GetProperty("Hash").GetValue(System.Activator.CreateInstance(mono, c.RawData))).Replace("-", "");
+                    using (var key = new System.Security.Cryptography.RSACryptoServiceProvider(new System.Security.Cryptography.CspParameters { KeyContainerName = container })) key.PersistKeyInCsp = false;
+                }
+                store.Remove(c);
+            }
             store.Close();
         }
 
@@ -125,9 +135,9 @@ namespace Security.Tests.ESignatureJobs
                         {
                             case 1: step++; ProgramRun.Click(certs, "btnImport"); break;
                             case 2:
-                                // Mono's store keeps no private key, so the personal tab (keyed
-                                // certificates only) does not list the imported PFX: the store holds it.
-                                if (!InStore(StoreName.My, signer)) break;
+                                // The personal tab lists keyed certificates only: the imported PFX
+                                // is there with its key.
+                                if (!listed.Contains(signer) || !InStore(StoreName.My, signer)) break;
                                 signerInStore = true;
                                 step++;
                                 tabs.SelectedTab = tabs.TabPages["tabPageAddressBookEnc"];
@@ -157,7 +167,7 @@ namespace Security.Tests.ESignatureJobs
                 Remove(StoreName.My, signer);
                 Remove(StoreName.AddressBook, partner);
             }
-            Assert.True(signerInStore, "the PFX was not imported into the personal store");
+            Assert.True(signerInStore, "the PFX was not imported with its key into the personal store");
             Assert.True(partnerListed && partnerInStore, "the CER was not imported into the address book");
             Assert.True(partnerGone, "the deleted certificate stayed in the store");
         }
@@ -194,7 +204,7 @@ namespace Security.Tests.ESignatureJobs
                     if (dialog == null && step == 0)
                     {
                         // The signer, as the tests of the engine name it: a certificate of the
-                        // user's store (Mono's store gives back no key, so no default signer setting can hold it).
+                        // user's store.
                         step++;
                         main.DocumentViewContainer.XSignSession.SetSigningCertificate(signer, null, null);
                         ProgramRun.Menu(main, "tsmiSignFiles");

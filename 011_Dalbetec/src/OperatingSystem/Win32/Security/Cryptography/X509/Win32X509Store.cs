@@ -44,7 +44,7 @@ namespace Dalbetec.OperatingSystem.Win32.Security.Cryptography.X509
             return result;
         }
 
-        public void Add(X509Certificate2 certificate)
+        public virtual void Add(X509Certificate2 certificate)
         {
             this.mStore.Add(certificate);
         }

@@ -298,5 +298,45 @@ namespace Security.Tests.Schemas
                 if (Directory.Exists(saved)) Directory.Move(saved, schemaDir);
             }
         }
+
+        [Fact]
+        public void TheCegeljarasViewsCompanyDataLookupFillsTheCompanyFromTheInformationServiceAndSaysWhenItKnowsNone()
+        {
+            using (var run = new ESignatureJobs.ProgramRun())
+            {
+                File.WriteAllText(Path.Combine(run.Host.Options.DataDirectory, "ceginfo.txt"),
+                    "01-09-123456\t12345678-2-41\tRégi Név Kft.\t1011 Budapest, Fő utca 1.\tTörölt\n" +
+                    "01-09-123456\t12345678-2-41\tMinta Kft.\t1052 Budapest, Váci utca 2.\n");
+                IEFileSchema schema = Schema(LoadPlugins(new Progress()), DocumentType.ECEGELJARAS);
+                ES3Dossier dossier = mSession.NewDossier();
+                Control view = schema.CreateView(mSession, dossier, mIcons16, mIcons32).ThisControl;
+
+                var messages = new List<string>();
+                string[] afterUnknown = null;
+                Action<Form, string> query = (d, number) =>
+                {
+                    Fill(d, "cjszp1", number.Substring(0, 2), "cjszp2", number.Substring(2, 2), "cjszp3", number.Substring(4));
+                    using (When("MessageBoxForm", m => { messages.Add(ESignatureJobs.ProgramRun.MessageText(m)); m.Close(); }))
+                    {
+                        Field<Button>(d, "btnQuery").PerformClick();
+                    }
+                };
+                using (When("CegeljarasCegadatokCgtDialog", d =>
+                {
+                    query(d, "0109999999");
+                    afterUnknown = new[] { Field<TextBox>(d, "tbCegElnevezese").Text, Field<TextBox>(d, "tbCegSzekhelye").Text };
+                    query(d, "0109123456");
+                    Field<Button>(d, "btnOK").PerformClick();
+                }))
+                {
+                    InvokeHandler(Field<Control>(view, "eFileView1"), "menuCompany_Click", EventArgs.Empty);
+                }
+                Assert.Equal(new[] { "", "" }, afterUnknown);
+                Assert.Contains("[1] A megadott kulccsal (0109999999) nem található cég", Assert.Single(messages));
+                Assert.Equal("01-09-123456", dossier.MetaData["Cégjegyzékszám"].Value);
+                Assert.Equal("Minta Kft.", dossier.MetaData["Cégnév"].Value);
+                Assert.Equal("1052 Budapest, Váci utca 2.", dossier.MetaData["Cégszékhely"].Value);
+            }
+        }
     }
 }

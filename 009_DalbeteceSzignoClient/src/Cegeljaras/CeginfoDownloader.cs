@@ -113,7 +113,11 @@ namespace Dalbetec.eSzigno.Client.Cegeljaras
         {
             try
             {
-                Uri url = new Uri(CEGINFO_URL + mCegjegyzekszam + "&outformat=xml6");
+                Uri url;
+                using (CegeljarasSettings settings = new CegeljarasSettings(false))
+                {
+                    url = new Uri(settings.GetStringValue(CegeljarasSettings.REG_KEY_CEGINFO_URL, CEGINFO_URL) + mCegjegyzekszam + "&outformat=xml6");
+                }
 
                 HttpDownloader downloader = new HttpDownloader();
                 XmlDocument doc = null;

@@ -16,6 +16,7 @@
  *   GET  /certsearch?func=search&query=  /certsearch?func=getcert&dn=   encryption-certificate
  *                                  search over the certificates in <data>/directory (JSON)
  *   POST /esign/...                remote (mobile) signing service (MobileSigning.cs)
+ *   GET  /ceginfo?key=&outformat=xml6   company information over <data>/ceginfo.txt (CompanyRegister.cs)
  *   POST /registration             registration server: always refuses (403)
  *   POST /statistics/report.php    usage statistics: kept in <data>/statistics when the HMAC matches
  */
@@ -162,6 +163,9 @@ namespace Services
                     case "/update/client/installer": return ClientVersion(true);
                     case "/update/schema/version": return SchemaVersion();
                     case "/certsearch": return CertSearch(query["func"], query["query"], query["dn"]);
+                    case "/ceginfo":
+                        return query["outformat"] != "xml6" ? new Answer(400, "outformat: xml6")
+                            : Xml(w => CompanyRegister.Write(w, Path.Combine(mData, "ceginfo.txt"), query["key"]));
                 }
                 if (path == CERT_LIST_DIR + "expired_tsa_list.html")
                 {

@@ -3,7 +3,8 @@
  * to, on 127.0.0.1: the archive service (upload, catalog, file and acknowledgement download, the
  * acknowledgement mailed into its POP3 box), the certificate-list page, the client and schema
  * update files, the online send target, the encryption-certificate search, the remote (mobile)
- * signing service and the registration server, which always refuses.
+ * signing service, the company information service and the registration server, which always
+ * refuses.
  *
  *   mono Services.exe [--port 8480] [--pop3-port 8110] [--user archiv] [--password titok] [--data DIR]
  *                     [--account-cert FILE]   the archive account's certificate (DER or PEM), for
@@ -141,6 +142,7 @@ namespace Services
                 key.SetValue("EncCertSearchUrl", url + "certsearch", RegistryValueKind.String);
                 key.SetValue("ESignProviderAuth", url + "esign/", RegistryValueKind.String);
                 key.SetValue("AutoRegURLDotNet", url + "registration", RegistryValueKind.String);
+                key.SetValue("CeginfoURL", url + "ceginfo?key=", RegistryValueKind.String);
             }
         }
     }

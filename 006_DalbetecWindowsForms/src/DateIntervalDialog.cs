@@ -16,8 +16,6 @@ namespace Dalbetec.Windows.Forms
         private Label lTo;
         private DateTimePicker dtpFrom;
         private DateTimePicker dtpTo;
-        private Button btnOK;
-        private Button btnCancel;
 
         public DateIntervalDialog()
         {
@@ -25,8 +23,6 @@ namespace Dalbetec.Windows.Forms
             lTo = new Label();
             dtpFrom = new DateTimePicker();
             dtpTo = new DateTimePicker();
-            btnOK = new Button();
-            btnCancel = new Button();
             SuspendLayout();
 
             lFrom.Text = "Kezdete:";
@@ -45,30 +41,7 @@ namespace Dalbetec.Windows.Forms
             dtpTo.Format = DateTimePickerFormat.Short;
             dtpTo.Value = DateTime.Today;
 
-            btnOK.Text = "OK";
-            btnOK.DialogResult = DialogResult.OK;
-            btnOK.Location = new Point(92, 76);
-            btnOK.Size = new Size(75, 23);
-
-            btnCancel.Text = "Mégse";
-            btnCancel.DialogResult = DialogResult.Cancel;
-            btnCancel.Location = new Point(173, 76);
-            btnCancel.Size = new Size(75, 23);
-
-            AcceptButton = btnOK;
-            CancelButton = btnCancel;
-            ClientSize = new Size(260, 110);
-            Controls.Add(lFrom);
-            Controls.Add(dtpFrom);
-            Controls.Add(lTo);
-            Controls.Add(dtpTo);
-            Controls.Add(btnOK);
-            Controls.Add(btnCancel);
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            MinimizeBox = false;
-            MaximizeBox = false;
-            ShowInTaskbar = false;
-            StartPosition = FormStartPosition.CenterParent;
+            DialogButtons.Add(this, 92, 76, new Size(260, 110), AnchorStyles.Top | AnchorStyles.Left, lFrom, dtpFrom, lTo, dtpTo);
             Text = "Időszak";
             ResumeLayout(false);
         }

@@ -11,15 +11,11 @@ namespace Dalbetec.Windows.Forms
     {
         private Label lLabel;
         private TextBox tbInput;
-        private Button btnOK;
-        private Button btnCancel;
 
         public InputDialog(string caption, string label, string defaultValue, char passwordChar)
         {
             lLabel = new Label();
             tbInput = new TextBox();
-            btnOK = new Button();
-            btnCancel = new Button();
             SuspendLayout();
 
             lLabel.Location = new Point(12, 9);
@@ -31,28 +27,7 @@ namespace Dalbetec.Windows.Forms
             tbInput.Text = defaultValue;
             tbInput.PasswordChar = passwordChar;
 
-            btnOK.Text = "OK";
-            btnOK.DialogResult = DialogResult.OK;
-            btnOK.Location = new Point(192, 74);
-            btnOK.Size = new Size(75, 23);
-
-            btnCancel.Text = "Mégse";
-            btnCancel.DialogResult = DialogResult.Cancel;
-            btnCancel.Location = new Point(273, 74);
-            btnCancel.Size = new Size(75, 23);
-
-            AcceptButton = btnOK;
-            CancelButton = btnCancel;
-            ClientSize = new Size(360, 108);
-            Controls.Add(lLabel);
-            Controls.Add(tbInput);
-            Controls.Add(btnOK);
-            Controls.Add(btnCancel);
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            MinimizeBox = false;
-            MaximizeBox = false;
-            ShowInTaskbar = false;
-            StartPosition = FormStartPosition.CenterParent;
+            DialogButtons.Add(this, 192, 74, new Size(360, 108), AnchorStyles.Top | AnchorStyles.Left, lLabel, tbInput);
             Text = caption;
             ResumeLayout(false);
             PerformLayout();

@@ -11,15 +11,11 @@ namespace Dalbetec.Windows.Forms
     {
         private Label lMessage;
         private NumericUpDown nudValue;
-        private Button btnOK;
-        private Button btnCancel;
 
         public InputNumberDialog()
         {
             lMessage = new Label();
             nudValue = new NumericUpDown();
-            btnOK = new Button();
-            btnCancel = new Button();
             SuspendLayout();
 
             lMessage.Location = new Point(12, 9);
@@ -29,28 +25,7 @@ namespace Dalbetec.Windows.Forms
             nudValue.Size = new Size(120, 20);
             nudValue.DecimalPlaces = 0;
 
-            btnOK.Text = "OK";
-            btnOK.DialogResult = DialogResult.OK;
-            btnOK.Location = new Point(192, 90);
-            btnOK.Size = new Size(75, 23);
-
-            btnCancel.Text = "Mégse";
-            btnCancel.DialogResult = DialogResult.Cancel;
-            btnCancel.Location = new Point(273, 90);
-            btnCancel.Size = new Size(75, 23);
-
-            AcceptButton = btnOK;
-            CancelButton = btnCancel;
-            ClientSize = new Size(360, 124);
-            Controls.Add(lMessage);
-            Controls.Add(nudValue);
-            Controls.Add(btnOK);
-            Controls.Add(btnCancel);
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            MinimizeBox = false;
-            MaximizeBox = false;
-            ShowInTaskbar = false;
-            StartPosition = FormStartPosition.CenterParent;
+            DialogButtons.Add(this, 192, 90, new Size(360, 124), AnchorStyles.Top | AnchorStyles.Left, lMessage, nudValue);
             ResumeLayout(false);
         }
 

@@ -13,8 +13,6 @@ namespace Dalbetec.Windows.Forms
     {
         private Label lMessage;
         private TextBox tbPassword;
-        private Button btnOK;
-        private Button btnCancel;
 
         public PasswordDialog()
         {
@@ -48,8 +46,6 @@ namespace Dalbetec.Windows.Forms
         {
             lMessage = new Label();
             tbPassword = new TextBox();
-            btnOK = new Button();
-            btnCancel = new Button();
             SuspendLayout();
 
             lMessage.Location = new Point(12, 9);
@@ -61,28 +57,7 @@ namespace Dalbetec.Windows.Forms
             tbPassword.PasswordChar = '*';
             tbPassword.UseSystemPasswordChar = true;
 
-            btnOK.Text = "OK";
-            btnOK.DialogResult = DialogResult.OK;
-            btnOK.Location = new Point(192, 88);
-            btnOK.Size = new Size(75, 23);
-
-            btnCancel.Text = "Mégse";
-            btnCancel.DialogResult = DialogResult.Cancel;
-            btnCancel.Location = new Point(273, 88);
-            btnCancel.Size = new Size(75, 23);
-
-            AcceptButton = btnOK;
-            CancelButton = btnCancel;
-            ClientSize = new Size(360, 122);
-            Controls.Add(lMessage);
-            Controls.Add(tbPassword);
-            Controls.Add(btnOK);
-            Controls.Add(btnCancel);
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            MinimizeBox = false;
-            MaximizeBox = false;
-            ShowInTaskbar = false;
-            StartPosition = FormStartPosition.CenterParent;
+            DialogButtons.Add(this, 192, 88, new Size(360, 122), AnchorStyles.Top | AnchorStyles.Left, lMessage, tbPassword);
             Text = "Jelszó";
             ResumeLayout(false);
             PerformLayout();

@@ -73,46 +73,15 @@ namespace Dalbetec.eSzigno.Client.Settings
         private void InitializeComponent()
         {
             ComponentResourceManager resources = new ComponentResourceManager(typeof(RevocationSettingsPanel));
-            this.lblRevocationCheck = new Label();
-            this.cbRevocationCheck = new ComboBox();
-            this.lblRevocationCheckSign = new Label();
-            this.cbRevocationCheckSign = new ComboBox();
-            this.chbWaitForGraceperiod = new CheckBox();
-            this.chbValidateArchiveTS = new CheckBox();
             this.SuspendLayout();
-            this.lblRevocationCheck.AutoSize = true;
-            this.lblRevocationCheck.Location = new System.Drawing.Point(12, 15);
-            this.lblRevocationCheck.Name = "lblRevocationCheck";
-            resources.ApplyResources(this.lblRevocationCheck, "lblRevocationCheck");
-            this.cbRevocationCheck.DropDownStyle = ComboBoxStyle.DropDownList;
-            this.cbRevocationCheck.Location = new System.Drawing.Point(15, 35);
-            this.cbRevocationCheck.Name = "cbRevocationCheck";
-            this.cbRevocationCheck.Size = new System.Drawing.Size(300, 21);
-            this.lblRevocationCheckSign.AutoSize = true;
-            this.lblRevocationCheckSign.Location = new System.Drawing.Point(12, 70);
-            this.lblRevocationCheckSign.Name = "lblRevocationCheckSign";
-            resources.ApplyResources(this.lblRevocationCheckSign, "lblRevocationCheckSign");
-            this.cbRevocationCheckSign.DropDownStyle = ComboBoxStyle.DropDownList;
-            this.cbRevocationCheckSign.Location = new System.Drawing.Point(15, 90);
-            this.cbRevocationCheckSign.Name = "cbRevocationCheckSign";
-            this.cbRevocationCheckSign.Size = new System.Drawing.Size(300, 21);
-            this.chbWaitForGraceperiod.AutoSize = true;
-            this.chbWaitForGraceperiod.Location = new System.Drawing.Point(15, 130);
-            this.chbWaitForGraceperiod.Name = "chbWaitForGraceperiod";
-            resources.ApplyResources(this.chbWaitForGraceperiod, "chbWaitForGraceperiod");
-            this.chbValidateArchiveTS.AutoSize = true;
-            this.chbValidateArchiveTS.Location = new System.Drawing.Point(15, 155);
-            this.chbValidateArchiveTS.Name = "chbValidateArchiveTS";
-            resources.ApplyResources(this.chbValidateArchiveTS, "chbValidateArchiveTS");
-            this.AutoScaleMode = AutoScaleMode.Font;
-            this.Controls.Add(this.lblRevocationCheck);
-            this.Controls.Add(this.cbRevocationCheck);
-            this.Controls.Add(this.lblRevocationCheckSign);
-            this.Controls.Add(this.cbRevocationCheckSign);
-            this.Controls.Add(this.chbWaitForGraceperiod);
-            this.Controls.Add(this.chbValidateArchiveTS);
-            this.Name = "RevocationSettingsPanel";
-            this.Size = new System.Drawing.Size(400, 300);
+            this.lblRevocationCheck = SettingsRows.NewLabel(resources, "lblRevocationCheck", 15);
+            this.cbRevocationCheck = SettingsRows.NewList("cbRevocationCheck", 35);
+            this.lblRevocationCheckSign = SettingsRows.NewLabel(resources, "lblRevocationCheckSign", 70);
+            this.cbRevocationCheckSign = SettingsRows.NewList("cbRevocationCheckSign", 90);
+            this.chbWaitForGraceperiod = SettingsRows.NewCheck(resources, "chbWaitForGraceperiod", 130);
+            this.chbValidateArchiveTS = SettingsRows.NewCheck(resources, "chbValidateArchiveTS", 155);
+            SettingsRows.Fill(this, "RevocationSettingsPanel", this.lblRevocationCheck, this.cbRevocationCheck,
+                this.lblRevocationCheckSign, this.cbRevocationCheckSign, this.chbWaitForGraceperiod, this.chbValidateArchiveTS);
             this.ResumeLayout(false);
             this.PerformLayout();
         }

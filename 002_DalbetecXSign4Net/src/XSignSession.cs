@@ -1473,6 +1473,7 @@ namespace Dalbetec.XSign4Net
             // The struct carries its own size so the engine can check the layout it receives.
             recipientCertListStruct.ulCount = (UInt32)recipientCertList.Count;
             recipientCertListStruct.pCertList = IntPtr.Zero;
+            IntPtr[] unixContexts = new IntPtr[0];
 
             try
             {
@@ -1481,11 +1482,17 @@ namespace Dalbetec.XSign4Net
                 recipientCertListStruct.pCertList = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(IntPtr)) * recipientCertList.Count);
 
                 IntPtr[] certHandles = new IntPtr[recipientCertList.Count];
+                bool unix = Environment.OSVersion.Platform == PlatformID.Unix || Environment.OSVersion.Platform == PlatformID.MacOSX;
                 for (int i = 0; i < recipientCertList.Count; i++)
                 {
                     // Only the context handles are copied. The X509Certificate2 objects in the
-                    // caller's list must stay alive while the engine may use them.
-                    certHandles[i] = recipientCertList[i].Handle;
+                    // caller's list must stay alive while the engine may use them. On Unix a
+                    // handle is no CERT_CONTEXT: one is made of the certificate's DER.
+                    certHandles[i] = unix ? NewCertContext(recipientCertList[i].RawData) : recipientCertList[i].Handle;
+                }
+                if (unix)
+                {
+                    unixContexts = certHandles;
                 }
 
                 Marshal.Copy(certHandles, 0, recipientCertListStruct.pCertList, certHandles.Length);
@@ -1500,7 +1507,27 @@ namespace Dalbetec.XSign4Net
                 {
                     Marshal.FreeHGlobal(recipientCertListStruct.pCertList);
                 }
+                foreach (IntPtr context in unixContexts)
+                {
+                    Marshal.FreeHGlobal(context);
+                }
             }
+        }
+
+        /// <summary>
+        /// A CERT_CONTEXT (encoding type, pbCertEncoded, cbCertEncoded, pCertInfo, hCertStore)
+        /// with the DER after it, in one block.
+        /// </summary>
+        private static IntPtr NewCertContext(byte[] der)
+        {
+            int size = 8 + 4 * IntPtr.Size;
+            IntPtr context = Marshal.AllocHGlobal(size + der.Length);
+            Marshal.Copy(new byte[size], 0, context, size);
+            Marshal.WriteInt32(context, 0, 1);
+            Marshal.WriteIntPtr(context, IntPtr.Size, context + size);
+            Marshal.WriteInt32(context, 2 * IntPtr.Size, der.Length);
+            Marshal.Copy(der, 0, context + size, der.Length);
+            return context;
         }
 
         /// <summary>

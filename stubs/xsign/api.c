@@ -46,6 +46,7 @@ EXPORT uint32_t XS_Finalize(void *p)
     free_roots(S.root);
     free(S.cert_b64); free(S.enc_cert_b64); free(S.mass_id);
     S.cert_b64 = S.enc_cert_b64 = S.mass_id = NULL;
+    while (S.nrecips) free(S.recips[--S.nrecips]);
     S.initialized = 0;
     S.status_cb = NULL;
     return XSR_OK;
@@ -109,6 +110,17 @@ EXPORT uint32_t XS_SetOption(uint32_t id, uintptr_t v)
     }
     case 39: S.ack_version = (uint32_t)v; break;
     case 44: S.out_encoding = (uint8_t)v; break;
+    case 83: {                           /* recipient list: {size; count; CERT_CONTEXT **} */
+        while (S.nrecips) free(S.recips[--S.nrecips]);
+        uint32_t n = v ? rd_u32((const void *)v, 4) : 0;
+        const char *list = v ? rd_ptr((const void *)v, 8) : NULL;
+        S.recips = realloc(S.recips, (n + 1) * sizeof *S.recips);
+        for (uint32_t i = 0; list && i < n; i++) {    /* CERT_CONTEXT: pbCertEncoded at 8, cbCertEncoded at 16 */
+            const void *ctx = rd_ptr(list, 8 * i);
+            if (ctx) S.recips[S.nrecips++] = b64_encode(rd_ptr(ctx, 8), rd_u32(ctx, 16));
+        }
+        break;
+    }
     case 87: free(S.mass_id); S.mass_id = xstrdup((const char *)v); break; /* mass signing session */
     default: break;                                                     /* every option id is accepted */
     }
@@ -462,20 +474,21 @@ EXPORT uint32_t XS_Delete(const void *data)
     return XSR_OK;
 }
 
-/* Encrypts a document (or every document of a dossier) for the encrypting certificate set in
- * the session: the document is marked encrypted and its recipient recorded. */
+/* Encrypts a document (or every document of a dossier) for the recipient list set in the session,
+ * else for its encrypting certificate: the document is marked encrypted and its recipients recorded. */
 EXPORT uint32_t XS_Encrypt(uint32_t h)
 {
     NEED_INIT();
     obj_t *o = obj_get(h, 0);
     if (!o || (o->kind != K_DOC && o->kind != K_DOSSIER)) return XSR_INVALID_HANDLE_ERROR;
     const char *cert = S.enc_cert_b64 ? S.enc_cert_b64 : S.cert_b64;
-    if (!cert) return XSR_CERTIFICATE_INVALID;
+    if (!cert && !S.nrecips) return XSR_CERTIFICATE_INVALID;
     for (int i = 0; i < (o->kind == K_DOC ? 1 : o->docs.n); i++) {
         obj_t *d = o->kind == K_DOC ? o : o->docs.v[i];
         d->trf |= TRF_ENCRYPT;
-        d->recips = realloc(d->recips, (d->nrecips + 1) * sizeof *d->recips);
-        d->recips[d->nrecips++] = strdup(cert);
+        d->recips = realloc(d->recips, (d->nrecips + S.nrecips + 1) * sizeof *d->recips);
+        for (int r = 0; r < S.nrecips; r++) d->recips[d->nrecips++] = strdup(S.recips[r]);
+        if (!S.nrecips) d->recips[d->nrecips++] = strdup(cert);
     }
     return XSR_OK;
 }

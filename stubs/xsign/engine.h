@@ -63,6 +63,7 @@ typedef struct {
     int cert_has_key;             /* set with its key (PFX, PEM, token or store); without one,
                                      signatures wait for a signed hash made elsewhere */
     char *enc_cert_b64;           /* encrypting certificate */
+    char **recips; int nrecips;   /* recipient certificates (Base64 DER) of certificate encryption */
     char *mass_id;                /* remote/mass signing session: signatures wait for a signed hash */
     char *ns;                     /* custom namespace new dossiers take (schema dossiers) */
     uint32_t ades, level, ack_version, out_encoding;

@@ -616,6 +616,16 @@ namespace Dalbetec.eSzigno.Client.Shared.EFile
 
                             try
                             {
+                                // The chosen recipients, and the user's own encryption certificate
+                                // unless declined, so that the user can decrypt it too.
+                                var recipients = new List<X509Certificate2>(encryptionCertSelectDialog.RecipientList);
+                                X509Certificate2 ownCert = addOwnEncCert ? defaultCertSettings.GetDefaultPublicEncryptorCertificate() : null;
+                                if (ownCert != null && !recipients.Contains(ownCert))
+                                {
+                                    recipients.Add(ownCert);
+                                }
+                                this.Session.SetRecipientCertList(recipients);
+                                recipientsSet = true;
                                 LongProcessWithStatus.Show(Application.OpenForms["MainForm"],
                                     mLoc.document_encryption, this.Session, () =>
                                     {
@@ -648,8 +658,6 @@ namespace Dalbetec.eSzigno.Client.Shared.EFile
             }
             finally
             {
-                // This flag is never set to true in this method, so the recipient list is not
-                // cleared here.
                 if (recipientsSet)
                 {
                     this.Session.SetRecipientCertList(new List<X509Certificate2>());

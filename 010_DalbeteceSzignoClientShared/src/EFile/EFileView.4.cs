@@ -1398,6 +1398,8 @@ namespace Dalbetec.eSzigno.Client.Shared.EFile
                     {
                         return;
                     }
+                    // Sent: said before the receipt is opened, which may find no program to open it with.
+                    MessageBox.Show(Application.OpenForms["MainForm"], mLoc.send_success, mLoc.send, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     if (!String.IsNullOrEmpty(answer))
                     {
                         string answerPath = Path.Combine(Folders.TempDirectory.FullName, "Archive.html");
@@ -1405,7 +1407,6 @@ namespace Dalbetec.eSzigno.Client.Shared.EFile
                         mPreviewTempDocs.Add(answerPath);
                         Process.Start(answerPath);
                     }
-                    MessageBox.Show(Application.OpenForms["MainForm"], mLoc.send_success, mLoc.send, MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
                 catch (Exception ex)
                 {

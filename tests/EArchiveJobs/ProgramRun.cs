@@ -43,13 +43,16 @@ namespace Security.Tests.EArchiveJobs
         {
             // The program's work folder (ApplicationData) is read once per process: one for all runs.
             // The variable is set only while a run lasts, so that the other tests keep the stores
-            // and key containers of the process's own configuration folder.
+            // and key containers of the process's own configuration folder. Mono fixes the places of
+            // those at their first use: they are used here first, before the variable is set.
+            new System.Security.Cryptography.X509Certificates.X509Store(System.Security.Cryptography.X509Certificates.StoreName.My, System.Security.Cryptography.X509Certificates.StoreLocation.CurrentUser).Open(System.Security.Cryptography.X509Certificates.OpenFlags.ReadOnly);
+            using (var key = new System.Security.Cryptography.RSACryptoServiceProvider(new System.Security.Cryptography.CspParameters { KeyContainerName = "earch-jobs" })) key.PersistKeyInCsp = false;
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", ConfigHome);
             WorkDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Dalbetec", "eArhivum");
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", OldConfigHome);
         }
 
-        static readonly string ConfigHome = Path.Combine(Path.GetTempPath(), "earch-jobs-config");
+        static readonly string ConfigHome = Path.Combine(Path.GetTempPath(), "earch-jobs-config-" + Guid.NewGuid().ToString("N"));
         static readonly string OldConfigHome = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
 
         public ProgramRun()
@@ -64,7 +67,7 @@ namespace Security.Tests.EArchiveJobs
             Directory.CreateDirectory(AckDirectory);
             using (var key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"SOFTWARE\Dalbetec\e-Archivum\1.0"))
                 key.SetValue("AckDestDir", AckDirectory);
-            foreach (string file in new[] { "filemeta.xml", "filemeta.bak", "scanresult.txt" })
+            foreach (string file in new[] { "filemeta.xml", "filemeta.bak", "scanresult.txt", Path.Combine("trusted_certs", "archive.cer") })
                 System.IO.File.Delete(Path.Combine(WorkDirectory, file));
         }
 

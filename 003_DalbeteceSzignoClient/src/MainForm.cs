@@ -55,6 +55,13 @@ namespace Dalbetec.eSzigno.Client
             mXSignSession = xSignSession;
             mSchemaLoader = schemaLoader;
             mFilesToOpen = files ?? new string[0];
+            // Usage statistics: their key first (no counter is kept without it), then at most one
+            // report a period, sent off the UI thread.
+            Statistic.CheckUID();
+            if (Statistic.CanSend())
+            {
+                new System.Threading.Thread(Statistic.Send) { IsBackground = true }.Start();
+            }
             InitializeComponent();
             mLoc = LocalizedString.Instance;
 

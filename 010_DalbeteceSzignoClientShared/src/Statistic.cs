@@ -272,6 +272,10 @@ namespace Dalbetec.eSzigno.Client.Shared
 		/// </summary>
 		static readonly double PERIOD_IN_DAYS = 7;
 		static readonly string ADDRESS = "https://reports.example/statistics/report.php";
+		/// <summary>
+		/// The report address when it is stored under the key (a stand-in server's), else ADDRESS.
+		/// </summary>
+		static readonly string REGISTRY_KEY_NAME_ADDRESS = "Address";
 
 		class ManagementData
 		{
@@ -399,7 +403,17 @@ namespace Dalbetec.eSzigno.Client.Shared
 
 			foreach (ManagementData md in managementData)
 			{
-				sb.AppendFormat(", \"{0}\": {1}", md.Path, GetManagementDataProperties(md));
+				string properties;
+				try
+				{
+					properties = GetManagementDataProperties(md);
+				}
+				catch (NotImplementedException)
+				{
+					// Mono's System.Management has no WMI behind it: read as a class without instances.
+					properties = "[  ]";
+				}
+				sb.AppendFormat(", \"{0}\": {1}", md.Path, properties);
 			}
 		}
 
@@ -549,7 +563,7 @@ namespace Dalbetec.eSzigno.Client.Shared
 				NameValueCollection parameters = new NameValueCollection() { { "data", data }, { "hash", hash } };
 				using (WebClient webClient = new WebClient())
 				{
-					webClient.UploadValues(ADDRESS, parameters);
+					webClient.UploadValues(Convert.ToString(GetRegistryValue(REGISTRY_KEY_NAME_ADDRESS) ?? ADDRESS), parameters);
 				}
 			}
 			catch { }

@@ -142,6 +142,10 @@ namespace Services
                 key.SetValue("ESignProviderAuth", url + "esign/", RegistryValueKind.String);
                 key.SetValue("AutoRegURLDotNet", url + "registration", RegistryValueKind.String);
             }
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\Dalbetec\eszigno3\Statistic"))
+            {
+                key.SetValue("Address", url + "statistics/report.php", RegistryValueKind.String);
+            }
         }
     }
 }

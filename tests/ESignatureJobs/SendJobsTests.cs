@@ -1,0 +1,131 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Windows.Forms;
+using Dalbetec.eSzigno.Client;
+using Dalbetec.XSign4Net;
+using Dalbetec.XSign4Net.ES3;
+using Microsoft.Win32;
+using Xunit;
+
+namespace Security.Tests.ESignatureJobs
+{
+    /// <summary>
+    /// Sending a saved e-dossier from the started e-signature client's e-dossier view: by e-mail
+    /// (no mail program here: the MAPI32 stand-in answers as Windows does without one) and to
+    /// e-KAPU (the krcreator stand-in found as java through PATH); and the usage counters, kept
+    /// from one start to the next and reported to the stand-in server.
+    /// </summary>
+    [Collection("Test collection for Security.Tests.XSignEngine.XSignEngineTests")]
+    public class SendJobsTests
+    {
+        const string STATISTIC_KEY = @"Software\Dalbetec\eszigno3\Statistic";
+
+        /// <summary>A dossier with one document, saved, opened in a view of the program.</summary>
+        static void OpenSavedDossier(MainForm main, string path, string text)
+        {
+            using (ES3Dossier dossier = main.DocumentViewContainer.XSignSession.NewDossier())
+            {
+                dossier.InsertDocument(Encoding.UTF8.GetBytes(text), "level.txt", Transformations.Base64);
+                dossier.Save(path);
+            }
+            main.DocumentViewContainer.OpenFile(new FileInfo(path));
+        }
+
+        [Fact]
+        public void SendByMailSaysNoMailProgramAndTheNextStartReportsTheCount()
+        {
+            string message = null, report = null;
+            int step = 0;
+            using (var run = new ProgramRun())
+            {
+                // Reported just now, no mail sent yet.
+                using (RegistryKey key = Registry.CurrentUser.CreateSubKey(STATISTIC_KEY))
+                {
+                    key.SetValue("Sent", Convert.ToString(DateTime.Now));
+                    key.SetValue("ES3_SendMailFromMenu", 0, RegistryValueKind.DWord);
+                }
+                string path = Path.Combine(run.Dir, "level.es3");
+                run.Run((main, dialog) =>
+                {
+                    // The mail program's thread shows the program's message.
+                    Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.InvokeRequired && ProgramRun.IsMessageBox(f));
+                    if (box != null && step == 2)
+                    {
+                        step++;
+                        message = (string)box.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(box);
+                        box.BeginInvoke((Action)box.Close);
+                    }
+                    else if (dialog == null && step == 0) { step++; OpenSavedDossier(main, path, "levél"); }
+                    else if (dialog == null && step == 1) { step++; ProgramRun.Menu(main, "tsmiSendAsEmail"); }
+                    else if (ProgramRun.IsMessageBox(dialog)) throw new Exception("message: " + ProgramRun.MessageText(dialog));
+                    return step == 3 && Application.OpenForms.Cast<Form>().All(f => !ProgramRun.IsMessageBox(f));
+                });
+                Assert.Equal(Dalbetec.eSzigno.Client.Shared.LocalizedString.Instance.mail_client_error, message);
+                using (RegistryKey key = Registry.CurrentUser.OpenSubKey(STATISTIC_KEY, true))
+                {
+                    Assert.Equal(1, key.GetValue("ES3_SendMailFromMenu"));
+                    // A period later.
+                    key.DeleteValue("Sent");
+                }
+
+                string reports = Path.Combine(run.Host.Options.DataDirectory, "statistics");
+                run.Run((main, dialog) =>
+                {
+                    string file = Directory.GetFiles(reports).FirstOrDefault();
+                    if (file != null) report = File.ReadAllText(file);
+                    return report != null;
+                });
+                using (RegistryKey key = Registry.CurrentUser.OpenSubKey(STATISTIC_KEY))
+                {
+                    Assert.Equal(0, key.GetValue("ES3_SendMailFromMenu"));
+                }
+            }
+            Assert.Contains("\"ES3_SendMailFromMenu\": 1", report);
+            Assert.Contains("\"Name\": \"eszigno3\"", report);
+        }
+
+        [Fact]
+        public void SendToEKapuWritesTheEnvelopeForTheChosenOffice()
+        {
+            string message = null, office = null;
+            int step = 0;
+            string oldPath = Environment.GetEnvironmentVariable("PATH");
+            string stubs = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(SendJobsTests).Assembly.Location), "..", "..", "..", "stubs", "krcreator"));
+            using (var run = new ProgramRun())
+            {
+                string path = Path.Combine(run.Dir, "bejegyzes.es3"), envelope = Path.Combine(run.Dir, "bejegyzes.kr");
+                Environment.SetEnvironmentVariable("PATH", stubs + Path.PathSeparator + oldPath);
+                try
+                {
+                    run.Run((main, dialog) =>
+                    {
+                        if (dialog == null && step == 0) { step++; OpenSavedDossier(main, path, "változásbejegyzési kérelem"); }
+                        else if (dialog == null && step == 1) { step++; ProgramRun.Menu(main, "tsmiSendToEKapu"); }
+                        else if (dialog is Dalbetec.eSzigno.Client.Shared.SendToEKapu && step == 2)
+                        {
+                            step++;
+                            ProgramRun.All(dialog).OfType<TextBox>().Single().Text = "ugyved@example.hu";
+                            ComboBox to = ProgramRun.All(dialog).OfType<ComboBox>().Single();
+                            to.SelectedIndex = to.Items.IndexOf("pest@iroda.e-cegjegyzek.hu");
+                            office = (string)to.SelectedItem;
+                            ProgramRun.Click(dialog, "btnOk");
+                        }
+                        else if (ProgramRun.IsFileDialog(dialog) && step == 3) { step++; ProgramRun.AnswerFileDialog(dialog, envelope); }
+                        else if (ProgramRun.IsMessageBox(dialog)) { message = ProgramRun.MessageText(dialog); dialog.Close(); return true; }
+                        return false;
+                    });
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("PATH", oldPath);
+                }
+                Assert.Contains("Állomány sikeresen mentve következő helyre: " + envelope, message);
+                string kr = Encoding.UTF8.GetString(File.ReadAllBytes(envelope));
+                Assert.StartsWith("KRSTUB-ENVELOPE 1\nfrom 17\nugyved@example.hu\nto 26\n" + office + "\nname 13\nbejegyzes.es3\n", kr);
+                Assert.EndsWith("\n" + File.ReadAllText(path) + "\n", kr);
+            }
+        }
+    }
+}

@@ -276,6 +276,11 @@ namespace Dalbetec.eSzigno.Client.Shared
 		/// The report address when it is stored under the key (a stand-in server's), else ADDRESS.
 		/// </summary>
 		static readonly string REGISTRY_KEY_NAME_ADDRESS = "Address";
+		/// <summary>
+		/// Mono's registry store is not safe for writes to one key from two threads: the report's
+		/// thread and the counting UI thread take turns.
+		/// </summary>
+		static readonly object registryLock = new object();
 
 		class ManagementData
 		{
@@ -324,6 +329,7 @@ namespace Dalbetec.eSzigno.Client.Shared
 		/// </summary>
 		private static void SetRegistryValue(string name, object value, RegistryValueKind valueKind)
 		{
+			lock (registryLock)
 			using (RegistryKey key = Registry.CurrentUser.OpenSubKey(REGISTRY_KEY_PATH, true))
 			{
 				if (key != null)
@@ -488,7 +494,10 @@ namespace Dalbetec.eSzigno.Client.Shared
 			sb.Append(" }");
 
 			sb.Append(", \"ProgramInfo\": { ");
-			CollectProgramInfo(sb);
+			lock (registryLock)
+			{
+				CollectProgramInfo(sb);
+			}
 			sb.Append(" }");
 
 			sb.Append(" }");
@@ -585,23 +594,26 @@ namespace Dalbetec.eSzigno.Client.Shared
 		{
 			string counterNameString = Enum.GetName(typeof(CounterName), counterName);
 
-			RegistryKey key = Registry.CurrentUser.OpenSubKey(REGISTRY_KEY_PATH, true);
-			if (key == null)
+			lock (registryLock)
 			{
-				return;
-			}
+				RegistryKey key = Registry.CurrentUser.OpenSubKey(REGISTRY_KEY_PATH, true);
+				if (key == null)
+				{
+					return;
+				}
 
-			object value = key.GetValue(counterNameString);
-			if (value == null)
-			{
-				key.SetValue(counterNameString, 1, RegistryValueKind.DWord);
-			}
-			else
-			{
-				key.SetValue(counterNameString, Convert.ToUInt32(value) + 1, RegistryValueKind.DWord);
-			}
+				object value = key.GetValue(counterNameString);
+				if (value == null)
+				{
+					key.SetValue(counterNameString, 1, RegistryValueKind.DWord);
+				}
+				else
+				{
+					key.SetValue(counterNameString, Convert.ToUInt32(value) + 1, RegistryValueKind.DWord);
+				}
 
-			key.Close();
+				key.Close();
+			}
 		}
 
 		/// <summary>

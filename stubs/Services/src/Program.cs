@@ -145,6 +145,10 @@ namespace Services
                 key.SetValue("AutoRegURLDotNet", url + "registration", RegistryValueKind.String);
                 key.SetValue("CeginfoURL", url + "ceginfo?key=", RegistryValueKind.String);
             }
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\Dalbetec\eszigno3\Statistic"))
+            {
+                key.SetValue("Address", url + "statistics/report.php", RegistryValueKind.String);
+            }
         }
     }
 }

@@ -42,22 +42,11 @@ namespace Security.Tests.EArchiveJobs
         static ProgramRun()
         {
             // The program's work folder (ApplicationData) is read once per process: one for all runs.
-            // The variable is set only while a run lasts, so that the other tests keep the stores
-            // and key containers of the process's own configuration folder. Mono fixes the places of
-            // those at their first use: they are used here first, before the variable is set.
-            new System.Security.Cryptography.X509Certificates.X509Store(System.Security.Cryptography.X509Certificates.StoreName.My, System.Security.Cryptography.X509Certificates.StoreLocation.CurrentUser).Open(System.Security.Cryptography.X509Certificates.OpenFlags.ReadOnly);
-            using (var key = new System.Security.Cryptography.RSACryptoServiceProvider(new System.Security.Cryptography.CspParameters { KeyContainerName = "earch-jobs" })) key.PersistKeyInCsp = false;
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", ConfigHome);
             WorkDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Dalbetec", "eArhivum");
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", OldConfigHome);
         }
-
-        static readonly string ConfigHome = Path.Combine(Path.GetTempPath(), "earch-jobs-config-" + Guid.NewGuid().ToString("N"));
-        static readonly string OldConfigHome = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
 
         public ProgramRun()
         {
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", ConfigHome);
             Directory.CreateDirectory(Dir);
             var options = new ServiceOptions { Port = FreePort(), Pop3Port = FreePort(), DataDirectory = Path.Combine(Dir, "server") };
             Host = ServiceHost.Start(options);
@@ -349,7 +338,6 @@ namespace Security.Tests.EArchiveJobs
 
         public void Dispose()
         {
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", OldConfigHome);
             Environment.SetEnvironmentVariable("PATH", OldPath);
             Host.Dispose();
             try { Directory.Delete(Dir, true); } catch (IOException) { }

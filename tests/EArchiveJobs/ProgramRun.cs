@@ -37,24 +37,14 @@ namespace Security.Tests.EArchiveJobs
         public readonly ServiceHost Host;
         public FileManager Register;
         public readonly string AckDirectory;
-        public static readonly string WorkDirectory;
-
-        static ProgramRun()
-        {
-            // The program's work folder (ApplicationData) is read once per process: one for all runs.
-            // The variable is set only while a run lasts, so that the other tests keep the stores
-            // and key containers of the process's own configuration folder.
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", ConfigHome);
-            WorkDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Dalbetec", "eArhivum");
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", OldConfigHome);
-        }
-
-        static readonly string ConfigHome = Path.Combine(Path.GetTempPath(), "earch-jobs-config");
-        static readonly string OldConfigHome = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+        // The program's work folder (ApplicationData) is read once per process: one for all runs.
+        // It stays in the process's own configuration folder: Mono fixes the folders of the user's
+        // certificate stores and key containers from XDG_CONFIG_HOME at their first use, so the
+        // variable is not changed.
+        public static readonly string WorkDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Dalbetec", "eArhivum");
 
         public ProgramRun()
         {
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", ConfigHome);
             Directory.CreateDirectory(Dir);
             var options = new ServiceOptions { Port = FreePort(), Pop3Port = FreePort(), DataDirectory = Path.Combine(Dir, "server") };
             Host = ServiceHost.Start(options);
@@ -332,7 +322,6 @@ namespace Security.Tests.EArchiveJobs
 
         public void Dispose()
         {
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", OldConfigHome);
             Host.Dispose();
             try { Directory.Delete(Dir, true); } catch (IOException) { }
         }

@@ -181,12 +181,15 @@ namespace Security.Tests.ESignatureDossier
             // The single-instance mutex lives in the temp folder: one of the test's own.
             Environment.SetEnvironmentVariable("TMPDIR", tempDir);
             int step = 0;
-            string unexpected = null;
+            string unexpected = null, stuck = null;
+            Dalbetec.XSign4Net.XSignSession session = null;
+            var waited = System.Diagnostics.Stopwatch.StartNew();
             var timer = new System.Windows.Forms.Timer { Interval = 100 };
             timer.Tick += (s, e) =>
             {
                 Form[] forms;
-                try { forms = Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToArray(); }
+                // A form whose window is not made yet does not tell its thread: it waits a tick.
+                try { forms = Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.IsHandleCreated).ToArray(); }
                 catch (InvalidOperationException) { return; }
                 // The update checks report from their own threads (no update server here).
                 foreach (Form f in forms.Where(f => f.InvokeRequired && f is Dalbetec.Windows.Forms.ExceptionDialog))
@@ -196,14 +199,29 @@ namespace Security.Tests.ESignatureDossier
                 forms = forms.Where(f => !f.InvokeRequired).ToArray();
                 MainForm main = forms.OfType<MainForm>().FirstOrDefault();
                 if (main == null) return;
+                session = session ?? (Dalbetec.XSign4Net.XSignSession)Field(main, "mXSignSession");
                 Form dialog = forms.LastOrDefault(f => f != main && f.Modal);
                 if (dialog is Dalbetec.Windows.Forms.ExceptionDialog)
                 {
                     unexpected = unexpected ?? string.Join(" ", dialog.Controls.OfType<Label>().Select(l => l.Text));
                 }
+                // A step that does not come in time stops the script: its dialogs are closed, then
+                // the program as at the end.
+                if (stuck == null && step < mSteps.Count - 2 && waited.Elapsed > TimeSpan.FromSeconds(20))
+                {
+                    stuck = "the program stopped before step " + step + "; windows: " + string.Join(", ", forms.Select(f => f.GetType().Name + ":" + f.Text
+                        + (f.GetType().Name == "MessageBoxForm" ? ":" + Field(f, "msgbox_text") : "")));
+                    step = mSteps.Count - 2;
+                }
+                if (stuck != null && dialog != null && dialog.GetType().Name != "SaveDialog")
+                {
+                    dialog.BeginInvoke((Action)dialog.Close);
+                    return;
+                }
                 if (step < mSteps.Count && mSteps[step](main, dialog))
                 {
                     step++;
+                    waited.Restart();
                 }
             };
             Exception error = null;
@@ -216,6 +234,10 @@ namespace Security.Tests.ESignatureDossier
                     var invoker = new Control();
                     invoker.CreateControl();
                     typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, invoker);
+                    // Mono's file dialog starts in the folder the last one of the process left (a
+                    // deleted one makes it refuse every path): this run's own.
+                    typeof(Form).Assembly.GetType("System.Windows.Forms.MWFConfig").GetMethod("SetValue")
+                        .Invoke(null, new object[] { "FileDialog", "LastFolder", tempDir });
                     timer.Start();
                     typeof(MainForm).Assembly.EntryPoint.Invoke(null, new object[] { files });
                 }
@@ -231,9 +253,19 @@ namespace Security.Tests.ESignatureDossier
             ui.SetApartmentState(ApartmentState.STA);
             XSSTUB_AcceptRegistration();
             ui.Start();
-            bool ended = ui.Join(TimeSpan.FromMinutes(3));
-            Environment.SetEnvironmentVariable("TMPDIR", oldTempDir);
-            Assert.True(ended, "the program stopped before step " + step + (unexpected != null ? ": " + unexpected : ""));
+            bool ended;
+            try
+            {
+                ended = ui.Join(TimeSpan.FromSeconds(60));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TMPDIR", oldTempDir);
+                // The next start makes a session of its own: this one goes, however the run ended.
+                if (session != null && !session.Disposed) session.Dispose();
+            }
+            Assert.True(stuck == null, stuck + (unexpected != null ? "; " + unexpected : ""));
+            Assert.True(ended, "the program did not end" + (unexpected != null ? ": " + unexpected : ""));
             Assert.Null(error);
             Assert.Null(unexpected);
         }

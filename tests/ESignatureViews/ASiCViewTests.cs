@@ -16,7 +16,7 @@ namespace Security.Tests.ESignatureViews
     {
         const string TREE = "highlightableTree", CLICK = "highlightableTree_NodeMouseClick";
 
-        [Fact(Skip = "Passes alone (dotnet test --filter ESignatureViews); after the other suites in one process the signing fails: shared settings state not yet found")]
+        [Fact]
         public void ANewContainerIsFilledSignedValidatedSavedAndReopenedWithItsSignature()
         {
             using (var run = new ViewRun())
@@ -48,7 +48,7 @@ namespace Security.Tests.ESignatureViews
             }
         }
     
-        [Fact(Skip = "Passes alone (dotnet test --filter ESignatureViews); after the other suites in one process the signing fails: shared settings state not yet found")]
+        [Fact]
         public void DroppedFilesAreInsertedAndTheSignatureShownDeletedAndADocumentDeleted()
         {
             using (var run = new ViewRun())

@@ -16,7 +16,7 @@ namespace Security.Tests.ESignatureViews
     {
         const string TREE = "treeView1", CLICK = "treeView1_NodeMouseClick";
 
-        [Fact(Skip = "Passes alone (dotnet test --filter ESignatureViews); after the other suites in one process the signing fails: shared settings state not yet found")]
+        [Fact]
         public void APdfIsSignedValidatedShownSavedAndItsLastVersionDeleted()
         {
             using (var run = new ViewRun())
@@ -127,7 +127,7 @@ namespace Security.Tests.ESignatureViews
             }
         }
     
-        [Fact(Skip = "Passes alone (dotnet test --filter ESignatureViews); after the other suites in one process the signing fails: shared settings state not yet found")]
+        [Fact]
         public void OnlyTheLastOfTwoSignaturesCanBeDeleted()
         {
             using (var run = new ViewRun())

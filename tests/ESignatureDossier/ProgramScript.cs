@@ -183,6 +183,7 @@ namespace Security.Tests.ESignatureDossier
             int step = 0;
             string unexpected = null, stuck = null;
             Dalbetec.XSign4Net.XSignSession session = null;
+            MainForm shown = null;
             var waited = System.Diagnostics.Stopwatch.StartNew();
             var timer = new System.Windows.Forms.Timer { Interval = 100 };
             timer.Tick += (s, e) =>
@@ -199,6 +200,7 @@ namespace Security.Tests.ESignatureDossier
                 forms = forms.Where(f => !f.InvokeRequired).ToArray();
                 MainForm main = forms.OfType<MainForm>().FirstOrDefault();
                 if (main == null) return;
+                shown = main;
                 session = session ?? (Dalbetec.XSign4Net.XSignSession)Field(main, "mXSignSession");
                 Form dialog = forms.LastOrDefault(f => f != main && f.Modal);
                 if (dialog is Dalbetec.Windows.Forms.ExceptionDialog)
@@ -257,12 +259,18 @@ namespace Security.Tests.ESignatureDossier
             try
             {
                 ended = ui.Join(TimeSpan.FromSeconds(60));
+                if (!ended && shown != null)
+                {
+                    // Its message loops end; the session is not taken from under a running program.
+                    shown.BeginInvoke((Action)Application.ExitThread);
+                    ended = ui.Join(TimeSpan.FromSeconds(10));
+                }
             }
             finally
             {
                 Environment.SetEnvironmentVariable("TMPDIR", oldTempDir);
                 // The next start makes a session of its own: this one goes, however the run ended.
-                if (session != null && !session.Disposed) session.Dispose();
+                if (session != null && !session.Disposed && !ui.IsAlive) session.Dispose();
             }
             Assert.True(stuck == null, stuck + (unexpected != null ? "; " + unexpected : ""));
             Assert.True(ended, "the program did not end" + (unexpected != null ? ": " + unexpected : ""));

@@ -30,6 +30,8 @@ namespace Security.Tests.ESignatureDossier
 
         private readonly List<Step> mSteps = new List<Step>();
 
+        private static string SchemaCheck => Dalbetec.eSzigno.Client.LocalizedString.Instance.schema_version_unable.Split('{')[0];
+
         public ProgramScript Add(Step step) { mSteps.Add(step); return this; }
 
         /// <summary>Acts on the main window once no dialog is open.</summary>
@@ -192,12 +194,15 @@ namespace Security.Tests.ESignatureDossier
                 // A form whose window is not made yet does not tell its thread: it waits a tick.
                 try { forms = Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.IsHandleCreated).ToArray(); }
                 catch (InvalidOperationException) { return; }
-                // The update checks report from their own threads (no update server here).
-                foreach (Form f in forms.Where(f => f.InvokeRequired && f is Dalbetec.Windows.Forms.ExceptionDialog))
+                // The update checks report from their own threads (no update server here); the
+                // schema check's report is told by its text, as its thread is not always known yet.
+                Form[] checks = forms.Where(f => f is Dalbetec.Windows.Forms.ExceptionDialog && (f.InvokeRequired
+                    || ((Dalbetec.Windows.Forms.ExceptionDialog)f).Message.StartsWith(SchemaCheck, StringComparison.Ordinal))).ToArray();
+                foreach (Form f in checks)
                 {
                     f.BeginInvoke((Action)f.Close);
                 }
-                forms = forms.Where(f => !f.InvokeRequired).ToArray();
+                forms = forms.Where(f => !f.InvokeRequired && !checks.Contains(f)).ToArray();
                 MainForm main = forms.OfType<MainForm>().FirstOrDefault();
                 if (main == null) return;
                 shown = main;

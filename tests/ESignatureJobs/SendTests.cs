@@ -121,7 +121,7 @@ namespace Security.Tests.ESignatureJobs
             }
         }
 
-        [Fact(Skip = "After the program has started twice in the process, the hit's drop-down close sometimes runs twice (Mono's focus change closes it again) and the second certificate download fails: not yet found")]
+        [Fact]
         public void TheDossierIsEncryptedForACertificateFoundByTheSearch()
         {
             using (var run = new ProgramRun())

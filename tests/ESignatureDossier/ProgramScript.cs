@@ -325,7 +325,7 @@ namespace Security.Tests.ESignatureDossier
         public readonly X509Certificate2 Certificate;
         private readonly string mContainer;
 
-        private static byte[] Der(int tag, params byte[][] parts)
+        internal static byte[] Der(int tag, params byte[][] parts)
         {
             byte[] body = parts.SelectMany(p => p).ToArray();
             int n = body.Length;
@@ -333,11 +333,11 @@ namespace Security.Tests.ESignatureDossier
             return new[] { (byte)tag }.Concat(length).Concat(body).ToArray();
         }
 
-        private static byte[] Int(byte[] n) => Der(2, n[0] < 0x80 ? new byte[0] : new byte[] { 0 }, n);
+        internal static byte[] Int(byte[] n) => Der(2, n[0] < 0x80 ? new byte[0] : new byte[] { 0 }, n);
 
-        private static byte[] RsaOid(byte last) => Der(0x30, Der(6, new byte[] { 42, 134, 72, 134, 247, 13, 1, 1, last }), new byte[] { 5, 0 });
+        internal static byte[] RsaOid(byte last) => Der(0x30, Der(6, new byte[] { 42, 134, 72, 134, 247, 13, 1, 1, last }), new byte[] { 5, 0 });
 
-        private static byte[] Time(int days) => Der(0x17, Encoding.ASCII.GetBytes(DateTime.UtcNow.AddDays(days).ToString("yyMMddHHmmss") + "Z"));
+        internal static byte[] Time(int days) => Der(0x17, Encoding.ASCII.GetBytes(DateTime.UtcNow.AddDays(days).ToString("yyMMddHHmmss") + "Z"));
 
         /// <param name="keyUsage">The key usage bits as a DER bit string's content (unused bits first).</param>
         public StoreCertificate(string subject, params byte[] keyUsage)

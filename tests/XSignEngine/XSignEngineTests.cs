@@ -15,6 +15,7 @@ using Dalbetec.XSign4Net.ES3;
 using Dalbetec.XSign4Net.PDF;
 using Dalbetec.XSign4Net.Validation;
 using Xunit;
+using static Security.Tests.ESignatureDossier.StoreCertificate;
 
 namespace Security.Tests.XSignEngine
 {
@@ -54,20 +55,6 @@ namespace Security.Tests.XSignEngine
             session.Initialize(mDir, WriteFile("reg.xml", "<registration/>"), "");
             return session;
         }
-
-        private static byte[] Der(int tag, params byte[][] parts)
-        {
-            byte[] body = parts.SelectMany(p => p).ToArray();
-            int n = body.Length;
-            byte[] length = n < 128 ? new[] { (byte)n } : new byte[] { 0x82, (byte)(n >> 8), (byte)n };
-            return new[] { (byte)tag }.Concat(length).Concat(body).ToArray();
-        }
-
-        private static byte[] Int(byte[] n) => Der(2, n[0] < 0x80 ? new byte[0] : new byte[] { 0 }, n);
-
-        private static byte[] RsaOid(byte last) => Der(0x30, Der(6, new byte[] { 42, 134, 72, 134, 247, 13, 1, 1, last }), new byte[] { 5, 0 });
-
-        private static byte[] Time(int days) => Der(0x17, Encoding.ASCII.GetBytes(DateTime.UtcNow.AddDays(days).ToString("yyMMddHHmmss") + "Z"));
 
         /// <summary>A self-signed signer certificate (Mono has no CertificateRequest).</summary>
         private static X509Certificate2 SignerCertificate(string subject)

@@ -10,4 +10,10 @@ for d in stubs/*/; do
 done
 dotnet build Security.sln -nologo -v q
 [ "${1:-test}" = build ] && exit 0
-xvfb-run -a dotnet test Security.sln --no-build -nologo --blame-hang-timeout 10m
+# The e-dossier view tests start the program from its entry point again and again; after them,
+# Mono's HTTP client in the same process stops completing requests to the local stand-ins (cause
+# not found), so they run in a test process of their own, after the others.
+rc=0
+xvfb-run -a dotnet test Security.sln --no-build -nologo --blame-hang-timeout 10m --filter "FullyQualifiedName!~ESignatureDossier" || rc=1
+xvfb-run -a dotnet test Security.sln --no-build -nologo --blame-hang-timeout 10m --filter "FullyQualifiedName~ESignatureDossier" || rc=1
+exit $rc

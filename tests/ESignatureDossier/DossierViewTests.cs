@@ -71,7 +71,7 @@ namespace Security.Tests.ESignatureDossier
             form.DialogResult = DialogResult.OK;
         });
 
-        [Fact(Skip = "Passes on its own; in the full run, after it, later tests' requests to the local stand-in server sometimes time out (cause not found yet)")]
+        [Fact]
         public void NewDossierGetsTwoDocumentsIsSignedValidatesAndReopensWithItsSignature()
         {
             string saved = Path("signed.es3");
@@ -115,7 +115,7 @@ namespace Security.Tests.ESignatureDossier
             Assert.Equal(verdict, reverdict);
         }
     
-        [Fact(Skip = "Passes on its own; in the full run, after it, later tests' requests to the local stand-in server sometimes time out (cause not found yet)")]
+        [Fact]
         public void AnAcknowledgementOfTheSavedDossierIsCreatedCheckedAndViewed()
         {
             string saved = Path("acked.es3");
@@ -141,7 +141,7 @@ namespace Security.Tests.ESignatureDossier
             Assert.Equal("acked.es3", source);
         }
 
-        [Fact(Skip = "Passes on its own; in the full run, after it, later tests' requests to the local stand-in server sometimes time out (cause not found yet)")]
+        [Fact]
         public void DocumentsAreRenamedGivenMetadataExportedAndDeleted()
         {
             string exported = Path("exported.xml");
@@ -185,7 +185,7 @@ namespace Security.Tests.ESignatureDossier
             Assert.Contains("<h1>second document</h1>", preview);
         }
 
-        [Fact(Skip = "Passes on its own; in the full run, after it, later tests' requests to the local stand-in server sometimes time out (cause not found yet)")]
+        [Fact]
         public void AnAutosavedDossierIsOfferedAtTheNextStartAndSavedUnderANewName()
         {
             string backup = System.IO.Path.Combine(Folders.BackupDirectory.FullName, "autosaved.es3");
@@ -238,7 +238,7 @@ namespace Security.Tests.ESignatureDossier
             Assert.True(inRecentFiles);
         }
 
-        [Fact(Skip = "Passes on its own; in the full run, after it, later tests' requests to the local stand-in server sometimes time out (cause not found yet)")]
+        [Fact]
         public void AFileTheEngineDidNotWriteOpensAsAForeignDossier()
         {
             Type viewType = null;
@@ -272,7 +272,7 @@ namespace Security.Tests.ESignatureDossier
             Assert.Equal("b.xml", title);
         }
 
-        [Fact(Skip = "Passes on its own; in the full run, after it, later tests' requests to the local stand-in server sometimes time out (cause not found yet)")]
+        [Fact]
         public void SignaturesAreAddedCounterSignedShownAndDeleted()
         {
             string details = null, certificate = null;

@@ -25,6 +25,8 @@ namespace Security.Tests.ESignatureJobs
         /// <summary>A dossier with one document, saved, opened in a view of the program.</summary>
         static void OpenSavedDossier(MainForm main, string path, string text)
         {
+            // A plain e-dossier, as the program makes one: no schema namespace left by an earlier test.
+            main.DocumentViewContainer.XSignSession.SetCustomNamespace(String.Empty, String.Empty);
             using (ES3Dossier dossier = main.DocumentViewContainer.XSignSession.NewDossier())
             {
                 dossier.InsertDocument(Encoding.UTF8.GetBytes(text), "level.txt", Transformations.Base64);

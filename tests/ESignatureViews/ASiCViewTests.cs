@@ -16,7 +16,7 @@ namespace Security.Tests.ESignatureViews
     {
         const string TREE = "highlightableTree", CLICK = "highlightableTree_NodeMouseClick";
 
-        [Fact(Skip = "Passes on its own; in the full run, after it, later tests' requests to the local stand-in server sometimes time out (cause not found yet)")]
+        [Fact]
         public void ANewContainerIsFilledSignedValidatedSavedAndReopenedWithItsSignature()
         {
             using (var run = new ViewRun())
@@ -48,7 +48,7 @@ namespace Security.Tests.ESignatureViews
             }
         }
     
-        [Fact(Skip = "Passes on its own; in the full run, after it, later tests' requests to the local stand-in server sometimes time out (cause not found yet)")]
+        [Fact]
         public void DroppedFilesAreInsertedAndTheSignatureShownDeletedAndADocumentDeleted()
         {
             using (var run = new ViewRun())

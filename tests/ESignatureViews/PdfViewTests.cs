@@ -16,7 +16,7 @@ namespace Security.Tests.ESignatureViews
     {
         const string TREE = "treeView1", CLICK = "treeView1_NodeMouseClick";
 
-        [Fact(Skip = "Passes on its own; in the full run, after it, later tests' requests to the local stand-in server sometimes time out (cause not found yet)")]
+        [Fact]
         public void APdfIsSignedValidatedShownSavedAndItsLastVersionDeleted()
         {
             using (var run = new ViewRun())
@@ -127,7 +127,7 @@ namespace Security.Tests.ESignatureViews
             }
         }
     
-        [Fact(Skip = "Passes on its own; in the full run, after it, later tests' requests to the local stand-in server sometimes time out (cause not found yet)")]
+        [Fact]
         public void OnlyTheLastOfTwoSignaturesCanBeDeleted()
         {
             using (var run = new ViewRun())

@@ -40,6 +40,8 @@ namespace Security.Tests.Schemas
         private readonly XSignSession mSession;
         private readonly FileIconCache mIcons16 = new FileIconCache { SmallIcons = true };
         private readonly FileIconCache mIcons32 = new FileIconCache { SmallIcons = false };
+        // The progress dialogs' workers report to this test's thread, not to a finished program run's.
+        private readonly Control mOldInvoker = ESignatureJobs.ProgramRun.PostsToThisThread();
 
         public SchemaPluginTests()
         {
@@ -58,6 +60,7 @@ namespace Security.Tests.Schemas
         public void Dispose()
         {
             mSession.Dispose();
+            ESignatureJobs.ProgramRun.PostsTo(mOldInvoker);
             Directory.Delete(mDir, true);
         }
 
@@ -165,7 +168,7 @@ namespace Security.Tests.Schemas
             return Tuple.Create(typeName, action);
         }
 
-        [Fact(Skip = "Hung twice in full runs (the test host stopped at it); passes on its own: cause not found yet")]
+        [Fact]
         public void EachSchemaCreatesItsDossierWithItsTitleAndDataAndOpensItsView()
         {
             SchemaLoader loader = LoadPlugins(new Progress());

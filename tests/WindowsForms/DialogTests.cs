@@ -119,6 +119,8 @@ namespace Security.Tests.WindowsForms
         public void PasswordProviderReturnsTheTypedPasswordOrCancels()
         {
             PasswordProvider.Instance.Message = "PIN?";
+            // Over no window: a program started by an earlier test left its closed main window.
+            PasswordProvider.Instance.Owner = null;
             string seenMessage = null;
             WhenShown<PasswordDialog>(dlg =>
             {
@@ -186,6 +188,7 @@ namespace Security.Tests.WindowsForms
         public void ProgressDialogRunsTheMethodInTheBackgroundAndRethrowsItsError()
         {
             int uiThread = Thread.CurrentThread.ManagedThreadId, workThread = uiThread;
+            Control oldInvoker = ESignatureJobs.ProgramRun.PostsToThisThread();
             DialogResult result = ProgressDialog.ShowProgressDialog(null, "Work", op =>
             {
                 workThread = Thread.CurrentThread.ManagedThreadId;
@@ -197,6 +200,7 @@ namespace Security.Tests.WindowsForms
             InvalidOperationException thrown = Assert.Throws<InvalidOperationException>(() =>
                 ProgressDialog.ShowProgressDialog(null, "Work", true, op => { throw new InvalidOperationException("failed"); }));
             Assert.Equal("failed", thrown.Message);
+            ESignatureJobs.ProgramRun.PostsTo(oldInvoker);
         }
 
         private class Worker : LongProcessDialog

@@ -110,6 +110,15 @@ namespace Dalbetec.eSzigno.Client
         }
 
         /// <summary>
+        /// Back in the window, the selected view takes in the documents edited outside meanwhile.
+        /// </summary>
+        protected override void OnActivated(EventArgs e)
+        {
+            base.OnActivated(e);
+            documentViewContainer.Activate();
+        }
+
+        /// <summary>
         /// Opens the files of the command line; without any, offers the autosaved documents of an
         /// earlier run that did not end cleanly, then starts a new document as the user chose.
         /// </summary>

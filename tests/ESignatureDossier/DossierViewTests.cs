@@ -186,6 +186,39 @@ namespace Security.Tests.ESignatureDossier
         }
 
         [Fact]
+        public void ADocumentEditedOutsideIsTakenBackWhenTheWindowIsActiveAgain()
+        {
+            // The desktop's opener, first on PATH: an editor that adds a line to the file it is handed.
+            string bin = Path("bin"), editor = System.IO.Path.Combine(bin, "xdg-open"), exported = Path("edited.txt");
+            Directory.CreateDirectory(bin);
+            System.IO.File.WriteAllText(editor, "#!/bin/sh\nsleep 1\necho edited >> \"$1\"\ntouch \"$0.done\"\n");
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("chmod", "+x \"" + editor + "\"") { UseShellExecute = false }).WaitForExit();
+            string oldPath = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", bin + ":" + oldPath);
+            try
+            {
+                NewDossier()
+                    .Click("tsbtnInsertDoc").File(Path("a.txt"))
+                    .Do(main => Select(main, n => n.Text == "a.txt"))
+                    .Click("tsmiEditDocument")
+                    .Add((main, dialog) => dialog == null && System.IO.File.Exists(editor + ".done"))
+                    // Back in the window: with no window manager on Xvfb, its activation is raised here.
+                    .Do(main => main.BeginInvoke((Action)(() => typeof(Form).GetMethod("OnActivated", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                        .Invoke(main, new object[] { EventArgs.Empty }))))
+                    .Answer("YesNoDialog", DialogResult.Yes)
+                    .Do(main => Select(main, n => n.Text == "a.txt"))
+                    .Click("tsmiExportDoc").File(exported)
+                    .Add((main, dialog) => dialog == null && System.IO.File.Exists(exported))
+                    .Run();
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", oldPath);
+            }
+            Assert.Equal("first documentedited\n", System.IO.File.ReadAllText(exported));
+        }
+
+        [Fact]
         public void AnAutosavedDossierIsOfferedAtTheNextStartAndSavedUnderANewName()
         {
             string backup = System.IO.Path.Combine(Folders.BackupDirectory.FullName, "autosaved.es3");

@@ -44,8 +44,8 @@ EXPORT uint32_t XS_Finalize(void *p)
 {
     (void)p;
     free_roots(S.root);
-    free(S.cert_b64); free(S.enc_cert_b64); free(S.mass_id);
-    S.cert_b64 = S.enc_cert_b64 = S.mass_id = NULL;
+    free(S.cert_b64); free(S.enc_cert_b64); free(S.mass_id); free(S.pass);
+    S.cert_b64 = S.enc_cert_b64 = S.mass_id = S.pass = NULL;
     while (S.nrecips) free(S.recips[--S.nrecips]);
     S.initialized = 0;
     S.status_cb = NULL;
@@ -109,6 +109,13 @@ EXPORT uint32_t XS_SetOption(uint32_t id, uintptr_t v)
         break;
     }
     case 39: S.ack_version = (uint32_t)v; break;
+    case 49: {                                  /* encrypting password: {size; pPassword; pKeyPassword; pAlgorithm} */
+        const char *pw = v ? rd_ptr((const void *)v, 8) : NULL;
+        free(S.pass);
+        S.pass = NULL;
+        if (pw && *pw) { S.pass = malloc(65); sha256_hex(pw, strlen(pw), S.pass); }
+        break;
+    }
     case 44: S.out_encoding = (uint8_t)v; break;
     case 83: {                           /* recipient list: {size; count; CERT_CONTEXT **} */
         while (S.nrecips) free(S.recips[--S.nrecips]);
@@ -248,7 +255,8 @@ obj_t *doc_from_insert(obj_t *c, const void *ins, int *rc)
     list_add(&c->docs, d);
     if (rd_u8(ins, 45)) {
         d->trf |= TRF_ENCRYPT;
-        if (S.enc_cert_b64) { d->recips = malloc(sizeof *d->recips); d->recips[0] = strdup(S.enc_cert_b64); d->nrecips = 1; }
+        if (S.pass) obj_set(&d->pass, S.pass);
+        else if (S.enc_cert_b64) { d->recips = malloc(sizeof *d->recips); d->recips[0] = strdup(S.enc_cert_b64); d->nrecips = 1; }
     }
     return d;
 }
@@ -323,7 +331,8 @@ static uint32_t iter_refs(uint32_t h, int first, uint32_t *out)
 EXPORT uint32_t XS_GetFirstSignedDocumentHandle(uint32_t h, uint32_t *out) { return iter_refs(h, 1, out); }
 EXPORT uint32_t XS_GetNextSignedDocumentHandle(uint32_t h, uint32_t *out) { return iter_refs(h, 0, out); }
 
-/* XS_EXPORT_DOCUMENT_DATA: size, pFilePath, pBuffer, dontDecrypt (natural or Pack=1). */
+/* XS_EXPORT_DOCUMENT_DATA: size, pFilePath, pBuffer, dontDecrypt (natural or Pack=1). A document
+ * encrypted with a password is decrypted only with the same encrypting password set. */
 EXPORT uint32_t XS_ExportDocument(uint32_t h, const void *data)
 {
     NEED_INIT();
@@ -332,6 +341,8 @@ EXPORT uint32_t XS_ExportDocument(uint32_t h, const void *data)
     if (!data) return XSR_ARGUMENTS_BAD;
     int packed = rd_u32(data, 0) < 32;
     XS_IO_DATA io = {sizeof io, rd_ptr(data, packed ? 4 : 8), rd_ptr(data, packed ? 12 : 16)};
+    if ((d->trf & TRF_ENCRYPT) && d->pass && !rd_u8(data, packed ? 20 : 24) && (!S.pass || strcmp(S.pass, d->pass)))
+        return XSR_BAD_USER_PASS;
     return (uint32_t)io_write(&io, d, SLOT_IO, d->data, d->len);
 }
 
@@ -474,18 +485,20 @@ EXPORT uint32_t XS_Delete(const void *data)
     return XSR_OK;
 }
 
-/* Encrypts a document (or every document of a dossier) for the recipient list set in the session,
- * else for its encrypting certificate: the document is marked encrypted and its recipients recorded. */
+/* Encrypts a document (or every document of a dossier) with the session's encrypting password, else
+ * for the recipient list set in the session, else for its encrypting certificate: the document is
+ * marked encrypted and its password's hash or its recipients recorded. */
 EXPORT uint32_t XS_Encrypt(uint32_t h)
 {
     NEED_INIT();
     obj_t *o = obj_get(h, 0);
     if (!o || (o->kind != K_DOC && o->kind != K_DOSSIER)) return XSR_INVALID_HANDLE_ERROR;
     const char *cert = S.enc_cert_b64 ? S.enc_cert_b64 : S.cert_b64;
-    if (!cert && !S.nrecips) return XSR_CERTIFICATE_INVALID;
+    if (!S.pass && !cert && !S.nrecips) return XSR_CERTIFICATE_INVALID;
     for (int i = 0; i < (o->kind == K_DOC ? 1 : o->docs.n); i++) {
         obj_t *d = o->kind == K_DOC ? o : o->docs.v[i];
         d->trf |= TRF_ENCRYPT;
+        if (S.pass) { obj_set(&d->pass, S.pass); continue; }
         d->recips = realloc(d->recips, (d->nrecips + S.nrecips + 1) * sizeof *d->recips);
         for (int r = 0; r < S.nrecips; r++) d->recips[d->nrecips++] = strdup(S.recips[r]);
         if (!S.nrecips) d->recips[d->nrecips++] = strdup(cert);

@@ -92,7 +92,7 @@ void obj_free(obj_t *o)
     for (int i = 0; i < OUT_SLOTS; i++) out_reset(o, i);
     char **strs[] = {&o->title, &o->mime, &o->ext, &o->created, &o->ident, &o->type, &o->ack_name,
                      &o->ack_hash, &o->base_uri, &o->ns, &o->asic_mime, &o->asic_comment, &o->cert_b64,
-                     &o->signer_dn, &o->signer_cn, &o->sigtime, &o->uhash, &o->shash, &o->name};
+                     &o->signer_dn, &o->signer_cn, &o->sigtime, &o->uhash, &o->shash, &o->name, &o->pass};
     for (size_t i = 0; i < sizeof strs / sizeof *strs; i++) free(*strs[i]);
     for (int i = 0; i < 7; i++) free(o->props[i]);
     for (int i = 0; i < o->nrefs; i++) { free(o->ref_id[i]); free(o->ref_hash[i]); }
@@ -251,6 +251,7 @@ void container_serialize(obj_t *c, buf_t *b)
         puti(b, "d.trf", d->trf);
         puti(b, "d.hidden", d->hidden);
         for (int r = 0; r < d->nrecips; r++) puts_(b, "d.recip", d->recips[r]);
+        puts_(b, "d.pass", d->pass);
         put_meta(b, "d.meta", d);
         put(b, "d.data", d->data, d->len);
     }
@@ -327,6 +328,7 @@ obj_t *container_parse(const uint8_t *data, size_t len, int kind)
         else if (d && !strcmp(key, "d.ident")) obj_set(&d->ident, v);
         else if (d && !strcmp(key, "d.trf")) d->trf = iv;
         else if (d && !strcmp(key, "d.hidden")) d->hidden = iv;
+        else if (d && !strcmp(key, "d.pass")) obj_set(&d->pass, v);
         else if (d && !strcmp(key, "d.recip")) {
             d->recips = realloc(d->recips, (d->nrecips + 1) * sizeof *d->recips);
             d->recips[d->nrecips++] = xstrdup(v);

@@ -39,6 +39,7 @@ struct obj {
     uint8_t *data; size_t len;
     int trf, hidden;
     char **recips; int nrecips;
+    char *pass;                   /* password encryption: SHA-256 hex of the password */
     /* container: dossier, acknowledgement, foreign dossier, ASiC */
     int dkind, seq, it_doc, it_sig;
     olist_t docs, sigs;
@@ -64,6 +65,7 @@ typedef struct {
                                      signatures wait for a signed hash made elsewhere */
     char *enc_cert_b64;           /* encrypting certificate */
     char **recips; int nrecips;   /* recipient certificates (Base64 DER) of certificate encryption */
+    char *pass;                   /* encrypting password (SHA-256 hex) of password encryption */
     char *mass_id;                /* mass signing session id (a transaction reference only) */
     char *ns;                     /* custom namespace new dossiers take (schema dossiers) */
     uint32_t ades, level, ack_version, out_encoding;

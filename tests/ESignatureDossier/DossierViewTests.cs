@@ -219,6 +219,48 @@ namespace Security.Tests.ESignatureDossier
         }
 
         [Fact]
+        public void ADocumentEncryptedWithAPasswordOpensInTheEditorWithIt()
+        {
+            // The desktop's opener, first on PATH: an editor that keeps a copy of the file it is handed.
+            string bin = Path("bin"), editor = System.IO.Path.Combine(bin, "xdg-open"), seen = Path("seen.txt");
+            Directory.CreateDirectory(bin);
+            System.IO.File.WriteAllText(editor, "#!/bin/sh\ncp \"$1\" \"" + seen + "\"\n");
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("chmod", "+x \"" + editor + "\"") { UseShellExecute = false }).WaitForExit();
+            string oldPath = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", bin + ":" + oldPath);
+            Action<Form, string> password = (form, text) =>
+            {
+                Func<Control, System.Collections.Generic.IEnumerable<TextBox>> boxes = null;
+                boxes = c => c.Controls.OfType<TextBox>().Concat(c.Controls.Cast<Control>().SelectMany(boxes));
+                foreach (TextBox box in boxes(form)) box.Text = text;
+                ProgramScript.Press(form, "OK");
+            };
+            Func<MainForm, Form, bool> encrypted = (main, dialog) =>
+            {
+                TreeNode node = All(Tree(main).Nodes).First(n => n.Text == "a.txt");
+                if (dialog != null || (((Dalbetec.XSign4Net.ES3.ES3Document)node.Tag).Transformations & Dalbetec.XSign4Net.Transformations.Encrypt) == 0) return false;
+                Select(main, n => n == node);
+                return true;
+            };
+            try
+            {
+                NewDossier()
+                    .Click("tsbtnInsertDoc").File(Path("a.txt"))
+                    .Do(main => Select(main, n => n.Text == "a.txt"))
+                    .Click("tsmiDocumentSymmEncrypt").Dialog("EncryptingPassDialog", form => password(form, "titok"))
+                    .Add((main, dialog) => encrypted(main, dialog))
+                    .Click("tsmiEditDocument").Dialog("DecryptingPassDialog", form => password(form, "titok"))
+                    .Add((main, dialog) => dialog == null && System.IO.File.Exists(seen))
+                    .Run();
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", oldPath);
+            }
+            Assert.Equal("first document", System.IO.File.ReadAllText(seen));
+        }
+
+        [Fact]
         public void AnAutosavedDossierIsOfferedAtTheNextStartAndSavedUnderANewName()
         {
             string backup = System.IO.Path.Combine(Folders.BackupDirectory.FullName, "autosaved.es3");

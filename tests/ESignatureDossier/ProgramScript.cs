@@ -163,8 +163,6 @@ namespace Security.Tests.ESignatureDossier
         /// main window (answering "don't save" for unsaved views). Fails with the step that did
         /// not come.
         /// </summary>
-        const string ProgramRunKey = Security.Tests.ESignatureJobs.ProgramRun.KEY;
-
         public void Run(params string[] files)
         {
             // Later: a tick does not come while one is running, and closing may ask about saving.
@@ -184,18 +182,9 @@ namespace Security.Tests.ESignatureDossier
             string oldTempDir = Environment.GetEnvironmentVariable("TMPDIR");
             // The single-instance mutex lives in the temp folder: one of the test's own.
             Environment.SetEnvironmentVariable("TMPDIR", tempDir);
-            // The update checks and the statistics report go to this machine, where nothing answers
-            // (else to the built-in outside addresses, whose hanging requests stall the process's later ones).
-            var servers = new[] { new[] { ProgramRunKey, "ClientUpdaterVersionUrl2" }, new[] { ProgramRunKey, "SchemaVersionUrl" }, new[] { @"Software\Dalbetec\eszigno3\Statistic", "Address" } };
-            var savedServers = new object[servers.Length];
-            for (int i = 0; i < servers.Length; i++)
-            {
-                using (var key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(servers[i][0]))
-                {
-                    savedServers[i] = key.GetValue(servers[i][1]);
-                    key.SetValue(servers[i][1], "http://127.0.0.1:9/");
-                }
-            }
+            // The update checks and the statistics report go to the services stand-in, which answers
+            // them: no error of theirs shows on their own threads beside the program's window.
+            var services = new Security.Tests.ESignatureJobs.ProgramRun();
             int step = 0;
             string unexpected = null, stuck = null;
             Dalbetec.XSign4Net.XSignSession session = null;
@@ -288,13 +277,7 @@ namespace Security.Tests.ESignatureDossier
             finally
             {
                 Environment.SetEnvironmentVariable("TMPDIR", oldTempDir);
-                for (int i = 0; i < servers.Length; i++)
-                {
-                    using (var key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(servers[i][0]))
-                    {
-                        if (savedServers[i] == null) key.DeleteValue(servers[i][1], false); else key.SetValue(servers[i][1], savedServers[i]);
-                    }
-                }
+                services.Dispose();
                 // The next start makes a session of its own: this one goes, however the run ended.
                 if (session != null && !session.Disposed && !ui.IsAlive) session.Dispose();
             }

@@ -105,6 +105,7 @@ namespace Security.Tests.ESignatureDossier
             // does, with its signature.
             string changedVerdict = null;
             new ProgramScript()
+                .Do(main => main.DocumentViewContainer.OpenFile(new FileInfo(changed)))
                 .Click("tsmiValidateSignature").Message(text => changedVerdict = text)
                 .Do(main => main.DocumentViewContainer.OpenFile(new FileInfo(saved)))
                 .Do(main => reopened = TreeText(Tree(main).Nodes[0]))

@@ -186,49 +186,52 @@ namespace Security.Tests.ESignatureDossier
             Assert.Contains("<h1>second document</h1>", preview);
         }
 
-        [Fact]
-        public void ADocumentEditedOutsideIsTakenBackWhenTheWindowIsActiveAgain()
+        /// <summary>
+        /// Runs the script with the test's own desktop opener first on PATH: an editor that does the
+        /// shell commands with the file it is handed ($1).
+        /// </summary>
+        private void RunWithEditor(string commands, ProgramScript script)
         {
-            // The desktop's opener, first on PATH: an editor that adds a line to the file it is handed.
-            string bin = Path("bin"), editor = System.IO.Path.Combine(bin, "xdg-open"), exported = Path("edited.txt");
+            string bin = Path("bin"), editor = System.IO.Path.Combine(bin, "xdg-open");
             Directory.CreateDirectory(bin);
-            System.IO.File.WriteAllText(editor, "#!/bin/sh\nsleep 1\necho edited >> \"$1\"\ntouch \"$0.done\"\n");
+            System.IO.File.WriteAllText(editor, "#!/bin/sh\n" + commands + "\n");
             System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("chmod", "+x \"" + editor + "\"") { UseShellExecute = false }).WaitForExit();
             string oldPath = Environment.GetEnvironmentVariable("PATH");
             Environment.SetEnvironmentVariable("PATH", bin + ":" + oldPath);
             try
             {
-                NewDossier()
-                    .Click("tsbtnInsertDoc").File(Path("a.txt"))
-                    .Do(main => Select(main, n => n.Text == "a.txt"))
-                    .Click("tsmiEditDocument")
-                    .Add((main, dialog) => dialog == null && System.IO.File.Exists(editor + ".done"))
-                    // Back in the window: with no window manager on Xvfb, its activation is raised here.
-                    .Do(main => main.BeginInvoke((Action)(() => typeof(Form).GetMethod("OnActivated", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                        .Invoke(main, new object[] { EventArgs.Empty }))))
-                    .Answer("YesNoDialog", DialogResult.Yes)
-                    .Do(main => Select(main, n => n.Text == "a.txt"))
-                    .Click("tsmiExportDoc").File(exported)
-                    .Add((main, dialog) => dialog == null && System.IO.File.Exists(exported))
-                    .Run();
+                script.Run();
             }
             finally
             {
                 Environment.SetEnvironmentVariable("PATH", oldPath);
             }
+        }
+
+        [Fact]
+        public void ADocumentEditedOutsideIsTakenBackWhenTheWindowIsActiveAgain()
+        {
+            string done = Path("edited.done"), exported = Path("edited.txt");
+            // The editor adds a line to the file.
+            RunWithEditor("sleep 1\necho edited >> \"$1\"\ntouch \"" + done + "\"", NewDossier()
+                .Click("tsbtnInsertDoc").File(Path("a.txt"))
+                .Do(main => Select(main, n => n.Text == "a.txt"))
+                .Click("tsmiEditDocument")
+                .Add((main, dialog) => dialog == null && System.IO.File.Exists(done))
+                // Back in the window: with no window manager on Xvfb, its activation is raised here.
+                .Do(main => main.BeginInvoke((Action)(() => typeof(Form).GetMethod("OnActivated", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(main, new object[] { EventArgs.Empty }))))
+                .Answer("YesNoDialog", DialogResult.Yes)
+                .Do(main => Select(main, n => n.Text == "a.txt"))
+                .Click("tsmiExportDoc").File(exported)
+                .Add((main, dialog) => dialog == null && System.IO.File.Exists(exported)));
             Assert.Equal("first documentedited\n", System.IO.File.ReadAllText(exported));
         }
 
         [Fact]
         public void ADocumentEncryptedWithAPasswordOpensInTheEditorWithIt()
         {
-            // The desktop's opener, first on PATH: an editor that keeps a copy of the file it is handed.
-            string bin = Path("bin"), editor = System.IO.Path.Combine(bin, "xdg-open"), seen = Path("seen.txt");
-            Directory.CreateDirectory(bin);
-            System.IO.File.WriteAllText(editor, "#!/bin/sh\ncp \"$1\" \"" + seen + "\"\n");
-            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("chmod", "+x \"" + editor + "\"") { UseShellExecute = false }).WaitForExit();
-            string oldPath = Environment.GetEnvironmentVariable("PATH");
-            Environment.SetEnvironmentVariable("PATH", bin + ":" + oldPath);
+            string seen = Path("seen.txt");
             Action<Form, string> password = (form, text) =>
             {
                 Func<Control, System.Collections.Generic.IEnumerable<TextBox>> boxes = null;
@@ -243,21 +246,14 @@ namespace Security.Tests.ESignatureDossier
                 Select(main, n => n == node);
                 return true;
             };
-            try
-            {
-                NewDossier()
-                    .Click("tsbtnInsertDoc").File(Path("a.txt"))
-                    .Do(main => Select(main, n => n.Text == "a.txt"))
-                    .Click("tsmiDocumentSymmEncrypt").Dialog("EncryptingPassDialog", form => password(form, "titok"))
-                    .Add((main, dialog) => encrypted(main, dialog))
-                    .Click("tsmiEditDocument").Dialog("DecryptingPassDialog", form => password(form, "titok"))
-                    .Add((main, dialog) => dialog == null && System.IO.File.Exists(seen))
-                    .Run();
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("PATH", oldPath);
-            }
+            // The editor keeps a copy of the file it is handed.
+            RunWithEditor("cp \"$1\" \"" + seen + "\"", NewDossier()
+                .Click("tsbtnInsertDoc").File(Path("a.txt"))
+                .Do(main => Select(main, n => n.Text == "a.txt"))
+                .Click("tsmiDocumentSymmEncrypt").Dialog("EncryptingPassDialog", form => password(form, "titok"))
+                .Add((main, dialog) => encrypted(main, dialog))
+                .Click("tsmiEditDocument").Dialog("DecryptingPassDialog", form => password(form, "titok"))
+                .Add((main, dialog) => dialog == null && System.IO.File.Exists(seen)));
             Assert.Equal("first document", System.IO.File.ReadAllText(seen));
         }
 

@@ -197,8 +197,8 @@ namespace Security.Tests.ESignatureDossier
                 // A form whose window is not made yet does not tell its thread: it waits a tick.
                 try { forms = Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.IsHandleCreated).ToArray(); }
                 catch (InvalidOperationException) { return; }
-                // The update checks report from their own threads (no update server here); the
-                // schema check's report is told by its text, as its thread is not always known yet.
+                // An update check that fails reports from its own thread; the schema check's report
+                // is told by its text, as its thread is not always known yet.
                 Form[] checks = forms.Where(f => f is Dalbetec.Windows.Forms.ExceptionDialog && (f.InvokeRequired
                     || ((Dalbetec.Windows.Forms.ExceptionDialog)f).Message.StartsWith(SchemaCheck, StringComparison.Ordinal))).ToArray();
                 foreach (Form f in checks)

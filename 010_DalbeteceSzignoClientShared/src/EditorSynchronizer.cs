@@ -109,11 +109,7 @@ namespace Dalbetec.eSzigno.Client.Shared
             // file with its associated application.
             mDocuments.Add(new EditedDocument<TDocument>(file, document), new DocumentInfo(File.GetLastWriteTime(file.FullName)));
 
-            // Mono does not hand a document on to the desktop's opener: it is started itself.
-            if (Environment.OSVersion.Platform == PlatformID.Unix)
-                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("xdg-open", "\"" + file.FullName + "\"") { UseShellExecute = false });
-            else
-                System.Diagnostics.Process.Start(file.FullName);
+            Dalbetec.OperatingSystem.Shell.Open(file.FullName);
         }
 
         public void SaveAndAdd(ISaveableDocument doc)

@@ -84,7 +84,7 @@ namespace Dalbetec.eSzigno.Client.Shared
             string scheme = e.Url.Scheme;
             if (scheme == Uri.UriSchemeHttp || scheme == Uri.UriSchemeHttps || scheme == Uri.UriSchemeMailto)
             {
-                System.Diagnostics.Process.Start(e.Url.ToString());
+                Dalbetec.OperatingSystem.Shell.Open(e.Url.ToString());
             }
         }
 

@@ -47,11 +47,11 @@ namespace Dalbetec.eSzigno.Client.Shared
             // Only "HUN" opens the Hungarian page. Every other language gets the English one.
             if (Lang == "HUN")
             {
-                System.Diagnostics.Process.Start("https://signing.example/hu/mobile-solutions.html");
+                Dalbetec.OperatingSystem.Shell.Open("https://signing.example/hu/mobile-solutions.html");
             }
             else
             {
-                System.Diagnostics.Process.Start("https://signing.example/en/mobile-solutions.html");
+                Dalbetec.OperatingSystem.Shell.Open("https://signing.example/en/mobile-solutions.html");
             }
         }
 

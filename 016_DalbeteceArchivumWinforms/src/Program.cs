@@ -220,17 +220,7 @@ namespace Dalbetec.eArchivum.Winforms
         public static void OpenFile(string path)
         {
             log.DebugFormat("Opening file: {0}", path);
-            Process f = new Process();
-            f.StartInfo.Verb = "Open";
-            f.StartInfo.FileName = path;
-            // Mono does not hand a document or address on to the desktop's opener: it is started itself.
-            if (Environment.OSVersion.Platform == PlatformID.Unix)
-            {
-                f.StartInfo.UseShellExecute = false;
-                f.StartInfo.FileName = "xdg-open";
-                f.StartInfo.Arguments = "\"" + path + "\"";
-            }
-            f.Start();
+            Shell.Open(path);
             log.DebugFormat("Opening file process started. File: {0}", path);
         }
 

@@ -22,6 +22,7 @@ namespace Security.Tests.EArchiveJobs
         {
             using (var run = new ProgramRun())
             {
+                string opened = run.FakeOpener();
                 string efile = run.SignedEFile("szerzodes.es3", "archivált szerződés");
                 // Sent from elsewhere: the archive holds it, this register does not.
                 new HttpPreArchivesClient(run.Host.Options.BaseUrl + "submit", null).PostFile(new FileInfo(efile), null);
@@ -34,8 +35,12 @@ namespace Security.Tests.EArchiveJobs
                     (main, dialog) => dialog == null && ProgramRun.Select(main, "szerzodes.es3"),
                     (main, dialog) => { ProgramRun.Later(main, "tsmiDownloadFile_Click"); return true; },
                     (main, dialog) => ProgramRun.AnswerFileDialog(dialog, saved),
-                    ProgramRun.Answering<PasswordDialog>(DialogResult.OK, (main, dialog) => ProgramRun.IsMessageBox(dialog) && ProgramRun.MessageText(dialog).Contains("1 aktából 1 sikeresen")));
-                Assert.Equal(FileStatus.Archived, run.Register.GetFiles().Single().Status);
+                    ProgramRun.Answering<PasswordDialog>(DialogResult.OK, (main, dialog) => ProgramRun.IsMessageBox(dialog) && ProgramRun.MessageText(dialog).Contains("1 aktából 1 sikeresen")),
+                    // Answered, the destination folder opens and the register takes the saved copy.
+                    (main, dialog) => { if (ProgramRun.IsMessageBox(dialog)) ProgramRun.Answer(dialog, null); return dialog == null && File.Exists(opened); });
+                Assert.Equal(new[] { Path.GetDirectoryName(saved) }, File.ReadAllLines(opened));
+                Assert.Equal(FileStatus.Confirmed, run.Register.GetFiles().Single().Status);
+                Assert.Equal(saved, run.Register.GetFiles().Single().Path);
                 Assert.Equal(File.ReadAllBytes(efile), File.ReadAllBytes(saved));
                 Assert.True(File.Exists(saved + ".et3"));
             }

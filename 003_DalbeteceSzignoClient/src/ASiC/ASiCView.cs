@@ -1788,7 +1788,7 @@ namespace Dalbetec.eSzigno.Client.ASiC
                         MessageBox.Show(Application.OpenForms["MainForm"], mLoc.send_success, mLoc.send, MessageBoxButtons.OK, MessageBoxIcon.Information);
                         if (response != null && response.Response != null)
                         {
-                            Process.Start(new TempFileFromMimeType(response.Response, response.MimeType).Path);
+                            Dalbetec.OperatingSystem.Shell.Open(new TempFileFromMimeType(response.Response, response.MimeType).Path);
                         }
                     }
                     catch (Exception ex)
@@ -2104,7 +2104,7 @@ namespace Dalbetec.eSzigno.Client.ASiC
                                         string sz = mXSignSession.SendDataOnline(dlg.ArchiveURL, mInfo.File.FullName, additionalData);
                                         string tempFilePath = new TempFileManager(Folders.TempDirectory.FullName).NewFile("Archive.html");
                                         File.WriteAllText(tempFilePath, sz);
-                                        Process.Start(tempFilePath);
+                                        Dalbetec.OperatingSystem.Shell.Open(tempFilePath);
                                     }) == DialogResult.OK)
                         {
                             MessageBox.Show(Application.OpenForms["MainForm"], mLoc.send_success, mLoc.send, MessageBoxButtons.OK, MessageBoxIcon.Information);

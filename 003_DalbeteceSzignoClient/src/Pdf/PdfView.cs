@@ -1085,7 +1085,7 @@ namespace Dalbetec.eSzigno.Client.Pdf
                         if (response != null && response.Response != null)
                         {
                             TempFileFromMimeType tempFile = new TempFileFromMimeType(response.Response, response.MimeType);
-                            Process.Start(tempFile.Path);
+                            Dalbetec.OperatingSystem.Shell.Open(tempFile.Path);
                         }
                     }
                     catch (Exception ex)
@@ -1457,7 +1457,7 @@ namespace Dalbetec.eSzigno.Client.Pdf
                                 TempFileManager tfm = new TempFileManager(Folders.TempDirectory.FullName);
                                 string tmpPath = tfm.NewFile("Archive.html");
                                 File.WriteAllText(tmpPath, ret);
-                                Process.Start(tmpPath);
+                                Dalbetec.OperatingSystem.Shell.Open(tmpPath);
                             }) == DialogResult.OK)
                             MessageBox.Show(Application.OpenForms["MainForm"], mLoc.send_success, mLoc.send, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }

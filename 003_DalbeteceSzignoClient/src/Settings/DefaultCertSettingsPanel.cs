@@ -68,9 +68,9 @@ namespace Dalbetec.eSzigno.Client.Settings
 
         private void linkLabelChangePasswordToESzigno_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            // Process.Start hands the address to the shell, so the page opens in the default
+            // Shell.Open hands the address to the shell, so the page opens in the default
             // browser.
-            System.Diagnostics.Process.Start("https://srv.signportal.example/index.php?lap=jelszovaltoztatas");
+            Dalbetec.OperatingSystem.Shell.Open("https://srv.signportal.example/index.php?lap=jelszovaltoztatas");
         }
 
         #endregion

@@ -1349,7 +1349,7 @@ namespace Dalbetec.eSzigno.Client.Shared.EFile
                     MessageBox.Show(Application.OpenForms["MainForm"], mLoc.send_success, mLoc.send, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     if (response != null && response.Response != null)
                     {
-                        Process.Start(new TempFileFromMimeType(response.Response, response.MimeType).Path);
+                        Dalbetec.OperatingSystem.Shell.Open(new TempFileFromMimeType(response.Response, response.MimeType).Path);
                     }
                 }
                 catch (Exception ex)
@@ -1405,7 +1405,7 @@ namespace Dalbetec.eSzigno.Client.Shared.EFile
                         string answerPath = Path.Combine(Folders.TempDirectory.FullName, "Archive.html");
                         File.WriteAllText(answerPath, answer);
                         mPreviewTempDocs.Add(answerPath);
-                        Process.Start(answerPath);
+                        Dalbetec.OperatingSystem.Shell.Open(answerPath);
                     }
                 }
                 catch (Exception ex)

@@ -169,7 +169,7 @@ namespace Dalbetec.eSzigno.Client.Shared.EFile
                     {
                         newDossier.Save(fileDialog.FileName);
                         // Opens the saved file with whatever program the shell associates with it.
-                        System.Diagnostics.Process.Start(fileDialog.FileName);
+                        Dalbetec.OperatingSystem.Shell.Open(fileDialog.FileName);
                     }
                 }
             }

@@ -111,7 +111,7 @@ namespace Dalbetec.eArchivum.Winforms.Settings
         private void llChangePass_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             // Opens the URI with the shell's default handler, normally the browser.
-            Process.Start(e.Link.LinkData.ToString());
+            Dalbetec.OperatingSystem.Shell.Open(e.Link.LinkData.ToString());
         }
 
         /// <summary>

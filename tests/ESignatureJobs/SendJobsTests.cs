@@ -12,8 +12,8 @@ using Xunit;
 namespace Security.Tests.ESignatureJobs
 {
     /// <summary>
-    /// Sending a saved e-dossier from the started e-signature client's e-dossier view: by e-mail
-    /// (no mail program here: the MAPI32 stand-in answers as Windows does without one) and to
+    /// Sending from the started e-signature client: a saved e-dossier and a PDF by e-mail (the
+    /// MAPI32 stand-in, as the mail program, writes each message into its outbox) and an e-dossier to
     /// e-KAPU (the krcreator stand-in found as java through PATH); and the usage counters, kept
     /// from one start to the next and reported to the stand-in server.
     /// </summary>
@@ -35,11 +35,27 @@ namespace Security.Tests.ESignatureJobs
             main.DocumentViewContainer.OpenFile(new FileInfo(path));
         }
 
-        [Fact]
-        public void SendByMailSaysNoMailProgramAndTheNextStartReportsTheCount()
+        /// <summary>The bytes attached under the name to a message in the outbox.</summary>
+        static byte[] Attached(string outbox, string name)
         {
-            string message = null, report = null;
-            int step = 0;
+            foreach (string eml in Directory.GetFiles(outbox, "*.eml"))
+            {
+                MimeKit.MimePart part = MimeKit.MimeMessage.Load(eml).Attachments.OfType<MimeKit.MimePart>().FirstOrDefault(p => p.FileName == name);
+                if (part == null) continue;
+                using (var bytes = new MemoryStream())
+                {
+                    part.Content.DecodeTo(bytes);
+                    return bytes.ToArray();
+                }
+            }
+            return null;
+        }
+
+        [Fact]
+        public void SendByMailFromADossierAndAPdfWritesTheMessagesAndTheNextStartReportsTheCount()
+        {
+            string report = null;
+            int step = 0, quiet = 0;
             using (var run = new ProgramRun())
             {
                 // Reported just now, no mail sent yet.
@@ -48,23 +64,36 @@ namespace Security.Tests.ESignatureJobs
                     key.SetValue("Sent", Convert.ToString(DateTime.Now));
                     key.SetValue("ES3_SendMailFromMenu", 0, RegistryValueKind.DWord);
                 }
-                string path = Path.Combine(run.Dir, "level.es3");
-                run.Run((main, dialog) =>
+                string path = Path.Combine(run.Dir, "level.es3"), pdf = run.File("szamla.pdf", "%PDF-1.4\n1 0 obj <<>> endobj\ntrailer <<>>\n%%EOF\n");
+                string outbox = Path.Combine(run.Dir, "outbox");
+                Environment.SetEnvironmentVariable("MAPI32_OUTBOX", outbox);
+                try
                 {
-                    // The mail program's thread shows the program's message.
-                    Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.InvokeRequired && ProgramRun.IsMessageBox(f));
-                    if (box != null && step == 2)
+                    run.Run((main, dialog) =>
                     {
-                        step++;
-                        message = (string)box.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(box);
-                        box.BeginInvoke((Action)box.Close);
-                    }
-                    else if (dialog == null && step == 0) { step++; OpenSavedDossier(main, path, "levél"); }
-                    else if (dialog == null && step == 1) { step++; ProgramRun.Menu(main, "tsmiSendAsEmail"); }
-                    else if (ProgramRun.IsMessageBox(dialog)) throw new Exception("message: " + ProgramRun.MessageText(dialog));
-                    return step == 3 && Application.OpenForms.Cast<Form>().All(f => !ProgramRun.IsMessageBox(f));
-                });
-                Assert.Equal(Dalbetec.eSzigno.Client.Shared.LocalizedString.Instance.mail_client_error, message);
+                        // A failure would show the program's message from the mail thread.
+                        Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(ProgramRun.IsMessageBox);
+                        if (box != null)
+                        {
+                            box.BeginInvoke((Action)box.Close);
+                            throw new Exception("message: " + box.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(box));
+                        }
+                        int sent = Directory.Exists(outbox) ? Directory.GetFiles(outbox, "*.eml").Length : 0;
+                        if (dialog != null) return false;
+                        if (step == 0) { step++; OpenSavedDossier(main, path, "levél"); }
+                        else if (step == 1) { step++; ProgramRun.Menu(main, "tsmiSendAsEmail"); }
+                        else if (step == 2 && sent == 1) { step++; main.DocumentViewContainer.OpenFile(new FileInfo(pdf)); }
+                        else if (step == 3) { step++; ProgramRun.Menu(main, "tsmiSendAsEmail"); }
+                        // Sent, and no message follows.
+                        return step == 4 && sent == 2 && ++quiet > 10;
+                    });
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("MAPI32_OUTBOX", null);
+                }
+                Assert.Equal(File.ReadAllBytes(path), Attached(outbox, "level.es3"));
+                Assert.Equal(File.ReadAllBytes(pdf), Attached(outbox, "szamla.pdf"));
                 using (RegistryKey key = Registry.CurrentUser.OpenSubKey(STATISTIC_KEY, true))
                 {
                     Assert.Equal(1, key.GetValue("ES3_SendMailFromMenu"));

@@ -40,11 +40,6 @@ namespace Security.Tests.ESignatureJobs
             var options = new ServiceOptions { Port = FreePort(), Pop3Port = FreePort(), DataDirectory = Path.Combine(Dir, "server") };
             Host = ServiceHost.Start(options);
             global::Services.Program.WriteSettings(options);
-            // The schema update at the start finds a schema set (else it reports the server's 404).
-            using (var zip = System.IO.Compression.ZipFile.Open(Path.Combine(Updates("schema"), "cegnyomtatvany-1.zip"), System.IO.Compression.ZipArchiveMode.Create))
-            {
-                zip.CreateEntry("ceg.xsd");
-            }
         }
 
         public string Updates(string kind)

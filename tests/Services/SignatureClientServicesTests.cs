@@ -65,11 +65,6 @@ namespace Security.Tests.Services
                 string updates = Path.Combine(options.DataDirectory, "updates");
                 File.WriteAllText(Path.Combine(updates, "client", "eszigno-3.3.5.0.msi"), "régi");
                 File.WriteAllText(Path.Combine(updates, "client", "eszigno-3.10.0.0.msi"), "új");
-                using (ZipArchive zip = ZipFile.Open(Path.Combine(updates, "schema", "cegnyomtatvany-7.zip"), ZipArchiveMode.Create))
-                {
-                    using (var w = new StreamWriter(zip.CreateEntry("xsd/ceg.xsd").Open())) w.Write("<schema/>");
-                    using (var w = new StreamWriter(zip.CreateEntry("readme.txt").Open())) w.Write("séma");
-                }
                 using (RegistryKey key = Registry.CurrentUser.CreateSubKey(KEY))
                 {
                     key.SetValue("ClientUpdaterVersionUrl2", options.BaseUrl + "update/client/version");
@@ -82,6 +77,15 @@ namespace Security.Tests.Services
                 client.UpdateVersion();
                 Assert.Equal(new Version(3, 10, 0, 0), client.NewVersion);
 
+                // No schema set yet: nothing newer, and the check the start makes does not fail.
+                var none = new SchemaVersionControl();
+                none.UpdateVersion();
+                Assert.False(none.SchemaHasUpdate);
+                using (ZipArchive zip = ZipFile.Open(Path.Combine(updates, "schema", "cegnyomtatvany-7.zip"), ZipArchiveMode.Create))
+                {
+                    using (var w = new StreamWriter(zip.CreateEntry("xsd/ceg.xsd").Open())) w.Write("<schema/>");
+                    using (var w = new StreamWriter(zip.CreateEntry("readme.txt").Open())) w.Write("séma");
+                }
                 var schema = new SchemaVersionControl();
                 schema.UpdateVersion();
                 Assert.Equal(7, schema.NewVersion);

@@ -9,7 +9,8 @@
  *                                  files of <data>/trusted_certs (the archive's certificate first)
  *   GET  /update/client/version    the highest version among <data>/updates/client/*-<version>.msi
  *   GET  /update/client/installer  that installer
- *   GET  /update/schema/version    "<N> <zip url> <xsd paths>" for the highest <data>/updates/schema/*-<N>.zip
+ *   GET  /update/schema/version    "<N> <zip url> <xsd paths>" for the highest <data>/updates/schema/*-<N>.zip,
+ *                                  "0 <url>" (nothing newer) when there is none
  *   GET  /update/schema/<file>     a schema zip
  *   POST /send                     online send target: the file is kept in <data>/received, the
  *                                  answer is an HTML receipt
@@ -322,7 +323,9 @@ namespace Services
             string file = Newest(Path.Combine(mData, "updates", "schema"), ".zip", s => int.Parse(s), out version);
             if (file == null)
             {
-                return new Answer(404, "Nincs séma.");
+                // Nothing newer than any client has (LastSchemaUpdate starts at 0); the client reads
+                // a zip address after the version.
+                return new Answer(200, "0 " + mOptions.BaseUrl + "update/schema/");
             }
             StringBuilder text = new StringBuilder();
             text.Append(version).Append(' ').Append(mOptions.BaseUrl).Append("update/schema/").Append(Uri.EscapeDataString(Path.GetFileName(file)));

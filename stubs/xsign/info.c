@@ -75,15 +75,15 @@ EXPORT uint32_t XS_GetInformation(uint32_t h, uint32_t id, void **pp)
     if (!o) return XSR_INVALID_HANDLE_ERROR;
     uint32_t rc = XSR_OK;
     if (id < SLOT_IO) out_reset(o, (int)id);
-    if (id == 47 || id == 48 || id == 51) {                 /* transformations: count, by index */
+    if (id == 51 || id == 52 || id == 53) {                 /* transformations: count, by index */
         static const char *names[] = {"base64", "zip", "encrypt"};
         const char *list[3];
         int n = 0;
         for (int i = 0; i < 3; i++) if (o->trf & (1 << i)) list[n++] = names[i];
         uintptr_t index = (uintptr_t)*pp;
-        if (id == 47) { *pp = num_str(o, 47, n); return XSR_OK; }
+        if (id == 52) { *pp = num_str(o, 52, n); return XSR_OK; }
         if (index >= (uintptr_t)n) return XSR_ARGUMENTS_BAD;
-        *pp = out_str(o, (int)id, id == 48 ? list[index] : "");
+        *pp = out_str(o, (int)id, id == 53 ? list[index] : "");
         return XSR_OK;
     }
     void *v = object_info(o, id, &rc);

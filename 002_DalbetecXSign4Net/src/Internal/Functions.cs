@@ -426,15 +426,15 @@ namespace Dalbetec.XSign4Net.Internal
 		XSI_REGINFO = 44, //value 1 or 0
 		XSI_ADES_TYPE = 45, 		
 		XSI_LTV_ENABLED = 46, // value 1 or 0
-		XSI_TRFLIST_COUNT = 47,
-		XSI_TRF_ALGORITHM = 48,
-		XSI_TRF_XPATH_PARAM = 51,
 		/// <summary>
 		/// The numbering skips from 46 to 49; the values must match the engine, so the gap must not
 		/// be closed.
 		/// </summary>
 		XSI_VERSION_INFO = 49,
 		XSI_USER_SIGNED_JWT = 50,
+		XSI_TRF_XPATH_PARAM = 51,
+		XSI_TRFLIST_COUNT = 52,
+		XSI_TRF_ALGORITHM = 53,
 	};
 
 	[StructLayout(LayoutKind.Sequential, Pack = 1)]

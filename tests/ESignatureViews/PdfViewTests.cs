@@ -31,6 +31,7 @@ namespace Security.Tests.ESignatureViews
                     m =>
                     {
                         ViewRun.Select(m, TREE, CLICK, 0, 0);
+                        Assert.True(ViewRun.Member<ToolStripMenuItem>(ViewRun.View(m), "tsmiCertificateDetails").Enabled);
                         ListView list = ViewRun.All((Control)ViewRun.View(m)).OfType<ListView>().First(l => l.Visible && l.Items.Count > 0);
                         details = string.Join(";", list.Items.Cast<ListViewItem>().Select(i => i.Text + "=" + (i.SubItems.Count > 1 ? i.SubItems[1].Text : "")));
                         ViewRun.Click(m, "tsmiCertificateDetails_Click", "tsmiCertificateDetails");

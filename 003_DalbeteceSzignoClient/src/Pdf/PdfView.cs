@@ -338,6 +338,7 @@ namespace Dalbetec.eSzigno.Client.Pdf
                     {
                         OnSigSelected(sigNode);
                         SetDeleteStatus(sigNode);
+                        SetMenuItemStates(SelectionType.SIGNATURE);
                     }
                     else
                     {
@@ -551,6 +552,7 @@ namespace Dalbetec.eSzigno.Client.Pdf
                         mLeftButtonClicked = false;
                     }
                     SetDeleteStatus(sig);
+                    SetMenuItemStates(SelectionType.SIGNATURE);
                     return;
                 }
                 else

@@ -117,7 +117,7 @@ namespace Dalbetec.eSzigno.Client.Shared
 
         private void ChooseFiles()
         {
-            using (var dialog = new OpenFileDialog { Multiselect = true, Filter = LocalizedString.Instance.pdf_files })
+            using (var dialog = new OpenFileDialog { Multiselect = true, Filter = string.Format("{0} (*.pdf)|*.pdf", LocalizedString.Instance.pdf_files) })
             {
                 if (dialog.ShowDialog(this) == DialogResult.OK)
                 {

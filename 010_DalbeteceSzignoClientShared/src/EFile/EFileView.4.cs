@@ -999,7 +999,7 @@ namespace Dalbetec.eSzigno.Client.Shared.EFile
         private void tsmiValidateWithXAdESTypeChangeToBES_Click(object sender, EventArgs e)
         {
             Statistic.IncrementCounter(Statistic.CounterName.ES3_ValidateSignatureTo_Basic_FromMenu);
-            ValidateWithAdESTypeChange(XSignAdesType.XS_ADES_EPES);
+            ValidateWithAdESTypeChange(XSignAdesType.XS_ADES_BES);
         }
 
         private void tsmiValidateWithXAdESTypeChangeToT_Click(object sender, EventArgs e)

@@ -49,6 +49,7 @@ namespace Security.Tests.ESignatureJobs
         {
             string message = null;
             int step = 0;
+            bool buttonsShown = false;
             using (var run = new ProgramRun())
             {
                 run.Run((main, dialog) =>
@@ -61,7 +62,7 @@ namespace Security.Tests.ESignatureJobs
                     }
                     var wizard = dialog as WizardHost;
                     if (wizard == null && dialog == null && step == 0) { step++; ProgramRun.Menu(main, "tsmiRegistration"); }
-                    else if (wizard != null && message == null && step == 1) { step++; ProgramRun.Click(wizard, "btnNext"); }
+                    else if (wizard != null && message == null && step == 1) { step++; buttonsShown = ProgramRun.All(wizard).OfType<Button>().All(b => b.Right <= b.Parent.ClientSize.Width); ProgramRun.Click(wizard, "btnNext"); }
                     else if (wizard != null && message == null && step == 2)
                     {
                         step++;
@@ -73,6 +74,7 @@ namespace Security.Tests.ESignatureJobs
                 });
             }
             Assert.Contains(Dalbetec.eSzigno.Client.LocalizedString.Instance.unable_reg, message);
+            Assert.True(buttonsShown);
         }
 
         [Fact]

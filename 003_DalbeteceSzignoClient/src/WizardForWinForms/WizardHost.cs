@@ -159,7 +159,7 @@ namespace Dalbetec.eSzigno.Client.Shared.WizardForWinForms
             this.pnlButtons.Controls.Add(this.btnLast);
             this.pnlButtons.Controls.Add(this.btnCancel);
             this.pnlButtons.Dock = DockStyle.Bottom;
-            this.pnlButtons.Height = 44;
+            this.pnlButtons.Size = new System.Drawing.Size(544, 44);
             this.pnlButtons.Name = "pnlButtons";
             this.btnBack.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             this.btnBack.Location = new System.Drawing.Point(156, 10);

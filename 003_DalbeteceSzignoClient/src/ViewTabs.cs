@@ -123,7 +123,7 @@ namespace Dalbetec.eSzigno.Client
         }
 
         /// <summary>
-        /// After Save As: the view's tab takes the new file's name and path.
+        /// After Save As: the view's tab and title take the new file's name and path.
         /// </summary>
         public void SetTitleAndPathOfView(FileInfo newFile, FileInfo oldFile, IView view)
         {
@@ -134,6 +134,7 @@ namespace Dalbetec.eSzigno.Client
             }
             entry.Path = newFile.FullName;
             entry.Tab.Text = newFile.Name;
+            view.Info.Title = newFile.Name;
             mTabControl.TabStrip.Invalidate();
         }
 

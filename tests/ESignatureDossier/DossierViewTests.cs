@@ -92,6 +92,7 @@ namespace Security.Tests.ESignatureDossier
             Assert.Equal("e-dossier(a.txt(" + SIGNER + "),b.xml(" + SIGNER + ")," + SIGNER + ")", tree);
             Assert.Equal(Dalbetec.eSzigno.Client.Shared.LocalizedString.Instance.check_all_sigs_ok, verdict);
             Assert.True(System.IO.File.Exists(saved));
+            Assert.StartsWith("signed.es3 - ", title);
 
             // A copy whose first document was changed on disk.
             string changed = Path("changed.es3");

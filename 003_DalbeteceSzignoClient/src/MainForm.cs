@@ -217,6 +217,10 @@ namespace Dalbetec.eSzigno.Client
 
         private void tsmiSettings_Click(object sender, EventArgs e)
         {
+            if (sender == tsmiSettings)
+            {
+                Statistic.IncrementCounter(Statistic.CounterName.SettingsFromMenu);
+            }
             using (ESzignoSettingsDialog dialog = new ESzignoSettingsDialog(mXSignSession))
             {
                 if (dialog.ShowDialog(this) == DialogResult.OK)
@@ -267,6 +271,10 @@ namespace Dalbetec.eSzigno.Client
 
         private void tsmiAbout_Click(object sender, EventArgs e)
         {
+            if (sender == tsmiAbout)
+            {
+                Statistic.IncrementCounter(Statistic.CounterName.AboutFromMenu);
+            }
             using (AboutDialog dialog = new AboutDialog())
             {
                 dialog.ShowDialog(this);

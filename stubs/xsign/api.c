@@ -13,6 +13,7 @@
 #include "layout.h"
 
 obj_t *doc_from_insert(obj_t *c, const void *ins, int *rc);
+static uint32_t sign_document(uint32_t h, const void *props, uint32_t *sig, int type);
 
 #define NEED_INIT() do { if (!S.initialized) return XSR_NOT_INITIALIZED; } while (0)
 
@@ -297,7 +298,7 @@ EXPORT uint32_t XS_GetNextDocumentHandle(uint32_t h, uint32_t *out)
     return c && out ? iter_docs(c, 0, out) : XSR_END_OF_ITERATION;
 }
 
-/* Signatures of a dossier, or the signatures covering a document. */
+/* Signatures over a dossier itself, or the signatures over a document. */
 static uint32_t iter_sigs(uint32_t h, int first, uint32_t *out)
 {
     obj_t *o = obj_get(h, 0);
@@ -306,8 +307,8 @@ static uint32_t iter_sigs(uint32_t h, int first, uint32_t *out)
     if (first) o->it_sig = 0;
     while (o->it_sig < c->sigs.n) {
         obj_t *s = c->sigs.v[o->it_sig++];
-        int hit = o->kind == K_DOSSIER;
-        for (int r = 0; !hit && r < s->nrefs; r++) hit = !strcmp(s->ref_id[r], o->ident);
+        int hit = o->kind == K_DOSSIER && !s->docsig;
+        for (int r = 0; o->kind == K_DOC && s->docsig && !hit && r < s->nrefs; r++) hit = !strcmp(s->ref_id[r], o->ident);
         if (hit) { *out = s->h; return XSR_OK; }
     }
     return XSR_END_OF_ITERATION;
@@ -366,28 +367,23 @@ EXPORT uint32_t XS_CountersignFrame(uint32_t h, const void *data, uint32_t *sig)
 EXPORT uint32_t XS_TimeStampFrame(uint32_t h, const void *data, uint32_t *sig) { (void)data; return sign_frame(h, NULL, sig, ST_TIMESTAMP); }
 
 /* XS_SIGN_DOCUMENTS_DATA, Pack=1 {structSize; XS_HANDLE_ARRAY* pDocsHandles@4;
- * XS_SIGN_PROPERTIES* pSignProperties@12}: one signature over the listed documents. */
+ * XS_SIGN_PROPERTIES* pSignProperties@12}: each listed document gets a signature of its own. */
 EXPORT uint32_t XS_SignDocuments(const void *data)
 {
     NEED_INIT();
     if (!data) return XSR_ARGUMENTS_BAD;
     const XS_HANDLE_ARRAY *docs = rd_ptr(data, 4);
     if (!docs || !docs->count) return XSR_ARGUMENTS_BAD;
-    obj_t *first = obj_get((uint32_t)docs->pHandles[0], K_DOC), *s;
+    obj_t *first = obj_get((uint32_t)docs->pHandles[0], K_DOC);
     if (!first) return XSR_INVALID_HANDLE_ERROR;
     obj_t *c = first->owner;
     for (uint32_t i = 0; i < docs->count; i++) {
         obj_t *d = obj_get((uint32_t)docs->pHandles[i], K_DOC);
         if (!d || d->owner != c) return XSR_INVALID_HANDLE_ERROR;
     }
-    int rc = sign_new(c, K_SIG, ST_SIGNATURE, rd_ptr(data, 12), &s);
-    if (rc) return (uint32_t)rc;
-    for (int i = 0; i < s->nrefs; i++) { free(s->ref_id[i]); free(s->ref_hash[i]); }
-    s->nrefs = 0;
-    for (uint32_t i = 0; i < docs->count; i++) sig_add_ref(s, obj_get((uint32_t)docs->pHandles[i], K_DOC));
-    if (s->comment_doc) sig_add_ref(s, s->comment_doc);
-    sig_unsigned_hash(s);
-    return XSR_OK;
+    uint32_t sig, rc = XSR_OK;
+    for (uint32_t i = 0; i < docs->count && !rc; i++) rc = sign_document((uint32_t)docs->pHandles[i], rd_ptr(data, 12), &sig, ST_SIGNATURE);
+    return rc;
 }
 
 /* A signature or time stamp over one document (XS_SIGN_DOCUMENT_DATA, Pack=1 {structSize;
@@ -402,6 +398,7 @@ static uint32_t sign_document(uint32_t h, const void *props, uint32_t *sig, int 
     if (rc) return (uint32_t)rc;
     for (int i = 0; i < s->nrefs; i++) { free(s->ref_id[i]); free(s->ref_hash[i]); }
     s->nrefs = 0;
+    s->docsig = 1;
     sig_add_ref(s, d);
     if (s->comment_doc) sig_add_ref(s, s->comment_doc);
     sig_unsigned_hash(s);

@@ -201,6 +201,7 @@ static void put_sig(buf_t *b, obj_t *s)
     puti(b, "s.type", s->sigtype);
     puti(b, "s.ades", s->ades);
     puti(b, "s.pending", s->pending);
+    puti(b, "s.docsig", s->docsig);
     puts_(b, "s.ident", s->ident);
     puts_(b, "s.name", s->name);
     puts_(b, "s.time", s->sigtime);
@@ -337,6 +338,7 @@ obj_t *container_parse(const uint8_t *data, size_t len, int kind)
         else if (s && !strcmp(key, "s.type")) s->sigtype = iv;
         else if (s && !strcmp(key, "s.ades")) s->ades = iv;
         else if (s && !strcmp(key, "s.pending")) s->pending = iv;
+        else if (s && !strcmp(key, "s.docsig")) s->docsig = iv;
         else if (s && !strcmp(key, "s.ident")) obj_set(&s->ident, v);
         else if (s && !strcmp(key, "s.name")) obj_set(&s->name, v);
         else if (s && !strcmp(key, "s.time")) obj_set(&s->sigtime, v);

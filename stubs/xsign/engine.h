@@ -48,6 +48,7 @@ struct obj {
     char *asic_mime, *asic_comment;
     /* signature */
     int sigtype, ades, pending, comment_type, it_ref;
+    int docsig;                   /* over the documents it names, not the dossier (frame) */
     char *cert_b64, *signer_dn, *signer_cn, *sigtime, *uhash, *shash;
     char cert_expiry[32];
     char *props[7];               /* policy, postal code, settlement, province, country, role, commitment */

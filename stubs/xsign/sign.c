@@ -145,15 +145,6 @@ static int sig_covers(obj_t *s, obj_t *d)
     return 0;
 }
 
-/* A frame signature covers every visible document; the others are reported under each
- * document they cover. */
-static int sig_frame(obj_t *c, obj_t *s)
-{
-    for (int i = 0; i < c->docs.n; i++)
-        if (!c->docs.v[i]->hidden && !sig_covers(s, c->docs.v[i])) return 0;
-    return 1;
-}
-
 static void doc_attrs(obj_t *c, obj_t *d, buf_t *b, const char *title)
 {
     buf_str(b, "<document title=\"");
@@ -241,10 +232,10 @@ void validation_xml(obj_t *c, int recursive, buf_t *b)
             obj_free(inner);
         }
         for (int s = 0; s < c->sigs.n; s++)
-            if (!sig_frame(c, c->sigs.v[s]) && sig_covers(c->sigs.v[s], d)) sig_xml(c->sigs.v[s], b, 1);
+            if (c->sigs.v[s]->docsig && sig_covers(c->sigs.v[s], d)) sig_xml(c->sigs.v[s], b, 1);
         buf_str(b, "</document>");
     }
     for (int i = 0; i < c->sigs.n; i++)
-        if (sig_frame(c, c->sigs.v[i])) sig_xml(c->sigs.v[i], b, 1);
+        if (!c->sigs.v[i]->docsig) sig_xml(c->sigs.v[i], b, 1);
     buf_str(b, "</dossier>");
 }

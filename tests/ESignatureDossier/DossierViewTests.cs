@@ -89,7 +89,7 @@ namespace Security.Tests.ESignatureDossier
                 .Do(main => title = main.Text)
                 .Run();
             Assert.Equal(mSigner.Certificate.Thumbprint, chosen?.Thumbprint);
-            Assert.Equal("e-dossier(a.txt(" + SIGNER + "),b.xml(" + SIGNER + ")," + SIGNER + ")", tree);
+            Assert.Equal("e-dossier(a.txt,b.xml," + SIGNER + ")", tree);
             Assert.Equal(Dalbetec.eSzigno.Client.Shared.LocalizedString.Instance.check_all_sigs_ok, verdict);
             Assert.True(System.IO.File.Exists(saved));
 
@@ -364,7 +364,7 @@ namespace Security.Tests.ESignatureDossier
                 .Do(main => afterDelete = Signatures(main))
                 .Run();
             // Each document signed, then one more signature, then one less.
-            Assert.True(signedAll >= 2, "signatures after signing all: " + signedAll);
+            Assert.Equal(2, signedAll);
             Assert.True(counterSigned > signedAll, "no countersignature");
             Assert.True(afterDelete < counterSigned, "no signature deleted");
             Assert.NotNull(details);

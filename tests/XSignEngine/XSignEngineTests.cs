@@ -117,7 +117,7 @@ namespace Security.Tests.XSignEngine
         }
 
         [Fact]
-        public void DossierWithTwoDocumentsSavesReopensAndSignsValid()
+        public void DossierWithTwoDocumentsSavesReopensAndSignsEachOnce()
         {
             string path = Path.Combine(mDir, "two.es3");
             using (XSignSession session = Open())
@@ -142,6 +142,13 @@ namespace Security.Tests.XSignEngine
                     DossierValidationResult report = new DossierValidationResult(dossier.Validate(true, true, true, false));
                     Assert.Equal(2, report.GetDocumentValidationResults().Count(d => d.Signed));
                     Assert.True(report.GetSignatureValidationResults().Single().Valid);
+                    // The dossier's signature is listed under the dossier only; signing all
+                    // gives each document a signature of its own, listed under it only.
+                    Assert.All(dossier.GetDocuments(), d => Assert.Empty(d.GetSignatures()));
+                    dossier.Sign(dossier.GetDocuments(), NoProperties(), null);
+                    Assert.Equal(new[] { "elso.txt", "masodik.txt" },
+                        dossier.GetDocuments().Select(d => ((ES3Signature)d.GetSignatures().Single()).GetReferences().Single().getTitle()));
+                    Assert.Single(dossier.GetSignatures());
                     dossier.Save(path);
                 }
             }

@@ -425,8 +425,10 @@ EXPORT uint32_t XS_ValidateSignature(uint32_t h, void *p)
     return s ? (uint32_t)sig_check(s) : XSR_INVALID_HANDLE_ERROR;
 }
 
-/* UNIX_XS_VALIDATE_DOSSIER_DATA: size@0, recursive@4, ..., pOut@24 (XS_IO_DATA*); the report is
- * written even when a signature is invalid, and the result code tells whether all are valid. */
+/* UNIX_XS_VALIDATE_DOSSIER_DATA: size@0, recursive@4, ..., truncateToXAdESType@8, ..., pOut@24
+ * (XS_IO_DATA*); each valid signature below a type given (not XS_NON_ADES) is raised to it. The
+ * report is written even when a signature is invalid, and the result code tells whether all are
+ * valid. */
 EXPORT uint32_t XS_ValidateDossier(uint32_t h, const void *data)
 {
     NEED_INIT();
@@ -435,6 +437,9 @@ EXPORT uint32_t XS_ValidateDossier(uint32_t h, const void *data)
     if (!data) return XSR_ARGUMENTS_BAD;
     int rc = status("Ellenőrzés...");
     if (rc) return (uint32_t)rc;
+    for (int i = 0; i < d->sigs.n; i++)
+        if (d->sigs.v[i]->sigtype != ST_TIMESTAMP && d->sigs.v[i]->ades < (int)rd_u32(data, 8) && !sig_check(d->sigs.v[i]))
+            d->sigs.v[i]->ades = (int)rd_u32(data, 8);
     buf_t b = {0};
     buf_str(&b, "<?xml version=\"1.0\" encoding=\"UTF-8\"?>");
     validation_xml(d, rd_u8(data, 4), &b);

@@ -78,7 +78,7 @@ void *attributes2(obj_t *o, int s)
     a->pSignerAlternativeName = out_str(o, s, "");
     a->pCertificateInBase64 = out_str(o, s, o->cert_b64);
     a->pBeforeSigningTime = out_str(o, s, o->sigtime);
-    a->pAfterSigningTime = ts ? out_str(o, s, o->sigtime) : NULL;
+    a->pAfterSigningTime = ts || o->ades >= 3 ? out_str(o, s, o->sigtime) : NULL;   /* its time stamp's */
     a->pSignatureTSCertExpiry = *o->cert_expiry ? out_str(o, s, o->cert_expiry) : NULL;
     a->pCertificateChainInfo = out_str(o, s, o->signer_dn);
     a->pSignatureAlgorithm = out_str(o, s, ts ? "" : "http://www.w3.org/2001/04/xmldsig-more#rsa-sha256");
@@ -112,13 +112,13 @@ void *cert_chain(obj_t *o, int s)
 }
 
 /* XS_ATTACHED_PKI_ITEM_LIST, Pack=1 {uint32 count; XS_ATTACHED_PKI_ITEM* items} with items
- * {uint32 type; void* item}: a time stamp carries its own details (type 1), nothing else is
- * attached. */
+ * {uint32 type; void* item}: a time stamp, and a signature of AdES-T or above, carries the time
+ * stamp's details (type 1), nothing else is attached. */
 void *attached_items(obj_t *o, int s)
 {
     char *l = out_alloc(o, s, 12), *items = out_alloc(o, s, 12 * (size_t)(o->nrecips + 1));
     wr_ptr(l, 4, items);
-    if (o->kind == K_SIG && o->sigtype == ST_TIMESTAMP) {
+    if (o->kind == K_SIG && (o->sigtype == ST_TIMESTAMP || o->ades >= 3)) {
         wr_u32(l, 0, 1);
         wr_u32(items, 0, 1);
         wr_ptr(items, 4, attached_ts(o, s));

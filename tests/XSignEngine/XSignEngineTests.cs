@@ -117,7 +117,7 @@ namespace Security.Tests.XSignEngine
         }
 
         [Fact]
-        public void DossierWithTwoDocumentsSavesReopensAndSignsEachOnce()
+        public void DossierWithTwoDocumentsSavesReopensSignsEachOnceAndIsRaisedToAdEST()
         {
             string path = Path.Combine(mDir, "two.es3");
             using (XSignSession session = Open())
@@ -149,6 +149,14 @@ namespace Security.Tests.XSignEngine
                     Assert.Equal(new[] { "elso.txt", "masodik.txt" },
                         dossier.GetDocuments().Select(d => ((ES3Signature)d.GetSignatures().Single()).GetReferences().Single().getTitle()));
                     Assert.Single(dossier.GetSignatures());
+
+                    // Validation with a change to AdES-T raises each signature, with its time stamp.
+                    dossier.Validate(true, true, false, XSignAdesType.XS_ADES_T, AddTimeStamp.ADDTS_NONE, false);
+                    Assert.All(dossier.GetSignatures().Concat(dossier.GetDocuments().SelectMany(d => d.GetSignatures())).Cast<ES3Signature>(), s =>
+                    {
+                        Assert.Equal(XSignAdesType.XS_ADES_T, s.AdesType);
+                        Assert.Single(s.GetAttachedTimeStamps());
+                    });
                     dossier.Save(path);
                 }
             }

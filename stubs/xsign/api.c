@@ -13,6 +13,7 @@
 #include "layout.h"
 
 obj_t *doc_from_insert(obj_t *c, const void *ins, int *rc);
+EXPORT uint32_t XS_Encrypt(uint32_t h);
 static uint32_t sign_document(uint32_t h, const void *props, uint32_t *sig, int type);
 
 #define NEED_INIT() do { if (!S.initialized) return XSR_NOT_INITIALIZED; } while (0)
@@ -228,7 +229,7 @@ EXPORT uint32_t XS_SaveDossier(uint32_t h, const XS_IO_DATA *io)
 }
 
 /* XS_INSERT_DOCUMENT_DATA, Pack=1: size, pFilePath@4, pBuffer@12, pMIMEType@20, pTitle@28,
- * pExtension@36, dontCompress@44, encryptDocument@45. */
+ * pExtension@36, dontCompress@44, encryptDocument@45 (encrypted as XS_Encrypt does). */
 obj_t *doc_from_insert(obj_t *c, const void *ins, int *rc)
 {
     const char *path = rd_ptr(ins, 4), *mime = rd_ptr(ins, 20), *title = rd_ptr(ins, 28), *ext = rd_ptr(ins, 36);
@@ -253,12 +254,8 @@ obj_t *doc_from_insert(obj_t *c, const void *ins, int *rc)
     obj_set(&d->ext, ext && *ext ? (*ext == '.' ? ext + 1 : ext) : dot ? dot + 1 : "");
     obj_set(&d->mime, mime && *mime ? mime : "application/octet-stream");
     d->trf = TRF_BASE64 | (rd_u8(ins, 44) ? 0 : TRF_ZIP);
+    if (rd_u8(ins, 45) && (*rc = (int)XS_Encrypt(d->h))) { obj_free(d); return NULL; }
     list_add(&c->docs, d);
-    if (rd_u8(ins, 45)) {
-        d->trf |= TRF_ENCRYPT;
-        if (S.pass) obj_set(&d->pass, S.pass);
-        else if (S.enc_cert_b64) { d->recips = malloc(sizeof *d->recips); d->recips[0] = strdup(S.enc_cert_b64); d->nrecips = 1; }
-    }
     return d;
 }
 
@@ -487,9 +484,9 @@ EXPORT uint32_t XS_Delete(const void *data)
     return XSR_OK;
 }
 
-/* Encrypts a document (or every document of a dossier) with the session's encrypting password, else
- * for the recipient list set in the session, else for its encrypting certificate: the document is
- * marked encrypted and its password's hash or its recipients recorded. */
+/* Encrypts a document (or every document of a dossier) for the recipient list set in the session,
+ * else with its encrypting password, else for its encrypting certificate: the document is marked
+ * encrypted and its recipients or its password's hash recorded. */
 EXPORT uint32_t XS_Encrypt(uint32_t h)
 {
     NEED_INIT();
@@ -500,7 +497,7 @@ EXPORT uint32_t XS_Encrypt(uint32_t h)
     for (int i = 0; i < (o->kind == K_DOC ? 1 : o->docs.n); i++) {
         obj_t *d = o->kind == K_DOC ? o : o->docs.v[i];
         d->trf |= TRF_ENCRYPT;
-        if (S.pass) { obj_set(&d->pass, S.pass); continue; }
+        if (S.pass && !S.nrecips) { obj_set(&d->pass, S.pass); continue; }
         d->recips = realloc(d->recips, (d->nrecips + S.nrecips + 1) * sizeof *d->recips);
         for (int r = 0; r < S.nrecips; r++) d->recips[d->nrecips++] = strdup(S.recips[r]);
         if (!S.nrecips) d->recips[d->nrecips++] = strdup(cert);

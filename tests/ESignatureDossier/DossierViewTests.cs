@@ -229,9 +229,9 @@ namespace Security.Tests.ESignatureDossier
         }
 
         [Fact]
-        public void ADocumentEncryptedWithAPasswordOpensInTheEditorWithIt()
+        public void ADocumentEncryptedWithAPasswordOpensInTheEditorWithItAndIsTakenBackEncrypted()
         {
-            string seen = Path("seen.txt");
+            string seen = Path("seen.txt"), seenAgain = Path("seen-again.txt");
             Action<Form, string> password = (form, text) =>
             {
                 Func<Control, System.Collections.Generic.IEnumerable<TextBox>> boxes = null;
@@ -246,15 +246,25 @@ namespace Security.Tests.ESignatureDossier
                 Select(main, n => n == node);
                 return true;
             };
-            // The editor keeps a copy of the file it is handed.
-            RunWithEditor("cp \"$1\" \"" + seen + "\"", NewDossier()
+            // The editor keeps a copy of the file it is handed and adds a line to it; the second
+            // time it only keeps a copy.
+            RunWithEditor("if [ -e \"" + seen + "\" ]; then cp \"$1\" \"" + seenAgain + "\"; exit; fi\ncp \"$1\" \"" + seen + ".part\"\nsleep 1\necho edited >> \"$1\"\nmv \"" + seen + ".part\" \"" + seen + "\"", NewDossier()
                 .Click("tsbtnInsertDoc").File(Path("a.txt"))
                 .Do(main => Select(main, n => n.Text == "a.txt"))
                 .Click("tsmiDocumentSymmEncrypt").Dialog("EncryptingPassDialog", form => password(form, "titok"))
                 .Add((main, dialog) => encrypted(main, dialog))
                 .Click("tsmiEditDocument").Dialog("DecryptingPassDialog", form => password(form, "titok"))
-                .Add((main, dialog) => dialog == null && System.IO.File.Exists(seen)));
+                .Add((main, dialog) => dialog == null && System.IO.File.Exists(seen))
+                // Back in the window (its activation raised here, as with no window manager on
+                // Xvfb): the edit is taken back, encrypted with the same password again.
+                .Do(main => main.BeginInvoke((Action)(() => typeof(Form).GetMethod("OnActivated", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(main, new object[] { EventArgs.Empty }))))
+                .Answer("YesNoDialog", DialogResult.Yes)
+                .Add((main, dialog) => encrypted(main, dialog))
+                .Click("tsmiEditDocument").Dialog("DecryptingPassDialog", form => password(form, "titok"))
+                .Add((main, dialog) => dialog == null && System.IO.File.Exists(seenAgain)));
             Assert.Equal("first document", System.IO.File.ReadAllText(seen));
+            Assert.Equal("first documentedited\n", System.IO.File.ReadAllText(seenAgain));
         }
 
         [Fact]

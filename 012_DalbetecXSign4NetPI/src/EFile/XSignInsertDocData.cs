@@ -138,16 +138,13 @@ namespace Dalbetec.XSign4Net.Internal
 				
 		private void SetTransformations(Transformations transformations)
 		{
-            // Base64 is required and Encrypt is rejected; only Zip is optional.
+            // Base64 is required; Zip and Encrypt are optional.
             if ((transformations & Transformations.Base64) != Transformations.Base64)
             {
                 throw new ArgumentException("Base64 transform is required!");
             }
 			
-			if ((transformations & Transformations.Encrypt) == Transformations.Encrypt)
-			{
-				throw new ArgumentException("Encrypt transform is invalid!");
-			}
+			mInsertDocData.encryptDocument = (transformations & Transformations.Encrypt) == Transformations.Encrypt ? (byte)1 : (byte)0;
 			
 			// The native flag is inverted: Zip requested gives dontCompress 0, and no Zip gives 1.
 			mInsertDocData.dontCompress =  (transformations & Transformations.Zip) == Transformations.Zip ? (byte)0 : (byte)1;			

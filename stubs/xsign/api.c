@@ -13,6 +13,8 @@
 #include "layout.h"
 
 obj_t *doc_from_insert(obj_t *c, const void *ins, int *rc);
+EXPORT uint32_t XS_Encrypt(uint32_t h);
+static uint32_t sign_document(uint32_t h, const void *props, uint32_t *sig, int type);
 
 #define NEED_INIT() do { if (!S.initialized) return XSR_NOT_INITIALIZED; } while (0)
 
@@ -227,7 +229,7 @@ EXPORT uint32_t XS_SaveDossier(uint32_t h, const XS_IO_DATA *io)
 }
 
 /* XS_INSERT_DOCUMENT_DATA, Pack=1: size, pFilePath@4, pBuffer@12, pMIMEType@20, pTitle@28,
- * pExtension@36, dontCompress@44, encryptDocument@45. */
+ * pExtension@36, dontCompress@44, encryptDocument@45 (encrypted as XS_Encrypt does). */
 obj_t *doc_from_insert(obj_t *c, const void *ins, int *rc)
 {
     const char *path = rd_ptr(ins, 4), *mime = rd_ptr(ins, 20), *title = rd_ptr(ins, 28), *ext = rd_ptr(ins, 36);
@@ -252,12 +254,8 @@ obj_t *doc_from_insert(obj_t *c, const void *ins, int *rc)
     obj_set(&d->ext, ext && *ext ? (*ext == '.' ? ext + 1 : ext) : dot ? dot + 1 : "");
     obj_set(&d->mime, mime && *mime ? mime : "application/octet-stream");
     d->trf = TRF_BASE64 | (rd_u8(ins, 44) ? 0 : TRF_ZIP);
+    if (rd_u8(ins, 45) && (*rc = (int)XS_Encrypt(d->h))) { obj_free(d); return NULL; }
     list_add(&c->docs, d);
-    if (rd_u8(ins, 45)) {
-        d->trf |= TRF_ENCRYPT;
-        if (S.pass) obj_set(&d->pass, S.pass);
-        else if (S.enc_cert_b64) { d->recips = malloc(sizeof *d->recips); d->recips[0] = strdup(S.enc_cert_b64); d->nrecips = 1; }
-    }
     return d;
 }
 
@@ -297,7 +295,7 @@ EXPORT uint32_t XS_GetNextDocumentHandle(uint32_t h, uint32_t *out)
     return c && out ? iter_docs(c, 0, out) : XSR_END_OF_ITERATION;
 }
 
-/* Signatures of a dossier, or the signatures covering a document. */
+/* Signatures over a dossier itself, or the signatures over a document. */
 static uint32_t iter_sigs(uint32_t h, int first, uint32_t *out)
 {
     obj_t *o = obj_get(h, 0);
@@ -306,8 +304,8 @@ static uint32_t iter_sigs(uint32_t h, int first, uint32_t *out)
     if (first) o->it_sig = 0;
     while (o->it_sig < c->sigs.n) {
         obj_t *s = c->sigs.v[o->it_sig++];
-        int hit = o->kind == K_DOSSIER;
-        for (int r = 0; !hit && r < s->nrefs; r++) hit = !strcmp(s->ref_id[r], o->ident);
+        int hit = o->kind == K_DOSSIER && !s->docsig;
+        for (int r = 0; o->kind == K_DOC && s->docsig && !hit && r < s->nrefs; r++) hit = !strcmp(s->ref_id[r], o->ident);
         if (hit) { *out = s->h; return XSR_OK; }
     }
     return XSR_END_OF_ITERATION;
@@ -366,28 +364,23 @@ EXPORT uint32_t XS_CountersignFrame(uint32_t h, const void *data, uint32_t *sig)
 EXPORT uint32_t XS_TimeStampFrame(uint32_t h, const void *data, uint32_t *sig) { (void)data; return sign_frame(h, NULL, sig, ST_TIMESTAMP); }
 
 /* XS_SIGN_DOCUMENTS_DATA, Pack=1 {structSize; XS_HANDLE_ARRAY* pDocsHandles@4;
- * XS_SIGN_PROPERTIES* pSignProperties@12}: one signature over the listed documents. */
+ * XS_SIGN_PROPERTIES* pSignProperties@12}: each listed document gets a signature of its own. */
 EXPORT uint32_t XS_SignDocuments(const void *data)
 {
     NEED_INIT();
     if (!data) return XSR_ARGUMENTS_BAD;
     const XS_HANDLE_ARRAY *docs = rd_ptr(data, 4);
     if (!docs || !docs->count) return XSR_ARGUMENTS_BAD;
-    obj_t *first = obj_get((uint32_t)docs->pHandles[0], K_DOC), *s;
+    obj_t *first = obj_get((uint32_t)docs->pHandles[0], K_DOC);
     if (!first) return XSR_INVALID_HANDLE_ERROR;
     obj_t *c = first->owner;
     for (uint32_t i = 0; i < docs->count; i++) {
         obj_t *d = obj_get((uint32_t)docs->pHandles[i], K_DOC);
         if (!d || d->owner != c) return XSR_INVALID_HANDLE_ERROR;
     }
-    int rc = sign_new(c, K_SIG, ST_SIGNATURE, rd_ptr(data, 12), &s);
-    if (rc) return (uint32_t)rc;
-    for (int i = 0; i < s->nrefs; i++) { free(s->ref_id[i]); free(s->ref_hash[i]); }
-    s->nrefs = 0;
-    for (uint32_t i = 0; i < docs->count; i++) sig_add_ref(s, obj_get((uint32_t)docs->pHandles[i], K_DOC));
-    if (s->comment_doc) sig_add_ref(s, s->comment_doc);
-    sig_unsigned_hash(s);
-    return XSR_OK;
+    uint32_t sig, rc = XSR_OK;
+    for (uint32_t i = 0; i < docs->count && !rc; i++) rc = sign_document((uint32_t)docs->pHandles[i], rd_ptr(data, 12), &sig, ST_SIGNATURE);
+    return rc;
 }
 
 /* A signature or time stamp over one document (XS_SIGN_DOCUMENT_DATA, Pack=1 {structSize;
@@ -402,6 +395,7 @@ static uint32_t sign_document(uint32_t h, const void *props, uint32_t *sig, int 
     if (rc) return (uint32_t)rc;
     for (int i = 0; i < s->nrefs; i++) { free(s->ref_id[i]); free(s->ref_hash[i]); }
     s->nrefs = 0;
+    s->docsig = 1;
     sig_add_ref(s, d);
     if (s->comment_doc) sig_add_ref(s, s->comment_doc);
     sig_unsigned_hash(s);
@@ -428,8 +422,10 @@ EXPORT uint32_t XS_ValidateSignature(uint32_t h, void *p)
     return s ? (uint32_t)sig_check(s) : XSR_INVALID_HANDLE_ERROR;
 }
 
-/* UNIX_XS_VALIDATE_DOSSIER_DATA: size@0, recursive@4, ..., pOut@24 (XS_IO_DATA*); the report is
- * written even when a signature is invalid, and the result code tells whether all are valid. */
+/* UNIX_XS_VALIDATE_DOSSIER_DATA: size@0, recursive@4, ..., truncateToXAdESType@8, ..., pOut@24
+ * (XS_IO_DATA*); each valid signature below a type given (not XS_NON_ADES) is raised to it. The
+ * report is written even when a signature is invalid, and the result code tells whether all are
+ * valid. */
 EXPORT uint32_t XS_ValidateDossier(uint32_t h, const void *data)
 {
     NEED_INIT();
@@ -438,6 +434,9 @@ EXPORT uint32_t XS_ValidateDossier(uint32_t h, const void *data)
     if (!data) return XSR_ARGUMENTS_BAD;
     int rc = status("Ellenőrzés...");
     if (rc) return (uint32_t)rc;
+    for (int i = 0; i < d->sigs.n; i++)
+        if (d->sigs.v[i]->sigtype != ST_TIMESTAMP && d->sigs.v[i]->ades < (int)rd_u32(data, 8) && !sig_check(d->sigs.v[i]))
+            d->sigs.v[i]->ades = (int)rd_u32(data, 8);
     buf_t b = {0};
     buf_str(&b, "<?xml version=\"1.0\" encoding=\"UTF-8\"?>");
     validation_xml(d, rd_u8(data, 4), &b);
@@ -485,9 +484,9 @@ EXPORT uint32_t XS_Delete(const void *data)
     return XSR_OK;
 }
 
-/* Encrypts a document (or every document of a dossier) with the session's encrypting password, else
- * for the recipient list set in the session, else for its encrypting certificate: the document is
- * marked encrypted and its password's hash or its recipients recorded. */
+/* Encrypts a document (or every document of a dossier) for the recipient list set in the session,
+ * else with its encrypting password, else for its encrypting certificate: the document is marked
+ * encrypted and its recipients or its password's hash recorded. */
 EXPORT uint32_t XS_Encrypt(uint32_t h)
 {
     NEED_INIT();
@@ -498,7 +497,7 @@ EXPORT uint32_t XS_Encrypt(uint32_t h)
     for (int i = 0; i < (o->kind == K_DOC ? 1 : o->docs.n); i++) {
         obj_t *d = o->kind == K_DOC ? o : o->docs.v[i];
         d->trf |= TRF_ENCRYPT;
-        if (S.pass) { obj_set(&d->pass, S.pass); continue; }
+        if (S.pass && !S.nrecips) { obj_set(&d->pass, S.pass); continue; }
         d->recips = realloc(d->recips, (d->nrecips + S.nrecips + 1) * sizeof *d->recips);
         for (int r = 0; r < S.nrecips; r++) d->recips[d->nrecips++] = strdup(S.recips[r]);
         if (!S.nrecips) d->recips[d->nrecips++] = strdup(cert);

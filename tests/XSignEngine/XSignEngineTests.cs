@@ -117,7 +117,7 @@ namespace Security.Tests.XSignEngine
         }
 
         [Fact]
-        public void DossierWithTwoDocumentsSavesReopensAndSignsValid()
+        public void DossierWithTwoDocumentsSavesReopensSignsEachOnceAndIsRaisedToAdEST()
         {
             string path = Path.Combine(mDir, "two.es3");
             using (XSignSession session = Open())
@@ -142,6 +142,21 @@ namespace Security.Tests.XSignEngine
                     DossierValidationResult report = new DossierValidationResult(dossier.Validate(true, true, true, false));
                     Assert.Equal(2, report.GetDocumentValidationResults().Count(d => d.Signed));
                     Assert.True(report.GetSignatureValidationResults().Single().Valid);
+                    // The dossier's signature is listed under the dossier only; signing all
+                    // gives each document a signature of its own, listed under it only.
+                    Assert.All(dossier.GetDocuments(), d => Assert.Empty(d.GetSignatures()));
+                    dossier.Sign(dossier.GetDocuments(), NoProperties(), null);
+                    Assert.Equal(new[] { "elso.txt", "masodik.txt" },
+                        dossier.GetDocuments().Select(d => ((ES3Signature)d.GetSignatures().Single()).GetReferences().Single().getTitle()));
+                    Assert.Single(dossier.GetSignatures());
+
+                    // Validation with a change to AdES-T raises each signature, with its time stamp.
+                    dossier.Validate(true, true, false, XSignAdesType.XS_ADES_T, AddTimeStamp.ADDTS_NONE, false);
+                    Assert.All(dossier.GetSignatures().Concat(dossier.GetDocuments().SelectMany(d => d.GetSignatures())).Cast<ES3Signature>(), s =>
+                    {
+                        Assert.Equal(XSignAdesType.XS_ADES_T, s.AdesType);
+                        Assert.Single(s.GetAttachedTimeStamps());
+                    });
                     dossier.Save(path);
                 }
             }

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Dalbetec.ArchivesClient.Mass;
 using Dalbetec.eArchivum.Winforms;
+using Dalbetec.eArchivum.Winforms.Views;
 using Xunit;
 
 namespace Security.Tests.EArchiveJobs
@@ -52,6 +53,41 @@ namespace Security.Tests.EArchiveJobs
                 Assert.Contains("szerzodes.es3", detailsDialog);
                 Assert.Equal(FileStatus.Confirmed, deleted);
                 Assert.False(run.Register.GetFile(efile).Deleted);
+            }
+        }
+
+        [Fact]
+        public void ListIsRefreshedWhileAnItemOfItHasTheFocus()
+        {
+            using (var run = new ProgramRun())
+            {
+                string[] files = { run.File("a.es3", "a"), run.File("b.es3", "b"), run.File("c.es3", "c") };
+                Func<MainForm, Form, bool> yes = (main, dialog) => { if (!ProgramRun.IsMessageBox(dialog)) return false; ProgramRun.Answer(dialog, null); return true; };
+                // The row selected and its list focused, as a click on it leaves them.
+                Func<string, Func<MainForm, Form, bool>> click = path => (main, dialog) =>
+                    dialog == null && ProgramRun.Select(main, path) && ProgramRun.All(ProgramRun.Field<FilesView>(main, "mFileMetaView")).OfType<ListView>().Single().Focus();
+                run.Run(
+                    (main, dialog) => { ProgramRun.Call(main, "AddFiles", files, true); ProgramRun.Call(main, "RefreshView"); return true; },
+                    (main, dialog) => ProgramRun.SelectFolder(main, "Összes"),
+                    click(files[0]),
+                    (main, dialog) => { ProgramRun.Later(main, "ctsmiDelete_Click"); return true; },
+                    yes,
+                    click(files[1]),
+                    (main, dialog) => { ProgramRun.Later(main, "tsbtnMarkToSend_Click"); return true; },
+                    yes,
+                    click(files[1]),
+                    (main, dialog) => { ProgramRun.Field<ToolStripItem>(main, "tsmiFilesPPage100").PerformClick(); return true; },
+                    click(files[2]),
+                    (main, dialog) =>
+                    {
+                        Clipboard.SetFileDropList(new System.Collections.Specialized.StringCollection { files[2] });
+                        ProgramRun.Later(main, "tsmiPaste_Click");
+                        return true;
+                    },
+                    // The add dialog lists the file as already registered.
+                    (main, dialog) => dialog is AddFile2SendableDialog && ProgramRun.CloseWhenDone(dialog, "Bezárás"),
+                    (main, dialog) => dialog == null && ProgramRun.Shown(main).Count == 2);
+                Assert.Null(run.Register.GetFile(files[0]));
             }
         }
 

@@ -200,6 +200,9 @@ namespace Dalbetec.eArchivum.Winforms.Views
                 // the single refresh happens in finally once every tab exists.
                 mTabPageUpdate = true;
                 tabControl1.SuspendLayout();
+                // The active (focused) list must not leave with its page: Mono would then move the
+                // focus to the tab control while it still selects the removed page, and throw.
+                if (tabControl1.Contains(ActiveControl)) tabControl1.Focus();
                 tabControl1.TabPages.Clear();
                 // FilesPerPage must be positive before items arrive; with zero the loop index
                 // never advances. Example: 25 items at 10 per page give tabs "1 - 10", "11 - 20"

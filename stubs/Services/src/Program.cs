@@ -132,6 +132,9 @@ namespace Services
                 // As Pop3ServerRegistryKeys.Password stores it.
                 key.SetValue("Pop3Password", ProtectedData.Protect(Encoding.UTF8.GetBytes(o.Password),
                     Encoding.UTF8.GetBytes("e-Archivum Kliens"), DataProtectionScope.CurrentUser), RegistryValueKind.Binary);
+                // The acknowledgement folder (its settings page cannot be saved with these addresses), unless one is set.
+                if (key.GetValue("AckDestDir") == null)
+                    key.SetValue("AckDestDir", Directory.CreateDirectory(Path.Combine(o.DataDirectory, "acknowledgements")).FullName, RegistryValueKind.String);
             }
             using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"SOFTWARE\Dalbetec\e-Szigno\3.0"))
             {

@@ -78,7 +78,7 @@ namespace Security.Tests.EArchiveJobs
                 Directory.CreateDirectory(Path.Combine(ProgramRun.WorkDirectory, "Log"));
                 string log = Path.Combine(ProgramRun.WorkDirectory, "Log", "eArchivum_debug.log.1");
                 File.WriteAllText(log, "korábbi napló");
-                string notice = null;
+                string notice = null, manual = null;
                 run.Run(
                     Click("tsmiSaveLogs"),
                     (main, dialog) =>
@@ -97,13 +97,15 @@ namespace Security.Tests.EArchiveJobs
                     },
                     (main, dialog) => dialog == null,
                     Click("tsmiManual"),
-                    (main, dialog) => File.Exists(opened),
+                    // The manual named to the opener, from the program's folder (the current one).
+                    (main, dialog) => { if (!File.Exists(opened)) return false; manual = File.ReadAllText(File.ReadAllLines(opened)[0]); return true; },
                     Click("tsmiPrices"),
                     (main, dialog) => File.ReadAllLines(opened).Length == 2);
                 File.Delete(log);
                 Assert.Contains("kész", notice);
                 Assert.Equal("korábbi napló", File.ReadAllText(Path.Combine(target, "eArchivum_debug.log.1")));
                 Assert.Equal(new[] { "eArchivum_help.pdf", MainForm.ARCHIVES_PRICES_PAGE }, File.ReadAllLines(opened));
+                Assert.StartsWith("%PDF", manual);
             }
         }
     }

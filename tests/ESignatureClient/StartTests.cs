@@ -65,9 +65,8 @@ namespace Security.Tests.ESignatureClient
         /// signing session and its dialogs share one modal stack with every window of the process.
         /// The launcher accepts the registration (the test's own P/Invoke of the stand-in), runs
         /// the program's Main and drives the main window with a timer: it closes what the program
-        /// shows (the update checks may report an unreachable server), checks the window and starts
-        /// a second instance, opens the new-document dialog from the File menu, then the settings
-        /// dialog, then closes the window.
+        /// shows, checks the window and starts a second instance, opens the new-document dialog
+        /// from the File menu, then the settings dialog, then closes the window.
         /// </summary>
         const string LAUNCHER = @"
 using System; using System.Diagnostics; using System.Linq; using System.Reflection; using System.Runtime.InteropServices; using System.Windows.Forms;
@@ -147,6 +146,9 @@ static class Launcher
             info.EnvironmentVariables["MONO_IOMAP"] = "all";
             info.EnvironmentVariables["TMPDIR"] = tempDir;
             string output;
+            // The update checks and the statistics report go to the services stand-in (as the job
+            // tests' runs point them), never to the built-in outside addresses.
+            var services = new Security.Tests.ESignatureJobs.ProgramRun();
             try
             {
                 using (Process run = Process.Start(info))
@@ -160,6 +162,7 @@ static class Launcher
             }
             finally
             {
+                services.Dispose();
                 File.Delete(launcher);
             }
             string[] lines = output.Split('\n').Select(l => l.Trim()).ToArray();

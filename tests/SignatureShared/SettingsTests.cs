@@ -84,6 +84,11 @@ namespace Security.Tests.SignatureShared
             WithSaved(new[] { "EszRegAuthData", "EszRegTryOldRegistration" }, () =>
             {
                 ClientRegistration.StoreRegkey("0123-4567-89AB");
+                using (RegistryKey key = Registry.CurrentUser.OpenSubKey(RegistryConfiguration.REGISTRY_KEY))
+                {
+                    // The registry holds the key protected, not as its text.
+                    Assert.DoesNotContain("0123-4567-89AB", System.Text.Encoding.UTF8.GetString((byte[])key.GetValue("EszRegAuthData")));
+                }
                 Assert.Equal("0123-4567-89AB", ClientRegistration.LoadRegkey());
             });
         }

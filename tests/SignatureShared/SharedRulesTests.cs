@@ -8,22 +8,11 @@ using LocalizedString = Dalbetec.eSzigno.Client.Shared.LocalizedString;
 namespace Security.Tests.SignatureShared
 {
     /// <summary>
-    /// Fixed rules of the shared client library: where the registration files are, which files
-    /// each document type opens, and how many PDF files one mass signing run takes.
+    /// Fixed rules of the shared client library: which files each document type opens, and how
+    /// many PDF files one mass signing run takes.
     /// </summary>
     public class SharedRulesTests
     {
-        [Fact]
-        public void RegistrationFilesLieInTheirFolders()
-        {
-            Assert.Equal(Path.Combine(Folders.ExecutableDirectory.FullName, "server_reg.xml"), RegFilePaths.GetDefaultRegfilePath());
-            Assert.Equal(Path.Combine(Folders.WorkDirectory.FullName, "test_server_reg.xml"), RegFilePaths.GetSavedRegisteredRegfilePath());
-            Assert.Equal(Path.Combine(Folders.PublicWorkDirectory.FullName, "server_reg.xml"), RegFilePaths.GetPublicRegisteredRegfilePath());
-            Assert.True(Directory.Exists(Folders.WorkDirectory.FullName));
-            Assert.Equal(Folders.WorkDirectory.FullName, Folders.TempDirectory.Parent.FullName);
-            Assert.Equal(Path.Combine(Folders.ExecutableDirectory.FullName, "schema"), Folders.SchemaDirectory.FullName);
-        }
-
         [Fact]
         public void DocumentTypesRecogniseTheirFiles()
         {

@@ -2085,9 +2085,7 @@ namespace Dalbetec.eArchivum.Winforms
 
                 if (downloadedCount > 0)
                 {
-                    Process prc = new Process();
-                    prc.StartInfo.FileName = destPath;
-                    prc.Start();
+                    Program.OpenFile(destPath);
                     log.DebugFormat("Download files: Show destination directory: {0}", destPath);
                 }
 

@@ -27,6 +27,8 @@ namespace Security.Tests.EArchiveJobs
                 new HttpPreArchivesClient(run.Host.Options.BaseUrl + "submit", null).PostFile(new FileInfo(efile), null);
                 string saved = Path.Combine(run.Dir, "letoltes", "szerzodes.es3");
                 Directory.CreateDirectory(Path.GetDirectoryName(saved));
+                // The download ends by opening its folder: the run's recording opener, not the desktop's.
+                run.FakeOpener();
                 run.Run(
                     (main, dialog) => { ProgramRun.Later(main, "tsmiSynchronize_Click"); return true; },
                     ProgramRun.Answering<DateIntervalDialog>(DialogResult.OK, (main, dialog) => dialog is SynchronizeDialog && ProgramRun.Click(dialog, "btnAdd")),
@@ -35,7 +37,8 @@ namespace Security.Tests.EArchiveJobs
                     (main, dialog) => { ProgramRun.Later(main, "tsmiDownloadFile_Click"); return true; },
                     (main, dialog) => ProgramRun.AnswerFileDialog(dialog, saved),
                     ProgramRun.Answering<PasswordDialog>(DialogResult.OK, (main, dialog) => ProgramRun.IsMessageBox(dialog) && ProgramRun.MessageText(dialog).Contains("1 aktából 1 sikeresen")));
-                Assert.Equal(FileStatus.Archived, run.Register.GetFiles().Single().Status);
+                // Archived and now on the local disk too.
+                Assert.Equal(FileStatus.Confirmed, run.Register.GetFiles().Single().Status);
                 Assert.Equal(File.ReadAllBytes(efile), File.ReadAllBytes(saved));
                 Assert.True(File.Exists(saved + ".et3"));
             }

@@ -132,7 +132,8 @@ namespace Security.Tests.EArchiveJobs
 
         /// <summary>
         /// Runs the program through the steps, then closes its window (message boxes left open
-        /// are answered with their first button) and reads its register back.
+        /// are answered with their first button; an error or exception dialog left open fails the
+        /// run) and reads its register back.
         /// </summary>
         public void Run(params Func<MainForm, Form, bool>[] steps)
         {
@@ -160,7 +161,14 @@ namespace Security.Tests.EArchiveJobs
                 {
                     if (step >= steps.Length)
                     {
-                        if (dialog != null) { if (IsMessageBox(dialog)) Answer(dialog, null); else dialog.Close(); return; }
+                        if (dialog != null)
+                        {
+                            // An error dialog no step answered fails the run.
+                            if (Security.Tests.ESignatureJobs.ProgramRun.IsErrorDialog(dialog))
+                                error = error ?? new Exception("an error dialog is open after the last step: " + dialog.GetType().Name + ":" + dialog.Text + " [" + MessageText(dialog) + "]");
+                            if (IsMessageBox(dialog)) Answer(dialog, null); else dialog.Close();
+                            return;
+                        }
                         if (main != null) { timer.Stop(); main.Close(); }
                         return;
                     }

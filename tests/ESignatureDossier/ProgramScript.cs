@@ -203,6 +203,8 @@ namespace Security.Tests.ESignatureDossier
                     || ((Dalbetec.Windows.Forms.ExceptionDialog)f).Message.StartsWith(SchemaCheck, StringComparison.Ordinal))).ToArray();
                 foreach (Form f in checks)
                 {
+                    // One still open after the script's own steps fails the run.
+                    if (step >= mSteps.Count - 2) unexpected = unexpected ?? f.Text + ": " + ((Dalbetec.Windows.Forms.ExceptionDialog)f).Message;
                     f.BeginInvoke((Action)f.Close);
                 }
                 forms = forms.Where(f => !f.InvokeRequired && !checks.Contains(f)).ToArray();

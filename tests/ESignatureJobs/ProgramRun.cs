@@ -70,7 +70,8 @@ namespace Security.Tests.ESignatureJobs
 
         /// <summary>
         /// Runs the program until the script returns true, then closes its window. The start's
-        /// new-document dialog and the closing's save question are answered with Cancel and No.
+        /// new-document dialog and the closing's save question are answered with Cancel and No;
+        /// other windows left open are closed, and an error or exception dialog among them fails the run.
         /// </summary>
         public void Run(Func<MainForm, Form, bool> script)
         {
@@ -97,6 +98,8 @@ namespace Security.Tests.ESignatureJobs
                     foreach (Form other in Application.OpenForms.Cast<Form>().Where(f => f.InvokeRequired && f is Dalbetec.Windows.Forms.ExceptionDialog).ToArray())
                     {
                         seen.Add("worker's " + other.GetType().Name);
+                        // One still open after the script fails the run.
+                        if (done) error = error ?? new Exception("an error dialog of a worker is open after the script: " + other.Text + " [" + ((Dalbetec.Windows.Forms.ExceptionDialog)other).Message + "]");
                         other.BeginInvoke((Action)other.Close);
                     }
                 }
@@ -128,7 +131,13 @@ namespace Security.Tests.ESignatureJobs
                     if (done)
                     {
                         if (dialog is SaveDialog) { Click(dialog, "btnNo"); return; }
-                        if (dialog != null) { dialog.Close(); return; }
+                        if (dialog != null)
+                        {
+                            // An error dialog no step answered fails the run.
+                            if (IsErrorDialog(dialog)) error = error ?? new Exception("an error dialog is open after the script: " + dialog.GetType().Name + ":" + dialog.Text + " [" + MessageText(dialog) + "]");
+                            dialog.Close();
+                            return;
+                        }
                         // Closing may ask about unsaved documents: the ticks go on answering.
                         if (main != null && !closing) { closing = true; main.BeginInvoke((Action)main.Close); }
                         return;
@@ -243,6 +252,17 @@ namespace Security.Tests.ESignatureJobs
         public static bool IsMessageBox(Form form)
         {
             return form != null && form.GetType().FullName.Contains("MessageBox");
+        }
+
+        /// <summary>
+        /// The programs' error dialogs: the exception dialog (006 ExceptionDialog, which the
+        /// programs' own error handlers show) and a message box with the error icon (Mono's
+        /// message box keeps its icon as an alert type).
+        /// </summary>
+        public static bool IsErrorDialog(Form form)
+        {
+            return form is Dalbetec.Windows.Forms.ExceptionDialog || (IsMessageBox(form)
+                && form.GetType().GetField("alert_type", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)?.GetValue(form).ToString() == "Error");
         }
 
         /// <summary>Answers Mono's file dialog with a full path.</summary>

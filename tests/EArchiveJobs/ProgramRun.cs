@@ -83,7 +83,14 @@ namespace Security.Tests.EArchiveJobs
         /// </summary>
         public string FakeOpener()
         {
-            string opener = File(Path.Combine("bin", "xdg-open"), "#!/bin/sh\necho \"$1\" >> \"$0.txt\"\n");
+            return FakeOpener(Dir);
+        }
+
+        internal static string FakeOpener(string dir)
+        {
+            string opener = Path.Combine(dir, "bin", "xdg-open");
+            Directory.CreateDirectory(Path.GetDirectoryName(opener));
+            System.IO.File.WriteAllText(opener, "#!/bin/sh\necho \"$1\" >> \"$0.txt\"\n");
             System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("chmod", "+x \"" + opener + "\"") { UseShellExecute = false }).WaitForExit();
             Environment.SetEnvironmentVariable("PATH", Path.GetDirectoryName(opener) + ":" + OldPath);
             return opener + ".txt";

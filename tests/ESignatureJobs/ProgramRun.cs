@@ -54,6 +54,12 @@ namespace Security.Tests.ESignatureJobs
             return path;
         }
 
+        /// <summary>The e-archive runs' recording xdg-open, first on PATH for this run; returns the file of what it was handed.</summary>
+        public string FakeOpener()
+        {
+            return EArchiveJobs.ProgramRun.FakeOpener(Dir);
+        }
+
         static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);

@@ -71,13 +71,15 @@ namespace Security.Tests.ESignatureJobs
         {
             using (var run = new ProgramRun())
             {
-                string file = SignedDossier(run, "archivalando.es3");
+                string file = SignedDossier(run, "archivalando.es3"), opened = run.FakeOpener();
                 var messages = Run(run, file, "tsmiSendArchive", SendToArchive);
 
                 global::Services.Archive.Entry entry = run.Host.Archive.FindByHash(global::Services.Dossier.Sha256Hex(File.ReadAllBytes(file)));
                 Assert.True(entry != null, "not archived; messages: " + string.Join(" | ", messages));
                 Assert.Equal("archivalando.es3", entry.FileName);
-                Assert.Contains(messages, m => m.EndsWith(Dalbetec.eSzigno.Client.Shared.LocalizedString.Instance.send_success));
+                Assert.EndsWith(Dalbetec.eSzigno.Client.Shared.LocalizedString.Instance.send_success, Assert.Single(messages));
+                // The service's answer is opened after the success message.
+                Assert.True(System.Threading.SpinWait.SpinUntil(() => File.Exists(opened), 10000), "the answer was not opened");
             }
         }
 
@@ -104,7 +106,7 @@ namespace Security.Tests.ESignatureJobs
         {
             using (var run = new ProgramRun())
             {
-                string file = SignedDossier(run, "bekuldendo.es3");
+                string file = SignedDossier(run, "bekuldendo.es3"), opened = run.FakeOpener();
                 var messages = Run(run, file, "tsmiSendOnline", dialog =>
                 {
                     if (!(dialog is SendOnlineDialog)) return false;
@@ -117,7 +119,8 @@ namespace Security.Tests.ESignatureJobs
 
                 string received = Directory.GetFiles(Path.Combine(run.Host.Options.DataDirectory, "received"), "*bekuldendo.es3").Single();
                 Assert.Equal(File.ReadAllBytes(file), File.ReadAllBytes(received));
-                Assert.Contains(messages, m => m.EndsWith(Dalbetec.eSzigno.Client.Shared.LocalizedString.Instance.send_success));
+                Assert.EndsWith(Dalbetec.eSzigno.Client.Shared.LocalizedString.Instance.send_success, Assert.Single(messages));
+                Assert.True(System.Threading.SpinWait.SpinUntil(() => File.Exists(opened), 10000), "the receipt was not opened");
             }
         }
 

@@ -55,10 +55,10 @@ namespace Dalbetec.eSzigno.Client
             mXSignSession = xSignSession;
             mSchemaLoader = schemaLoader;
             mFilesToOpen = files ?? new string[0];
-            // Usage statistics: their key first (no counter is kept without it), then at most one
-            // report a period, sent off the UI thread.
+            // Usage statistics: their key first (no counter is kept without it), then, when the user
+            // accepts them (Advanced settings), at most one report a period, sent off the UI thread.
             Statistic.CheckUID();
-            if (Statistic.CanSend())
+            if (new Shared.Settings.AdvancedSettings(false).StatisticsAccepted && Statistic.CanSend())
             {
                 new System.Threading.Thread(Statistic.Send) { IsBackground = true }.Start();
             }

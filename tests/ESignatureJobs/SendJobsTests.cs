@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using Dalbetec.eSzigno.Client;
+using Dalbetec.eSzigno.Client.Settings;
 using Dalbetec.XSign4Net;
 using Dalbetec.XSign4Net.ES3;
 using Microsoft.Win32;
@@ -51,6 +52,16 @@ namespace Security.Tests.ESignatureJobs
             return null;
         }
 
+        /// <summary>Sets the Advanced settings page's usage statistics consent and saves it.</summary>
+        static void Consent(Form dialog, bool accepted)
+        {
+            var settings = (ESzignoSettingsDialog)dialog;
+            var panel = settings.SettingPanels.OfType<AdvancedSettingsPanel>().First();
+            settings.SetSelectedSettingPanel(panel);
+            ProgramRun.All(panel.ThisControl).OfType<CheckBox>().First(c => c.Name == "cbStatisticsAccepted").Checked = accepted;
+            ProgramRun.Click(settings, "btnOK");
+        }
+
         [Fact]
         public void SendByMailFromADossierAndAPdfWritesTheMessagesAndTheNextStartReportsTheCount()
         {
@@ -79,13 +90,16 @@ namespace Security.Tests.ESignatureJobs
                             throw new Exception("message: " + box.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(box));
                         }
                         int sent = Directory.Exists(outbox) ? Directory.GetFiles(outbox, "*.eml").Length : 0;
+                        // The usage statistics turned off first.
+                        if (dialog is ESzignoSettingsDialog && step == 1) { step++; Consent(dialog, false); }
                         if (dialog != null) return false;
-                        if (step == 0) { step++; OpenSavedDossier(main, path, "levél"); }
-                        else if (step == 1) { step++; ProgramRun.Menu(main, "tsmiSendAsEmail"); }
-                        else if (step == 2 && sent == 1) { step++; main.DocumentViewContainer.OpenFile(new FileInfo(pdf)); }
+                        if (step == 0) { step++; ProgramRun.Menu(main, "tsmiSettings"); }
+                        else if (step == 2) { step++; OpenSavedDossier(main, path, "levél"); }
                         else if (step == 3) { step++; ProgramRun.Menu(main, "tsmiSendAsEmail"); }
+                        else if (step == 4 && sent == 1) { step++; main.DocumentViewContainer.OpenFile(new FileInfo(pdf)); }
+                        else if (step == 5) { step++; ProgramRun.Menu(main, "tsmiSendAsEmail"); }
                         // Sent, and no message follows.
-                        return step == 4 && sent == 2 && ++quiet > 10;
+                        return step == 6 && sent == 2 && ++quiet > 10;
                     });
                 }
                 finally
@@ -101,7 +115,21 @@ namespace Security.Tests.ESignatureJobs
                     key.DeleteValue("Sent");
                 }
 
+                // Turned off: a period later, the start reports nothing; then turned on again.
                 string reports = Path.Combine(run.Host.Options.DataDirectory, "statistics");
+                step = quiet = 0;
+                run.Run((main, dialog) =>
+                {
+                    if (dialog == null && step == 0 && ++quiet > 20) { step++; ProgramRun.Menu(main, "tsmiSettings"); }
+                    else if (dialog is ESzignoSettingsDialog && step == 1) { step++; Consent(dialog, true); }
+                    return dialog == null && step == 2;
+                });
+                Assert.False(Directory.Exists(reports) && Directory.GetFiles(reports).Length > 0, "a report was sent while turned off");
+                using (RegistryKey key = Registry.CurrentUser.OpenSubKey(STATISTIC_KEY))
+                {
+                    Assert.Null(key.GetValue("Sent"));
+                }
+
                 run.Run((main, dialog) =>
                 {
                     string file = Directory.GetFiles(reports).FirstOrDefault();
@@ -112,6 +140,7 @@ namespace Security.Tests.ESignatureJobs
                 {
                     Assert.Equal(0, key.GetValue("ES3_SendMailFromMenu"));
                 }
+                Assert.Single(Directory.GetFiles(reports));
             }
             Assert.Contains("\"ES3_SendMailFromMenu\": 1", report);
             Assert.Contains("\"Name\": \"eszigno3\"", report);

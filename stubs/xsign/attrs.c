@@ -8,8 +8,6 @@
 
 #define ACK_MAIN_TYPE 6
 
-static void *qc_result(obj_t *o, int s);
-
 /* XSI_ATTRIBUTES_2, natural alignment (002 Internal/XSI_ATTRIBUTES_2.cs) */
 typedef struct {
     uint32_t structSize, mainType;
@@ -149,7 +147,7 @@ void *attached_items(obj_t *o, int s)
 }
 
 /* XS_QC_RESULT, Pack=1: not a qualified certificate; an empty PDS map (XS_MAP {count; array}). */
-static void *qc_result(obj_t *o, int s)
+void *qc_result(obj_t *o, int s)
 {
     uint8_t *qc = out_alloc(o, s, 60);
     wr_u32(qc, 0, 60);

@@ -108,5 +108,6 @@ void validation_xml(obj_t *c, int recursive, buf_t *b);
 obj_t *pdf_parse(uint8_t *data, size_t len);
 const char *tsa_cert_b64(void);
 void *attached_ts(obj_t *o, int slot);
+void *qc_result(obj_t *o, int slot);
 
 #endif

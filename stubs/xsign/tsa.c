@@ -130,5 +130,6 @@ void *attached_ts(obj_t *o, int s)
     wr_ptr(ts, 101, out_str(o, s, "sha256WithRSAEncryption"));
     wr_ptr(ts, 109, out_str(o, s, "RSA"));
     wr_ptr(ts, 117, out_str(o, s, "sha256WithRSAEncryption"));
+    wr_ptr(ts, 125, qc_result(o, s));
     return ts;
 }

@@ -220,8 +220,8 @@ namespace Security.Tests.ESignatureDossier
                 .Click("tsmiEditDocument")
                 .Add((main, dialog) => dialog == null && System.IO.File.Exists(done))
                 // Back in the window: with no window manager on Xvfb, its activation is raised here.
-                .Do(main => main.BeginInvoke((Action)(() => typeof(Form).GetMethod("OnActivated", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                    .Invoke(main, new object[] { EventArgs.Empty }))))
+                .Post(main => typeof(Form).GetMethod("OnActivated", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(main, new object[] { EventArgs.Empty }))
                 .Answer("YesNoDialog", DialogResult.Yes)
                 .Do(main => Select(main, n => n.Text == "a.txt"))
                 .Click("tsmiExportDoc").File(exported)
@@ -258,8 +258,8 @@ namespace Security.Tests.ESignatureDossier
                 .Add((main, dialog) => dialog == null && System.IO.File.Exists(seen))
                 // Back in the window (its activation raised here, as with no window manager on
                 // Xvfb): the edit is taken back, encrypted with the same password again.
-                .Do(main => main.BeginInvoke((Action)(() => typeof(Form).GetMethod("OnActivated", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                    .Invoke(main, new object[] { EventArgs.Empty }))))
+                .Post(main => typeof(Form).GetMethod("OnActivated", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(main, new object[] { EventArgs.Empty }))
                 .Answer("YesNoDialog", DialogResult.Yes)
                 .Add((main, dialog) => encrypted(main, dialog))
                 .Click("tsmiEditDocument").Dialog("DecryptingPassDialog", form => password(form, "titok"))
@@ -359,6 +359,7 @@ namespace Security.Tests.ESignatureDossier
         public void SignaturesAreAddedCounterSignedShownAndDeleted()
         {
             string details = null, certificate = null;
+            string[] timeStamp = null;
             int signedAll = 0, counterSigned = 0, afterDelete = 0;
             NewDossier()
                 .Click("tsbtnInsertDoc").File(Path("a.txt"))
@@ -368,8 +369,21 @@ namespace Security.Tests.ESignatureDossier
                 .Do(main => signedAll = Signatures(main))
                 .Sign("tsmiCounterSign")
                 .Do(main => counterSigned = Signatures(main))
+                // Raised to AdES-T: the signature's time stamp shows its own details.
+                .Click("tsmiValidateWithXAdESTypeChangeToT").Message(text => { })
                 .Do(main => Select(main, n => n.Parent != null && n.Parent.Text == "a.txt"))
-                .Click("tsmiSignatureDetails").Dialog("SignatureDetailsDialog", form => { details = form.Text; form.Close(); })
+                .Click("tsmiSignatureDetails").Dialog("SignatureDetailsDialog", form =>
+                {
+                    details = form.Text;
+                    ((ListView)ProgramScript.Field(form, "lvSigDetails")).Items.Cast<ListViewItem>().First(i => i.Tag is Dalbetec.XSign4Net.AttachedTS).Selected = true;
+                    ProgramScript.Press(form, "Details");
+                })
+                .Dialog("PKIElementDialog", form =>
+                {
+                    timeStamp = ((ListView)ProgramScript.Field(form, "lvElements")).Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text).ToArray();
+                    form.Close();
+                })
+                .Dialog("SignatureDetailsDialog", form => form.Close())
                 .Click("tsmiCertificateDetails").Dialog("CertificateDialog", form => { certificate = form.Text; form.Close(); })
                 .Click("tsmiDeleteSignature").Answer("YesNoDialog", DialogResult.Yes)
                 .Do(main => afterDelete = Signatures(main))
@@ -379,6 +393,7 @@ namespace Security.Tests.ESignatureDossier
             Assert.True(counterSigned > signedAll, "no countersignature");
             Assert.True(afterDelete < counterSigned, "no signature deleted");
             Assert.NotNull(details);
+            Assert.Contains("SHA-256", timeStamp);
             Assert.NotNull(certificate);
         }
     }

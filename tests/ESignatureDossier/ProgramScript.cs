@@ -29,15 +29,38 @@ namespace Security.Tests.ESignatureDossier
         internal delegate bool Step(MainForm main, Form dialog);
 
         private readonly List<Step> mSteps = new List<Step>();
+        // What a posted action threw: Mono keeps it for an EndInvoke that no one calls.
+        private Exception mThrown;
+        // Posted actions not yet returned: a click's handler runs on past the dialogs it opens,
+        // and the main window's next step waits for it.
+        private int mPending;
 
         private static string SchemaCheck => Dalbetec.eSzigno.Client.LocalizedString.Instance.schema_version_unable.Split('{')[0];
 
         public ProgramScript Add(Step step) { mSteps.Add(step); return this; }
 
-        /// <summary>Acts on the main window once no dialog is open.</summary>
+        /// <summary>Runs the action later on the control's thread, keeping what it throws for the run's failure.</summary>
+        private void Later(Control control, Action action)
+        {
+            mPending++;
+            control.BeginInvoke((Action)(() =>
+            {
+                try { action(); }
+                catch (Exception ex) { mThrown = mThrown ?? ex; }
+                finally { mPending--; }
+            }));
+        }
+
+        /// <summary>Acts on the main window once no dialog is open and the earlier steps' actions have returned.</summary>
         public ProgramScript Do(Action<MainForm> action)
         {
-            return Add((main, dialog) => { if (dialog != null) return false; action(main); return true; });
+            return Add((main, dialog) => { if (dialog != null || mPending > 0) return false; action(main); return true; });
+        }
+
+        /// <summary>As Do, but later, so that a modal dialog the action opens lets the script go on.</summary>
+        public ProgramScript Post(Action<MainForm> action)
+        {
+            return Add((main, dialog) => { if (dialog != null || mPending > 0) return false; Later(main, () => action(main)); return true; });
         }
 
         /// <summary>Clicks a menu or tool strip item of the main window (menus of the view merged in).</summary>
@@ -47,13 +70,13 @@ namespace Security.Tests.ESignatureDossier
             {
                 ToolStripItem item = Find(main.MainMenuStrip.Items, itemName) ?? Find(((ToolStrip)Field(main, "mainToolStrip")).Items, itemName);
                 // Items are disabled while a dialog is up; one that stays disabled stops the script.
-                if (dialog != null || item == null || !item.Enabled) return false;
+                if (dialog != null || mPending > 0 || item == null || !item.Enabled) return false;
                 // Later, so that a modal dialog the click opens lets the script go on.
-                main.BeginInvoke((Action)(() =>
+                Later(main, () =>
                 {
                     if (item is ToolStripSplitButton) ((ToolStripSplitButton)item).PerformButtonClick();
                     else item.PerformClick();
-                }));
+                });
                 return true;
             });
         }
@@ -64,7 +87,7 @@ namespace Security.Tests.ESignatureDossier
             return Add((main, dialog) =>
             {
                 if (dialog == null || dialog.GetType().Name != typeName) return false;
-                dialog.BeginInvoke((Action)(() => action(dialog)));
+                Later(dialog, () => action(dialog));
                 return true;
             });
         }
@@ -87,7 +110,7 @@ namespace Security.Tests.ESignatureDossier
             {
                 if (dialog == null || dialog.GetType().Name != "MessageBoxForm") return false;
                 read((string)Field(dialog, "msgbox_text"));
-                dialog.BeginInvoke((Action)(() => Press(dialog, button)));
+                Later(dialog, () => Press(dialog, button));
                 return true;
             });
         }
@@ -166,7 +189,7 @@ namespace Security.Tests.ESignatureDossier
         public void Run(params string[] files)
         {
             // Later: a tick does not come while one is running, and closing may ask about saving.
-            mSteps.Add((main, dialog) => { if (dialog != null) return false; main.BeginInvoke((Action)main.Close); return true; });
+            mSteps.Add((main, dialog) => { if (dialog != null || mPending > 0) return false; main.BeginInvoke((Action)main.Close); return true; });
             mSteps.Add((main, dialog) =>
             {
                 // Unsaved documents: not saved.
@@ -283,10 +306,11 @@ namespace Security.Tests.ESignatureDossier
                 // The next start makes a session of its own: this one goes, however the run ended.
                 if (session != null && !session.Disposed && !ui.IsAlive) session.Dispose();
             }
-            Assert.True(stuck == null, stuck + (unexpected != null ? "; " + unexpected : ""));
+            Assert.True(stuck == null, stuck + (unexpected != null ? "; " + unexpected : "") + (mThrown != null ? "; a step threw " + mThrown : ""));
             Assert.True(ended, "the program did not end" + (unexpected != null ? ": " + unexpected : ""));
             Assert.Null(error);
             Assert.Null(unexpected);
+            Assert.Null(mThrown);
         }
 
         /// <summary>

@@ -348,10 +348,26 @@ namespace Security.Tests.ESignatureDossier
 
         internal static byte[] Time(int days) => Der(0x17, Encoding.ASCII.GetBytes(DateTime.UtcNow.AddDays(days).ToString("yyMMddHHmmss") + "Z"));
 
+        /// <summary>
+        /// A new key pair that Mono's store gives back: it hands a stored key on to its TLS library
+        /// as DER integers padded to their full length, which that library refuses when one begins
+        /// with a zero byte (3 keys in 300 here), and the certificate then shows without its key.
+        /// </summary>
+        private static RSACryptoServiceProvider NewKey()
+        {
+            while (true)
+            {
+                var key = new RSACryptoServiceProvider(2048);
+                RSAParameters p = key.ExportParameters(true);
+                if (new[] { p.D, p.P, p.Q, p.DP, p.DQ, p.InverseQ }.All(v => v[0] != 0)) return key;
+                key.Dispose();
+            }
+        }
+
         /// <param name="keyUsage">The key usage bits as a DER bit string's content (unused bits first).</param>
         public StoreCertificate(string subject, params byte[] keyUsage)
         {
-            using (var key = new RSACryptoServiceProvider(2048))
+            using (var key = NewKey())
             {
                 RSAParameters p = key.ExportParameters(false);
                 byte[] name = new X500DistinguishedName(subject).RawData;

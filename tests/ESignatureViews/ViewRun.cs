@@ -4,9 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
-using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
-using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using Dalbetec.eSzigno.Client;
@@ -31,7 +29,7 @@ namespace Security.Tests.ESignatureViews
 
         public readonly string Dir = Path.Combine(Path.GetTempPath(), "esz-views-" + Guid.NewGuid().ToString("N"));
         public readonly X509Certificate2 Signer;
-        readonly string mKeyContainer;
+        readonly ESignatureDossier.StoreCertificate mStored;
         /// <summary>The dialogs seen: type name, title and (message boxes) text.</summary>
         public readonly List<string> Dialogs = new List<string>();
         /// <summary>Answers a dialog itself (true) or leaves it to the default answer.</summary>
@@ -40,7 +38,8 @@ namespace Security.Tests.ESignatureViews
         public ViewRun()
         {
             Directory.CreateDirectory(Dir);
-            Signer = StoreCertificate("CN=Teszt Aláíró " + Guid.NewGuid().ToString("N").Substring(0, 8), out mKeyContainer);
+            mStored = ESignatureDossier.StoreCertificate.Signer("CN=Teszt Aláíró " + Guid.NewGuid().ToString("N").Substring(0, 8));
+            Signer = mStored.Certificate;
             using (var settings = new DefaultCertSettings(true))
             {
                 settings.SetDefaultSigningCert(Signer);
@@ -53,15 +52,8 @@ namespace Security.Tests.ESignatureViews
             {
                 settings.SetDefaultSigningCert(null);
             }
-            var store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
-            store.Open(OpenFlags.ReadWrite);
-            store.Remove(Signer);
-            store.Close();
-            // The key kept for the certificate goes with it.
-            using (var key = new RSACryptoServiceProvider(new CspParameters { KeyContainerName = mKeyContainer }))
-            {
-                key.PersistKeyInCsp = false;
-            }
+            // The certificate goes from the store, and its key with it.
+            mStored.Dispose();
         }
 
         public string File(string name, string text)
@@ -69,50 +61,6 @@ namespace Security.Tests.ESignatureViews
             string path = Path.Combine(Dir, name);
             System.IO.File.WriteAllText(path, text);
             return path;
-        }
-
-        static byte[] Der(int tag, params byte[][] parts)
-        {
-            byte[] body = parts.SelectMany(p => p).ToArray();
-            int n = body.Length;
-            byte[] length = n < 128 ? new[] { (byte)n } : new byte[] { 0x82, (byte)(n >> 8), (byte)n };
-            return new[] { (byte)tag }.Concat(length).Concat(body).ToArray();
-        }
-
-        static byte[] Int(byte[] n) => Der(2, n[0] < 0x80 ? new byte[0] : new byte[] { 0 }, n);
-
-        static byte[] RsaOid(byte last) => Der(0x30, Der(6, new byte[] { 42, 134, 72, 134, 247, 13, 1, 1, last }), new byte[] { 5, 0 });
-
-        static byte[] Time(int days) => Der(0x17, Encoding.ASCII.GetBytes(DateTime.UtcNow.AddDays(days).ToString("yyMMddHHmmss") + "Z"));
-
-        /// <summary>
-        /// A self-signed certificate built by hand (Mono has no CertificateRequest), put into the
-        /// personal store with its key: Mono's store finds a certificate's key in the key pair
-        /// kept under the hex of the certificate's signed-part digest (SHA-256 here).
-        /// </summary>
-        static X509Certificate2 StoreCertificate(string subject, out string container)
-        {
-            using (var key = new RSACryptoServiceProvider(2048))
-            {
-                RSAParameters p = key.ExportParameters(false);
-                byte[] name = new X500DistinguishedName(subject).RawData;
-                byte[] tbs = Der(0x30, Der(0xA0, Der(2, new byte[] { 2 })), Int(Guid.NewGuid().ToByteArray()), RsaOid(11), name,
-                    Der(0x30, Time(-1), Time(30)), name,
-                    Der(0x30, RsaOid(1), Der(3, new byte[] { 0 }, Der(0x30, Int(p.Modulus), Int(p.Exponent)))));
-                byte[] signature = key.SignData(tbs, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
-                var cert = new X509Certificate2(Der(0x30, tbs, RsaOid(11), Der(3, new byte[] { 0 }, signature)));
-                container = BitConverter.ToString(SHA256.Create().ComputeHash(tbs)).Replace("-", "");
-                using (var stored = new RSACryptoServiceProvider(new CspParameters { KeyContainerName = container }))
-                {
-                    stored.ImportParameters(key.ExportParameters(true));
-                    stored.PersistKeyInCsp = true;
-                }
-                var store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
-                store.Open(OpenFlags.ReadWrite);
-                store.Add(cert);
-                store.Close();
-                return cert;
-            }
         }
 
         /// <summary>

@@ -218,14 +218,14 @@ namespace Security.Tests.ESignatureDossier
                 .Click("tsbtnInsertDoc").File(Path("a.txt"))
                 .Do(main => Select(main, n => n.Text == "a.txt"))
                 .Click("tsmiEditDocument")
-                .Add((main, dialog) => dialog == null && System.IO.File.Exists(done))
+                .When(main => System.IO.File.Exists(done))
                 // Back in the window: with no window manager on Xvfb, its activation is raised here.
                 .Post(main => typeof(Form).GetMethod("OnActivated", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                     .Invoke(main, new object[] { EventArgs.Empty }))
                 .Answer("YesNoDialog", DialogResult.Yes)
                 .Do(main => Select(main, n => n.Text == "a.txt"))
                 .Click("tsmiExportDoc").File(exported)
-                .Add((main, dialog) => dialog == null && System.IO.File.Exists(exported)));
+                .When(main => System.IO.File.Exists(exported)));
             Assert.Equal("first documentedited\n", System.IO.File.ReadAllText(exported));
         }
 
@@ -240,10 +240,10 @@ namespace Security.Tests.ESignatureDossier
                 foreach (TextBox box in boxes(form)) box.Text = text;
                 ProgramScript.Press(form, "OK");
             };
-            Func<MainForm, Form, bool> encrypted = (main, dialog) =>
+            Func<MainForm, bool> encrypted = main =>
             {
                 TreeNode node = All(Tree(main).Nodes).First(n => n.Text == "a.txt");
-                if (dialog != null || (((Dalbetec.XSign4Net.ES3.ES3Document)node.Tag).Transformations & Dalbetec.XSign4Net.Transformations.Encrypt) == 0) return false;
+                if ((((Dalbetec.XSign4Net.ES3.ES3Document)node.Tag).Transformations & Dalbetec.XSign4Net.Transformations.Encrypt) == 0) return false;
                 Select(main, n => n == node);
                 return true;
             };
@@ -253,17 +253,17 @@ namespace Security.Tests.ESignatureDossier
                 .Click("tsbtnInsertDoc").File(Path("a.txt"))
                 .Do(main => Select(main, n => n.Text == "a.txt"))
                 .Click("tsmiDocumentSymmEncrypt").Dialog("EncryptingPassDialog", form => password(form, "titok"))
-                .Add((main, dialog) => encrypted(main, dialog))
+                .When(encrypted)
                 .Click("tsmiEditDocument").Dialog("DecryptingPassDialog", form => password(form, "titok"))
-                .Add((main, dialog) => dialog == null && System.IO.File.Exists(seen))
+                .When(main => System.IO.File.Exists(seen))
                 // Back in the window (its activation raised here, as with no window manager on
                 // Xvfb): the edit is taken back, encrypted with the same password again.
                 .Post(main => typeof(Form).GetMethod("OnActivated", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                     .Invoke(main, new object[] { EventArgs.Empty }))
                 .Answer("YesNoDialog", DialogResult.Yes)
-                .Add((main, dialog) => encrypted(main, dialog))
+                .When(encrypted)
                 .Click("tsmiEditDocument").Dialog("DecryptingPassDialog", form => password(form, "titok"))
-                .Add((main, dialog) => dialog == null && System.IO.File.Exists(seenAgain)));
+                .When(main => System.IO.File.Exists(seenAgain)));
             Assert.Equal("first document", System.IO.File.ReadAllText(seen));
             Assert.Equal("first documentedited\n", System.IO.File.ReadAllText(seenAgain));
         }

@@ -57,6 +57,12 @@ namespace Security.Tests.ESignatureDossier
             return Add((main, dialog) => { if (dialog != null || mPending > 0) return false; action(main); return true; });
         }
 
+        /// <summary>Goes on once no dialog is open, the earlier steps' actions have returned and the condition holds.</summary>
+        public ProgramScript When(Func<MainForm, bool> condition)
+        {
+            return Add((main, dialog) => dialog == null && mPending == 0 && condition(main));
+        }
+
         /// <summary>As Do, but later, so that a modal dialog the action opens lets the script go on.</summary>
         public ProgramScript Post(Action<MainForm> action)
         {

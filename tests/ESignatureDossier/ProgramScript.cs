@@ -34,6 +34,8 @@ namespace Security.Tests.ESignatureDossier
         // Posted actions not yet returned: a click's handler runs on past the dialogs it opens,
         // and the main window's next step waits for it.
         private int mPending;
+        // The program's own modal dialogs open at this tick.
+        private int mDialogs;
 
         private static string SchemaCheck => Dalbetec.eSzigno.Client.LocalizedString.Instance.schema_version_unable.Split('{')[0];
 
@@ -87,12 +89,16 @@ namespace Security.Tests.ESignatureDossier
             });
         }
 
-        /// <summary>Acts on the dialog of the type (by name) once it is the topmost window.</summary>
+        /// <summary>
+        /// Acts on the dialog of the type (by name) once it is the topmost window and each posted
+        /// action still running keeps a dialog open: a handler goes on after the dialog it opened
+        /// has closed (the certificate choice's takes the chosen certificate) and comes first.
+        /// </summary>
         public ProgramScript Dialog(string typeName, Action<Form> action)
         {
             return Add((main, dialog) =>
             {
-                if (dialog == null || dialog.GetType().Name != typeName) return false;
+                if (dialog == null || dialog.GetType().Name != typeName || mPending > mDialogs) return false;
                 Later(dialog, () => action(dialog));
                 return true;
             });
@@ -114,7 +120,7 @@ namespace Security.Tests.ESignatureDossier
         {
             return Add((main, dialog) =>
             {
-                if (dialog == null || dialog.GetType().Name != "MessageBoxForm") return false;
+                if (dialog == null || dialog.GetType().Name != "MessageBoxForm" || mPending > mDialogs) return false;
                 read((string)Field(dialog, "msgbox_text"));
                 Later(dialog, () => Press(dialog, button));
                 return true;
@@ -242,6 +248,7 @@ namespace Security.Tests.ESignatureDossier
                 shown = main;
                 session = session ?? (Dalbetec.XSign4Net.XSignSession)Field(main, "mXSignSession");
                 Form dialog = forms.LastOrDefault(f => f != main && f.Modal);
+                mDialogs = forms.Count(f => f != main && f.Modal);
                 if (dialog is Dalbetec.Windows.Forms.ExceptionDialog)
                 {
                     unexpected = unexpected ?? string.Join(" ", dialog.Controls.OfType<Label>().Select(l => l.Text));

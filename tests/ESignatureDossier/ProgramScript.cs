@@ -91,8 +91,8 @@ namespace Security.Tests.ESignatureDossier
 
         /// <summary>
         /// Acts on the dialog of the type (by name) once it is the topmost window and each posted
-        /// action still running keeps a dialog open: a handler goes on after the dialog it opened
-        /// has closed (the certificate choice's takes the chosen certificate) and comes first.
+        /// action still running keeps a dialog open: a handler that goes on after the dialog it
+        /// opened has closed (the certificate selector's takes the chosen certificate) comes first.
         /// </summary>
         public ProgramScript Dialog(string typeName, Action<Form> action)
         {

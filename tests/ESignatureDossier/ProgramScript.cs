@@ -32,7 +32,7 @@ namespace Security.Tests.ESignatureDossier
         // What a posted action threw: Mono keeps it for an EndInvoke that no one calls.
         private Exception mThrown;
         // Posted actions not yet returned: a click's handler runs on past the dialogs it opens,
-        // and the main window's next step waits for it.
+        // and the next step waits for it.
         private int mPending;
         // The program's own modal dialogs open at this tick.
         private int mDialogs;

@@ -48,7 +48,7 @@ namespace Dalbetec.XSign4Net
         public static string GetDescriptionAttribute(this Enum enumVal)
         {
             var attribute = enumVal.GetAttributeOfType<System.ComponentModel.DescriptionAttribute>();
-            return attribute.Description;
+            return attribute != null ? attribute.Description : enumVal.ToString();
         }
 
         /// <summary>

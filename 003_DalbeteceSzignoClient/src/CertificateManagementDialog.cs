@@ -237,7 +237,15 @@ namespace Dalbetec.eSzigno.Client
 							// installed.
 							if (inputDialog.ShowDialog(this) != DialogResult.OK) return;
 
-							crt = new X509Certificate2(openFileDialog.FileName, inputDialog.ResultText, X509KeyStorageFlags.Exportable | X509KeyStorageFlags.PersistKeySet);
+							try
+							{
+								crt = new X509Certificate2(openFileDialog.FileName, inputDialog.ResultText, X509KeyStorageFlags.Exportable | X509KeyStorageFlags.PersistKeySet);
+							}
+							catch (CryptographicException ex)
+							{
+								MessageBox.Show(this, ex.Message, mCurrentTab.TabPage.Text + " " + mLoc.import, MessageBoxButtons.OK, MessageBoxIcon.Error);
+								return;
+							}
 						}
 					}
 					else

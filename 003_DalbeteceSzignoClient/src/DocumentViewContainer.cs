@@ -164,6 +164,7 @@ namespace Dalbetec.eSzigno.Client {
                 if (mTimer == null) { // First setting
                     if (val > 0) {
                         mTimer = new System.Timers.Timer(val * 1000);
+                        mTimer.SynchronizingObject = this;
                         mTimer.Elapsed += new System.Timers.ElapsedEventHandler(OnTimedEvent);
                         mTimer.AutoReset = true;
                         mTimer.Enabled = true;
@@ -872,7 +873,8 @@ namespace Dalbetec.eSzigno.Client {
         /// <param name="source">Az esemény forrása</param>
         /// <param name="e">ElapsedEventArgs</param>
         private void OnTimedEvent(Object source, System.Timers.ElapsedEventArgs e) {
-            // This runs on a System.Timers thread and can overlap a slow backup still in progress.
+            // This is raised on the UI thread through SynchronizingObject, in turn with the user's
+            // edits.
             // TryEnter skips this tick instead of queueing behind it, so at most one backup writes
             // at a time.
             if (System.Threading.Monitor.TryEnter(mDontOverlapObject)) {

@@ -319,7 +319,7 @@ namespace Dalbetec.eSzigno.Client.ForeignDossier
                     mXSignSession.SetRevocationCheckingMode(revocationSettings.RevocationStatusCheck);
                     // The lambda assigns sig while it loops, so if a validation throws, the catch
                     // below reports the title of the signature that failed. If the dossier has no
-                    // signatures, sig stays null, and the catch would then dereference it.
+                    // signatures, sig stays null, and the catch then reports an empty title.
                     DialogResult res = LongProcessWithStatus.Show(this, mLoc.signature_verification, mXSignSession, () =>
                     {
                         if (sig == null)
@@ -345,7 +345,7 @@ namespace Dalbetec.eSzigno.Client.ForeignDossier
                 }
                 catch (Exception ex)
                 {
-                    ExceptionHandler.HandleException(this, ExceptionHandler.OperationType.SignatureValidating, ex, sig.Title, "", "");
+                    ExceptionHandler.HandleException(this, ExceptionHandler.OperationType.SignatureValidating, ex, sig != null ? sig.Title : "", "", "");
                 }
                 finally
                 {

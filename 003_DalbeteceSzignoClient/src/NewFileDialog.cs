@@ -245,11 +245,11 @@ namespace Dalbetec.eSzigno.Client
 
                 using (GeneralSettings generalSettings = new GeneralSettings(true))
                 {
-                    // The last used entry is the schema title when a schema row was chosen, and
-                    // otherwise the type title.
+                    // The last used entry is the schema title when a schema row with SchemaInfo was
+                    // chosen, and otherwise the type title.
                     if (dontAskAgain1.cbDontAsk.Checked)
                     {
-                        if (mSelectedSchema != null)
+                        if (mSelectedSchema != null && mSelectedSchema.SchemaInfo != null)
                         {
                             generalSettings.LastUsedSchema = mSelectedSchema.SchemaInfo.Title;
                         }

@@ -98,7 +98,7 @@ namespace Dalbetec.eSzigno.Client.OperatingSystem
       
       // if the previous message was sent OK only then send the actual message
       SendMessageTimeout(hWnd, wMsg, wParam, lParam,
-                            SEND_FLAGS, 0, out result);
+                            SEND_FLAGS, SEND_MESSAGE_TIMEOUT, out result);
       int status = Marshal.GetLastWin32Error();
       if ((status != ERR_OK) && 
           (status != ERR_NOT_ALL_ASSIGNED))

@@ -59,7 +59,7 @@ namespace Dalbetec.eSzigno.Client.SchemaManagement
                     Assembly ass = Assembly.LoadFrom(fileInfo.FullName);
                     foreach (Type time in (ass.GetTypes()))
                     {
-                        if (typeof(IEFileSchema).IsAssignableFrom(time))
+                        if (typeof(IEFileSchema).IsAssignableFrom(time) && !time.IsAbstract && !time.IsInterface)
                         {
                             IEFileSchema schema = Activator.CreateInstance(time) as IEFileSchema;
                             // Add throws on a duplicate SchemaInfo. The catch below then reports

@@ -65,7 +65,7 @@ namespace Dalbetec.eSzigno.Client.Settings
 		/// </summary>
 		private void checkBox1_Clicked(object sender, EventArgs e)
 		{
-			using (RegistryKey etsiCads30 = Registry.CurrentUser.OpenSubKey(@"Software\Dalbetec\e-Szigno\3.0", true))
+			using (RegistryKey etsiCads30 = Registry.CurrentUser.CreateSubKey(@"Software\Dalbetec\e-Szigno\3.0"))
 			{
 				etsiCads30.SetValue("UseAttributeCertificate", checkBox1.Checked, RegistryValueKind.DWord);
 			}

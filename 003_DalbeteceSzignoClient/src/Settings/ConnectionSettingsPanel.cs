@@ -61,7 +61,9 @@ namespace Dalbetec.eSzigno.Client.Settings
                 if (conn.HTTPUseProxy)
                 {
                     conn.HTTPProxy = tbHTTPProxy.Text;
-                    conn.HTTPProxyPort = Convert.ToInt32(tbHTTPProxyPort.Text);
+                    int port;
+                    if (int.TryParse(tbHTTPProxyPort.Text, out port))
+                        conn.HTTPProxyPort = port;
                     conn.HTTPBypassProxyForLan = cbHTTPBypassProxyForLan.Checked;
                     conn.HTTPProxyUser = tbHTTPProxyUser.Text;
                     conn.HTTPProxyPwd = tbHTTPProxyPassword.Text;

@@ -42,6 +42,7 @@ namespace Dalbetec.eSzigno.Client.Settings
                 // This raises CheckedChanged only when the value actually changes, and that
                 // handler enables or disables the login fields.
                 timeStampCheckBox.Checked = settings.UseManualSettings;
+                timeStampCheckBox_CheckedChanged(timeStampCheckBox, EventArgs.Empty);
 
                 string login;
                 string passwd;

@@ -283,13 +283,12 @@ namespace Dalbetec.eSzigno.Client
                 {
                     // A missing value becomes an empty string, which the Shown handler treats as
                     // no folder chosen.
-                    return Convert.ToString(eszignoKey.GetValue(SIGN_FILES_WORK_DIR, null));
+                    return Convert.ToString(eszignoKey == null ? null : eszignoKey.GetValue(SIGN_FILES_WORK_DIR, null));
                 }
             }
             set
             {
-                using (Microsoft.Win32.RegistryKey eszignoKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Dalbetec\e-Szigno\3.0"
-                    , true ))
+                using (Microsoft.Win32.RegistryKey eszignoKey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"SOFTWARE\Dalbetec\e-Szigno\3.0"))
                 {
                     eszignoKey.SetValue(SIGN_FILES_WORK_DIR, value,Microsoft.Win32.RegistryValueKind.String);
                 }

@@ -53,7 +53,10 @@ namespace Dalbetec.Windows.Forms.Preview
         public void Open(Stream stream)
         {
             using (stream){
-                this.mImage = Image.FromStream(stream);
+                using (Image source = Image.FromStream(stream))
+                {
+                    this.mImage = new Bitmap(source);
+                }
             }
             // The original size is kept so every resize scales from it, not from the current box.
             this.mOriginalImageSize = this.mImage.Size;
@@ -89,11 +92,11 @@ namespace Dalbetec.Windows.Forms.Preview
             if (mImage == null)
                 return;
 
-            // When both sides overflow, the larger overflow in pixels picks the side. Example:
-            // 1000×500 in 400×400 overflows by 600 and 100, so it fits by width to 400×200.
+            // When both sides overflow, the larger overflow ratio picks the side. Example:
+            // 1000×500 in 400×400 overflows by 2.5 and 1.25 times, so it fits by width to 400×200.
             if (mOriginalImageSize.Width > this.Width && mOriginalImageSize.Height > this.Height)
             {
-                if (mOriginalImageSize.Width - this.Width > mOriginalImageSize.Height - this.Height)
+                if (mOriginalImageSize.Width / this.Width > mOriginalImageSize.Height / this.Height)
                     this.ResizeByWidth();
                 else
                     this.ResizeByHeight();

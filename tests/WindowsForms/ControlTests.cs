@@ -45,7 +45,10 @@ namespace Security.Tests.WindowsForms
                 Assert.Same(a, control.TabStrip.SelectedTab);
                 Assert.NotNull(la.Parent);
 
+                int changes = 0;
+                control.TabStrip.SelectedIndexChanged += (s, e) => changes++;
                 control.TabStrip.ChangeSelectedTab(c);
+                Assert.Equal(1, changes);
                 Assert.NotNull(lc.Parent);
                 Assert.Null(la.Parent);
 

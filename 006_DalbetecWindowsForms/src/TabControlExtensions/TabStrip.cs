@@ -468,9 +468,13 @@ namespace Dalbetec.Windows.Forms.TabControlExtensions
         {
             if (tabToChangeTo != null)
             {
+                bool changed = (mSelectedTab != tabToChangeTo);
                 SelectedTab = tabToChangeTo;
                 Invalidate();
-                OnSelectedIndexChanged();
+                if (!changed)
+                {
+                    OnSelectedIndexChanged();
+                }
             }
         }
 

@@ -62,7 +62,9 @@ namespace Dalbetec.Windows.Forms.TabControlExtensions
             }
             set
             {
+                this.mSelectionOrder.Remove(mTabPages[index]);
                 mTabPages[index] = value;
+                this.mSelectionOrder.Peek(value);
             }
         }
         #endregion

@@ -138,6 +138,12 @@ namespace Dalbetec.eSzigno.Client.Cegtorvenyesseg
                 }
                 mMegyeSzam = megyeSzam.Text;
 
+                // The year must have exactly 2 digits, the box's MaxLength.
+                if (evSzam.Text.Length != 2)
+                {
+                    MessageBox.Show(this, "Helytelen évszám!", "e-Szignó", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    return;
+                }
                 mEvSzam = evSzam.Text;
 
                 // The case number must have exactly 6 digits, the box's MaxLength.

@@ -345,7 +345,7 @@ namespace Dalbetec.eSzigno.Client.Cegeljaras
         /// </summary>
         private void tvDocumentTitle_NodeMouseClick(object sender, TreeNodeMouseClickEventArgs e)
         {
-            if (!e.Node.NodeFont.Bold)
+            if (e.Node.NodeFont != null && !e.Node.NodeFont.Bold)
             {
                 mDocumentTitle = e.Node.Text;
                 DialogResult = DialogResult.OK;

@@ -152,7 +152,7 @@ namespace Dalbetec.eSzigno.Client.Shared
                     // its changes do not come back here.
                     BuildValidationTree(nestedDossierRoot.Nodes, validationResult, dossierResult, ArchiveNodeType.ARCHIVE_NODE_INNER_DOCUMENT, icons, hasFrameSig);
 
-                    docNode = dossierNode.FirstNode;
+                    docNode = nestedDossierRoot;
                 }
                 else
                 {

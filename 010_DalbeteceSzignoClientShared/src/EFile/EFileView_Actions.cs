@@ -82,7 +82,15 @@ namespace Dalbetec.eSzigno.Client.Shared.EFile
                 psi.FileName = "java";
                 psi.Arguments = args;
                 proc.StartInfo = psi;
-                proc.Start();
+                try
+                {
+                    proc.Start();
+                }
+                catch (System.ComponentModel.Win32Exception)
+                {
+                    MessageBox.Show(Application.OpenForms["MainForm"], "Hiba történt a feldolgozás során! Valószínűleg nincs Java telepítve a számítógépre, kérem ellenőrizze!", Application.OpenForms["MainForm"].Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return;
+                }
                 // Blocks the UI thread until the Java tool finishes. Any nonzero exit code is
                 // reported as a missing Java installation.
                 proc.WaitForExit();

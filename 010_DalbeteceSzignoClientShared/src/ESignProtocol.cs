@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
+using System.Runtime.ExceptionServices;
 using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using System.Threading.Tasks;
@@ -234,8 +235,11 @@ namespace Dalbetec.eSzigno.Client.Shared
                 // until WaitForUser finishes. Must run off the UI thread, or WaitOne would block
                 // the continuation it waits for.
                 AutoResetEvent doneEvent = new AutoResetEvent(false);
+                Exception waitError = null;
                 mainWindow.Invoke(new MainFormImageShow(async () =>
                 {
+                    try
+                    {
                     using (ImageShowDialog showQR = new ImageShowDialog(qrCode, eLoc.esign_image_box,
                         eLoc.esign_image_box_title, eLoc.esign_pbm_eszigno_lb))
                     {
@@ -248,11 +252,23 @@ namespace Dalbetec.eSzigno.Client.Shared
                         // close it through IsDisposed. Leaving the using block closes it.
                         showQR.Show(LongProcessWithStatus.HWND);
                         qrResult = await WaitForUser(eSign, showQR);
+                    }
+                    }
+                    catch (Exception ex)
+                    {
+                        waitError = ex;
+                    }
+                    finally
+                    {
                         doneEvent.Set();
                     }
                 }
                 ));
                 doneEvent.WaitOne();
+                if (waitError != null)
+                {
+                    ExceptionDispatchInfo.Capture(waitError).Throw();
+                }
 
                 switch (qrResult)
                 {

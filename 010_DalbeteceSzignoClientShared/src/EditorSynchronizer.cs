@@ -107,7 +107,10 @@ namespace Dalbetec.eSzigno.Client.Shared
             // Both times start at the file's current write time, so a freshly saved file reports
             // no changes. Each call adds a new key, even for the same file, and then opens the
             // file with its associated application.
-            mDocuments.Add(new EditedDocument<TDocument>(file, document), new DocumentInfo(File.GetLastWriteTime(file.FullName)));
+            lock (this)
+            {
+                mDocuments.Add(new EditedDocument<TDocument>(file, document), new DocumentInfo(File.GetLastWriteTime(file.FullName)));
+            }
 
             Dalbetec.OperatingSystem.Shell.Open(file.FullName);
         }
@@ -125,11 +128,15 @@ namespace Dalbetec.eSzigno.Client.Shared
         {
             // Matches by Document.Equals. Only the first match is removed, and a missing document
             // is ignored.
-            EditedDocument<TDocument> key = mDocuments.Keys.FirstOrDefault(ed => ed.Document.Equals(document));
+            EditedDocument<TDocument> key;
+            lock (this)
+            {
+                key = mDocuments.Keys.FirstOrDefault(ed => ed.Document.Equals(document));
 
-            if (key == null) return;
+                if (key == null) return;
 
-            mDocuments.Remove(key);
+                mDocuments.Remove(key);
+            }
             DeleteTempFile(key.TempFile);
         }
 
@@ -147,11 +154,14 @@ namespace Dalbetec.eSzigno.Client.Shared
             // Events are paused while files are deleted so the handler does not run against
             // entries being removed.
             mFileSystemWatcher.EnableRaisingEvents = false;
-            foreach (EditedDocument<TDocument> ep in mDocuments.Keys)
+            lock (this)
             {
-                DeleteTempFile(ep.TempFile);
+                foreach (EditedDocument<TDocument> ep in mDocuments.Keys)
+                {
+                    DeleteTempFile(ep.TempFile);
+                }
+                mDocuments.Clear();
             }
-            mDocuments.Clear();
             mFileSystemWatcher.EnableRaisingEvents = true;
         }
 

@@ -327,7 +327,10 @@ namespace Dalbetec.eSzigno.Client.Shared
                 if (Convert.ToBoolean(checkbox.EditingCellFormattedValue))
                 {
                     dataGridView1.Rows[e.RowIndex].DefaultCellStyle.BackColor = Color.LightBlue;
-                    mRecList.Add((X509Certificate2)dataGridView1.Rows[e.RowIndex].Tag);
+                    if (!mRecList.Contains((X509Certificate2)dataGridView1.Rows[e.RowIndex].Tag))
+                    {
+                        mRecList.Add((X509Certificate2)dataGridView1.Rows[e.RowIndex].Tag);
+                    }
                 }
                 else
                 {

@@ -164,8 +164,11 @@ namespace Security.Tests.ESignatureJobs
                             grid.CurrentCell = row.Cells[0];
                             grid.BeginEdit(false);
                             ((IDataGridViewEditingCell)row.Cells[0]).EditingCellFormattedValue = true;
-                            typeof(DataGridView).GetMethod("OnCellMouseUp", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                                .Invoke(grid, new object[] { new DataGridViewCellMouseEventArgs(0, row.Index, 1, 1, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)) });
+                            var mouseUp = typeof(DataGridView).GetMethod("OnCellMouseUp", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+                            var args = new object[] { new DataGridViewCellMouseEventArgs(0, row.Index, 1, 1, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)) };
+                            mouseUp.Invoke(grid, args);
+                            // Released once more in the cell beside the box: it stays ticked, and the recipient is listed once.
+                            mouseUp.Invoke(grid, args);
                             Assert.Single(((EncryptionCertSelectDialog)dialog).RecipientList);
                             ProgramRun.Click(dialog, "btnOk");
                             return true;

@@ -205,7 +205,7 @@ namespace Dalbetec.eSzigno.Client.Shared
                 if (!string.IsNullOrEmpty(redirectLocation))
                 {
                     log.Debug("Location header found in the response: " + redirectLocation);
-                    return new Uri(redirectLocation);
+                    return new Uri(requestUri, redirectLocation);
                 }
 
                 log.Error("Location header not found in the response. Return responseUri.");

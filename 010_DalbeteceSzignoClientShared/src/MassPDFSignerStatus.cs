@@ -406,6 +406,7 @@ namespace Dalbetec.eSzigno.Client.Shared
                     PrintError(pdfIndex, exc);
                     if (exc is BadPinCodeException)
                     {
+                        mPDFSigned -= mPDFDocumentList.Count - pdfIndex - 1;
                         return;
                     }
                 }

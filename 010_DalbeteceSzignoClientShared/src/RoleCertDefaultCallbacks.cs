@@ -638,8 +638,8 @@ namespace Dalbetec.eSzigno.Client.Shared {
                 try
                 {
                     attrCertDescKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(ATTR_CERT_KEY, true);
-                    attrCertDescKey.DeleteValue(REFRESH_TOKEN);
-                    attrCertDescKey.DeleteValue(REFRESH_TOKEN_EXP);
+                    attrCertDescKey?.DeleteValue(REFRESH_TOKEN, false);
+                    attrCertDescKey?.DeleteValue(REFRESH_TOKEN_EXP, false);
                 }
                 finally
                 {
@@ -659,7 +659,7 @@ namespace Dalbetec.eSzigno.Client.Shared {
                     // Bytes 0A FF give "0A-FF", and a full 20-byte hash gives 59 characters.
                     var hash = BitConverter.ToString(sha.ComputeHash(Encoding.Default.GetBytes(utf8EncodedUrl)));
                     string hashInCache = ATTR_CERT_KEY + '\\' + hash;
-                    Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(hashInCache);
+                    Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(hashInCache, false);
                 }
             }
 

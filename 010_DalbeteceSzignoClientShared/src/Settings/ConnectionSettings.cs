@@ -108,11 +108,12 @@ namespace Dalbetec.eSzigno.Client.Shared.Settings
             set
             {
                 // UTF8.GetBytes throws on null, so clearing the user needs an empty string. Only
-                // the encrypted value is written, and the plain key is left as it is.
+                // the encrypted value is written, and any plain key is removed.
                 byte[] plainText = Encoding.UTF8.GetBytes(value);
                 // CurrentUser scope means only the same Windows user can decrypt the blob.
                 byte[] encryptedData = ProtectedData.Protect(plainText, null, DataProtectionScope.CurrentUser);
                 mHKCURegistryKey.SetValue(REG_KEY_HTTPPROXYUSER_ENC, encryptedData, RegistryValueKind.Binary);
+                mHKCURegistryKey.DeleteValue(REG_KEY_HTTPPROXYUSER, false);
             }
         }
 
@@ -132,6 +133,7 @@ namespace Dalbetec.eSzigno.Client.Shared.Settings
                 byte[] plainText = Encoding.UTF8.GetBytes(value);
                 byte[] encryptedData = ProtectedData.Protect(plainText, null, DataProtectionScope.CurrentUser);
                 mHKCURegistryKey.SetValue(REG_KEY_HTTPPROXYPWD_ENC, encryptedData, RegistryValueKind.Binary);
+                mHKCURegistryKey.DeleteValue(REG_KEY_HTTPPROXYPWD, false);
             }
         }
 
@@ -160,9 +162,9 @@ namespace Dalbetec.eSzigno.Client.Shared.Settings
                 catch (Exception e)
                 {
                     // Any migration failure, such as a key without write access, is logged and the
-                    // read returns an empty string.
+                    // read returns the plain stored value.
                     log.Error(oldKey + " -> " + newKey + " registration key conversion problem. Please check your registry! ", e);
-                    return string.Empty;
+                    return Convert.ToString(mHKCURegistryKey.GetValue(oldKey, ""));
                 }
             }
 

@@ -12,9 +12,14 @@ namespace Dalbetec.eSzigno.Client.Shared.Settings
 
         public DontAskAgainSettings(bool writeable) : base(writeable)
         {
-            // When Exists reports the subkey as present, mDontAskAgainKey is left null and every
-            // method below fails on it.
+            // Exists looks for a value of that name, not for the subkey, so when it reports one
+            // the subkey is still created or opened for mDontAskAgainKey.
             if (!Exists(REG_KEY_DONTASKAGAIN))
+            {
+                mDontAskAgainKey = Registry.CurrentUser.CreateSubKey(
+                "SOFTWARE\\Dalbetec\\e-Szigno\\3.0\\" + REG_KEY_DONTASKAGAIN, RegistryKeyPermissionCheck.ReadWriteSubTree);
+            }
+            else
             {
                 mDontAskAgainKey = Registry.CurrentUser.CreateSubKey(
                 "SOFTWARE\\Dalbetec\\e-Szigno\\3.0\\" + REG_KEY_DONTASKAGAIN, RegistryKeyPermissionCheck.ReadWriteSubTree);

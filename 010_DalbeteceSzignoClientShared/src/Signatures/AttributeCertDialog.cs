@@ -184,9 +184,9 @@ namespace Dalbetec.eSzigno.Client.Shared.Signatures
 				}
 				treeNodeList.Add(node);
 			}
-			if (attributesValue.Length > 0)
+			if (attributesValue.Length > 0 && LastRoleHasVerifiers(attrCert))
 			{
-				// Always drops the final character. When the last role had verifiers, that
+				// Drops the final character only when the last role had verifiers; that
 				// character is its closing ';'.
 				attributesValue.Remove(attributesValue.Length - 1, 1);
 			}
@@ -198,6 +198,11 @@ namespace Dalbetec.eSzigno.Client.Shared.Signatures
 			{
 				mIssuerCertificate = new X509Certificate2(attrCert.IssuerCertificate);
 			}
+		}
+
+		private static bool LastRoleHasVerifiers(AttachedAttributeCert attrCert)
+		{
+			return attrCert.Attributes.Count > 0 && attrCert.Attributes[attrCert.Attributes.Count - 1].Value.Count > 0;
 		}
 
 		/// <summary>

@@ -339,7 +339,11 @@ namespace Dalbetec.eSzigno.Client.Shared.Signatures {
                 dlg.AddPKIItemProperty(loc.status, timestamp.StatusText, 1);
                 dlg.AddPKIItemProperty(@"Nonce", timestamp.Nonce, 1);
                 dlg.AddPKIItemProperty(loc.policy_id, timestamp.PolicyIdentifier, 1);
-                dlg.AddPKIItemProperty(loc.ts_provider, timestamp.TSACertificate.Subject, 1, timestamp.TSACertificate);
+                try {
+                    dlg.AddPKIItemProperty(loc.ts_provider, timestamp.TSACertificate.Subject, 1, timestamp.TSACertificate);
+                } catch {
+                    dlg.AddPKIItemProperty(loc.ts_provider, String.Format(loc.data_read_fail, loc.timestamp_cert), 1);
+                }
                 dlg.AddPKIItemProperty(loc.hash_algorithm, timestamp.HashAlgorithm, 1);
                 dlg.AddPKIItemProperty(loc.message_imprint, timestamp.MessageImprint, 1);
                 dlg.AddPKIItemProperty(loc.timestamp_uppercase, timestamp.TimeString, 1);

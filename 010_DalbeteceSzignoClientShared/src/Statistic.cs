@@ -541,7 +541,8 @@ namespace Dalbetec.eSzigno.Client.Shared
 			{
 				return true;
 			}
-			if (Convert.ToDateTime(sent).AddDays(PERIOD_IN_DAYS) < DateTime.Now)
+			DateTime sentTime;
+			if (!DateTime.TryParse(Convert.ToString(sent), out sentTime) || sentTime.AddDays(PERIOD_IN_DAYS) < DateTime.Now)
 			{
 				return true;
 			}

@@ -102,6 +102,7 @@ namespace Dalbetec.eSzigno.Client.Shared.Validation
 		{
 			List<SignatureValidationResult> ret = new List<SignatureValidationResult>();
 			LoadSigs();
+			mFrameSigs.Clear();
 			//if all the documents have the signature then it is a framing signature
 			Dictionary<string, int> sigIdCountPair = new Dictionary<string, int>();
 			foreach (DocumentValidationResult d in GetDocumentValidationResults()) {

@@ -47,6 +47,21 @@ namespace Security.Tests.SignatureShared
         }
 
         [Fact]
+        public void AnASiCDocumentSignedInTheDossierGivesTheContainersAndItsOwnSignatures()
+        {
+            var dossier = new DossierValidationResult(
+                "<dossier identifier='D2' title='Pack'>"
+                + "<document title='c.asice' mimeType='application/vnd.etsi.asic-e+zip' fileExtension='.asice' signed='true' formatChecked='true'>"
+                + "<asic title='c.asice'><documents><document title='x.txt' signed='true' formatChecked='true'>"
+                + "<signature signer='Alice' validationResult='OK' identifier='A1'/></document></documents>"
+                + "<signatures><signature signer='Alice' validationResult='OK' identifier='A1'/></signatures></asic>"
+                + "<signature signer='Carol' validationResult='OK' identifier='S3'/>"
+                + "</document></dossier>");
+            var signatures = dossier.GetDocumentValidationResults().Single().GetSignatureValidationResults();
+            Assert.Equal(new[] { "Alice", "Carol" }, signatures.Select(sig => sig.Signer));
+        }
+
+        [Fact]
         public void MissingAttributeIsAParseError()
         {
             var dossier = new DossierValidationResult("<dossier title='x'/>");

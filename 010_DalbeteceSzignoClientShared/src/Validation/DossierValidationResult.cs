@@ -143,7 +143,7 @@ namespace Dalbetec.eSzigno.Client.Shared.Validation
 			{
 				if(child.Name == ASIC_NODE_NAME ){
 					// asice and asics is handled as framing container signature
-					ASiCValidationResult asicResult = new ASiCValidationResult(ASIC_NODE_NAME, xmlElement.InnerXml, null);
+					ASiCValidationResult asicResult = new ASiCValidationResult(ASIC_NODE_NAME, child.OuterXml, null);
 					ret.AddRange(asicResult.GetFrameSignatureValidationResults());
 				}else if(child.Name == "signature")
 				{

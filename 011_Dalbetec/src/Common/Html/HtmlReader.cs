@@ -163,8 +163,8 @@ namespace Dalbetec.Common.Html
             foreach (Match match in mAttributesRegex.Matches(text))
             {
 
-                // Here "val" holds the attribute name and "key" holds its value; Add throws when
-                // the same name comes twice in any letter case.
+                // Here "val" holds the attribute name and "key" holds its value; when the same
+                // name comes twice in any letter case, the first one is kept.
                 var delim = match.Value.IndexOf('=');
                 var val = match.Value.Substring(0, delim).Trim();
                 string key;
@@ -180,7 +180,10 @@ namespace Dalbetec.Common.Html
                     key = match.Value.Substring(delim + 1).Trim();
                 }
 
-                attr.Add(val, key);
+                if (!attr.ContainsKey(val))
+                {
+                    attr.Add(val, key);
+                }
             }
 
             return attr;

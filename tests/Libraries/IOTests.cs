@@ -70,10 +70,10 @@ namespace Security.Tests.Libraries
             Assert.Equal(new[] { "a.pdf" }, Collect(new FileCollector.Parameters(p => p.EndsWith(".pdf"), false, false), ""));
             Assert.Equal(new[] { "sub/c.pdf" }, Collect(new FileCollector.Parameters("c.pdf", true, false), ""));
             Assert.Equal(new[] { "a.pdf", "b.txt" }, Collect(new FileCollector.Parameters((string)null, false, false), ""));
-            // A file given by itself is matched by a regular expression on its name, and is only
-            // added when a pattern or a predicate accepts it.
+            // A file given by itself is matched by a regular expression on its name; with no
+            // filter it is added.
             Assert.Equal(new[] { "a.pdf" }, Collect(new FileCollector.Parameters("\\.pdf$", false, false), "a.pdf", "b.txt"));
-            Assert.Empty(Collect(new FileCollector.Parameters((string)null, false, false), "a.pdf"));
+            Assert.Equal(new[] { "a.pdf" }, Collect(new FileCollector.Parameters((string)null, false, false), "a.pdf"));
             Assert.ThrowsAny<IOException>(() => Collect(new FileCollector.Parameters((string)null, false, true), "missing"));
         }
 

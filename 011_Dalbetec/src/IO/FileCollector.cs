@@ -208,11 +208,11 @@ namespace Dalbetec.IO
                 {
                     // A megadott útvonal egy fájl
 
-                    bool invoked = false;
+                    bool invoked = searchPattern == null;
 
                     // For a single file, a given predicate overrides the pattern's result. With
-                    // neither pattern nor predicate the file is not added, whereas a directory
-                    // with no filter yields all its files.
+                    // neither pattern nor predicate the file is added, as a directory with no
+                    // filter yields all its files.
                     if (searchPattern != null)
                     {
                         invoked = searchPattern.IsMatch(Path.GetFileName (path));

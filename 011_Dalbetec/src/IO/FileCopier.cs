@@ -108,7 +108,7 @@ namespace Dalbetec.IO
                     // Destinations are paired with sources by position, so both sequences must
                     // have the same order and count.
                     ite.MoveNext();
-                    using (FileStream sourceStream = new FileStream(sourcePath, FileMode.Open))
+                    using (FileStream sourceStream = new FileStream(sourcePath, FileMode.Open, FileAccess.Read))
                     using (FileStream destinationStream = new FileStream(ite.Current, FileMode.CreateNew))
                     {
                         byte[] buffer = new byte[bufferSize];

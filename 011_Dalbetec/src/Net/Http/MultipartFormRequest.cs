@@ -130,7 +130,7 @@ namespace Dalbetec.Net.Http
       this.mBufferSize = DEFAULT_BUFFERSIZE;
       // The footer is counted from the start, so a request with no parts still has a ContentLength
       // equal to the footer size.
-      this.mFooter = mRequestEncoding.GetBytes(string.Format("\r\n--{0}--\r\n", this.mBoundary));
+      this.mFooter = mRequestEncoding.GetBytes(string.Format("--{0}--\r\n", this.mBoundary));
       this.mTotalLength = this.mFooter.Length;
       this.mCurrentLength = 0;
     }
@@ -206,8 +206,8 @@ namespace Dalbetec.Net.Http
       );
       FilePart filePart = new FilePart(key, file, header);
       mFiles.Add(filePart);
-      // Only the file size is counted now; the file itself is opened during WriteToStream.
-      mTotalLength += filePart.Size;
+      // Only the sizes are counted now; the file itself is opened during WriteToStream.
+      mTotalLength += filePart.Size + mRequestEncoding.GetBytes("\r\n").Length;
     }
 
 
@@ -242,6 +242,7 @@ namespace Dalbetec.Net.Http
     public void WriteToStream(Stream stream, IAsyncOperation<ProgressChangedEventArgs> asyncOperation)
     {
       StreamCopier streamCopier = new StreamCopier(mBufferSize);
+      byte[] lineBreak = mRequestEncoding.GetBytes("\r\n");
 
 
       StreamCopierAsyncOperation sronAsyncOperation = null;
@@ -266,6 +267,7 @@ namespace Dalbetec.Net.Http
           {
             return;
           }
+          stream.Write(lineBreak, 0, lineBreak.Length);
         }
       }
       // Rewind, because AddStringPart left the position at the end of the buffered data.

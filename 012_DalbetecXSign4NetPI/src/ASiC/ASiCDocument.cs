@@ -55,7 +55,7 @@ namespace Dalbetec.XSign4Net.ASiC
         /// </summary>
         public override int GetHashCode()
         {
-            if (mContainer.Disposed)
+            if (mContainer != null && mContainer.Disposed)
                 throw new ObjectDisposedException("Parent ASiCContainer object already disposed!");
 
             return mHandle.GetHashCode();
@@ -67,7 +67,7 @@ namespace Dalbetec.XSign4Net.ASiC
         /// </summary>
         public override bool Equals(object obj)
         {
-            if (mContainer.Disposed)
+            if (mContainer != null && mContainer.Disposed)
                 throw new ObjectDisposedException("Parent ASiCContainer object already disposed!");
 
             ASiCDocument that = obj as ASiCDocument;

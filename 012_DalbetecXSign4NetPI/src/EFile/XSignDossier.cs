@@ -556,10 +556,11 @@ namespace Dalbetec.XSign4Net.PI.EFile
 			UInt32 docHandle;
 			XSignResultCode res = 
 				 (XSignResultCode)XS_GetFirstDocumentHandle(mHandle, out docHandle);
-			// Only XS_NOT_ANY_DOCUMENTS ends the walk. The first call's result decides whether the
-			// list is empty, and every other code adds the handle just returned.
+			// XS_NOT_ANY_DOCUMENTS ends the walk normally. The first call's result decides whether
+			// the list is empty, any other error is raised, and success adds the handle just returned.
 			while (res != XSignResultCode.XS_NOT_ANY_DOCUMENTS)
 			{
+				ErrorCodeParser.ParseResult((UInt32)res);
 				result.Add(new XSignDocument(docHandle));
 				res = (XSignResultCode)XS_GetNextDocumentHandle(mHandle, out docHandle);
 			}

@@ -54,10 +54,11 @@ namespace Dalbetec.XSign4Net.Internal
         /// </summary>
         public void Dispose()
         {
-            // mBuffer.pBuffer is not reset to IntPtr.Zero after it is freed.
+            // mBuffer.pBuffer is reset to IntPtr.Zero after it is freed.
             if (mBuffer.pBuffer != IntPtr.Zero)
             {
                 Marshal.FreeHGlobal(mBuffer.pBuffer);
+                mBuffer.pBuffer = IntPtr.Zero;
             }
         }
 

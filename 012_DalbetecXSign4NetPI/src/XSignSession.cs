@@ -278,7 +278,9 @@ namespace Dalbetec.XSign4Net.PI
             {
                 if (mInitialized)
                 {
-                    ErrorCodeParser.ParseResult(XS_Finalize(IntPtr.Zero));
+                    uint finalizeResult = XS_Finalize(IntPtr.Zero);
+                    if (disposing)
+                        ErrorCodeParser.ParseResult(finalizeResult);
                     mInitialized = false;
                 }
                 mDisposed = true;
@@ -958,10 +960,10 @@ namespace Dalbetec.XSign4Net.PI
 
             if (certificate == null)
             {
-                SetIntPtrOption((uint) option, IntPtr.Zero);
+                ErrorCodeParser.ParseResult(SetIntPtrOption((uint) option, IntPtr.Zero));
                 return;
             }
-            SetIntPtrOption((uint) option, certificate.Handle);
+            ErrorCodeParser.ParseResult(SetIntPtrOption((uint) option, certificate.Handle));
         }
 
         private void SetCertificateOnUnix(XS_OPTION_ID option, X509Certificate2 certificate, SecureString password, 

@@ -88,6 +88,8 @@ namespace Security.Tests.Archives
             Assert.Equal(new byte[] { 0x0a, 0xff }, ack.ReferencedFileHash);
             Assert.True(ack.RetryNotice);
             Assert.False(ack.Positive);
+            // The notice is kept when the digest comes after it.
+            Assert.True(new HtmlAckParser().Parse(new FileInfo(WriteAck("e.html", "<meta message=\"Ismételt archiválási kérelem\"><meta name=\"digest\" algorithm=\"SHA256\" content=\"01\">"))).RetryNotice);
             Assert.Equal(AcknowledgementType.Html, ack.Type);
 
             var old = new HtmlAckParser().Parse(new FileInfo(WriteAck("b.html", "<meta es3mdtip=\"sha1\" es3md=\"AB01\">")));

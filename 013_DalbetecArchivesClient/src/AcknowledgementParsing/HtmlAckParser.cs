@@ -47,6 +47,7 @@ namespace Dalbetec.ArchivesClient.AcknowledgementParsing
             var foundMetaCount = 0;
             var algName = (string)null;
             var value = (byte[])null;
+            var metaRetryNotice = false;
 
 
             HtmlReader reader = new HtmlReader(data);
@@ -59,10 +60,9 @@ namespace Dalbetec.ArchivesClient.AcknowledgementParsing
                     //ha META tag:
                     if (reader.Text.ToLower() == "meta")
                     {
-                        // Each call resets retryNotice to false, so a hash META read after the
-                        // notice would clear it; the early return keeps it when the second tag is
-                        // the notice.
-                        switch (ParseMeta(reader, out algName, out value, out retryNotice))
+                        // Each call resets its retry flag to false, so the flag is read into a
+                        // separate local and retryNotice keeps it once a notice has been seen.
+                        switch (ParseMeta(reader, out algName, out value, out metaRetryNotice))
                         {
                             case MetaType.Unknown:
                                 break;
@@ -91,6 +91,7 @@ namespace Dalbetec.ArchivesClient.AcknowledgementParsing
                                 }
                                 break;
                             case MetaType.RetryNotice:
+                                retryNotice = metaRetryNotice;
                                 foundMetaCount++;
                                 if (foundMetaCount == META_COUNT)
                                 {

@@ -60,9 +60,8 @@ namespace Dalbetec.ArchivesClient.Mass
         {
             List<FileMeta> errorList = new List<FileMeta>();
             int numberOfFilesChecked = 0;
-            // A failed or thrown check does not stop the loop. A throw is only logged and is not
-            // added to errorList, so the returned list holds only files whose check returned
-            // false.
+            // A failed or thrown check does not stop the loop. A throw is logged and the file is
+            // added to errorList, like a file whose check returned false.
             foreach (FileMeta fileMeta in files)
             {
                 // Ha a művletet megszakították
@@ -81,6 +80,7 @@ namespace Dalbetec.ArchivesClient.Mass
                 catch (Exception e)
                 {
                     log.Error(String.Format("Error: CheckAFile(file.FileId={0})", fileMeta.FileId), e);
+                    errorList.Add(fileMeta);
                 }
                 finally
                 {

@@ -116,7 +116,7 @@ namespace Security.Tests.Archives
         public void ConfirmerConfirmsOnPositiveAcknowledgementsAndMarksErrorsOnNegativeOnes()
         {
             var fileManager = new FileManager(new FileInfo(Path.Combine(mDir, "filemeta.xml")), null, new DirectoryInfo(Path.Combine(mDir, "acks")), new FileNameGenerator());
-            var metas = new[] { "good.es3", "bad.es3", "mismatch.es3" }.Select(name =>
+            var metas = new[] { "good.es3", "bad.es3", "mismatch.es3", "retried.es3" }.Select(name =>
             {
                 var meta = fileManager.GetFileMeta(fileManager.Add(EArchivumTests.Write(mDir, name, name)).FileId);
                 meta.Status = FileStatus.Sent;
@@ -131,6 +131,8 @@ namespace Security.Tests.Archives
                 WriteAck("ack2.html", HtmlAck(Hex(metas[1]), false)),
                 WriteAck("ack3.et3", Hex(metas[2])),
                 WriteAck("ack4.et3", "00ff"),
+                // A retry notice whose file the archive check does not find.
+                WriteAck("ack5.html", HtmlAck(Hex(metas[3]), true)),
                 WriteAck("notes.txt", "not an acknowledgement"),
             };
             var html = new HtmlAckParser();
@@ -158,6 +160,7 @@ namespace Security.Tests.Archives
             Assert.Equal(FileStatus.Error, bad.Status);
             Assert.True(File.Exists(bad.AcknowledgementPath));
             Assert.Equal(FileStatus.Error, fileManager.GetFileMeta(metas[2].FileId).Status);
+            Assert.Equal(FileStatus.Error, fileManager.GetFileMeta(metas[3].FileId).Status);
         }
 
 

@@ -98,7 +98,7 @@ namespace Dalbetec.ArchivesClient.Mass
                         else
                         {
                             // The old comment is cleared here. It is saved only if the later
-                            // branch calls Save, which the retry path does not do.
+                            // branch calls Save, which the successful retry path does not do.
                             file.Comment = null;	//Regi komment torlese.
                             //A nyugtában hivatkozott dokumentum lehet Hiteles/Hiteltelen.
                             if (acknowledgement.RetryNotice)
@@ -187,6 +187,7 @@ namespace Dalbetec.ArchivesClient.Mass
                 log.Debug("File is not found in archives.");
                 // If check failed, file was not found anymore -> Error
                 file.Status = FileStatus.Error;
+                mDataAdapter.Save(file);
             }
         }
 

@@ -22,7 +22,7 @@ namespace Dalbetec.ArchivesClient.Mass
 
         /// <summary>
         /// Needs at least one hash; hashes are ordered by descending algorithm value, so the first
-        /// one, used for export and for GetHashCode, is the highest.
+        /// one, used for export, is the highest.
         /// </summary>
         public FileDownloadParameters(FileMeta fileMeta, string destinationPath)
         {
@@ -135,16 +135,12 @@ namespace Dalbetec.ArchivesClient.Mass
         }
 
         /// <summary>
-        /// Only the first hash is used, so two items that are Equal through another hash can get
-        /// different hash codes; an empty sequence makes Current invalid here.
+        /// Two items can be Equal through any one of their hashes, so a single shared hash code is
+        /// returned to keep Equal items together.
         /// </summary>
         public override int GetHashCode()
         {
-            using (IEnumerator<Hash> enumerator = mHashValues.GetEnumerator())
-            {
-                enumerator.MoveNext();
-                return enumerator.Current.GetHashCode();
-            }
+            return 0;
         }
     }
 }

@@ -123,11 +123,11 @@ namespace Dalbetec.eArchivum
                     log.DebugFormat("GetFiles: Status parameter: {0}", stat.ToString());
                 }
             }
-            // ConfirmedDate is read without a null check, so a row with a status in the list but
-            // no confirmation date can throw here.
+            // Rows with no confirmation date are skipped before ConfirmedDate is read.
             return from fm in mDataSet.FileMeta
                    where !fm.IsDeleted()
                    && status.Contains(fm.Status)
+                   && !fm.IsConfirmedDateNull()
                    && fm.ConfirmedDate.Date == date.Date
                    orderby Path.GetFileName(fm.Path)
                    select fm;

@@ -131,10 +131,12 @@ namespace Dalbetec.eArchivum.Winforms.Searching
 			InitializeComponent();
 			// Init
 			chbFromDate.Checked = false;
+			dtpFromDate.Enabled = chbFromDate.Checked;
 			// Both pickers start at the current time, so a freshly checked box offers today as the
 			// bound.
 			dtpFromDate.Value = DateTime.Now;
 			chbToDate.Checked = false;
+			dtpToDate.Enabled = chbToDate.Checked;
 			dtpToDate.Value = DateTime.Now;
 		}
 

@@ -25,7 +25,7 @@ namespace Dalbetec.eArchivum.Winforms.Settings
 
             // The value is written only when missing; an existing Debug setting is never reset on
             // open. This needs a writeable key, or the write fails.
-            if (Array.IndexOf(mRegistryKey.GetValueNames(), REG_KEY_DEBUG) < 0)
+            if (writeable && Array.IndexOf(mRegistryKey.GetValueNames(), REG_KEY_DEBUG) < 0)
             {
                 // ha nincs a debug elem akkor létrehozzuk 0-val
                 this.Debug = false;

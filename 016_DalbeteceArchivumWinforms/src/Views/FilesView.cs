@@ -203,7 +203,13 @@ namespace Dalbetec.eArchivum.Winforms.Views
                 // The active (focused) list must not leave with its page: Mono would then move the
                 // focus to the tab control while it still selects the removed page, and throw.
                 if (tabControl1.Contains(ActiveControl)) tabControl1.Focus();
+                TabPage[] oldPages = new TabPage[tabControl1.TabPages.Count];
+                ((System.Collections.ICollection)tabControl1.TabPages).CopyTo(oldPages, 0);
                 tabControl1.TabPages.Clear();
+                foreach (TabPage oldPage in oldPages)
+                {
+                    oldPage.Dispose();
+                }
                 // FilesPerPage must be positive before items arrive; with zero the loop index
                 // never advances. Example: 25 items at 10 per page give tabs "1 - 10", "11 - 20"
                 // and "21 - 25".

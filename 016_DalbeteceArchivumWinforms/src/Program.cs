@@ -345,18 +345,12 @@ namespace Dalbetec.eArchivum.Winforms
 
                     if (!certStoreVersionFile.Exists)
                     {
-                        // Deletes every file in the store, including a stale marker, before the
-                        // new marker is written.
+                        // Deletes every file in the store, including a stale marker. The new marker
+                        // is written after the copy, so a copy that fails is tried again next time.
                         foreach (FileInfo f in TrustedCertDir.GetFiles())
                         {
                             log.DebugFormat("Delete the old certificate store. file: {0}", f);
                             f.Delete();
-                        }
-
-                        using (StreamWriter w = new StreamWriter(certStoreVersionFile.FullName))
-                        {
-                            log.DebugFormat("Create new certificate store version file: {0} version={1}", certStoreVersionFile.FullName, AboutDialog.AssemblyVersion.ToString());
-                            w.WriteLine(AboutDialog.AssemblyVersion.ToString());
                         }
 
                         foreach (FileInfo f in INSTALLED_TRUSTED_CERT_DIR.GetFiles())
@@ -366,6 +360,12 @@ namespace Dalbetec.eArchivum.Winforms
                             // CopyTo without overwrite; this is safe here only because the folder
                             // was emptied just above.
                             f.CopyTo(newpath);
+                        }
+
+                        using (StreamWriter w = new StreamWriter(certStoreVersionFile.FullName))
+                        {
+                            log.DebugFormat("Create new certificate store version file: {0} version={1}", certStoreVersionFile.FullName, AboutDialog.AssemblyVersion.ToString());
+                            w.WriteLine(AboutDialog.AssemblyVersion.ToString());
                         }
                     }
 

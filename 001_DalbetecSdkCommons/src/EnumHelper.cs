@@ -41,9 +41,9 @@ namespace Dalbetec.Sdk.Commons
 
         public static string GetDescriptionAttribute(this Enum enumVal)
         {
-            // The member must carry a DescriptionAttribute: without one the lookup returns null
-            // and reading Description throws.
-            return EnumHelper.GetAttributeOfType<DescriptionAttribute>(enumVal).Description;
+            // A member without a DescriptionAttribute gives its name.
+            DescriptionAttribute attribute = EnumHelper.GetAttributeOfType<DescriptionAttribute>(enumVal);
+            return attribute != null ? attribute.Description : enumVal.ToString();
         }
 
         public static T GetValueFromDescription<T>(string description)

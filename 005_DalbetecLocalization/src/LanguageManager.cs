@@ -115,7 +115,8 @@ namespace Dalbetec.Localization
         /// </summary>
         static string GetDescriptionAttribute(this Enum enumVal)
         {
-            return enumVal.GetAttributeOfType<DescriptionAttribute>().Description;
+            DescriptionAttribute attribute = enumVal.GetAttributeOfType<DescriptionAttribute>();
+            return attribute != null ? attribute.Description : enumVal.ToString();
         }
 
         /// <summary>

@@ -250,7 +250,15 @@ namespace Dalbetec.eSzigno.Client
 					}
 					else
 					{
-						crt = new X509Certificate2(openFileDialog.FileName);
+						try
+						{
+							crt = new X509Certificate2(openFileDialog.FileName);
+						}
+						catch (CryptographicException ex)
+						{
+							MessageBox.Show(this, ex.Message, mCurrentTab.TabPage.Text + " " + mLoc.import, MessageBoxButtons.OK, MessageBoxIcon.Error);
+							return;
+						}
 					}
 
                     // A PFX without a private key cannot serve the personal tabs.

@@ -496,8 +496,8 @@ namespace Dalbetec.eSzigno.Client.FDoss
                 catch (Exception ex)
                 {
                     // sig is the signature that was being validated when the error occurred, or
-                    // the selected one.
-                    ExceptionHandler.HandleException(this, ExceptionHandler.OperationType.SignatureValidating, ex, sig.Title);
+                    // the selected one; none yet when the error came before the first.
+                    ExceptionHandler.HandleException(this, ExceptionHandler.OperationType.SignatureValidating, ex, sig != null ? sig.Title : "");
                 }
                 finally
                 {

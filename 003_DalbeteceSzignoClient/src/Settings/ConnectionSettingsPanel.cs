@@ -30,11 +30,13 @@ namespace Dalbetec.eSzigno.Client.Settings
                 // A stored timeout of 0 means no timeout: the box is cleared and the spinner shows
                 // 30 only as the value offered if the user turns it back on.
                 cbTimeOut.Checked = (conn.HTTPTimeOut != 0);
+                cbTimeOut_CheckedChanged(cbTimeOut, EventArgs.Empty);
                 nudHTTPTimeOut.Value = cbTimeOut.Checked ? conn.HTTPTimeOut : 30;
 
                 // Proxy fields are loaded even when the proxy is off, so they show whatever was
                 // last saved.
                 cbHTTPUseProxy.Checked = conn.HTTPUseProxy;
+                cbHTTPUseProxy_CheckedChanged(cbHTTPUseProxy, EventArgs.Empty);
                 tbHTTPProxy.Text = conn.HTTPProxy;
                 tbHTTPProxyPort.Text = conn.HTTPProxyPort.ToString();
                 cbHTTPBypassProxyForLan.Checked = conn.HTTPBypassProxyForLan;

@@ -131,6 +131,7 @@ namespace Dalbetec.eSzigno.Client.Settings {
                 chbLogging.Checked = settings.Logging;
 
                 cbWorkDir.Checked = false;
+                cbWorkDir_CheckedChanged( cbWorkDir, EventArgs.Empty );
                 // The box is checked only if the stored folder still exists.
                 if ( !String.IsNullOrEmpty( settings.WorkDir ) && Directory.Exists( settings.WorkDir ) ) {
                     cbWorkDir.Checked = true;

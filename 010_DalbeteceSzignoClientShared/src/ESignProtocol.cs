@@ -77,7 +77,10 @@ namespace Dalbetec.eSzigno.Client.Shared
             ESign.XSignStartSession(mURLList[START_URL], docList, out mSessionParams, out qrCode);
             using (MemoryStream qrStream = new MemoryStream(qrCode))
             {
-                res = new Bitmap(qrStream);
+                using (Bitmap source = new Bitmap(qrStream))
+                {
+                    res = new Bitmap(source);
+                }
             }
 
             // Set only after the QR code is decoded, so a failure leaves INITIALIZED and the

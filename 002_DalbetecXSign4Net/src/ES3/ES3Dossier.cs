@@ -442,8 +442,8 @@ namespace Dalbetec.XSign4Net.ES3
 		/// <returns></returns>
 		public IList<ES3Document> GetDocuments()
 		{
-			// Walks the engine's document cursor, and only XS_ERR_NO_MORE ends the loop. A dossier
-			// whose first call already answers XS_ERR_NO_MORE gives an empty list. Each call
+			// Walks the engine's document cursor; XS_ERR_NO_MORE ends the loop and any other error
+			// is raised. A dossier whose first call already answers XS_ERR_NO_MORE gives an empty list. Each call
 			// builds new ES3Document wrappers; none are cached.
 			if (mDisposed) throw new ObjectDisposedException("EDossier");
 			var resultDocs = new List<ES3Document>();
@@ -452,6 +452,7 @@ namespace Dalbetec.XSign4Net.ES3
 			var result = XS_GetFirstDocumentHandle(mHandle, out docHandle);
 			while (result != (UInt32)FunctionResults.XSR_END_OF_ITERATION)
 			{
+				ErrorCodeParser.ParseResult(result);
 				resultDocs.Add(new ES3Document(docHandle, mSession));
 				result = XS_GetNextDocumentHandle(mHandle, out docHandle);
 			}

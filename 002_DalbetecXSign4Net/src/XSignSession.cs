@@ -323,8 +323,8 @@ namespace Dalbetec.XSign4Net
         }
 
         /// <summary>
-        /// Shared by Dispose and the finalizer. The disposing flag is not used, so both paths do
-        /// the same work.
+        /// Shared by Dispose and the finalizer. Both do the same work; only Dispose raises an
+        /// engine error, as an exception on the finalizer thread would end the process.
         /// </summary>
         private void DisposePrivate(bool disposing)
         {
@@ -336,10 +336,12 @@ namespace Dalbetec.XSign4Net
                     // constructed but never initialized just marks itself disposed.
                     if (mInitialized)
                     {
-                        // If the engine reports an error here, ParseResult throws before mDisposed
-                        // is set. The finally block still frees the instance slot, and a later
-                        // call would try XS_Finalize again.
-                        ErrorCodeParser.ParseResult((long)XS_Finalize(IntPtr.Zero));
+                        // If the engine reports an error to Dispose, ParseResult throws before
+                        // mDisposed is set. The finally block still frees the instance slot, and a
+                        // later call would try XS_Finalize again.
+                        uint finalizeResult = XS_Finalize(IntPtr.Zero);
+                        if (disposing)
+                            ErrorCodeParser.ParseResult((long)finalizeResult);
                         mInitialized = false;
                     }
 
@@ -1624,14 +1626,14 @@ namespace Dalbetec.XSign4Net
                 throw new ObjectDisposedException("XSignSession");
             }
             // A null certificate is sent as a null pointer, which the Windows setters above use to
-            // clear the option. Neither branch checks the returned status.
+            // clear the option.
             if (null == certificate)
             {
-                SetIntPtrOption((uint)option, IntPtr.Zero);
+                ErrorCodeParser.ParseResult((long)SetIntPtrOption((uint)option, IntPtr.Zero));
             }
             else
             {
-                SetIntPtrOption((uint)option, certificate.Handle);
+                ErrorCodeParser.ParseResult((long)SetIntPtrOption((uint)option, certificate.Handle));
             }
         }
 

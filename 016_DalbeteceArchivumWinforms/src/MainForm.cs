@@ -759,7 +759,7 @@ namespace Dalbetec.eArchivum.Winforms
                 // child node per day. For example, three files confirmed at different hours on the
                 // same day give one node with a count of 3.
                 foreach (var countByDate
-                    in allFiles.Where(fm => fm.Status == FileStatus.Archived || fm.Status == FileStatus.Confirmed)
+                    in allFiles.Where(fm => (fm.Status == FileStatus.Archived || fm.Status == FileStatus.Confirmed) && !fm.IsConfirmedDateNull())
                     .GroupBy(fm => fm.ConfirmedDate.Date).Select(fmg => new { Date = fmg.Key, Count = fmg.Count() }).OrderBy(fmg => fmg.Date))
                 {
                     mEmptyNodes.Remove(countByDate.Date);

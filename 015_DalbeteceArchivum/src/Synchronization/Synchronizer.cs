@@ -131,7 +131,7 @@ namespace Dalbetec.eArchivum.Synchronization
             log.Debug("Begin reading Confirmed and Archived file data from local filerepository data.");
             //A kovetkezo datum alapjan kerdezi le a lokalis taroloban levo adatokat:
             //include : from <= confirmed_date <= to
-            foreach (DSFileMeta.FileMetaRow file in mFileManager.GetFiles(FileStatus.Archived, FileStatus.Confirmed).Where(fm => from <= fm.ConfirmedDate && fm.ConfirmedDate <= to))
+            foreach (DSFileMeta.FileMetaRow file in mFileManager.GetFiles(FileStatus.Archived, FileStatus.Confirmed).Where(fm => !fm.IsConfirmedDateNull() && from <= fm.ConfirmedDate && fm.ConfirmedDate <= to))
             {
                 //Ha nem az aktualis feldolgozas kron belul volt visszaigazolva, akkor nem vonatkozik ra
                 if (!filesInCatalog.Contains(file))

@@ -24,7 +24,7 @@ namespace Security.Tests.EArchiveClient
         public class Launcher : IDisposable
         {
             public readonly string Folder = Path.Combine(Path.GetTempPath(), "eArchivumTests-" + Guid.NewGuid().ToString("N"));
-            public readonly string ProgramDir = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "016_DalbeteceArchivumWinforms", "bin", "Debug"));
+            public readonly string ProgramDir = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "Dalbetec.eArchivum.Winforms", "bin", "Debug"));
             public readonly string Exe;
 
             // Reports the main window's title and folders, closes it; reports and closes any other

@@ -215,7 +215,7 @@ namespace Security.Tests.EArchiveJobs
             string oldTempDir = Environment.GetEnvironmentVariable("TMPDIR");
             Directory.CreateDirectory(Path.Combine(Dir, "tmp"));
             Environment.SetEnvironmentVariable("TMPDIR", Path.Combine(Dir, "tmp"));
-            Environment.CurrentDirectory = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "016_DalbeteceArchivumWinforms", "bin", "Debug"));
+            Environment.CurrentDirectory = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "Dalbetec.eArchivum.Winforms", "bin", "Debug"));
             ui.Start();
             bool ended = ui.Join(TimeSpan.FromMinutes(3));
             Environment.CurrentDirectory = oldDirectory;

@@ -182,16 +182,16 @@ namespace Dalbetec.Sdk.Commons
         /// </summary>
         public static string CalculateExtension(string candidateExtension, bool withPoint)
         {
-            string threshold = CalculateExtension(candidateExtension);
+            string extension = CalculateExtension(candidateExtension);
             // ".pdf" becomes "pdf" and "." becomes "". Empty input stays empty.
-            if(withPoint || string.IsNullOrEmpty(threshold))
+            if(withPoint || string.IsNullOrEmpty(extension))
             {
-                return threshold;
+                return extension;
             }
             else
             {
-                int lastDotIndex = threshold.LastIndexOf('.');
-                return threshold.Substring(lastDotIndex + 1);
+                int lastDotIndex = extension.LastIndexOf('.');
+                return extension.Substring(lastDotIndex + 1);
             }
 
             

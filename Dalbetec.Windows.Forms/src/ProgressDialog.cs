@@ -114,13 +114,13 @@ namespace Dalbetec.Windows.Forms
                 dlg.Text = title;
                 dlg.WorkParams = workParams;
                 dlg.Cancelable = cancelable;
-                DialogResult result1 = dlg.ShowDialog(owner);
+                DialogResult dialogResult = dlg.ShowDialog(owner);
                 //kivételek továbbdobása
                 if (dlg.Error != null) { throw dlg.Error; }
 
                 // Stays default(TResult) unless the completion handler stored a value.
                 result = dlg.Result;
-                return result1;
+                return dialogResult;
             }
         }
 

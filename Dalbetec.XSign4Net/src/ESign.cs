@@ -363,8 +363,8 @@ namespace Dalbetec.XSign4Net
 			// return are inside the using.
 			using (XSignString path = new XSignString(sCertPath))
 			{
-				XS_IO_DATA user = new XS_IO_DATA (path);
-				return XSignGetSignedHashesImpl(sSessionJSON, pollOptions, sUnsignedHashURL, sSignedHashURL, user, unsignedHashes, usePKCS7);
+				XS_IO_DATA cert = new XS_IO_DATA (path);
+				return XSignGetSignedHashesImpl(sSessionJSON, pollOptions, sUnsignedHashURL, sSignedHashURL, cert, unsignedHashes, usePKCS7);
 			}
 		}
 		

@@ -90,8 +90,8 @@ namespace Dalbetec.XSign4Net
 
 				// The lookup uses the Windows MIME database. An unknown or null MIME type gives an
 				// empty string, which is cached too, so the registry is read only once.
-				RegistryKey mimeType  = Registry.ClassesRoot.OpenSubKey("MIME\\Database\\Content Type\\" + mMIMEType, false);
-				object extension = mimeType?.GetValue("Extension");
+				RegistryKey mimeTypeKey = Registry.ClassesRoot.OpenSubKey("MIME\\Database\\Content Type\\" + mMIMEType, false);
+				object extension = mimeTypeKey?.GetValue("Extension");
 			    mExtension = extension != null ? extension.ToString() : string.Empty;
 				return mExtension; 
 			}

@@ -841,8 +841,7 @@ namespace Dalbetec.XSign4Net
 
             // The engine takes booleans for this option as a single byte, 1 or 0. The status this
             // call returns is not checked.
-            Byte x = System.Convert.ToByte(useAIA ? 1 : 0);
-            SetByteOption((uint)XS_OPTION_ID.XSO_USE_AIA_FOR_OCSP, x);
+            SetByteOption((uint)XS_OPTION_ID.XSO_USE_AIA_FOR_OCSP, System.Convert.ToByte(useAIA ? 1 : 0));
         }
 
         /// <summary>
@@ -943,15 +942,14 @@ namespace Dalbetec.XSign4Net
                 // With no subscriber the message is not decoded at all, and 0 is returned.
                 if (StatusMessage != null)
                 {
-                    string aux = XSignString.GetString(pMessage);
-                    StatusMessage(aux);
+                    StatusMessage(XSignString.GetString(pMessage));
                 }
 
                 return 0;
             }
             catch (ActionCancelledException)
             {
-                return 9;
+                return (uint)FunctionResults.XSR_ACTION_CANCELLED;
             }
             catch
             {
@@ -1267,8 +1265,7 @@ namespace Dalbetec.XSign4Net
                 throw new ObjectDisposedException("XSignSession");
             }
 
-            Byte x = System.Convert.ToByte(curl ? 1 : 0);
-            SetByteOption((uint)XS_OPTION_ID.XSO_ENABLE_CURL_DEBUG, x);
+            SetByteOption((uint)XS_OPTION_ID.XSO_ENABLE_CURL_DEBUG, System.Convert.ToByte(curl ? 1 : 0));
         }
 
         /// <summary>
@@ -1282,8 +1279,7 @@ namespace Dalbetec.XSign4Net
                 throw new ObjectDisposedException("XSignSession");
             }
 
-            Byte x = System.Convert.ToByte(listInformation ? 1 : 0);
-            SetByteOption((uint)XS_OPTION_ID.XSO_LIST_PSD2_INFORMATION, x);
+            SetByteOption((uint)XS_OPTION_ID.XSO_LIST_PSD2_INFORMATION, System.Convert.ToByte(listInformation ? 1 : 0));
         }
         /// <summary>
         /// Creates new namespace-ed elements
@@ -1300,17 +1296,17 @@ namespace Dalbetec.XSign4Net
             // Both strings are created before try. If the second constructor throws, the first is
             // not disposed.
             XSignString customNamespaceString = new XSignString(customNamespace);
-            XSignString customSchemaLocationtring = new XSignString(customSchemaLocation);
+            XSignString customSchemaLocationString = new XSignString(customSchemaLocation);
 
             try
             {
-                XS_CUSTOM_NAMESPACE_DATA namespaceStruct = new XS_CUSTOM_NAMESPACE_DATA(customNamespaceString, customSchemaLocationtring);
+                XS_CUSTOM_NAMESPACE_DATA namespaceStruct = new XS_CUSTOM_NAMESPACE_DATA(customNamespaceString, customSchemaLocationString);
                 SetStructOption(XS_OPTION_ID.XSO_CUSTOM_NAMESPACE, namespaceStruct);
             }
             finally
             {
                 customNamespaceString.Dispose();
-                customSchemaLocationtring.Dispose();
+                customSchemaLocationString.Dispose();
             }
         }
 

@@ -236,21 +236,21 @@ namespace Dalbetec.eArchivum.Winforms
             mFileMetaView.ItemMouseMove += FileViews_ItemMouseMove;
             mFileMetaView.ItemContextMenu = ctxMenuFile;
 
-            var colH1 = new ColumnHeader();
-            colH1.Text = "Név";
-            colH1.Width = 160;
-            mFileMetaView.Columns.Add(colH1);
+            var nameColumn = new ColumnHeader();
+            nameColumn.Text = "Név";
+            nameColumn.Width = 160;
+            mFileMetaView.Columns.Add(nameColumn);
 
-            var colH2 = new ColumnHeader();
-            colH2.Text = "Méret";
-            colH2.TextAlign = HorizontalAlignment.Right;
-            colH2.Width = 100;
-            mFileMetaView.Columns.Add(colH2);
+            var sizeColumn = new ColumnHeader();
+            sizeColumn.Text = "Méret";
+            sizeColumn.TextAlign = HorizontalAlignment.Right;
+            sizeColumn.Width = 100;
+            mFileMetaView.Columns.Add(sizeColumn);
 
-            var colH3 = new ColumnHeader();
-            colH3.Text = "Státusz";
-            colH3.Width = 300;
-            mFileMetaView.Columns.Add(colH3);
+            var statusColumn = new ColumnHeader();
+            statusColumn.Text = "Státusz";
+            statusColumn.Width = 300;
+            mFileMetaView.Columns.Add(statusColumn);
 
 
             mFileInfoModel = new FileListModel<FileInfo>(new FileInfo2ListView(mFileSizeConverter));
@@ -263,12 +263,12 @@ namespace Dalbetec.eArchivum.Winforms
 
             mFileInfoView.ContextMenuStrip = ctxMenuResultFile;
 
-            mFileInfoView.Columns.Add(colH1.Clone() as ColumnHeader);
-            mFileInfoView.Columns.Add(colH2.Clone() as ColumnHeader);
+            mFileInfoView.Columns.Add(nameColumn.Clone() as ColumnHeader);
+            mFileInfoView.Columns.Add(sizeColumn.Clone() as ColumnHeader);
 
-            var col = colH3.Clone() as ColumnHeader;
-            col.Text = "Teljes elérési út";
-            mFileInfoView.Columns.Add(col);
+            var pathColumn = statusColumn.Clone() as ColumnHeader;
+            pathColumn.Text = "Teljes elérési út";
+            mFileInfoView.Columns.Add(pathColumn);
 
             mSendableNode = new TreeNodeEx("Küldésre vár", 0, 0);
             mSentNode = new TreeNodeEx("Elküldött", 1, 1);
@@ -533,10 +533,10 @@ namespace Dalbetec.eArchivum.Winforms
                 else
                 {
                     aSearchResultNode.Text = @"Eredmény";
-                    var resultList = aSearchResultNode.Tag as SearchResult;
-                    if (resultList != null)
+                    var searchResult = aSearchResultNode.Tag as SearchResult;
+                    if (searchResult != null)
                     {
-                        resultList.Valid = false;
+                        searchResult.Valid = false;
                     }
                 }
             }
@@ -1768,7 +1768,7 @@ namespace Dalbetec.eArchivum.Winforms
             log.DebugFormat("Get filename for saving. offeredPath={0} offeredFileName={1}", offeredPath, offeredFileName);
             using (var saveFileDialog = new SaveFileDialog())
             {
-                DSFileMeta.FileMetaRow exists;
+                DSFileMeta.FileMetaRow existingFile;
                 do
                 {
                     saveFileDialog.FileName = Path.Combine(offeredPath, offeredFileName);
@@ -1778,15 +1778,15 @@ namespace Dalbetec.eArchivum.Winforms
                         log.DebugFormat("SaveFile: Cancelled, returning null.");
                         return null;
                     }
-                    exists = mFileManager.GetFile(saveFileDialog.FileName);
-                    if (exists != null)
+                    existingFile = mFileManager.GetFile(saveFileDialog.FileName);
+                    if (existingFile != null)
                     {
                         log.DebugFormat("Selected file path and name exists in local repository: {0} = {1}",
-                            exists.Path, saveFileDialog.FileName);
+                            existingFile.Path, saveFileDialog.FileName);
                         MessageBox.Show(this, "A kiválasztott elérési út és fájlnév megegyezik egy már a nyilvántartásba is szereplő fájl nevével! Kérem, válasszon másik fájl nevet.",
                             "Fájl mentése", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                     }
-                } while (exists != null);
+                } while (existingFile != null);
                 return saveFileDialog.FileName;
             }
         }

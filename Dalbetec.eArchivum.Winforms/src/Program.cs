@@ -378,23 +378,23 @@ namespace Dalbetec.eArchivum.Winforms
 
                     log.Debug(@"Load local repository data.");
                     FileManager repo = null;
-                    FileNameGenerator genFileName = new FileNameGenerator();
+                    FileNameGenerator fileNameGenerator = new FileNameGenerator();
 
                     using (Pop3ServerRegistryKeys root =
                             new Pop3ServerRegistryKeys(false, System.Security.Cryptography.DataProtectionScope.CurrentUser))
                     {
-                        DirectoryInfo m_AcknowledgementDestinationDir = null;
+                        DirectoryInfo acknowledgementDestinationDir = null;
 
                         // An empty registry value leaves the destination null, and FileManager
                         // receives null.
                         if (!string.IsNullOrEmpty(root.AcknowledgementDestinationDirectory))
                         {
-                            m_AcknowledgementDestinationDir = new DirectoryInfo(root.AcknowledgementDestinationDirectory);
+                            acknowledgementDestinationDir = new DirectoryInfo(root.AcknowledgementDestinationDirectory);
                         }
 
                         try
                         {
-                            repo = new FileManager(DEFAULT_DATAFILE_PATH, DEFAULT_BACKUPFILE_PATH, m_AcknowledgementDestinationDir, genFileName);
+                            repo = new FileManager(DEFAULT_DATAFILE_PATH, DEFAULT_BACKUPFILE_PATH, acknowledgementDestinationDir, fileNameGenerator);
                         }
                         catch (XmlException ex)
                         {
@@ -404,7 +404,7 @@ namespace Dalbetec.eArchivum.Winforms
                             {
                                 log.InfoFormat("Trying to restore from last backup: {0}", DEFAULT_BACKUPFILE_PATH);
                                 DEFAULT_BACKUPFILE_PATH.CopyTo(DEFAULT_DATAFILE_PATH.FullName, true);
-                                repo = new FileManager(DEFAULT_DATAFILE_PATH, DEFAULT_BACKUPFILE_PATH, m_AcknowledgementDestinationDir, genFileName);
+                                repo = new FileManager(DEFAULT_DATAFILE_PATH, DEFAULT_BACKUPFILE_PATH, acknowledgementDestinationDir, fileNameGenerator);
                             }
                             else
                             {
@@ -490,9 +490,9 @@ namespace Dalbetec.eArchivum.Winforms
                     }
 
                     // Both the raw session and this wrapper are passed to MainForm.
-                    XSign xsign = new XSign(xSign, WorkDirectory);
+                    XSign archivesXSign = new XSign(xSign, WorkDirectory);
                     log.Debug("Let's start UI.");
-                    Application.Run(new MainForm(xSign, xsign, repo, tempMgr, fileCollector, genFileName));
+                    Application.Run(new MainForm(xSign, archivesXSign, repo, tempMgr, fileCollector, fileNameGenerator));
                 }
             }
             catch (Dalbetec.XSign4Net.NotRegisteredException e)

@@ -11,8 +11,7 @@ namespace Dalbetec.eArchivum
 
         public DateTime GetNextRun()
         {
-            DateTime now = DateTime.Now;
-            return GetNextRun(now);
+            return GetNextRun(DateTime.Now);
         }
 
         public DateTime GetNextRun(DateTime now)
@@ -30,8 +29,8 @@ namespace Dalbetec.eArchivum
             }
             else if (this.Frequency == ScheduleFrequency.Weekly)
             {
-                int d1 = (int)this.Day;
-                int d = (int)now.DayOfWeek;
+                int scheduledDay = (int)this.Day;
+                int currentDay = (int)now.DayOfWeek;
                 if (this.Day == now.DayOfWeek)
                 {
                     if (now.TimeOfDay > this.Time)
@@ -40,8 +39,8 @@ namespace Dalbetec.eArchivum
                 }
                 // Example: Day = Monday (1) and now is Friday (5): diff is 4, and 7 - 4 = 3 days
                 // later gives the next Monday.
-                int diff = Math.Abs(d1 - d);
-                if (d < d1)
+                int diff = Math.Abs(scheduledDay - currentDay);
+                if (currentDay < scheduledDay)
                     return today.AddDays(diff);
                 return today.AddDays(7 - diff);
             }

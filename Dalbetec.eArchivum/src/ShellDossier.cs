@@ -75,20 +75,20 @@ namespace Dalbetec.eArchivum {
         public byte[] ComputeContentHash() {
             // The per-file SHA1 digests, not the raw file bytes, are concatenated, so the result
             // is a hash of hashes and depends on the order of mContent.
-            List<byte> ms = new List<byte>();
+            List<byte> concatenatedHashes = new List<byte>();
             byte[] hash;
 
             //implementation detail: SHA1 minden esetben az ES3 keszitesnel
             foreach (var item in mContent) {
                 byte[] itemHash = item.Hash(HashAlgorithms.SHA1);
                 log.DebugFormat("Content SHA1 hash: {0}", ConvertEx.ByteArrayToHexString(itemHash));
-                ms.AddRange(itemHash);
+                concatenatedHashes.AddRange(itemHash);
             }
 
             // SHA1 is fixed here regardless of any other algorithm setting, so the value stays
             // comparable with the ES3 content hash.
             HashAlgorithm hashAlg = HashAlgorithmFactory.CreateHashAlgorithm(HashAlgorithms.SHA1);
-            hash = hashAlg.ComputeHash(ms.ToArray());
+            hash = hashAlg.ComputeHash(concatenatedHashes.ToArray());
             log.DebugFormat("All Content SHA1 hash: {0}", ConvertEx.ByteArrayToHexString(hash));
 
             return hash;
@@ -120,12 +120,12 @@ namespace Dalbetec.eArchivum {
 
                     log.Debug("Dossier metadata létrehozása");
 
-                    IDictionary<string, MetaDataValue> mq = new Dictionary<string, MetaDataValue>();
+                    IDictionary<string, MetaDataValue> metaData = new Dictionary<string, MetaDataValue>();
                     // The whole dossier metadata goes in as one XML value under the "Metadata"
                     // key; SearchParameters.Match reads it back by the same key.
-                    mq.Add("Metadata", new MetaDataValue { DisplayName = null, Value = mDossierMetaData.BuildArchivesMeta() });
+                    metaData.Add("Metadata", new MetaDataValue { DisplayName = null, Value = mDossierMetaData.BuildArchivesMeta() });
 
-                    es3Dossier.MetaData = mq;
+                    es3Dossier.MetaData = metaData;
 
                     //Dokumentumok beillesztese
                     foreach (FileInfo item in mContent) {

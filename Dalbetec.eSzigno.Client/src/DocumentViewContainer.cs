@@ -212,22 +212,22 @@ namespace Dalbetec.eSzigno.Client {
             mFileIconCache16x16.LoadIcon(view.Info.IconKey); // forcing target icon load
 
             string title = "";
-            string pathStr = "";
-            var vi_tl = view.Info.Title;
+            string titleSoFar = "";
+            var viewTitle = view.Info.Title;
             // Keeps the title only up to the last '#': at each '#' the title becomes everything
             // read so far. "a#b#c" gives "a#b". A title with no '#' stays empty here and falls
             // back to the whole string below.
-            foreach (char chr in vi_tl) {
+            foreach (char chr in viewTitle) {
                 if (chr == '#')
-                    title = pathStr;
-                pathStr += chr.ToString();
+                    title = titleSoFar;
+                titleSoFar += chr.ToString();
             }
             // A title ending in '#' would lose that trailing character, so it is added back.
             // "a#b#" gives "a#b#".
             if (view.Info.Title.EndsWith("#"))
                 title += "#";
             if (title.Length == 0)
-                title = pathStr;
+                title = titleSoFar;
             var f = view.Info.File;
             mTabs.AddView(title, f != null ? f.FullName : null, view, true);
 
@@ -349,16 +349,14 @@ namespace Dalbetec.eSzigno.Client {
             if (documentType == null) {
                 return;
             }
-            var iDT = documentType;
-            var iDS = documentSchema;
 
             // handle the global start if this is a global schema
             Dictionary<string, MetaDataValue> isdocMetaDatas = new Dictionary<string, MetaDataValue>();
             MetaDataEventArgs metadataArgs = new MetaDataEventArgs(false, false, string.Empty, isdocMetaDatas, MetaDataEventArgs.OType.dossier, "");
-            if (iDS != null) {
+            if (documentSchema != null) {
                 // The schema can gather metadata first and cancel the creation. The same
                 // metadataArgs are then passed to the view.
-                iDS.CreateDocument(this, metadataArgs);
+                documentSchema.CreateDocument(this, metadataArgs);
                 if (metadataArgs.Cancel) {
                     return;
                 }
@@ -367,7 +365,7 @@ namespace Dalbetec.eSzigno.Client {
 
             // handle the new request
             IView view = null;
-            switch (iDT.FileType) {
+            switch (documentType.FileType) {
                 case FileTypes.EFile:
                     view = new EFileSchemaContainer(this, XSignSession, mFileIconCache16x16, FileIconCache32x32, null, metadataArgs);
                     Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.ES3_New);
@@ -416,11 +414,11 @@ namespace Dalbetec.eSzigno.Client {
                     MassPDFSigner.Sign(Application.OpenForms["MainForm"], XSignSession, this);
                     return;
                 default: // DocumentTypes.XAdES
-                    IEFileSchema eFileView = null;
+                    IEFileSchema eFileSchema = null;
                     // Without a schema the container is created with a null schema view.
                     if (documentSchema != null)
-                        eFileView = SchemaLoader.EFileSchemas[iDS.SchemaInfo];
-                    view = new EFileSchemaContainer(this, XSignSession, mFileIconCache16x16, FileIconCache32x32, eFileView, metadataArgs);
+                        eFileSchema = SchemaLoader.EFileSchemas[documentSchema.SchemaInfo];
+                    view = new EFileSchemaContainer(this, XSignSession, mFileIconCache16x16, FileIconCache32x32, eFileSchema, metadataArgs);
                     Shared.Statistic.IncrementCounter(Shared.Statistic.CounterName.ES3_New);
                     break;
             }
@@ -730,8 +728,7 @@ namespace Dalbetec.eSzigno.Client {
                 dlg.Multiselect = true;
                 if (dlg.ShowDialog(Application.OpenForms["MainForm"]) == DialogResult.OK) {
                     foreach (string fileName in dlg.FileNames) {
-                        var info = new FileInfo(fileName);
-                        OpenFile(info);
+                        OpenFile(new FileInfo(fileName));
                     }
                 }
             }
@@ -765,8 +762,8 @@ namespace Dalbetec.eSzigno.Client {
         private void SaveFileAs(IView view, ref bool cancel) {
             using (SaveFileDialog dlg = new SaveFileDialog()) {
                 dlg.Filter = view.Info.DocumentType.FileFilter;
-                var n = (view.FirstDocumentsTitle != null && view.FirstDocumentsTitle.Length > 0) ? view.FirstDocumentsTitle : view.Info.Title;
-                dlg.FileName = Path.GetFileNameWithoutExtension(n);
+                var suggestedName = (view.FirstDocumentsTitle != null && view.FirstDocumentsTitle.Length > 0) ? view.FirstDocumentsTitle : view.Info.Title;
+                dlg.FileName = Path.GetFileNameWithoutExtension(suggestedName);
                 while (true) {
                     if (dlg.ShowDialog(Application.OpenForms["MainForm"]) != DialogResult.OK) {
                         cancel = true;
@@ -784,13 +781,13 @@ namespace Dalbetec.eSzigno.Client {
                         MessageBoxButtons.OK);
                 }
                 var newFile = new FileInfo(dlg.FileName);
-                var eskiFile = view.Info.File;
+                var oldFile = view.Info.File;
                 SaveFile(view, newFile);
-                mTabs.SetTitleAndPathOfView(newFile, eskiFile, view);
+                mTabs.SetTitleAndPathOfView(newFile, oldFile, view);
                 // After Save As, the autosave backup the view came from is deleted, since the
                 // document now has a real file.
-                if (eskiFile != null && Folders.BackupDirectory.FullName == eskiFile.DirectoryName)
-                    eskiFile.Delete();
+                if (oldFile != null && Folders.BackupDirectory.FullName == oldFile.DirectoryName)
+                    oldFile.Delete();
                 RecentFileList.Instance.PushMRU(newFile.FullName);
                 UpdateMRUList();
             }

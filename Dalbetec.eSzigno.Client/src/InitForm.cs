@@ -73,12 +73,12 @@ namespace Dalbetec.eSzigno.Client
 			versionLabel.Text = "e-Szignó v" + AboutDialog.AssemblyVersion.ToString();
 			mWorker = new AsyncWorker<object, ProgressChangedArgsEx, XSignSession>((object o, IAsyncOperation<ProgressChangedArgsEx> asyncOperation) => {
 				// Read once, so the locale and the schema decision always agree.
-				Language c = LanguageManager.CurrentLanguage;
+				Language language = LanguageManager.CurrentLanguage;
 				asyncOperation.PostProgressChanged(new ProgressChangedArgsEx(mLoc.xsign_init, 0, ProgressLength.Known));
 				XSignSession result = Program.CreateXSignSession();
 				new InitializationSettings();
 				result.SetListPSD2Information(listInformation: true);
-				switch (c)
+				switch (language)
 				{
 				case Language.HUN:
 					result.SetLocale(Locale.XS_HUN);
@@ -93,7 +93,7 @@ namespace Dalbetec.eSzigno.Client
 				// Keeps the splash open for at least 1.5 s beyond the session setup.
 				Thread.Sleep(1500);
 				asyncOperation.PostProgressChanged(new ProgressChangedArgsEx(mLoc.xsign_init_completed, 0, ProgressLength.Known));
-				if (c == Language.HUN)
+				if (language == Language.HUN)
 				{
 					// Only Hungarian users get schemas loaded; other languages return the session
 					// without them.

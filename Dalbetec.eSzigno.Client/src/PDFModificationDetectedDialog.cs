@@ -44,7 +44,7 @@ namespace Dalbetec.eSzigno.Client
 
 			// Icon.FromHandle wraps the shell's icon handle, and ToBitmap turns it into an Image
 			// the PictureBox can draw.
-			pbWarning.Image = (Image) System.Drawing.Icon.FromHandle(sii.hIcon).ToBitmap();
+			pbWarning.Image = System.Drawing.Icon.FromHandle(sii.hIcon).ToBitmap();
 			pbWarning.SizeMode = PictureBoxSizeMode.CenterImage;
 
 		}

@@ -85,10 +85,10 @@ namespace Dalbetec.eSzigno.Client
         {
             // The new file goes into the current add row, which is the last row. A fresh add row
             // is then appended below it.
-            Int32 selectedrowindex = SigFilesDialogDataGrid.Rows.Count;
+            Int32 rowCount = SigFilesDialogDataGrid.Rows.Count;
 
-            SigFilesDialogDataGrid[0, selectedrowindex - 1].Value = GetRelativePath(url, this.workdirBox.Text);
-            SigFilesDialogDataGrid[1, selectedrowindex - 1].Value = trashImage;
+            SigFilesDialogDataGrid[0, rowCount - 1].Value = GetRelativePath(url, this.workdirBox.Text);
+            SigFilesDialogDataGrid[1, rowCount - 1].Value = trashImage;
             SigFilesDialogDataGrid.Rows.Add("", plusImage);
 
             this.btnOk.Enabled = true;

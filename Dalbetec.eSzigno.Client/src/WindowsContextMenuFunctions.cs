@@ -202,23 +202,23 @@ namespace Dalbetec.eSzigno.Client
 				try {
 					SignProperties signProperties;
 					SignatureComment signatureComment;
-					using(SignPropertiesDialog x = new SignPropertiesDialog()) {
-						x.LoadingSignProperties += LoadingSignProperties;
-						x.SavingSignProperties += SavingSignProperties;
+					using(SignPropertiesDialog dialog = new SignPropertiesDialog()) {
+						dialog.LoadingSignProperties += LoadingSignProperties;
+						dialog.SavingSignProperties += SavingSignProperties;
 
-						x.CommentEnabled = true;
+						dialog.CommentEnabled = true;
 
 						if(IsAck(dossier)) {
 							var ver = new AdvancedSettings(false).AcknowledgementVersion;
 							// For acknowledgement dossiers, the comment is turned off when the
 							// settings select AcknowledgementVersion V2.
-							x.CommentEnabled = ver == AcknowledgementVersion.XS_ACKNOWLEDGEMENT_VERSION_2 ? false : true;
+							dialog.CommentEnabled = ver == AcknowledgementVersion.XS_ACKNOWLEDGEMENT_VERSION_2 ? false : true;
 						}
 
-						x.mCenterScreenAndShowInTaskbar = true;
+						dialog.mCenterScreenAndShowInTaskbar = true;
 
 						bool isCancel;
-						x.GetSignProperties(out signProperties, out signatureComment, out isCancel);
+						dialog.GetSignProperties(out signProperties, out signatureComment, out isCancel);
 						if(isCancel) {
 							return;
 						}

@@ -97,8 +97,8 @@ namespace Security.Tests.ESignatureDossier
             // A copy whose first document was changed on disk.
             string changed = Path("changed.es3");
             byte[] bytes = System.IO.File.ReadAllBytes(saved);
-            string text1 = Encoding.ASCII.GetString(bytes);
-            int at = text1.IndexOf("first document", StringComparison.Ordinal);
+            string dossierText = Encoding.ASCII.GetString(bytes);
+            int at = dossierText.IndexOf("first document", StringComparison.Ordinal);
             Encoding.ASCII.GetBytes("FIRST").CopyTo(bytes, at);
             System.IO.File.WriteAllBytes(changed, bytes);
 

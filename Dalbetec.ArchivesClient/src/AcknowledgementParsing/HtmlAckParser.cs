@@ -45,8 +45,8 @@ namespace Dalbetec.ArchivesClient.AcknowledgementParsing
             }
 
             var foundMetaCount = 0;
-            var algName = (string)null;
-            var value = (byte[])null;
+            string algName = null;
+            byte[] value = null;
             var metaRetryNotice = false;
 
 

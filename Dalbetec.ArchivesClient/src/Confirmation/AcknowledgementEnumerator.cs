@@ -51,7 +51,7 @@ namespace Dalbetec.ArchivesClient.Confirmation {
         /// </summary>
         /// <returns></returns>
         protected ProgressChangedEventArgs CreateProgressChangedEventArgs() {
-            return new ProgressChangedEventArgs(Convert.ToInt32((mCurrentIndex * 100) / mCount), null);
+            return new ProgressChangedEventArgs((mCurrentIndex * 100) / mCount, null);
         }
         
         #endregion

@@ -115,10 +115,10 @@ namespace Dalbetec.ArchivesClient.Mass
                 return false;
             }
             //Lekérjük a nyugtát.
-            FileInfo ackFileName = new FileInfo(mTempFileManager.NewRandomFile(file.FileInfo.Name, ".et3"));
+            FileInfo ackFile = new FileInfo(mTempFileManager.NewRandomFile(file.FileInfo.Name, ".et3"));
             // OpenWrite does not truncate, but the random name gives a new file. Both streams are
             // closed before parsing, so the parser reads the complete, flushed file.
-            using (FileStream fileStream = ackFileName.OpenWrite())
+            using (FileStream fileStream = ackFile.OpenWrite())
             {
                 using (Stream ackStream = mArchivesClient.GetAcknowledgement(catalogEntry.Es3Azon))
                 {
@@ -126,7 +126,7 @@ namespace Dalbetec.ArchivesClient.Mass
                 }
             }
             //Feldolgozzuk a nyugtát.
-            Acknowledgement acknowledgement = mAckParser.Parse(ackFileName);
+            Acknowledgement acknowledgement = mAckParser.Parse(ackFile);
 
             // Only AcknowledgementValidationException becomes false. Errors from the download, the
             // parser, MoveAcknowledgement or Save go up to the caller.

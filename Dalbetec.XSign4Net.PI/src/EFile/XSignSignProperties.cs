@@ -124,7 +124,7 @@ namespace Dalbetec.XSign4Net.Internal
 
                 // The enum goes through int and then uint, so it reaches the native field as a
                 // uint.
-                mSignProperties.commentType = (uint)(int)signProperties.CommentType;
+                mSignProperties.commentType = (uint)signProperties.CommentType;
             }
 
             // comment document is optional

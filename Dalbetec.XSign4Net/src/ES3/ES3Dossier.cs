@@ -442,8 +442,8 @@ namespace Dalbetec.XSign4Net.ES3
 		/// <returns></returns>
 		public IList<ES3Document> GetDocuments()
 		{
-			// Walks the engine's document cursor; XS_ERR_NO_MORE ends the loop and any other error
-			// is raised. A dossier whose first call already answers XS_ERR_NO_MORE gives an empty list. Each call
+			// Walks the engine's document cursor; XSR_END_OF_ITERATION ends the loop and any other error
+			// is raised. A dossier whose first call already answers XSR_END_OF_ITERATION gives an empty list. Each call
 			// builds new ES3Document wrappers; none are cached.
 			if (mDisposed) throw new ObjectDisposedException("EDossier");
 			var resultDocs = new List<ES3Document>();

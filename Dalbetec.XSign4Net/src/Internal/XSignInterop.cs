@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 
 namespace Dalbetec.XSign4Net.Internal
 {
-    // Layouts of the structs the engine (xsign.dll) reads and writes, written from their callers.
+    // Layouts of the structs the engine (xsign.dll) reads and writes.
     // Unless Pack = 1 is given, a struct has the C compiler's natural alignment; strings are
     // UTF-8 char* (XSignString), flags are one byte (0/1), counts and enums are uint32.
 

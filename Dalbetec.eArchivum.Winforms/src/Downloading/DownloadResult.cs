@@ -45,14 +45,12 @@ namespace Dalbetec.eArchivum.Winforms.Downloading
         /// <param name="result"></param>
         public DownloadResult(AsyncWorkResult<IEnumerable<FileDownloadParameters>> result)
         {
-            // The cast reads Cancelled and Error from AsyncCompletedEventArgs, the base type of
-            // the worker result.
-            mCancelled = ((System.ComponentModel.AsyncCompletedEventArgs)result).Cancelled;
-            mError = ((System.ComponentModel.AsyncCompletedEventArgs)result).Error;
+            mCancelled = result.Cancelled;
+            mError = result.Error;
             // The result list is read only on success; reading Result after an error or
             // cancellation could throw, so null is stored instead.
-            if (((System.ComponentModel.AsyncCompletedEventArgs)result).Error != null ||
-                ((System.ComponentModel.AsyncCompletedEventArgs)result).Cancelled)
+            if (result.Error != null ||
+                result.Cancelled)
             {
                 mUnableToDownload = null;
             }

@@ -65,9 +65,9 @@ namespace Dalbetec.eArchivum.Winforms.Searching
 		/// </summary>
 		public DialogResult ShowDialog(IWin32Window owner, FileManager fileManager, SearchParameters searchParameters)
 		{
-			List<FileMetaRow> filteredListFiles = new List<FileMetaRow>(fileManager.GetFiles());
+			List<FileMetaRow> allFiles = new List<FileMetaRow>(fileManager.GetFiles());
 
-			mWorker.WorkAsynch(new FindParemeters<FileMetaRow>(FindOperation.FindAll, filteredListFiles, searchParameters.Match));
+			mWorker.WorkAsynch(new FindParemeters<FileMetaRow>(FindOperation.FindAll, allFiles, searchParameters.Match));
 
 			return base.ShowDialog(owner);
 		}		

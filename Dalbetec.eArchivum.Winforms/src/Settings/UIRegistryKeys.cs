@@ -117,7 +117,7 @@ namespace Dalbetec.eArchivum.Winforms.Settings
         /// </summary>
         public Int32 MainWindowHeight
         {
-            get { return Convert.ToInt32(mRegistryKey.GetValue(REG_KEY_MAINWND_HEIGHT, (Int32)450)); }
+            get { return Convert.ToInt32(mRegistryKey.GetValue(REG_KEY_MAINWND_HEIGHT, 450)); }
             set { mRegistryKey.SetValue(REG_KEY_MAINWND_HEIGHT, value, RegistryValueKind.DWord); }
         }
 
@@ -126,7 +126,7 @@ namespace Dalbetec.eArchivum.Winforms.Settings
         /// </summary>
         public Int32 MainWindowSplitter
         {
-            get { return Convert.ToInt32(mRegistryKey.GetValue(REG_KEY_MAINWND_SPLITTER, (Int32)170)); }
+            get { return Convert.ToInt32(mRegistryKey.GetValue(REG_KEY_MAINWND_SPLITTER, 170)); }
             set { mRegistryKey.SetValue(REG_KEY_MAINWND_SPLITTER, value, RegistryValueKind.DWord); }
         }
 

@@ -30,7 +30,6 @@ namespace Dalbetec.eArchivum.Winforms.Views
             string extension = file.Extension;
             // Files without an extension share the key ".", so the icon key is never empty.
             if (String.IsNullOrEmpty(extension)) { extension = "."; }
-            string iconKey = extension;
 
             // Both caches are loaded so that small and large icon views find the same key. The
             // item uses the extension itself as ImageKey.
@@ -41,7 +40,7 @@ namespace Dalbetec.eArchivum.Winforms.Views
             return new ListViewItem
             {
                 Text = file.Name,
-                ImageKey = iconKey,
+                ImageKey = extension,
                 SubItems =
                 {
                     String.Format("{0}",  mFileSizeConverter.ToString(file.Length)),

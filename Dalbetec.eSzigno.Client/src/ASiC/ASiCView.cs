@@ -347,8 +347,7 @@ namespace Dalbetec.eSzigno.Client.ASiC
                 }
                 else
                 {
-                    List<TreeNode> l = new List<TreeNode>(GetSameSignatureNodes(sig, nd));
-                    nodes.AddRange(l);
+                    nodes.AddRange(GetSameSignatureNodes(sig, nd));
                 }
             }
             return nodes;
@@ -752,8 +751,7 @@ namespace Dalbetec.eSzigno.Client.ASiC
             ISignature sigInfo = node.Tag as ISignature;
             if (sigInfo != null)
             {
-                List<TreeNode> l = new List<TreeNode>(GetSameSignatureNodes(sigInfo, mRoot));
-                highlightableTree.SelectedNodes = l;
+                highlightableTree.SelectedNodes = new List<TreeNode>(GetSameSignatureNodes(sigInfo, mRoot));
             }
         }
 
@@ -1117,12 +1115,12 @@ namespace Dalbetec.eSzigno.Client.ASiC
                 dlgProps.CommentEnabled = false;
 
                 SignatureComment sigComment;
-                bool bSelected;
+                bool canceled;
                 dlgProps.GetSignProperties(out signProperties,
                     out sigComment,
-                    out bSelected);
+                    out canceled);
 
-                return !bSelected;
+                return !canceled;
             }
         }
         private void Sign(IEnumerable<ASiCDocument> docsToSign)
@@ -1137,8 +1135,8 @@ namespace Dalbetec.eSzigno.Client.ASiC
                     return;
                 }
 
-                var e = new RoleCertDefaultCallbacks(this, mXSignSession);
-                mXSignSession.SetRoleCertCallbacksEx(e.SelectRoleCallback, e.StoreUpdatedDataEx, e.HandleRoleCertError, e.ClearCache);
+                var roleCertCallbacks = new RoleCertDefaultCallbacks(this, mXSignSession);
+                mXSignSession.SetRoleCertCallbacksEx(roleCertCallbacks.SelectRoleCallback, roleCertCallbacks.StoreUpdatedDataEx, roleCertCallbacks.HandleRoleCertError, roleCertCallbacks.ClearCache);
 
                 if (LongProcessWithStatus.Show(Application.OpenForms["MainForm"], mLoc.signature, mXSignSession,
                 () => mASiCContainer.Sign(docsToSign, null, XS_SIG_TYPE.XS_SIG_TYPE_XADES, signProperties)) == DialogResult.Cancel)
@@ -1530,8 +1528,8 @@ namespace Dalbetec.eSzigno.Client.ASiC
         }
         private void highlightableTree_NodeMouseDoubleClick(object sender, TreeNodeMouseClickEventArgs e)
         {
-            int dr = mFileIconCache16x16.Images.ImageSize.Width + 3;
-            if (e.Location.X < e.Node.Bounds.X - dr)
+            int iconWidth = mFileIconCache16x16.Images.ImageSize.Width + 3;
+            if (e.Location.X < e.Node.Bounds.X - iconWidth)
             {
                 return;
             }
@@ -1576,7 +1574,7 @@ namespace Dalbetec.eSzigno.Client.ASiC
                 MessageBox.Show(Application.OpenForms["MainForm"], mLoc.doc_must_be_saved, mLoc.create_ack, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
-            bool bSelected;
+            bool canceled;
             using (SignPropertiesDialog dlgProps = new SignPropertiesDialog())
             {
                 dlgProps.CommentEnabled = false;
@@ -1584,9 +1582,9 @@ namespace Dalbetec.eSzigno.Client.ASiC
                 SignatureComment sigComment;
                 dlgProps.GetSignProperties(out signProperties,
                     out sigComment,
-                    out bSelected);
+                    out canceled);
             }
-            if (bSelected)
+            if (canceled)
             {
                 return;
             }

@@ -106,7 +106,7 @@ namespace Dalbetec.eSzigno.Client.ForeignDossier
             {
                 // Dispose gets executed when panel switching happens, so we only need to do the Clear when the 
                 // FormForeignDossier is closed. Crash occurs if we delete a temp file inuse by the preview.
-                // If there is no other way to fix the crash, remove the temp files on the next load, SZOV-663.
+                // If there is no other way to fix the crash, remove the temp files on the next load.
                 mEditorSynchronizer.Clear();
                 if (components != null)
                 {

@@ -142,13 +142,13 @@ namespace Dalbetec.eSzigno.Client.Pdf
         public PdfView(XSignSession xSignSession, FileIconCache fileIconCache16x16, FileIconCache fileIconCache32x32, FileInfo file)
             : this()
 		{
-            DetailsView.ValidationDelegate mValidatePDFDelegate = new DetailsView.ValidationDelegate(ValidateSignature);
+            DetailsView.ValidationDelegate validatePdfDelegate = new DetailsView.ValidationDelegate(ValidateSignature);
 
 			// Initialize control data
             mInfo = new ViewInfo(FileTypes.PDF, file, string.Empty, DEFAULT_ROOTNODE_ICON_KEY, menuStrip1, toolStrip1, this);
 			mDocumentView = new DocumentView();
 			mDocumentView.Dock = DockStyle.Fill;
-            mDetailsView = new DetailsView(mValidatePDFDelegate);
+            mDetailsView = new DetailsView(validatePdfDelegate);
 			mDetailsView.Dock = DockStyle.Fill;
 
 			// Initialize control
@@ -284,15 +284,15 @@ namespace Dalbetec.eSzigno.Client.Pdf
             // "report" when it reaches the '#', so the label is "report". A title with no '#'
             // leaves title empty and falls back to the whole text below.
             string title = "";
-            string title2 = "";
+            string titleSoFar = "";
             for (int i = 0; i < mPdfDocument.Title.Length; i++)
             {
                 if (mPdfDocument.Title[i] == '#')
                 {
-                    title = title2;
+                    title = titleSoFar;
                 }
 
-                title2 += mPdfDocument.Title[i];
+                titleSoFar += mPdfDocument.Title[i];
             }
 
             // A title ending in '#' gets that '#' appended to the text before it. For "a#b#" the
@@ -304,7 +304,7 @@ namespace Dalbetec.eSzigno.Client.Pdf
 
             if (title.Length == 0)
             {
-                title = title2;
+                title = titleSoFar;
             }
 
             mRoot = new TreeNode(title);
@@ -829,7 +829,7 @@ namespace Dalbetec.eSzigno.Client.Pdf
                             }
                             catch (Exception ex)
                             {
-                                ExceptionHandler.HandleException(this, ExceptionHandler.OperationType.SignatureValidating, ex, tryGetPDFSigValue((PdfSignature)sig, "Title", mLoc.unknown_signature_format));
+                                ExceptionHandler.HandleException(this, ExceptionHandler.OperationType.SignatureValidating, ex, tryGetPDFSigValue(sig, "Title", mLoc.unknown_signature_format));
                             }
                             finally
                             {
@@ -1112,7 +1112,7 @@ namespace Dalbetec.eSzigno.Client.Pdf
             if (!ClientRegistration.Instance.CheckIfAdESTypeIsAllowed())
                 return;
 
-            bool hideHandle = false;
+            bool acknowledgementSaved = false;
 
            if (sender == tsbtnCreateAck)
             {
@@ -1135,12 +1135,12 @@ namespace Dalbetec.eSzigno.Client.Pdf
             bool canceled;
             // The comment field is disabled, since an acknowledgement carries no signature
             // comment.
-            var tmpSig = new eSzigno.Client.Shared.Signatures.SignPropertiesDialog();
+            var signPropertiesDialog = new eSzigno.Client.Shared.Signatures.SignPropertiesDialog();
             SignProperties signProperties;
             SignatureComment signatureComment;
-            tmpSig.CommentEnabled = false;
-            tmpSig.GetSignProperties(out signProperties, out signatureComment, out canceled);
-            tmpSig.Dispose();
+            signPropertiesDialog.CommentEnabled = false;
+            signPropertiesDialog.GetSignProperties(out signProperties, out signatureComment, out canceled);
+            signPropertiesDialog.Dispose();
 
             // Cancel pressed
             if (canceled)
@@ -1189,7 +1189,7 @@ namespace Dalbetec.eSzigno.Client.Pdf
 
                     acknowledgement.Save(fileName);
                     mAcknowledgementCreateEventArgs.FilePath = fileName;
-                    hideHandle = true;
+                    acknowledgementSaved = true;
                 }
             }
             catch (Exception ex)
@@ -1206,7 +1206,7 @@ namespace Dalbetec.eSzigno.Client.Pdf
 
             // The event is raised only after the file was saved, and after the tree refresh in
             // finally.
-            if (hideHandle)
+            if (acknowledgementSaved)
             {
                 // dispatch event
                 this.OnAcknowledgementCreate();
@@ -1297,13 +1297,13 @@ namespace Dalbetec.eSzigno.Client.Pdf
 
                                 return retList;
                             },
-                            delegate(List<string> hashList2)
+                            delegate(List<string> signedHashList)
                             {
                                 // An empty reply leaves isSigOK false, so finally removes the
                                 // prepared version.
-                                if (hashList2.Count() > 0)
+                                if (signedHashList.Count() > 0)
                                 {
-                                    sig.SetSignedHashBase64(hashList2[0]);
+                                    sig.SetSignedHashBase64(signedHashList[0]);
 
                                     isSigOK = true;
                                 }

@@ -6,7 +6,7 @@ namespace Dalbetec.eSzigno.Client.Properties {
     /// <summary>
     ///   A szöveghez kötött erőforrásokat kereső, erősen írott erőforrás-osztály stb.
     /// </summary>
-    // Az osztályt az Erőforrás osztály segítségével [StronlyTypedResourceBuilder]
+    // Az osztályt az Erőforrás osztály segítségével [StronglyTypedResourceBuilder]
     // a ResGen vagy a Visual Studio nevű osztály eszköze hozta létre.
     // A tagok hozzáadásához vagy eltávolításához szerkessze a .RESX fájlt, majd futtasson újból a ResGen
     // -el (-str kapcsolóval), vagy hozza létre újból a VS projektot.

@@ -57,11 +57,11 @@ namespace Dalbetec.eSzigno.Client.SchemaManagement
                 try
                 {
                     Assembly ass = Assembly.LoadFrom(fileInfo.FullName);
-                    foreach (Type time in (ass.GetTypes()))
+                    foreach (Type type in (ass.GetTypes()))
                     {
-                        if (typeof(IEFileSchema).IsAssignableFrom(time) && !time.IsAbstract && !time.IsInterface)
+                        if (typeof(IEFileSchema).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface)
                         {
-                            IEFileSchema schema = Activator.CreateInstance(time) as IEFileSchema;
+                            IEFileSchema schema = Activator.CreateInstance(type) as IEFileSchema;
                             // Add throws on a duplicate SchemaInfo. The catch below then reports
                             // the whole file as unloadable, while schemas already added from it
                             // stay registered.

@@ -65,9 +65,9 @@ namespace Dalbetec.eSzigno.Client.Settings
 		/// </summary>
 		private void checkBox1_Clicked(object sender, EventArgs e)
 		{
-			using (RegistryKey etsiCads30 = Registry.CurrentUser.CreateSubKey(@"Software\Dalbetec\e-Szigno\3.0"))
+			using (RegistryKey eszignoKey = Registry.CurrentUser.CreateSubKey(@"Software\Dalbetec\e-Szigno\3.0"))
 			{
-				etsiCads30.SetValue("UseAttributeCertificate", checkBox1.Checked, RegistryValueKind.DWord);
+				eszignoKey.SetValue("UseAttributeCertificate", checkBox1.Checked, RegistryValueKind.DWord);
 			}
 		}
 

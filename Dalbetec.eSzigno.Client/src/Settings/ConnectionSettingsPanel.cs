@@ -31,7 +31,7 @@ namespace Dalbetec.eSzigno.Client.Settings
                 // 30 only as the value offered if the user turns it back on.
                 cbTimeOut.Checked = (conn.HTTPTimeOut != 0);
                 cbTimeOut_CheckedChanged(cbTimeOut, EventArgs.Empty);
-                nudHTTPTimeOut.Value = cbTimeOut.Checked ? conn.HTTPTimeOut : 30;
+                nudHTTPTimeOut.Value = cbTimeOut.Checked ? conn.HTTPTimeOut : ConnectionSettings.DEFAULT_HTTPTIMEOUT;
 
                 // Proxy fields are loaded even when the proxy is off, so they show whatever was
                 // last saved.
@@ -91,7 +91,7 @@ namespace Dalbetec.eSzigno.Client.Settings
 
             // Same fallback of 30 as LoadSettings, so a cleared box always shows the default.
             if (!cbTimeOut.Checked)
-                nudHTTPTimeOut.Value = 30;
+                nudHTTPTimeOut.Value = ConnectionSettings.DEFAULT_HTTPTIMEOUT;
         }
 
         private void cbHTTPUseProxy_CheckedChanged(object sender, EventArgs e)

@@ -53,7 +53,7 @@ namespace Dalbetec.eSzigno.Client.Settings
                         {
                             // Only the presence of a value counts, not its data; names with no
                             // matching row are ignored.
-                            if (row.HeaderCell.Value.ToString() == name.ToString())
+                            if (row.HeaderCell.Value.ToString() == name)
                             {
                                 row.Cells[0].Value = false;
                             }

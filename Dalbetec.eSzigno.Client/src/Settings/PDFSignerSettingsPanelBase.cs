@@ -88,11 +88,11 @@ namespace Dalbetec.eSzigno.Client.Settings
 				// Convert.ToUInt16 rounds to the nearest value, with halves going to even, so 12.5
 				// becomes 12 and 13.5 becomes 14. It throws OverflowException for values below 0
 				// or above 65535.
-				defaultSettings.SignImgDistanceX = (uint)Convert.ToUInt16(settings.SignImgDistanceX);
-				defaultSettings.SignImgDistanceY = (uint)Convert.ToUInt16(settings.SignImgDistanceY);
+				defaultSettings.SignImgDistanceX = Convert.ToUInt16(settings.SignImgDistanceX);
+				defaultSettings.SignImgDistanceY = Convert.ToUInt16(settings.SignImgDistanceY);
 				defaultSettings.ImgSizeMode = settings.SigImgSizeMode;
-				defaultSettings.SignImgWidth = (uint)Convert.ToUInt16(settings.SignImgWidth);
-				defaultSettings.SignImgHeight = (uint)Convert.ToUInt16(settings.SignImgHeight);
+				defaultSettings.SignImgWidth = Convert.ToUInt16(settings.SignImgWidth);
+				defaultSettings.SignImgHeight = Convert.ToUInt16(settings.SignImgHeight);
 				defaultSettings.SignImgTitle = settings.SignImgTitle;
 				defaultSettings.ImgFilePath = settings.SignImgPath;
 				mSignImgSettingsPanel = new SignImgSettingsPanel(defaultSettings, ClientRegistration.Instance.ClientIsRegistered);
@@ -156,8 +156,8 @@ namespace Dalbetec.eSzigno.Client.Settings
 						// Offsets are percentages of the paper too, and the image must end inside
 						// it. For example, Y 80 % plus a height of 25 % of the page gives 105 %,
 						// so the settings are rejected.
-						Single positionX = (Single)(SignImgSettingsPanel.PAPER_WIDTH * settings.SignImgDistanceX / 100);
-						Single positionY = (Single)(SignImgSettingsPanel.PAPER_HEIGHT * settings.SignImgDistanceY / 100);
+						Single positionX = SignImgSettingsPanel.PAPER_WIDTH * settings.SignImgDistanceX / 100;
+						Single positionY = SignImgSettingsPanel.PAPER_HEIGHT * settings.SignImgDistanceY / 100;
 						if ((positionY + height > SignImgSettingsPanel.PAPER_HEIGHT) || (positionX + width > SignImgSettingsPanel.PAPER_WIDTH))
 						{
 							MessageBox.Show(this, mLoc.bad_img_position, this.mLoc.settings, MessageBoxButtons.OK, MessageBoxIcon.Warning);

@@ -27,7 +27,7 @@ namespace Dalbetec.eSzigno.Client.Settings
             cbChooseOption.Items.Add(mLoc.tsl_settings_on);
         }
 
-        #region ISettignsPanel Members
+        #region ISettingsPanel Members
         public int ImageIndex
         {
             get { return 1; }
@@ -82,7 +82,7 @@ namespace Dalbetec.eSzigno.Client.Settings
         {
             get { return mLoc.tsl_settings; }
         }
-        #endregion ISettignsPanel Members
+        #endregion ISettingsPanel Members
 
         private void btnSearchCacheDir_Click(object sender, EventArgs e)
         {

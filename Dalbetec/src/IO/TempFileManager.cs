@@ -78,8 +78,7 @@ namespace Dalbetec.IO
         /// </summary>
         public void ClearAll()
         {
-            FileInfo[] fil = mBaseDirectory.GetFiles();
-            foreach (FileInfo fi in fil)
+            foreach (FileInfo fi in mBaseDirectory.GetFiles())
             {
                 try
                 {

@@ -230,20 +230,6 @@ namespace Dalbetec.ArchivesClient.Mass.Misc
 
         private string CheckMetaData(FileMeta file, ES3Dossier dossier, string validationXml)
         {
-            const int KATDCTITLE = 256;
-            const int KATDCSUBJECT = 1024;
-            const int KATDCTYPE = 256;
-            const int KATDCLANGUAGE = 128;
-            const int KATDCCOVERAGE = 256;
-            const int KATDCCREATOR = 256;
-            const int KATDCCONTRIBUTOR = 256;
-            const int KATDCDESCRIPTION = 256;
-            const int KATDCFORMAT = 256;
-            const int KATDCPUBLISHER = 256;
-            const int KATDCRELATION = 512;
-            const int KATDCRIGHTS = 4000;
-            const int KATDCSOURCE = 4000;
-            const int KATDCIDENTIFIER = 256;
 
             DossierValidationResult validationResult = new DossierValidationResult(validationXml);
 

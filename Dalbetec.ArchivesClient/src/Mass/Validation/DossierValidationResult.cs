@@ -99,9 +99,7 @@ namespace Dalbetec.ArchivesClient.Mass.Validation
             get
             {
                 // Needs an absolute URI, otherwise the Uri constructor throws UriFormatException.
-                Uri result = new Uri(GetAttributeValue(mXmlElement, DossierValidationResult.DOSSIER_ATTRIBUTE_esNAMESPACE));
-
-                return result;
+                return new Uri(GetAttributeValue(mXmlElement, DossierValidationResult.DOSSIER_ATTRIBUTE_esNAMESPACE));
             }
         }
 
@@ -244,9 +242,9 @@ namespace Dalbetec.ArchivesClient.Mass.Validation
             fieldNameAttribute.Value = fieldName;
             metadataNode.Attributes.Append(fieldNameAttribute);
 
-            fieldNameAttribute = xmlDocument.CreateAttribute(METADATA_ATTRIBUTE_ERROR_MESSAGE);
-            fieldNameAttribute.Value = errorMessage;
-            metadataNode.Attributes.Append(fieldNameAttribute);
+            XmlAttribute errorMessageAttribute = xmlDocument.CreateAttribute(METADATA_ATTRIBUTE_ERROR_MESSAGE);
+            errorMessageAttribute.Value = errorMessage;
+            metadataNode.Attributes.Append(errorMessageAttribute);
 
             xmlElement.AppendChild(metadataNode);
         }

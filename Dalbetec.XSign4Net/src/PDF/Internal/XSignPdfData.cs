@@ -7,7 +7,7 @@ using Dalbetec.XSign4Net.Internal;
 
 namespace Dalbetec.XSign4Net.PDF.Internal
 {
-    // Structs of the PDF entry points added for the build: natural alignment (unlike the Pack = 1
+    // Structs of the PDF entry points: natural alignment (unlike the Pack = 1
     // structs in XSignPdf.cs); strings are UTF-8 char*, flags one byte.
 
     /// <summary>XS_OpenPDFDocument input: {structSize; char* pFilePath; XS_BUFFER* pBuffer; uint8 validate; char* pPassword}.</summary>

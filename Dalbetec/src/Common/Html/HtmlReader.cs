@@ -163,26 +163,25 @@ namespace Dalbetec.Common.Html
             foreach (Match match in mAttributesRegex.Matches(text))
             {
 
-                // Here "val" holds the attribute name and "key" holds its value; when the same
-                // name comes twice in any letter case, the first one is kept.
+                // When the same name comes twice in any letter case, the first one is kept.
                 var delim = match.Value.IndexOf('=');
-                var val = match.Value.Substring(0, delim).Trim();
-                string key;
+                var name = match.Value.Substring(0, delim).Trim();
+                string value;
 
                 if (match.Value.EndsWith("\"") || match.Value.EndsWith("'"))
                 {
                     var attrStart = match.Value.IndexOfAny(QUOTES, delim);
                     // Removes the surrounding quotes: for name="x" the value is x.
-                    key = match.Value.Substring(attrStart + 1, match.Value.Length - attrStart - 2);
+                    value = match.Value.Substring(attrStart + 1, match.Value.Length - attrStart - 2);
                 }
                 else
                 {
-                    key = match.Value.Substring(delim + 1).Trim();
+                    value = match.Value.Substring(delim + 1).Trim();
                 }
 
-                if (!attr.ContainsKey(val))
+                if (!attr.ContainsKey(name))
                 {
-                    attr.Add(val, key);
+                    attr.Add(name, value);
                 }
             }
 

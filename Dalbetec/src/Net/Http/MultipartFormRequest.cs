@@ -245,10 +245,10 @@ namespace Dalbetec.Net.Http
       byte[] lineBreak = mRequestEncoding.GetBytes("\r\n");
 
 
-      StreamCopierAsyncOperation sronAsyncOperation = null;
+      StreamCopierAsyncOperation streamCopierAsyncOperation = null;
       if (asyncOperation != null)
       {
-        sronAsyncOperation = new StreamCopierAsyncOperation(asyncOperation, this.mTotalLength);
+        streamCopierAsyncOperation = new StreamCopierAsyncOperation(asyncOperation, this.mTotalLength);
       }
 
 
@@ -262,7 +262,7 @@ namespace Dalbetec.Net.Http
         mCurrentLength = file.Size;
         using (FileStream inputStream = file.GetInputStream())
         {
-          streamCopier.Copy(new StreamCopyWorkParams(inputStream, mCurrentLength, stream), sronAsyncOperation);
+          streamCopier.Copy(new StreamCopyWorkParams(inputStream, mCurrentLength, stream), streamCopierAsyncOperation);
           if (asyncOperation != null && asyncOperation.Cancelled)
           {
             return;
@@ -272,7 +272,7 @@ namespace Dalbetec.Net.Http
       }
       // Rewind, because AddStringPart left the position at the end of the buffered data.
       mDataStream.Position = 0;
-      streamCopier.Copy(new StreamCopyWorkParams(mDataStream, stream), sronAsyncOperation);
+      streamCopier.Copy(new StreamCopyWorkParams(mDataStream, stream), streamCopierAsyncOperation);
 
       if (asyncOperation != null && asyncOperation.Cancelled)
       {
@@ -337,7 +337,7 @@ namespace Dalbetec.Net.Http
 
         mAsyncOperation.PostProgressChanged(
           new ProgressChangedEventArgs(
-            Convert.ToInt32(((Int64) (mPosted*100))/mTotalLength), 
+            Convert.ToInt32((mPosted*100)/mTotalLength), 
             null));
       }
     }

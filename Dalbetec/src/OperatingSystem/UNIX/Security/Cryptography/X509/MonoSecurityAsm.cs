@@ -44,8 +44,8 @@ namespace Dalbetec.OperatingSystem.UNIX.Security.Cryptography.X509
                 {
                     return;
                 }
-                Type monoCertificate = Type.GetType("Mono.Security.X509.X509Certificate, Mono.Security, Version=4.0.0.0, Culture=neutral, PublicKeyToken=0738eb9f132ed756", true);
-                byte[] hash = (byte[])monoCertificate.GetProperty("Hash").GetValue(Activator.CreateInstance(monoCertificate, certificate.RawData));
+                Type monoCertificateType = Type.GetType("Mono.Security.X509.X509Certificate, Mono.Security, Version=4.0.0.0, Culture=neutral, PublicKeyToken=0738eb9f132ed756", true);
+                byte[] hash = (byte[])monoCertificateType.GetProperty("Hash").GetValue(Activator.CreateInstance(monoCertificateType, certificate.RawData));
                 using (RSACryptoServiceProvider stored = new RSACryptoServiceProvider(new CspParameters { KeyContainerName = BitConverter.ToString(hash).Replace("-", "") }))
                 {
                     stored.ImportParameters(key.ExportParameters(true));

@@ -43,7 +43,7 @@ namespace Dalbetec.eSzigno.Client.Shared
         /// </summary>
         private static bool ValidateSignatureNode(TreeNode docNode, SignatureValidationResult sigRes, List<ArchiveErrorElement> validationResult, out TreeNode sigNode)
         {
-            bool valid = true;
+            bool isSignature = true;
 
             sigNode = new TreeNode(sigRes.Signer);
 
@@ -53,7 +53,7 @@ namespace Dalbetec.eSzigno.Client.Shared
             {   
                 sigImg = "ts";
                 validationResult.Add(new ArchiveErrorElement(ArchiveErrorType.ARCHIVE_TIMESTAMP_WARNING, sigNode));
-                valid = false;
+                isSignature = false;
             }
             else
             {
@@ -90,7 +90,7 @@ namespace Dalbetec.eSzigno.Client.Shared
             sigNode.ImageKey = sigImg;
             sigNode.SelectedImageKey = sigImg;
 
-            return valid;
+            return isSignature;
         }
 
         /// <summary>
@@ -166,20 +166,20 @@ namespace Dalbetec.eSzigno.Client.Shared
                     dossierNode.Nodes.Add(docNode);
                 }
 
-                bool sigNotValid = false;
+                bool hasDocumentSig = false;
 
                 foreach (SignatureValidationResult sigRes in result.GetSignatureValidationResults())
                 {
                     TreeNode sigNode;
 
                     // Becomes true once the document carries any non-timestamp signature.
-                    sigNotValid = ValidateSignatureNode(docNode, sigRes, validationResult, out sigNode) || sigNotValid;
+                    hasDocumentSig = ValidateSignatureNode(docNode, sigRes, validationResult, out sigNode) || hasDocumentSig;
 
                     docNode.Nodes.Add(sigNode);
                 }
 
                 //In case of Inform and Recipisse the dossier is packaged, not signed, and this is valid
-                if (!sigNotValid && !isNestedDossier)
+                if (!hasDocumentSig && !isNestedDossier)
                 {
                     plainDocNodes.Add(docNode);
                 }
@@ -191,7 +191,7 @@ namespace Dalbetec.eSzigno.Client.Shared
                     // the document has a signature. Otherwise it counts as a warning.
                     if (!result.FormatOK)
                     {
-                        if (!hasFrameSig && !sigNotValid)
+                        if (!hasFrameSig && !hasDocumentSig)
                         {
                             validationResult.Add(new ArchiveErrorElement(ArchiveErrorType.ARCHIVE_FORMAT_CHECKED_ERROR, docNode));
                         }

@@ -86,15 +86,15 @@ namespace Dalbetec.eSzigno.Client.Shared
             using (IX509Store addressBook = X509Store.Open(StoreName.AddressBook, StoreLocation.CurrentUser,
                                                            OpenFlags.OpenExistingOnly, PasswordProvider.Instance))
             {
-                X509Certificate2Collection tmp =
+                X509Certificate2Collection certs =
                     X509StoreEx.FindAll(personalCerts, X509StoreEx.X509KeyUsageType.X509KeyUsageDecryptor, false);
                 
                 X509Certificate2Collection found = X509StoreEx.FindAll(addressBook, X509StoreEx.X509KeyUsageType.X509KeyUsageDecryptor, false);
-                tmp.AddRange(found);
+                certs.AddRange(found);
 
                 ((DataGridViewImageColumn)dataGridView1.Columns["trash"]).DefaultCellStyle.NullValue = null;
 
-                foreach (X509Certificate2 cert in tmp)
+                foreach (X509Certificate2 cert in certs)
                 {
                     // Expired certificates are never listed.
                     if (cert.NotAfter > DateTime.Now)

@@ -58,10 +58,10 @@ namespace Dalbetec.eSzigno.Client.Shared
             InitializeComponent();
             
             // The statement is Base64-encoded UTF-8 HTML. Invalid Base64 throws FormatException.
-            var httpDecoded = Convert.FromBase64String(foundStatement.value);
+            var htmlBytes = Convert.FromBase64String(foundStatement.value);
             // Removing target=_blank keeps link clicks raising Navigating in this control rather
             // than opening a new window.
-            webBrowser.DocumentText = System.Text.Encoding.UTF8.GetString(httpDecoded).Replace("target=_blank", "");
+            webBrowser.DocumentText = System.Text.Encoding.UTF8.GetString(htmlBytes).Replace("target=_blank", "");
             btnCancel.Text = foundStatement.value_of_rejected;
             btnOk.Text = foundStatement.value_of_accepted;
 

@@ -299,7 +299,7 @@ namespace Dalbetec.eSzigno.Client.Shared
                 }
                 else
                 {
-                    request.Timeout = 30 * 1000;
+                    request.Timeout = ConnectionSettings.DEFAULT_HTTPTIMEOUT * 1000;
                 }
             }
             if (request.Proxy != null)

@@ -28,7 +28,7 @@ namespace Dalbetec.eSzigno.Client.Shared
         /// Card/token path. The session is prepared for mass signing first and always reset
         /// afterwards, even after a cancel or an error.
         /// </summary>
-        static void PKSC11Sign(IWin32Window owner, XSignSession Session, object caller, List<string> pdfFiles, string dstPath)
+        static void PKCS11Sign(IWin32Window owner, XSignSession Session, object caller, List<string> pdfFiles, string dstPath)
         {
             // When preparation reports false, nothing has been set up yet, so the method returns
             // without reaching the finally block.
@@ -134,7 +134,7 @@ namespace Dalbetec.eSzigno.Client.Shared
             }
             else
             {
-                PKSC11Sign(owner, Session, caller, pdfFiles, dstPath);
+                PKCS11Sign(owner, Session, caller, pdfFiles, dstPath);
 
             }
         }

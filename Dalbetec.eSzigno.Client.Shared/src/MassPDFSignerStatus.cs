@@ -271,20 +271,20 @@ namespace Dalbetec.eSzigno.Client.Shared
 
         bool BasicSignMobileMethod(List<PdfDocument> pdfDocumentList)
         {
-            List<string> pdfHashList = new List<string>();
+            List<string> pdfTitleList = new List<string>();
             List<PdfSignature> sigList = new List<PdfSignature>();
             List<string> unsignedHashBase64List = new List<string>();
 
             foreach (var pdfDocument in pdfDocumentList)
             {
-                // What goes into this list is the re-encoded title of each document, not a hash.
-                pdfHashList.Add(Encoding.Default.GetString(Encoding.UTF8.GetBytes(pdfDocument.Title)));
+                // The re-encoded title of each document.
+                pdfTitleList.Add(Encoding.Default.GetString(Encoding.UTF8.GetBytes(pdfDocument.Title)));
             }
 
             try
             {
                 ESignProtocol.CreateMobileSignature(Application.OpenForms["MainForm"], mXSignSession,
-                    pdfHashList,
+                    pdfTitleList,
                     () =>
                     {
                         try
@@ -506,14 +506,14 @@ namespace Dalbetec.eSzigno.Client.Shared
             }
 
             // Assumes the click selected an item; with no selection, indexing [0] throws.
-            ListViewItem item1 = lvErrors.SelectedItems[0];
+            ListViewItem selectedItem = lvErrors.SelectedItems[0];
 
-            foreach (ListViewItem item2 in lvPdfs.Items)
+            foreach (ListViewItem matchingItem in lvPdfs.Items)
             {
-                if (item2.Tag.ToString() == item1.Tag.ToString())
+                if (matchingItem.Tag.ToString() == selectedItem.Tag.ToString())
                 {
-                    mLastSelected = item2;
-                    item2.BackColor = System.Drawing.Color.LightBlue;
+                    mLastSelected = matchingItem;
+                    matchingItem.BackColor = System.Drawing.Color.LightBlue;
                 }
             }
         }
@@ -525,14 +525,14 @@ namespace Dalbetec.eSzigno.Client.Shared
                 mLastSelected.BackColor = System.Drawing.Color.White;
             }
 
-            ListViewItem item1 = lvPdfs.SelectedItems[0];
+            ListViewItem selectedItem = lvPdfs.SelectedItems[0];
 
-            foreach (ListViewItem item2 in lvErrors.Items)
+            foreach (ListViewItem matchingItem in lvErrors.Items)
             {
-                if (item2.Tag.ToString() == item1.Tag.ToString())
+                if (matchingItem.Tag.ToString() == selectedItem.Tag.ToString())
                 {
-                    mLastSelected = item2;
-                    item2.BackColor = System.Drawing.Color.LightBlue;
+                    mLastSelected = matchingItem;
+                    matchingItem.BackColor = System.Drawing.Color.LightBlue;
                 }
             }
         }

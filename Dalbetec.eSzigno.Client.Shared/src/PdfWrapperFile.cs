@@ -33,8 +33,8 @@ namespace Dalbetec.eSzigno.Client.Shared
 
       mPdfTempFile = new TempFile(pdfPath);
 
-      string addr2 = manager.NewRandomFile("preview-", ".html");
-      mHtmlTempFile = new TempFile(addr2);
+      string htmlPath = manager.NewRandomFile("preview-", ".html");
+      mHtmlTempFile = new TempFile(htmlPath);
 
       shortPath = shortPath.Replace("\\", "/");
 

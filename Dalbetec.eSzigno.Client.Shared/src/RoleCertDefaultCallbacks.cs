@@ -17,7 +17,7 @@ namespace Dalbetec.eSzigno.Client.Shared {
     /// </summary>
     public class RoleCertDefaultCallbacks {
 
-        private static readonly ILog log = (ILog)LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
+        private static readonly ILog log = LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
 
         private Object mLock = new Object();
 
@@ -109,11 +109,11 @@ namespace Dalbetec.eSzigno.Client.Shared {
         private bool IsTokenValid(long tokenExpiry, long expGap)
         {
             TimeSpan t = DateTime.UtcNow - new DateTime(1970, 1, 1);
-            long unixEpoch = (long)t.TotalSeconds + expGap;
+            long minValidExpiry = (long)t.TotalSeconds + expGap;
 
-            bool valid = tokenExpiry >= unixEpoch;
+            bool valid = tokenExpiry >= minValidExpiry;
 
-            log.Info(string.Format("[IsTokenValid] tokenExpiry={0}s, expiryGap={1}s, difference={2}s, valid={3}", tokenExpiry, unixEpoch, tokenExpiry - unixEpoch, valid));
+            log.Info(string.Format("[IsTokenValid] tokenExpiry={0}s, expiryGap={1}s, difference={2}s, valid={3}", tokenExpiry, minValidExpiry, tokenExpiry - minValidExpiry, valid));
             return valid;
         }
 

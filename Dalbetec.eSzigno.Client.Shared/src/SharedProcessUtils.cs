@@ -15,7 +15,7 @@ namespace Dalbetec.eSzigno.Client.Shared
     static readonly ILog log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
 
     private SchemaErrors schemaIsValid;
-    private int currentSchemaCanValidate;
+    private int schemasUnableToValidate;
 
     private string mSchemaDirPath;
     private List<string> mRootSchemaPaths;   
@@ -51,7 +51,7 @@ namespace Dalbetec.eSzigno.Client.Shared
         if (schemaIsValid.Valid)
         {
           // Check if process schema can validate the ksz registration request.
-          ++currentSchemaCanValidate;
+          ++schemasUnableToValidate;
         }
       }
       else
@@ -68,18 +68,16 @@ namespace Dalbetec.eSzigno.Client.Shared
     /// </summary>
     private void Validate(string filename, XmlSchemaSet schemaSet)
     {
-      XmlSchema compiledSchema = null;
-      currentSchemaCanValidate = 0;
+      schemasUnableToValidate = 0;
 
       // Iterate through all schemas
       foreach (XmlSchema schema in schemaSet.Schemas())
       {
         log.Debug("Validating " + filename + " with schema " + schema.SourceUri);
         schemaIsValid.Valid = true;
-        compiledSchema = schema;
 
         XmlReaderSettings settings = new XmlReaderSettings();
-        settings.Schemas.Add(compiledSchema);
+        settings.Schemas.Add(schema);
         settings.ValidationEventHandler += ValidationCallBack;
         settings.ValidationType = ValidationType.Schema;
 
@@ -87,13 +85,13 @@ namespace Dalbetec.eSzigno.Client.Shared
         // no-match message never appears.
         settings.ValidationFlags |= XmlSchemaValidationFlags.ReportValidationWarnings;
 
-        XmlReader registrationService = XmlReader.Create(filename, settings);
-        while (registrationService.Read()) { }
-        registrationService.Close();
+        XmlReader reader = XmlReader.Create(filename, settings);
+        while (reader.Read()) { }
+        reader.Close();
       }
 
       // if none of the schemas could validate
-      if (schemaSet.Schemas().Count == currentSchemaCanValidate)
+      if (schemaSet.Schemas().Count == schemasUnableToValidate)
       {
         schemaIsValid.listOfErrors.Add(new KeyValuePair<string, string>(
           "Figyelmeztetés",

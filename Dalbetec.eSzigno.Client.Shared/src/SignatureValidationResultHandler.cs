@@ -22,8 +22,8 @@ namespace Dalbetec.eSzigno.Client.Shared
         /// <param name="signatureTitle">Document name.</param>
         public static void HandleValidationResult(XSignSignatureValidationResult result, bool oneSig, string signatureTitle)
         {
-            // Defaults are the unknown message with the error icon. Any result other than Valid,
-            // NotComplete or Invalid keeps them.
+            // Defaults are the unknown message with the error icon. Any result other than OK,
+            // Incomplete or Invalid keeps them.
             string message = mLoc.check_sig_unknown;
             MessageBoxIcon icon = MessageBoxIcon.Error;
 

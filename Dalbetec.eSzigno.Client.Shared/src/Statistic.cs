@@ -273,7 +273,7 @@ namespace Dalbetec.eSzigno.Client.Shared
 		static readonly double PERIOD_IN_DAYS = 7;
 		static readonly string ADDRESS = "https://reports.example/statistics/report.php";
 		/// <summary>
-		/// The report address when it is stored under the key (a stand-in server's), else ADDRESS.
+		/// The report address when one is stored under the key, else ADDRESS.
 		/// </summary>
 		static readonly string REGISTRY_KEY_NAME_ADDRESS = "Address";
 		/// <summary>

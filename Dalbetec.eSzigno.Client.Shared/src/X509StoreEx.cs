@@ -292,7 +292,7 @@ namespace Dalbetec.eSzigno.Client.Shared
             // pvCallbackData points to a 4-byte counter owned by
             // SelectSigningCertificateFromStore; only the first accepted certificate becomes the
             // initial selection.
-            int selectionCounter = (int)Marshal.ReadInt32(pvCallbackData);
+            int selectionCounter = Marshal.ReadInt32(pvCallbackData);
             fInitialSelectedCert = (selectionCounter == 0);         // select the first certificate
             Marshal.WriteInt32(pvCallbackData, selectionCounter + 1);   // increment selection counter
             return true;
@@ -441,8 +441,7 @@ namespace Dalbetec.eSzigno.Client.Shared
             callback.szDetailsLinkText = localized.details;
             callback.pUserCert = IntPtr.Zero;
 
-            IntPtr pCertContext = IntPtr.Zero;
-            pCertContext = ShowSelectCertificateDialog(callback);
+            IntPtr pCertContext = ShowSelectCertificateDialog(callback);
             // Freed right after the dialog returns, so no filter call may happen after this point.
             Marshal.FreeHGlobal(callback.pvCallbackData);
 

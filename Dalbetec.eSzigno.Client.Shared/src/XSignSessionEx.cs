@@ -21,7 +21,7 @@ namespace Dalbetec.eSzigno.Client.Shared
         {
             using (GeneralSettings settings = new GeneralSettings(false))
             {
-                return (XAdESVersion)settings.XAdESVersion == XAdESVersion.XS_XADES_VERSION_EN_1_0_0;
+                return settings.XAdESVersion == XAdESVersion.XS_XADES_VERSION_EN_1_0_0;
             }
         }
 

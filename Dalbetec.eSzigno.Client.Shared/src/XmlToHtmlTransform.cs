@@ -95,7 +95,7 @@ namespace Dalbetec.eSzigno.Client.Shared
                         int slashPos = xslPath.LastIndexOf("/");
                         if (slashPos > -1)
                         {
-                            mXslFilePath = mXslFilePath = Path.Combine(xslDirPath, Path.GetFileName(xslPath.Substring(slashPos + 1)));
+                            mXslFilePath = Path.Combine(xslDirPath, Path.GetFileName(xslPath.Substring(slashPos + 1)));
                             try
                             {
                                 // A relative href fails to parse and leaves mUri null, so a

@@ -91,7 +91,7 @@ namespace Dalbetec.eSzigno.Client.Cegeljaras
                     int previousPositionInGroup = 0, nextPositionInGroup = 0;
                     for (int i = 0; i < numberOfGroups; i++)
                     {
-                        TreeNodeEx node1 = rootNode;
+                        TreeNodeEx groupNode = rootNode;
                         string location = GetPositions(appInfo, '#', ref previousPositionInGroup, ref nextPositionInGroup);
 
                         int leafPosition = 0;
@@ -111,11 +111,11 @@ namespace Dalbetec.eSzigno.Client.Cegeljaras
                                 int leafPositionInLocation = 0;
                                 level = GetLeafPosition(level, '$', ref leafPositionInLocation);
 
-                                node1 = InsertNonLeafNode(node1, level, leafPositionInLocation);
+                                groupNode = InsertNonLeafNode(groupNode, level, leafPositionInLocation);
                             }
                         }
                         // Runs once per group, so one title can appear under several groups.
-                        InsertNode(node1, nameValue, leafPosition);
+                        InsertNode(groupNode, nameValue, leafPosition);
                     }
                 }
             }
@@ -126,17 +126,17 @@ namespace Dalbetec.eSzigno.Client.Cegeljaras
         private void ExpandParentGroupNodes(TreeNodeEx rootTreeNode)
         {
             rootTreeNode.Expand();
-            for (TreeNodeEx treeNodeEx1 = (TreeNodeEx)rootTreeNode.FirstNode; treeNodeEx1 != null; treeNodeEx1 = (TreeNodeEx)treeNodeEx1.NextNode)
+            for (TreeNodeEx groupNode = (TreeNodeEx)rootTreeNode.FirstNode; groupNode != null; groupNode = (TreeNodeEx)groupNode.NextNode)
             {
                 // Placeholders are tested by empty text before NodeFont is read. A top-level group
                 // is expanded only if it holds a subgroup or a placeholder.
-                if (!(treeNodeEx1.Text == string.Empty) && treeNodeEx1.NodeFont.Bold)
+                if (!(groupNode.Text == string.Empty) && groupNode.NodeFont.Bold)
                 {
-                    foreach (TreeNodeEx treeNodeEx2 in treeNodeEx1.Nodes)
+                    foreach (TreeNodeEx childNode in groupNode.Nodes)
                     {
-                        if (treeNodeEx2.Text == string.Empty || treeNodeEx2.NodeFont.Bold)
+                        if (childNode.Text == string.Empty || childNode.NodeFont.Bold)
                         {
-                            treeNodeEx1.Expand();
+                            groupNode.Expand();
                             break;
                         }
                     }
@@ -151,22 +151,22 @@ namespace Dalbetec.eSzigno.Client.Cegeljaras
         private void DeleteUnwantedNodes(TreeNodeEx rootTreeNode)
         {
             String NevfoglalasiKerelem = "Névfoglalási kérelem";
-            TreeNodeEx treeNodeEx1 = (TreeNodeEx)rootTreeNode.FirstNode;
-            while (treeNodeEx1 != null)
+            TreeNodeEx nextNode = (TreeNodeEx)rootTreeNode.FirstNode;
+            while (nextNode != null)
             {
-                TreeNodeEx treeNodeEx2 = treeNodeEx1;
+                TreeNodeEx node = nextNode;
                 // The next sibling is read before Remove, since a removed node no longer links to
                 // its siblings.
-                treeNodeEx1 = (TreeNodeEx)treeNodeEx2.NextNode;
+                nextNode = (TreeNodeEx)node.NextNode;
                 // Only top-level nodes are checked. The dossier title must equal the text exactly,
                 // while node texts only need to contain it.
                 if (mDossierTitle.Equals(NevfoglalasiKerelem))
                 {
-                    if (treeNodeEx2.Text.IndexOf(NevfoglalasiKerelem) < 0)
-                        treeNodeEx2.Remove();
+                    if (node.Text.IndexOf(NevfoglalasiKerelem) < 0)
+                        node.Remove();
                 }
-                else if (treeNodeEx2.Text.IndexOf(NevfoglalasiKerelem) > -1)
-                    treeNodeEx2.Remove();
+                else if (node.Text.IndexOf(NevfoglalasiKerelem) > -1)
+                    node.Remove();
             }
         }
         /// <summary>
@@ -463,10 +463,10 @@ namespace Dalbetec.eSzigno.Client.Cegeljaras
     {
         public int Compare(object x, object y)
         {
-            TreeNodeEx tno = x as TreeNodeEx;
-            TreeNodeEx tny = y as TreeNodeEx;
-            string numberX = CutDownDigit(tno.Text);
-            string numberY = CutDownDigit(tny.Text);
+            TreeNodeEx nodeX = x as TreeNodeEx;
+            TreeNodeEx nodeY = y as TreeNodeEx;
+            string numberX = CutDownDigit(nodeX.Text);
+            string numberY = CutDownDigit(nodeY.Text);
             bool numberXIsDigit = !String.IsNullOrEmpty(numberX);
             bool numberYIsDigit = !String.IsNullOrEmpty(numberY);
             if (numberXIsDigit && numberYIsDigit)
@@ -489,7 +489,7 @@ namespace Dalbetec.eSzigno.Client.Cegeljaras
             }
             else
             {
-                return String.Compare(tno.Text, tny.Text);
+                return String.Compare(nodeX.Text, nodeY.Text);
             }
         }
         /// <summary>

@@ -217,7 +217,7 @@ namespace Dalbetec.eSzigno.Client.CegeljarasNs
             eFileView1.MailReceiverForCegeljaras = "";
             if (jegyzekszam != null)
             {
-                if (Array.IndexOf(ReceiverTypes, ((XSignObject)eFileView1.ES3Dossier).Title) != -1)
+                if (Array.IndexOf(ReceiverTypes, eFileView1.ES3Dossier.Title) != -1)
                 {
                     // For example, "13-09-123456" gives 13. A value shorter than two characters,
                     // or one that does not start with two digits, throws here.

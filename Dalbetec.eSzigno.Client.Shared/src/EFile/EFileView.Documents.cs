@@ -580,8 +580,7 @@ namespace Dalbetec.eSzigno.Client.Shared.EFile
                     {
                         using (var setEncCertDialog = new SetEncryptionCertDialog())
                         {
-                            var setEncCertDialogResult = DialogResult.None;
-                            setEncCertDialogResult = setEncCertDialog.ShowDialog(Application.OpenForms["MainForm"]);
+                            var setEncCertDialogResult = setEncCertDialog.ShowDialog(Application.OpenForms["MainForm"]);
                             if (setEncCertDialogResult == DialogResult.OK)
                             {
                                 using (var store = Dalbetec.OperatingSystem.Security.Cryptography.X509.X509Store.Open(StoreName.My,
@@ -589,8 +588,8 @@ namespace Dalbetec.eSzigno.Client.Shared.EFile
                                                                   OpenFlags.OpenExistingOnly,
                                                                   PasswordProvider.Instance))
                                 {
-                                    X509Certificate2Collection cetificates = X509StoreEx.FindAll(store, X509StoreEx.X509KeyUsageType.X509KeyUsageDecryptor, true);
-                                    X509Certificate2Collection selectedCertificates = X509UI.SelectFromCollection(this, cetificates, mLoc.certificates, mLoc.select_certificate, X509SelectionFlag.SingleSelection);
+                                    X509Certificate2Collection certificates = X509StoreEx.FindAll(store, X509StoreEx.X509KeyUsageType.X509KeyUsageDecryptor, true);
+                                    X509Certificate2Collection selectedCertificates = X509UI.SelectFromCollection(this, certificates, mLoc.certificates, mLoc.select_certificate, X509SelectionFlag.SingleSelection);
                                     if (selectedCertificates.Count > 0)
                                     {
                                         X509Certificate2 decryptorCert = selectedCertificates[0];

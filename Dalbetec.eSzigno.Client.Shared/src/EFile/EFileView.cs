@@ -435,7 +435,7 @@ namespace Dalbetec.eSzigno.Client.Shared.EFile
                                         }
 
                                         /* Return with the document. It has a session object.. */
-                                        ES3Document insertedDocument = ES3Dossier.InsertDocument((string)editedDocument.mTempFile.FullName, document.Transformations);
+                                        ES3Document insertedDocument = ES3Dossier.InsertDocument(editedDocument.mTempFile.FullName, document.Transformations);
 
                                         /* Record the identity of the document */
                                         insertedDocument.Title = document.Title;

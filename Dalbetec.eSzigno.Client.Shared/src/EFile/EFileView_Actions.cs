@@ -60,13 +60,13 @@ namespace Dalbetec.eSzigno.Client.Shared.EFile
                     }
                     filename = fileDialog.FileName;
                 }
-                // Despite its name, this is the path of the running executable. Its folder is used
+                // The path of the running executable. Its folder is used
                 // to find the krcreator classes, the jar and the recipient certificate.
-                string javaPath = System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName;
+                string executablePath = System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName;
 
                 string email_from = form.EmailFrom;
                 string email_to = form.EmailTo;
-                string directory = Path.GetDirectoryName(javaPath);
+                string directory = Path.GetDirectoryName(executablePath);
                 // The classpath lists both absolute entries under the executable folder and
                 // relative ./krcreator entries, so the class is found from either location.
                 // Directory paths are not escaped, unlike the user-supplied values.

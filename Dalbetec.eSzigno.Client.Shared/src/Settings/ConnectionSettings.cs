@@ -97,13 +97,13 @@ namespace Dalbetec.eSzigno.Client.Shared.Settings
         }
 
         /// <summary>
-        /// A proxy felhasználó neve. X-javítás
+        /// A proxy felhasználó neve.
         /// </summary>
         public string HTTPProxyUser
         {
             get
             {
-                return RegKeyEncrypt(REG_KEY_HTTPPROXYUSER, REG_KEY_HTTPPROXYUSER_ENC);
+                return ReadEncryptedValue(REG_KEY_HTTPPROXYUSER, REG_KEY_HTTPPROXYUSER_ENC);
             }
             set
             {
@@ -118,13 +118,13 @@ namespace Dalbetec.eSzigno.Client.Shared.Settings
         }
 
         /// <summary>
-        /// A proxy felhasználó jelszava. X-javítás
+        /// A proxy felhasználó jelszava.
         /// </summary>
         public string HTTPProxyPwd
         {
             get
             {
-                return RegKeyEncrypt(REG_KEY_HTTPPROXYPWD, REG_KEY_HTTPPROXYPWD_ENC);
+                return ReadEncryptedValue(REG_KEY_HTTPPROXYPWD, REG_KEY_HTTPPROXYPWD_ENC);
             }
             set
             {
@@ -143,7 +143,7 @@ namespace Dalbetec.eSzigno.Client.Shared.Settings
         /// <param name="oldKey">Régi kulcs</param>
         /// <param name="newKey">Új kulcs</param>
         /// <returns>Visszafejtett szöveg</returns>
-        private string RegKeyEncrypt(string oldKey, string newKey)
+        private string ReadEncryptedValue(string oldKey, string newKey)
         {
             // A plain value still under the old name is converted on every read until deleting it
             // succeeds.
@@ -151,8 +151,8 @@ namespace Dalbetec.eSzigno.Client.Shared.Settings
             {
                 try
                 {
-                    string proxyPassword = Convert.ToString(mHKCURegistryKey.GetValue(oldKey, ""));
-                    byte[] plainText = Encoding.UTF8.GetBytes(proxyPassword);
+                    string plainValue = Convert.ToString(mHKCURegistryKey.GetValue(oldKey, ""));
+                    byte[] plainText = Encoding.UTF8.GetBytes(plainValue);
                     byte[] encryptedData = ProtectedData.Protect(plainText, null, DataProtectionScope.CurrentUser);
                     // The encrypted copy is written before the plain one is deleted, so a failure
                     // between the two steps never loses the value.

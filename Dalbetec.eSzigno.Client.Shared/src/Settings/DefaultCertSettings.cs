@@ -45,7 +45,7 @@ namespace Dalbetec.eSzigno.Client.Shared.Settings
             }
             else
             {
-                // 5815: Az alapbeállításként megadott aláíró tanúsítványnak elérhetőnek kell lennie. BoP-645 2009-06-10
+                // Az alapbeállításként megadott aláíró tanúsítványnak elérhetőnek kell lennie.
                 SetDefaultTSCert(null);
                 return null;
             }
@@ -80,7 +80,7 @@ namespace Dalbetec.eSzigno.Client.Shared.Settings
             }
             else
             {
-                // 5815: Az alapbeállításként megadott aláíró tanúsítványnak elérhetőnek kell lennie. BoP-645 2009-06-10
+                // Az alapbeállításként megadott aláíró tanúsítványnak elérhetőnek kell lennie.
                 SetDefaultSigningCert(null); // lehetővé teszi, hogy ne maradjon az aláíró tanúsítványra mutató kulcspár a cserélt tanúsítványnál
                 return null;
             }
@@ -103,8 +103,7 @@ namespace Dalbetec.eSzigno.Client.Shared.Settings
         {
 			// There is no private-key check here. Whatever certificate the serial and issuer find
 			// is returned, or null.
-			X509Certificate2 defaultDecryptorCert = LoadCertificateInfo(REG_KEY_DEFAULT_DECRYPTOR_CERT_SERIAL, REG_KEY_DEFAULT_DECRYPTOR_CERT_ISSUER);
-            return defaultDecryptorCert;
+			return LoadCertificateInfo(REG_KEY_DEFAULT_DECRYPTOR_CERT_SERIAL, REG_KEY_DEFAULT_DECRYPTOR_CERT_ISSUER);
 		}
 
 		/// <summary>

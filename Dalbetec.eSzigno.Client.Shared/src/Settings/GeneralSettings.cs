@@ -55,7 +55,7 @@ namespace Dalbetec.eSzigno.Client.Shared.Settings
         }
 
         /// <summary>
-        /// Az alapértelmezett XSLT. BoP-480
+        /// Az alapértelmezett XSLT.
         /// </summary>
         public string DefaultXslt
         {
@@ -70,7 +70,7 @@ namespace Dalbetec.eSzigno.Client.Shared.Settings
         }
 
         /// <summary>
-        ///  Az aláírás ellenőrzésnél meg kell e jeleníteni az aláírás részletes adatait? BoP-726
+        ///  Az aláírás ellenőrzésnél meg kell e jeleníteni az aláírás részletes adatait?
         /// </summary>
         public bool ShowSigProp
         {
@@ -100,9 +100,9 @@ namespace Dalbetec.eSzigno.Client.Shared.Settings
         {
             get
             {
-                // The default is whatever Helper.XAdESVersion2Int gives for T, read back through
-                // Int2AdESVersion.
-                return Int2AdESVersion(Convert.ToInt32(mHKCURegistryKey.GetValue(REG_KEY_XADES_VERSION, Helper.XAdESVersion2Int(XAdESVersion.XS_XADES_VERSION_1_4_2))));
+                // The default is Helper.XAdESVersion2Int(XS_XADES_VERSION_1_4_2), which is 5 and reads
+                // back as XS_XADES_VERSION_1_4_2.
+                return Int2XAdESVersion(Convert.ToInt32(mHKCURegistryKey.GetValue(REG_KEY_XADES_VERSION, Helper.XAdESVersion2Int(XAdESVersion.XS_XADES_VERSION_1_4_2))));
             }
             set
             {
@@ -112,7 +112,7 @@ namespace Dalbetec.eSzigno.Client.Shared.Settings
 
         public MELASZReady MELASZReady
         {
-            // The default is Untested, which is stored as 0.
+            // The default is XS_MELASZ_READY_NONE, which is stored as 0.
             get { return Int2MELASZReady(Convert.ToInt32(mHKCURegistryKey.GetValue(REG_KEY_MELASZ_READY, MELASZReady2Int(MELASZReady.XS_MELASZ_READY_NONE)))); }
             set { mHKCURegistryKey.SetValue(REG_KEY_MELASZ_READY, MELASZReady2Int(value), RegistryValueKind.DWord); }
         }
@@ -174,10 +174,10 @@ namespace Dalbetec.eSzigno.Client.Shared.Settings
         }
 
         /// <summary>
-        /// The numbers 2 to 5 map to BES, Basic, EPES and T. Anything else, including 0 or a
-        /// negative number, also reads as BES.
+        /// 3, 4 and 5 map to XS_XADES_VERSION_1_3_2, 1_4_1 and 1_4_2. Anything else, including 2,
+        /// 0 or a negative number, reads as XS_XADES_VERSION_EN_1_0_0.
         /// </summary>
-        private XAdESVersion Int2AdESVersion(int i)
+        private XAdESVersion Int2XAdESVersion(int i)
         {
             switch (i)
             {
@@ -194,8 +194,8 @@ namespace Dalbetec.eSzigno.Client.Shared.Settings
         }
 
         /// <summary>
-        /// This is the inverse of MELASZReady2Int: 1 is Ready and 2 is NotReady. Any other number
-        /// reads as Untested.
+        /// This is the inverse of MELASZReady2Int: 1 is XS_MELASZ_READY_1_0 and 2 is
+        /// XS_MELASZ_READY_2_0. Any other number reads as XS_MELASZ_READY_NONE.
         /// </summary>
         private MELASZReady Int2MELASZReady(int i)
         {
@@ -212,7 +212,7 @@ namespace Dalbetec.eSzigno.Client.Shared.Settings
         }
 
         /// <summary>
-        /// Untested and any other enum value are stored as 0.
+        /// XS_MELASZ_READY_NONE and any other enum value are stored as 0.
         /// </summary>
         private int MELASZReady2Int(MELASZReady melaszReady)
         {

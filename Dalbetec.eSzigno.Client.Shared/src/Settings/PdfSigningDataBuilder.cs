@@ -200,10 +200,10 @@ namespace Dalbetec.eSzigno.Client.Shared.Settings
 
                     // Regex.Unescape turns stored escapes into real characters; malformed escapes
                     // throw ArgumentException.
-                    string unrepaced = Regex.Unescape(settings.SignImgTitle);
+                    string unescapedTitle = Regex.Unescape(settings.SignImgTitle);
                     //A megjelenítőprogram(PDFViewer) nem képes kezelni a \c escaped soremelés karaktert
-                    string sorrepaced = unrepaced.Replace("\\n","\\\\n");
-                    pdfSigningData.SignImgTitle = sorrepaced;
+                    string escapedTitle = unescapedTitle.Replace("\\n","\\\\n");
+                    pdfSigningData.SignImgTitle = escapedTitle;
                     pdfSigningData.SignImgTitleVisible = true;
 
                     return;

@@ -48,7 +48,7 @@ namespace Dalbetec.eSzigno.Client.Shared.Settings
         {
             get
             {
-                // A missing value defaults to 3, which maps to DoNotChecked.
+                // A missing value defaults to 3, which maps to XS_REV_CHECK_OFF.
                 return Int2RevocationCheckingMode(Convert.ToInt32(this.mHKCURegistryKey.GetValue(
                     REG_KEY_REVSTATUS, RevocationCheckingMode2Int(RevocationCheckingMode.XS_REV_CHECK_OFF))));
             }
@@ -86,14 +86,14 @@ namespace Dalbetec.eSzigno.Client.Shared.Settings
                 case 3:
                     return RevocationCheckingMode.XS_REV_CHECK_OFF;
             }
-            // Any stored number outside 0 to 3 reads as OCSPAndCRLThenWSSecurityCRL, the same mode
+            // Any stored number outside 0 to 3 reads as XS_REV_CHECK_OCSP_CRL, the same mode
             // that code 2 gives.
             return RevocationCheckingMode.XS_REV_CHECK_OCSP_CRL;
         }
 
-        private int RevocationCheckingMode2Int(RevocationCheckingMode adesType)
+        private int RevocationCheckingMode2Int(RevocationCheckingMode mode)
         {
-            switch (adesType)
+            switch (mode)
             {
                 case RevocationCheckingMode.XS_REV_CHECK_OCSP:
                     return 0;
@@ -105,7 +105,7 @@ namespace Dalbetec.eSzigno.Client.Shared.Settings
                     return 3;
                 default:
                     // An unlisted mode is stored as 2, so it reads back as
-                    // OCSPAndCRLThenWSSecurityCRL.
+                    // XS_REV_CHECK_OCSP_CRL.
                     return 2;
             }
         }

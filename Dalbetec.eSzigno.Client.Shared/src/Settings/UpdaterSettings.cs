@@ -9,23 +9,23 @@ namespace Dalbetec.eSzigno.Client.Shared.Settings
     public class UpdaterSettings : RegistryConfiguration
     {
         /// <summary>
-        /// HKCU-n tárolt kulcsok neve. X-javítás
+        /// HKCU-n tárolt kulcsok neve.
         /// </summary>
         public const string REG_KEY_CLIENT_UPDATER_VERSION_URL = "ClientUpdaterVersionUrl2";
         /// <summary>
-        /// HKCU-n tárolt kulcsok neve. X-javítás
+        /// HKCU-n tárolt kulcsok neve.
         /// </summary>
         public const string REG_KEY_CLIENT_UPDATER_INSTALLER_URL = "ClientUpdaterInstallerUrl2";
         /// <summary>
-        /// HKCU-n tárolt kulcsok neve. X-javítás
+        /// HKCU-n tárolt kulcsok neve.
         /// </summary>
         public const string REG_KEY_CLIENT_UPDATER_REMIND_INTERVAL = "ClientUpdaterRemindInterval2";
         /// <summary>
-        /// HKCU-n tárolt kulcsok neve. X-javítás
+        /// HKCU-n tárolt kulcsok neve.
         /// </summary>
         public const string REG_KEY_CLIENT_UPDATER_LAST_REMIND = "ClientUpdaterLastRemind2";
         /// <summary>
-        /// HKCU-n tárolt kulcsok neve. X-javítás
+        /// HKCU-n tárolt kulcsok neve.
         /// </summary>
         public const string REG_KEY_CLIENT_UPDATER_NEW_VERSION = "ClientUpdaterNewVersion";
 
@@ -39,7 +39,7 @@ namespace Dalbetec.eSzigno.Client.Shared.Settings
         }
 
         /// <summary>
-        /// A legfrissebb verziószámot tartalmazó HTML helye. X-javítás
+        /// A legfrissebb verziószámot tartalmazó HTML helye.
         /// </summary>
         public string VersionUrl
         {
@@ -60,7 +60,7 @@ namespace Dalbetec.eSzigno.Client.Shared.Settings
         }
 
         /// <summary>
-        /// A legfrissebb verziószáma. X-javítás
+        /// A legfrissebb verziószáma.
         /// </summary>
         public string NewVersion
         {
@@ -75,7 +75,7 @@ namespace Dalbetec.eSzigno.Client.Shared.Settings
         }
 
         /// <summary>
-        /// A legfrissebb telepítő helye. X-javítás
+        /// A legfrissebb telepítő helye.
         /// </summary>
         public string InstallerUrl
         {

@@ -1,7 +1,7 @@
 namespace Dalbetec.eSzigno.Client.Shared.Settings
 {
     /// <summary>
-    /// Az XSLT transzformáció beállításai a registry-ből. BoP-480
+    /// Az XSLT transzformáció beállításai a registry-ből.
     /// </summary>
     public class XsltSettings
     {

@@ -243,19 +243,19 @@ namespace Dalbetec.eSzigno.Client.Shared
                 {
                     try
                     {
-                    using (ImageShowDialog showQR = new ImageShowDialog(qrCode, eLoc.esign_image_box,
-                        eLoc.esign_image_box_title, eLoc.esign_pbm_eszigno_lb))
-                    {
-                        showQR.StartPosition = FormStartPosition.Manual;
-                        showQR.Location = new Point(
-                            mainWindow.Location.X + (mainWindow.Width - showQR.Width) / 2,
-                            mainWindow.Location.Y + (mainWindow.Height - showQR.Height) / 2
-                            );
-                        // Shown modeless so the polling loop keeps running and can see the user
-                        // close it through IsDisposed. Leaving the using block closes it.
-                        showQR.Show(LongProcessWithStatus.HWND);
-                        qrResult = await WaitForUser(eSign, showQR);
-                    }
+                        using (ImageShowDialog showQR = new ImageShowDialog(qrCode, eLoc.esign_image_box,
+                            eLoc.esign_image_box_title, eLoc.esign_pbm_eszigno_lb))
+                        {
+                            showQR.StartPosition = FormStartPosition.Manual;
+                            showQR.Location = new Point(
+                                mainWindow.Location.X + (mainWindow.Width - showQR.Width) / 2,
+                                mainWindow.Location.Y + (mainWindow.Height - showQR.Height) / 2
+                                );
+                            // Shown modeless so the polling loop keeps running and can see the user
+                            // close it through IsDisposed. Leaving the using block closes it.
+                            showQR.Show(LongProcessWithStatus.HWND);
+                            qrResult = await WaitForUser(eSign, showQR);
+                        }
                     }
                     catch (Exception ex)
                     {

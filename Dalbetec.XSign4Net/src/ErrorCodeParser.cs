@@ -72,6 +72,8 @@ namespace Dalbetec.XSign4Net
                     throw new System.InvalidOperationException();
                 case FunctionResults.XSR_BAD_PIN:
                     throw new XSignException(local_message.bad_pin);
+                case FunctionResults.XSR_NO_SUCH_FILE:
+                    throw new XSignException(local_message.no_such_file, new System.IO.FileNotFoundException(local_message.no_such_file));
                 case FunctionResults.XSR_PROTOCOL_ERROR:
                     throw new XSignException(local_message.protocol_error);
                 case FunctionResults.XSR_PDF_SETTINGS_ERROR:

@@ -94,6 +94,11 @@ namespace Dalbetec.XSign4Net
         /// <summary>
         /// Localized string
         /// </summary>
+        public readonly string no_such_file;
+
+        /// <summary>
+        /// Localized string
+        /// </summary>
         public readonly string protocol_error;
 
         /// <summary>
@@ -533,6 +538,8 @@ namespace Dalbetec.XSign4Net
                 ResourceManager.GetString(FunctionResults.XSR_INCOMPLETE_VALIDATION.ToString());
             bad_pin =
                 ResourceManager.GetString(FunctionResults.XSR_BAD_PIN.ToString());
+            no_such_file =
+                ResourceManager.GetString(FunctionResults.XSR_NO_SUCH_FILE.ToString());
             protocol_error =
                 ResourceManager.GetString(FunctionResults.XSR_PROTOCOL_ERROR.ToString());
             end_of_iteration =

@@ -2681,6 +2681,7 @@ namespace Dalbetec.XSign4Net
                 {
                     Marshal.FreeHGlobal(xsSignFilesAsPtr);
                 }
+                signFilesData.Free();
             }
 
             return new ForeignDossier(xsDossierHandle, this);

@@ -31,7 +31,8 @@ namespace Security.Tests.XSign
         [InlineData(25, typeof(BadUserPassException), null)]
         [InlineData(28, typeof(ConnectionException), null)]
         [InlineData(32, typeof(PDFModificationException), null)]
-        [InlineData(20, typeof(Exception), null)]
+        [InlineData(20, typeof(XSignException), typeof(FileNotFoundException))]
+        [InlineData(31, typeof(Exception), null)]
         public void ResultCodesBecomeTheExceptionsTheProgramsCatch(int code, System.Type expected, System.Type inner)
         {
             Exception e = Assert.ThrowsAny<Exception>(() => ErrorCodeParser.ParseResult(code));
@@ -105,6 +106,8 @@ namespace Security.Tests.XSign
                 Assert.Equal(7u, back.documentHandle);
                 Assert.Equal(42u, back.fileSize);
             }
+            // The Windows validation struct is packed: the signature level follows the pointer.
+            Assert.Equal(16 + IntPtr.Size, (int)Marshal.OffsetOf(typeof(WIN32_XS_VALIDATE_DOSSIER_DATA), "mTruncateToSignatureLevel"));
         }
     }
 }

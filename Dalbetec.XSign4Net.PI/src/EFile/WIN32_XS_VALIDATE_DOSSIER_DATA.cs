@@ -6,41 +6,32 @@ using Dalbetec.XSign4Net.ES3.Internal;
 namespace Dalbetec.XSign4Net.Internal
 {
     /// <summary>
-    /// Packed layout with explicit offsets and no padding, so each uint follows its bytes directly:
-    /// 4 + 1 + 1 + 1 gives offset 7, then 7 + 4 gives 11.
+    /// Packed layout with no padding, so each uint follows its bytes directly: 4 + 1 + 1 + 1 gives
+    /// offset 7, then 7 + 4 gives 11.
     /// </summary>
-    [StructLayout(LayoutKind.Explicit, CharSet=CharSet.Unicode, Pack=1)]
+    [StructLayout(LayoutKind.Sequential, CharSet=CharSet.Unicode, Pack=1)]
     internal struct WIN32_XS_VALIDATE_DOSSIER_DATA : IXS_VALIDATE_DOSSIER_DATA
     {
-        [FieldOffset(0)]
         private uint mStructSize;
 
-        [FieldOffset(4)]
         private byte mRecursive;
 
-        [FieldOffset(5)]
         private byte mForceValidateAllSignatures;
 
-        [FieldOffset(6)]
         private byte mShowProperties;
 
-        [FieldOffset(7)]
         private uint mTruncateToXAdESType;
 
-        [FieldOffset(11)]
         private uint mAddTimestamp;
 
-        [FieldOffset(15)]
         private byte mCheckDocumentFormat;
 
         /// <summary>
-        /// Offset 20 assumes a 4-byte IntPtr; in a 64-bit process mPOut would overlap
-        /// mTruncateToSignatureLevel.
+        /// The pointer's width follows the process bitness, so the last field is at offset 20 in a
+        /// 32-bit process and at 24 in a 64-bit one.
         /// </summary>
-        [FieldOffset(16)]
         private IntPtr mPOut;
 
-        [FieldOffset(20)]
         private uint mTruncateToSignatureLevel;
         public uint StructSize { get { return mStructSize; } set { mStructSize = value; } }
 

@@ -626,7 +626,7 @@ namespace Dalbetec.XSign4Net.PI.EFile
 				}
 				try
 				{
-					pValidate.StructSize = (UInt32)Marshal.SizeOf(typeof(WIN32_XS_VALIDATE_DOSSIER_DATA));
+					pValidate.StructSize = (UInt32)Marshal.SizeOf(pValidate);
 					// The native flags are single bytes, 1 for true and 0 for false.
 					pValidate.Recursive = (byte) (recursive ? 1 : 0);
 					pValidate.ForceValidateAllSignatures  = (byte) (forceValidateAllSigantures ? 1 : 0);

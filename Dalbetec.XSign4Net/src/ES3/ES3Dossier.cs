@@ -534,7 +534,7 @@ namespace Dalbetec.XSign4Net.ES3
 
 					try
 					{
-						data.StructSize = (UInt32)Marshal.SizeOf(typeof(WIN32_XS_VALIDATE_DOSSIER_DATA));
+						data.StructSize = (UInt32)Marshal.SizeOf(data);
 						// Each flag is passed as one byte: 1 for true, 0 for false.
 						data.Recursive = recursive ? (Byte)1 : (Byte)0;
 						data.ForceValidateAllSignatures = forceValidateAllSigantures ? (Byte)1 : (Byte)0;

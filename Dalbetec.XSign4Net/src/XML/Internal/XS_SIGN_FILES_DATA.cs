@@ -89,7 +89,11 @@ namespace Dalbetec.XSign4Net.XML.Internal
                     String uriStr = XS_SIGN_FILES_DATA.EscapeUri(uri);                    
                     sb.Append(uriStr).Append(" ");
                 }
-                mURLList = (new XSignString(sb.ToString())).Pointer;
+                // The native copy is left to this struct (no finalizer frees it while the engine
+                // may read it); Free releases it.
+                XSignString urlString = new XSignString(sb.ToString());
+                GC.SuppressFinalize(urlString);
+                mURLList = urlString.Pointer;
             }
         }
 
@@ -103,7 +107,9 @@ namespace Dalbetec.XSign4Net.XML.Internal
                     // Mime types are appended unescaped, unlike the URLs.
                     sb.Append(mimetype).Append(" ");
                 }
-                mMimeTypeList = (new XSignString(sb.ToString())).Pointer;
+                XSignString mimeTypeString = new XSignString(sb.ToString());
+                GC.SuppressFinalize(mimeTypeString);
+                mMimeTypeList = mimeTypeString.Pointer;
             }
         }
 
@@ -111,6 +117,16 @@ namespace Dalbetec.XSign4Net.XML.Internal
         {
             get { return mDossierHandle; }
             set { mDossierHandle = value; }
+        }
+
+        /// <summary>
+        /// Frees the native URL and MIME type lists once the engine's call has returned.
+        /// </summary>
+        internal void Free()
+        {
+            Marshal.FreeHGlobal(mURLList);
+            Marshal.FreeHGlobal(mMimeTypeList);
+            mURLList = mMimeTypeList = IntPtr.Zero;
         }
     }
 }

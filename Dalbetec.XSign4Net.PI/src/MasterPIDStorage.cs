@@ -39,9 +39,10 @@ namespace Dalbetec.XSign4Net.PI
 
       public void RestoreRegistry()
       {
+         MutexJanitor mj = null;
          try
          {
-            MutexJanitor mj = new MutexJanitor(ProcessUtils.MUTEX_PREFIX + "REGISTRY", 
+            mj = new MutexJanitor(ProcessUtils.MUTEX_PREFIX + "REGISTRY", 
                                                MutexJanitor.StoreMode.DoNotStore);
 
             // A 5-second wait on the shared registry mutex; if it times out, the registry is left
@@ -94,7 +95,14 @@ namespace Dalbetec.XSign4Net.PI
          catch (Exception)
          {
          }
-         
+         finally
+         {
+            // Gives back every hold this thread took on the registry mutex (the janitor's and the
+            // wait's), so the next instance's wait does not time out.
+            while (mj != null && MutexJanitor.ReleaseMutex(mj.MutexObject))
+            {
+            }
+         }
       }
 
       public static int GetMasterPID()

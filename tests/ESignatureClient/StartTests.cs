@@ -53,6 +53,29 @@ namespace Security.Tests.ESignatureClient
             }
         }
 
+        [Fact]
+        public void AtExitTheMasterRecordIsHandedOnAndTheRegistryMutexGivenBack()
+        {
+            string oldTempDir = Environment.GetEnvironmentVariable("TMPDIR");
+            string tempDir = Path.Combine(Path.GetTempPath(), "eszigno3-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(tempDir);
+            Environment.SetEnvironmentVariable("TMPDIR", tempDir);
+            try
+            {
+                Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"SOFTWARE\Dalbetec\e-Szigno\3.0").Close();
+                new Dalbetec.eSzigno.Client.OperatingSystem.MasterPIDStorage(Process.GetCurrentProcess().Id).RestoreRegistry();
+                // The next instance's exit takes the registry mutex at once.
+                var next = new Dalbetec.eSzigno.Client.OperatingSystem.MutexJanitor(Dalbetec.eSzigno.Client.OperatingSystem.ProcessUtils.MUTEX_PREFIX + "REGISTRY",
+                    Dalbetec.eSzigno.Client.OperatingSystem.MutexJanitor.StoreMode.DoNotStore);
+                Assert.False(next.AlreadyExists);
+                Dalbetec.eSzigno.Client.OperatingSystem.MutexJanitor.ReleaseMutex(next.MutexObject);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TMPDIR", oldTempDir);
+            }
+        }
+
         static string LocalizedStringTitle()
         {
             return (string)typeof(MainForm).Assembly.GetType("Dalbetec.eSzigno.Client.LocalizedString")

@@ -37,9 +37,10 @@ namespace Dalbetec.eSzigno.Client.OperatingSystem
 
         public void RestoreRegistry()
         {
+          MutexJanitor mutex = null;
           try
           {
-            var mutex = new MutexJanitor(ProcessUtils.MUTEX_PREFIX + "REGISTRY", MutexJanitor.StoreMode.DoNotStore);
+            mutex = new MutexJanitor(ProcessUtils.MUTEX_PREFIX + "REGISTRY", MutexJanitor.StoreMode.DoNotStore);
             // 258 is the Win32 WAIT_TIMEOUT result; giving up after 5 seconds lets shutdown
             // proceed instead of blocking on another instance.
             if (WaitForSingleObject(mutex.MutexObject, 5000) == WAIT_TIMEOUT)
@@ -94,6 +95,14 @@ namespace Dalbetec.eSzigno.Client.OperatingSystem
           }
           catch (Exception)
           {
+          }
+          finally
+          {
+            // Gives back every hold this thread took on the registry mutex (the janitor's and the
+            // wait's), so the next instance's wait does not time out.
+            while (mutex != null && MutexJanitor.ReleaseMutex(mutex.MutexObject))
+            {
+            }
           }
         }
 

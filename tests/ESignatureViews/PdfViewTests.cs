@@ -23,7 +23,7 @@ namespace Security.Tests.ESignatureViews
             {
                 string pdf = run.File("szerzodes.pdf", "%PDF-1.4\n1 0 obj <<>> endobj\ntrailer <<>>\n%%EOF\n");
                 string saved = Path.Combine(run.Dir, "alairt.pdf");
-                string signed = null, details = null, afterDelete = null;
+                string signed = null, details = null, afterDelete = null, previewAfterDelete = null;
                 run.Run(new[] { pdf },
                     m => Assert.IsType<PdfView>(ViewRun.View(m)),
                     m => { ViewRun.Select(m, TREE, CLICK, 0); ViewRun.Click(m, "Sign_Click", "tsbtnSign"); },
@@ -38,7 +38,12 @@ namespace Security.Tests.ESignatureViews
                     },
                     m => typeof(DocumentViewContainer).GetMethod("SaveFile", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, null, new[] { typeof(IView), typeof(FileInfo) }, null).Invoke(m.DocumentViewContainer, new object[] { ViewRun.View(m), new FileInfo(saved) }),
                     m => { ViewRun.Select(m, TREE, CLICK, 0, 0); ViewRun.Click(m, "tsmiSignatureDelete_Click", "tsmiDeleteSig"); },
-                    m => afterDelete = ViewRun.Tree(m, TREE));
+                    m =>
+                    {
+                        afterDelete = ViewRun.Tree(m, TREE);
+                        object preview = ViewRun.Member<object>(ViewRun.View(m), "mPdfWrapperFile");
+                        previewAfterDelete = File.ReadAllText((string)preview.GetType().GetProperty("PdfPath").GetValue(preview));
+                    });
 
                 string signer = run.Signer.GetNameInfo(System.Security.Cryptography.X509Certificates.X509NameType.SimpleName, false);
                 Assert.Equal("szerzodes.pdf| " + signer, signed);
@@ -48,6 +53,8 @@ namespace Security.Tests.ESignatureViews
                 Assert.Contains("XSIGNSTUB-PDFSIG", File.ReadAllText(saved));
                 Assert.Contains(run.Dialogs, d => d.StartsWith("YesNoDialog:Delete signature"));
                 Assert.Equal("szerzodes.pdf", afterDelete);
+                // The root's preview is rebuilt for the document without the signature.
+                Assert.DoesNotContain("XSIGNSTUB-PDFSIG", previewAfterDelete);
             }
         }
     
@@ -57,16 +64,24 @@ namespace Security.Tests.ESignatureViews
             using (var run = new ViewRun())
             {
                 string pdf = run.File("szamla.pdf", "%PDF-1.4\n1 0 obj <<>> endobj\ntrailer <<>>\n%%EOF\n");
+                string ack = Path.Combine(run.Dir, "szamla.et3");
                 int tabs = 0;
+                IView pdfView = null;
+                // The overwrite question closed without an answer.
+                run.Answer = f => { if (!(f is Dalbetec.eSzigno.Client.Shared.YesNoDialog)) return false; f.BeginInvoke((System.Action)f.Close); return true; };
                 run.Run(new[] { pdf },
-                    m => { ViewRun.Select(m, TREE, CLICK, 0); ViewRun.Click(m, "tsmiCreateAck_Click", "tsmiCreateAck"); },
-                    m => tabs = m.DocumentViewContainer.Tabs.Count);
+                    m => { pdfView = (IView)ViewRun.View(m); ViewRun.Select(m, TREE, CLICK, 0); ViewRun.Click(m, "tsmiCreateAck_Click", "tsmiCreateAck"); },
+                    m => tabs = m.DocumentViewContainer.Tabs.Count,
+                    m => { File.WriteAllText(ack, "régi"); m.DocumentViewContainer.Tabs.SelectedView = pdfView; },
+                    m => { ViewRun.Select(m, TREE, CLICK, 0); ViewRun.Click(m, "tsmiCreateAck_Click", "tsmiCreateAck"); });
 
                 Assert.Contains(run.Dialogs, d => d.StartsWith("SignPropertiesDialog"));
-                Assert.True(File.Exists(Path.Combine(run.Dir, "szamla.et3")), string.Join(", ", run.Dialogs));
+                Assert.True(File.Exists(ack), string.Join(", ", run.Dialogs));
                 // The container tells where it is and opens it beside the PDF.
                 Assert.Contains(run.Dialogs, d => d.StartsWith("MessageBoxForm") && d.Contains("szamla.et3"));
                 Assert.Equal(2, tabs);
+                Assert.Contains(run.Dialogs, d => d.StartsWith("YesNoDialog"));
+                Assert.Equal("régi", File.ReadAllText(ack));
             }
         }
     

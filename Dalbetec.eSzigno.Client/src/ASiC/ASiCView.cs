@@ -426,7 +426,7 @@ namespace Dalbetec.eSzigno.Client.ASiC
             {
                 int counter = 0; // a dokumentumok számát számolja le
                 IEnumerable<TreeNode> nodes = GetSignedSubTree(sig, mRoot, ref counter);
-                List<TreeNode> relNodes = new List<TreeNode>(nodes.Count() - 1);
+                List<TreeNode> relNodes = new List<TreeNode>(Math.Max(nodes.Count() - 1, 0));
                 foreach (TreeNode node in nodes)
                 {
                     AddSignatureNode(node, sig, relNodes);

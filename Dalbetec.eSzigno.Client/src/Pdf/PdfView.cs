@@ -611,7 +611,7 @@ namespace Dalbetec.eSzigno.Client.Pdf
             mDetailsView.AddListViewitem(mLoc.revision, tryGetPDFSigValue(sig, "Revision", "<" + mLoc.unknown + ">"));
 
             bool? docChanged = tryGetPDFSigValue(sig, "DocumentHasChange", (bool?)null);
-            mDetailsView.AddListViewitem(mLoc.document_change, docChanged.Value? mLoc.yes : mLoc.no);
+            mDetailsView.AddListViewitem(mLoc.document_change, docChanged == null ? "<" + mLoc.unknown + ">" : docChanged.Value ? mLoc.yes : mLoc.no);
 
             if (!sig.IsTimeStamp)
             {
@@ -1076,10 +1076,11 @@ namespace Dalbetec.eSzigno.Client.Pdf
                     try
                     {
                         XSignDataResponse response  = null;
-                        LongProcessWithStatus.Show(Application.OpenForms["MainForm"], mLoc.send, mXSignSession, delegate()
+                        if (LongProcessWithStatus.Show(Application.OpenForms["MainForm"], mLoc.send, mXSignSession, delegate()
                         {
                             response = mXSignSession.SendDataOnlineV2(onlineDlg.URL, mInfo.File.FullName, null);
-                        });
+                        }) == DialogResult.Cancel)
+                            return;
                         MessageBox.Show(Application.OpenForms["MainForm"], mLoc.send_success, mLoc.send, MessageBoxButtons.OK, MessageBoxIcon.Information);
 
                         // A reply body, when returned, is written to a temp file of its MIME type
@@ -1160,7 +1161,7 @@ namespace Dalbetec.eSzigno.Client.Pdf
                     // Propose new file name
                     string fileName = System.IO.Path.ChangeExtension(mInfo.File.FullName, DocumentType.ACKNOWLEDGEMENT_FILE_EXTENSION);
                     // An existing acknowledgement is overwritten only on Yes. No asks for another
-                    // name, and cancelling that dialog aborts without saving.
+                    // name, and closing either dialog without an answer aborts without saving.
                     if (File.Exists(fileName))
                     {
                         // Overwrite existing file?
@@ -1185,6 +1186,8 @@ namespace Dalbetec.eSzigno.Client.Pdf
                                     return; // Cancelled
                             }
                         }
+                        else if (dlgResult != DialogResult.Yes)
+                            return;
                     }
 
                     acknowledgement.Save(fileName);
@@ -1514,10 +1517,12 @@ namespace Dalbetec.eSzigno.Client.Pdf
                 try
                 {
                     mPdfDocument.DeleteLastVersion();
+                    this.mChangeAfterPreview = true;
                     this.RefreshView();
                     this.treeView1.SelectedNode = this.mRoot;
                     OnRootSelected();
                     mInfo.HasChanges = true;
+                    mInfo.HasBackupChanges = true;
                 }
                 catch (InvalidOperationException)
                 {

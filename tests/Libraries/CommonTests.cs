@@ -121,9 +121,11 @@ namespace Security.Tests.Libraries
         {
             var started = new ManualResetEvent(false);
             var progress = new ManualResetEvent(false);
+            // The method heeds the cancel only once the gate is open, so the first waits time out.
+            var gate = new ManualResetEvent(false);
             var worker = new AsyncWorker<int, ProgressChangedEventArgs, int>((n, op) =>
             {
-                while (!op.Cancelled)
+                while (!op.Cancelled || !gate.WaitOne(0))
                 {
                     op.PostProgressChanged(new ProgressChangedEventArgs(++n % 100, null));
                     started.Set();
@@ -136,6 +138,9 @@ namespace Security.Tests.Libraries
             {
                 Assert.True(started.WaitOne(10000));
                 Assert.False(worker.WorkAsynch(0));
+                Assert.False(worker.CancelAndWait(50));
+                Assert.False(worker.CancelAndWait(50));
+                gate.Set();
                 Assert.True(worker.CancelAndWait(10000));
             });
             Assert.True(result.Cancelled);

@@ -143,8 +143,10 @@ namespace Dalbetec.Common
                 }
                 finally
                 {
-                    // The wait handle is closed after the wait, even if the wait times out.
-                    result.AsyncWaitHandle.Close();
+                    // The wait handle is closed once the work has ended; after a timeout it stays
+                    // open for the next wait.
+                    if (result.IsCompleted)
+                        result.AsyncWaitHandle.Close();
                 }
             }
 

@@ -1155,9 +1155,8 @@ namespace Dalbetec.eArchivum.Winforms
                 tsmiOpenAck.Enabled = false;
                 ctsmiOpenAck.Enabled = false;
 
-                // The loop can stop early once the selection has disabled enough actions. Every
-                // hit of one of the three conditions decrements the counter, even when its group
-                // is already disabled, and the loop returns on the third hit.
+                // The loop can stop early once the selection has disabled all three groups. Each
+                // group counts once, when it is disabled, and the loop returns when the third is.
                 var whatToCheck = 2;
 
                 foreach (ListViewItem anItem in mFileMetaView.SelectedItems)
@@ -1165,7 +1164,7 @@ namespace Dalbetec.eArchivum.Winforms
                     var fileMeta = anItem.Tag as DSFileMeta.FileMetaRow;
                     if (fileMeta != null)
                     {
-                        if (fileMeta.Status == FileStatus.Sent)
+                        if (fileMeta.Status == FileStatus.Sent && ctsmiDelete.Enabled)
                         {
                             ctsmiDelete.Enabled = false;
                             tsbDelete.Enabled = false;
@@ -1177,7 +1176,7 @@ namespace Dalbetec.eArchivum.Winforms
                             }
                             whatToCheck--;
                         }
-                        if (fileMeta.Status != FileStatus.Error && fileMeta.Status != FileStatus.Sent)
+                        if (fileMeta.Status != FileStatus.Error && fileMeta.Status != FileStatus.Sent && ctsmiMarkToSend.Enabled)
                         {
                             ctsmiMarkToSend.Enabled = false;
                             tsbtnMarkToSend.Enabled = false;
@@ -1189,7 +1188,7 @@ namespace Dalbetec.eArchivum.Winforms
                             }
                             whatToCheck--;
                         }
-                        if (fileMeta.Status != FileStatus.Archived && fileMeta.Status != FileStatus.Confirmed)
+                        if (fileMeta.Status != FileStatus.Archived && fileMeta.Status != FileStatus.Confirmed && ctsmiDownloadFile.Enabled)
                         {
                             ctsmiDownloadFile.Enabled = false;
 
@@ -1818,10 +1817,10 @@ namespace Dalbetec.eArchivum.Winforms
                     selected = mFileMetaView.SelectedIndices[0];
                 }
                 RefreshView(tstbSearch.Text);
-                if (selected != -1)
+                if (selected != -1 && selected < mFileMetaView.Items.Count)
                 {
                     // The index is taken from before the rebuild. After the refresh it can point
-                    // to a different row, or to none.
+                    // to a different row, or past the end when the refresh left rows out.
                     mFileMetaView.Items[selected].Selected = true;
                 }
                 return false;

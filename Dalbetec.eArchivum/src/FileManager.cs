@@ -153,10 +153,11 @@ namespace Dalbetec.eArchivum
             DSFileMeta.FileMetaRow fileMeta = mDataSet.FileMeta.NewFileMetaRow();
             fileMeta.Path = fileData.FileName;
             fileMeta.Status = FileStatus.Archived;
-            // Both dates are read with .Value, so archive entries with no archived or
-            // acknowledgement date throw here before any row is added.
+            // The archived date is read with .Value, so an archive entry without one throws here
+            // before any row is added; an entry not yet acknowledged gets no confirmed date.
             fileMeta.SentDate = fileData.Entry.ArchivedDate.Value;
-            fileMeta.ConfirmedDate = fileData.Entry.AcknowledgementDate.Value;
+            if (fileData.Entry.AcknowledgementDate.HasValue)
+                fileMeta.ConfirmedDate = fileData.Entry.AcknowledgementDate.Value;
             fileMeta.SetAcknowledgementPathNull();
             DSFileMeta.HashRow hashRow = mDataSet.Hash.NewHashRow();
             hashRow.HashAlgorithmName = fileData.Entry.Hash.HashAlgorithm.ToString();

@@ -106,6 +106,11 @@ namespace Security.Tests.Archives
             var sentMeta = mFileManager.GetFileMeta(mFileManager.Add(sent).FileId);
             sentMeta.Status = FileStatus.Sent;
             mFileManager.Save(sentMeta);
+            // Archived, not yet acknowledged.
+            string late = Write(mDir, "late.es3", "late");
+            var lateMeta = mFileManager.GetFileMeta(mFileManager.Add(late).FileId);
+            lateMeta.Status = FileStatus.Sent;
+            mFileManager.Save(lateMeta);
             var lostMeta = mFileManager.GetFileMeta(mFileManager.Add(Write(mDir, "lost.es3", "lost")).FileId);
             lostMeta.Status = FileStatus.Confirmed;
             lostMeta.ConfirmedDate = new DateTime(2024, 6, 1);
@@ -117,6 +122,8 @@ namespace Security.Tests.Archives
                     ArchivedDate = new DateTime(2024, 5, 1), AcknowledgementDate = new DateTime(2024, 5, 2) },
                 new CatalogEntry { Es3Azon = "2", Es3Title = "nyugta 1/2", Es3Category = "elektronikus átvételi elismervény",
                     Hash = new Hash(HashAlgorithms.SHA256, new byte[] { 1, 2, 3 }), ArchivedDate = new DateTime(2024, 5, 3), AcknowledgementDate = new DateTime(2024, 5, 4) },
+                new CatalogEntry { Es3Azon = "3", Es3Title = "late.es3", Hash = new Hash(HashAlgorithms.SHA256, late.Hash(HashAlgorithms.SHA256)), ArchivedDate = new DateTime(2024, 5, 5) },
+                new CatalogEntry { Es3Azon = "4", Es3Title = "uj.es3", Hash = new Hash(HashAlgorithms.SHA256, new byte[] { 4, 5, 6 }), ArchivedDate = new DateTime(2024, 5, 6) },
             };
             var synchronizer = new Synchronizer(mFileManager, new FileNameGenerator());
             CollectDiffResult diff = synchronizer.CollectDifferences(catalog.GetEnumerator(), from, to, null);
@@ -124,14 +131,18 @@ namespace Security.Tests.Archives
             var sentRow = mFileManager.GetFile(sent);
             Assert.Equal(FileStatus.Confirmed, sentRow.Status);
             Assert.Equal(new DateTime(2024, 5, 2), sentRow.ConfirmedDate);
+            var lateRow = mFileManager.GetFile(late);
+            Assert.Equal(FileStatus.Confirmed, lateRow.Status);
+            Assert.True(lateRow.IsConfirmedDateNull());
             Assert.Equal("lost.es3", diff.MissingFromServer.Single().FileName);
-            var missing = diff.MissingFromLocal.Single();
+            var missing = diff.MissingFromLocal.Single(m => m.Entry.Es3Azon == "2");
             Assert.Equal("nyugta 12.et3", missing.FileName);
 
-            Assert.Equal(1, synchronizer.AddToLocal(diff.MissingFromLocal, null));
+            Assert.Equal(2, synchronizer.AddToLocal(diff.MissingFromLocal, null));
             var added = NewFileManager().GetFile(new Hash(HashAlgorithms.SHA256, new byte[] { 1, 2, 3 }), false);
             Assert.Equal(FileStatus.Archived, added.Status);
             Assert.False(added.IsLocallyAvailable());
+            Assert.True(NewFileManager().GetFile(new Hash(HashAlgorithms.SHA256, new byte[] { 4, 5, 6 }), false).IsConfirmedDateNull());
             Assert.Equal(0, synchronizer.AddToLocal(diff.MissingFromLocal, null));
         }
 

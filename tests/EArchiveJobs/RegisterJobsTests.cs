@@ -92,17 +92,54 @@ namespace Security.Tests.EArchiveJobs
         }
 
         [Fact]
+        public void MarkForResendIsOfferedOnlyWhenEverySelectedFileCanBeResent()
+        {
+            using (var run = new ProgramRun())
+            {
+                string[] files = { run.File("a.es3", "a"), run.File("b.es3", "b"), run.File("c.es3", "c") };
+                bool offered = true;
+                run.Run(
+                    (main, dialog) => { ProgramRun.Call(main, "AddFiles", files, true); ProgramRun.Call(main, "RefreshView"); return true; },
+                    (main, dialog) => ProgramRun.SelectFolder(main, "Összes"),
+                    // Two sent files, then one still to send, in the list's order.
+                    (main, dialog) =>
+                    {
+                        var rows = ProgramRun.Shown(main);
+                        rows[0].Status = rows[1].Status = FileStatus.Sent;
+                        rows[2].Status = FileStatus.Sendable;
+                        return ProgramRun.Select(main, files);
+                    },
+                    (main, dialog) => { offered = ProgramRun.Field<ToolStripItem>(main, "tsbtnMarkToSend").Enabled; return true; });
+                Assert.False(offered);
+            }
+        }
+
+        [Fact]
         public void FileOfTheRegisterOpensInTheDesktopsOpener()
         {
             using (var run = new ProgramRun())
             {
                 string opened = run.FakeOpener();
                 string plain = run.File("jegyzet.txt", "jegyzet");
+                string other = run.File("masik.txt", "másik");
                 run.Run(
-                    (main, dialog) => { ProgramRun.Call(main, "AddFiles", new[] { plain }, true); ProgramRun.Call(main, "RefreshView"); return true; },
+                    (main, dialog) => { ProgramRun.Call(main, "AddFiles", new[] { plain, other }, true); ProgramRun.Call(main, "RefreshView"); return true; },
                     (main, dialog) => ProgramRun.SelectFolder(main, "Összes") && ProgramRun.Select(main, plain),
                     (main, dialog) => { ProgramRun.Later(main, "mFileMetaView_ItemDoubleClick"); return true; },
-                    (main, dialog) => File.Exists(opened));
+                    (main, dialog) => File.Exists(opened),
+                    // The list's last row, its file gone: the open's refresh leaves the row out.
+                    (main, dialog) => { string last = ProgramRun.Shown(main).Last().Path; File.Delete(last); return ProgramRun.Select(main, last); },
+                    (main, dialog) => { ProgramRun.Later(main, "mFileMetaView_ItemDoubleClick"); return true; },
+                    (main, dialog) => dialog is MissingFilesDialog && ProgramRun.Click(dialog, "btnClose"),
+                    // Offered from the archive instead: not taken.
+                    (main, dialog) =>
+                    {
+                        Button no = ProgramRun.IsMessageBox(dialog) ? ProgramRun.All(dialog).OfType<Button>().FirstOrDefault(b => b.Text == "No") : null;
+                        if (no == null) return false;
+                        dialog.BeginInvoke((Action)no.PerformClick);
+                        return true;
+                    },
+                    (main, dialog) => dialog == null && ProgramRun.Shown(main).Count == 1);
                 Assert.Equal(new[] { plain }, File.ReadAllLines(opened));
             }
         }

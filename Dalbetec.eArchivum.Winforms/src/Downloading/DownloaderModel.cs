@@ -113,13 +113,13 @@ namespace Dalbetec.eArchivum.Winforms.Downloading
             AsyncWorker<IEnumerable<FileDownloadParameters>, FileDownloadProgressReport, IEnumerable<FileDownloadParameters>>
                 sender, AsyncWorkResult<IEnumerable<FileDownloadParameters>> completedEventArgs)
         {
+            // Set before DownloadCompleted is raised, so handlers of that event see this result
+            // through UnableToDownload.
+            mResult = completedEventArgs;
             if (DownloadCompleted != null)
             {
                 DownloadCompleted(this, new DownloadResult(completedEventArgs));
             }
-            // Set after DownloadCompleted is raised, so handlers of that event still see the
-            // previous result through UnableToDownload.
-            mResult = completedEventArgs;
         }
 
         public event DownloadProgressChangedHandler DownloadProgressChanged;

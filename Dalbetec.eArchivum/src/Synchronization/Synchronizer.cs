@@ -98,10 +98,11 @@ namespace Dalbetec.eArchivum.Synchronization
 
                     //Allapot frissitese, ha file megvan.
                     row.Status = File.Exists(row.Path) ? FileStatus.Confirmed : FileStatus.Archived;
-                    // The casts throw if the catalogue entry has no archived or acknowledgement
-                    // date.
+                    // The cast throws if the catalogue entry has no archived date; an entry not yet
+                    // acknowledged leaves the confirmed date empty.
                     row.SentDate = (DateTime)catalog.Current.ArchivedDate;
-                    row.ConfirmedDate = (DateTime)catalog.Current.AcknowledgementDate;
+                    if (catalog.Current.AcknowledgementDate.HasValue)
+                        row.ConfirmedDate = catalog.Current.AcknowledgementDate.Value;
 
                     if (log.IsDebugEnabled)
                     {
